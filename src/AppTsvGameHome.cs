@@ -1,0 +1,13 @@
+using UnityEngine;
+
+//-----------------------------------------------
+//AppTsvGameHome.csv
+//TSV data record.
+//-----------------------------------------------
+public class AppTsvGameHome : TsvRecBase 
+{
+
+
+
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+//-----------------------------------------------
+//AppTsvGameMain.csv
+//TSV data record.
+//-----------------------------------------------
+public class AppTsvGameMain : TsvRecBase 
+{
+
+
+
+
+}
