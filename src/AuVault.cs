@@ -31,6 +31,8 @@ public class AuVault : MonoBehaviour
 	void Awake()
 	{
 		m_database = new SqliteDatabase(db_);
+		// The receipt table is made on first use; a database file that has it already is kept as it is.
+		m_database.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS " + table_ + "(" + id_ + " TEXT PRIMARY KEY, " + receipt_ + " TEXT, " + state_ + " TEXT)");
 		DebugCommon.Log("Database Create");
 	}
 

@@ -1,4 +1,3 @@
-using DbDefine;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -605,14 +605,14 @@ public class GHData
 	/// </summary>
 	public enum IconType : int
 	{
-		Gold = 0,	//ゴールド
-		Ball = 1,	//彼氏
-		Item = 2,	//アイテム
-		Ticket = 3,	//チケット
-		Jewel = 4,	//宝石
-		Collection = 5,	//コレクション
-		Avatar  = 6,	//アバター
-		Coupon  = 7,
+		GOLD = 0,	//ゴールド
+		BALL = 1,	//彼氏
+		ITEM = 2,	//アイテム
+		TICKET = 3,	//チケット
+		JEWEL = 4,	//宝石
+		COLLECTION = 5,	//コレクション
+		AVATAR  = 6,	//アバター
+		COUPON  = 7,
 	};
 	// アイコンサイズ(オーダー指定)
 	public enum IconSize : int
@@ -721,7 +721,7 @@ public class GHData
 		//インデックス未設定
 		if((int)_type >= m_IconData.Length){
 DebugCommon.LogWarning( "GHData : GetIconData - Index Over." );
-			return( m_IconData[(int)IconType.Gold] );
+			return( m_IconData[(int)IconType.GOLD] );
 		}
 
 		IconData HD = new IconData( 0, string.Empty, 0 );
@@ -737,10 +737,10 @@ DebugCommon.LogWarning( "GHData : GetIconData - Index Over." );
 		TsvRecAvatarSet		Avatartsv;
 
 		switch( _type ){
-		case IconType.Gold:
+		case IconType.GOLD:
 			HD.ViewName = "ゴールド";
 			break;
-		case IconType.Ball:
+		case IconType.BALL:
 			// When only a number is given, it is formatted with at least two digits. Example: 3
 			// becomes "SB_03".
 			if( s_IID.Equals(string.Empty)&&ItemID!=0 )
@@ -749,20 +749,20 @@ DebugCommon.LogWarning( "GHData : GetIconData - Index Over." );
 			HD.ViewName = SSEXtr.Name;
 			HD.SpriteName = BallSpriteName(s_IID);
 			break;
-		case IconType.Item:
+		case IconType.ITEM:
 			if( s_IID.Equals(string.Empty)&&ItemID!=0 )
 			{s_IID=string.Format( "I_{0:00}", ItemID );}
 			Itemtsv = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblItem,TsvRecItem>(false).Find(s_IID);
 			HD.ViewName = Itemtsv.Name;
 			HD.SpriteName = ItemSpriteName(s_IID);
 			break;
-		case IconType.Ticket:
+		case IconType.TICKET:
 			HD.ViewName = "プレゼント切符";
 			break;
-		case IconType.Jewel:
+		case IconType.JEWEL:
 			HD.ViewName = "宝石";
 			break;
-		case IconType.Collection:
+		case IconType.COLLECTION:
 			if( s_IID.Equals(string.Empty)&&ItemID!=0 )
 			{s_IID=string.Format( "CI_{0:000}", ItemID );}
 			if( !s_IID.Equals(string.Empty)&&ItemID==0 )
@@ -771,14 +771,14 @@ DebugCommon.LogWarning( "GHData : GetIconData - Index Over." );
 			HD.ViewName = CollectionItemtsv.Name;
 			HD.SpriteName = CollectionSpriteName(ItemID);
 			break;
-		case IconType.Avatar:
+		case IconType.AVATAR:
 			// The ID is always rebuilt from ItemID, and any s_IID passed in is overwritten.
 			// Example: 5 gives "AVT_S_005". The sprite name stays "icon_buy" from the table.
 			s_IID=string.Format( "AVT_S_{0:000}", ItemID );
 			Avatartsv = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblAvatarSet,TsvRecAvatarSet>(false).Find(s_IID);
 			HD.ViewName = Avatartsv.Name;
 			break;
-		case IconType.Coupon:
+		case IconType.COUPON:
 			break;
 		}
 		return( HD );
@@ -972,7 +972,7 @@ DebugCommon.LogWarning( "GHData : GetIconData - Index Over." );
 	public	void	AdMovieEnd()	{ m_IsAdMovie = false; }
 
 	//ワンポイント
-	private WinOnePoint.PageType m_PgType = WinOnePoint.PageType.Main;
+	private WinOnePoint.PageType m_PgType = WinOnePoint.PageType.TUTORIAL_01;
 	public	WinOnePoint.PageType OnePointSelect()	{ return m_PgType; }
 	public	void	OnePointSet( WinOnePoint.PageType type )	{ m_PgType = type; }
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using TableUtil;
 
 /*==========================================================================*/
 /*==========================================================================*/
@@ -380,7 +379,7 @@ public class WinItemPowerUp : MenuBase {
 		}
 
 		//通信が失敗した場合は、初期化
-		if( ErrorStatus.ERROR_NONE != nw.GetErrorStatus() ){
+		if( NetWorkError.ErrorStatus.SUCCESS != nw.GetErrorStatus() ){
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
 		}
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Raltero;
-using DeviceKit;
 
 public class GameActionData   {
 

@@ -3,16 +3,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using UniExtensions;
 
-using ZDatabase;
 
-using zCommon;
-using zCommonEx;
 
-using zRecord;
 
-using TextUtil = UniExtensions.TextUtility;
 
 /// <summary>
 /// フッター情報.
@@ -825,7 +819,7 @@ public class GameFooter : MenuBase
 		if (AppData.Doc.IsPurchaseStop() == true)
 		{
 			// 課金停止中
-			SingletonMonoBehaviour<SysPopManager>.Instance.Show(TextUtil.ID.IAB_STOP,string.Empty);
+			SingletonMonoBehaviour<SysPopManager>.Instance.Show(TextUtility.ID.IAB_STOP,string.Empty);
 			// While purchases are stopped the earlier menu is reopened and the selection is reset.
 			SingletonMonoBehaviour<MenuManager>.Instance.DeleyOpenIndex(GHData.Doc.MenuSelect());
 			GHData.Doc.MenuReset();

@@ -1383,7 +1383,7 @@ public class GameHome : MonoBehaviour {
 		}
 
 		// A roulette request error is silent: nothing is queued and the setup continues.
-		if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.NONE){
+		if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.SUCCESS){
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWLoginBonus>();
 			yield break;
 		}
@@ -1415,7 +1415,7 @@ public class GameHome : MonoBehaviour {
 		}
 
 		// An event-list error is silent, and the old event data is left untouched.
-		if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.NONE){
+		if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.SUCCESS){
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWEventList>();
 			yield break;
 		}
@@ -1438,7 +1438,7 @@ public class GameHome : MonoBehaviour {
 			yield return 0;
 		}
 
-		if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.NONE){
+		if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.SUCCESS){
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWNoticeList>();
 			yield break;
 		}

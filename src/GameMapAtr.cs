@@ -873,7 +873,7 @@ public class GameMapAtr {
                         {
                             MapGimmick22CannonTarget _MapGimmick22TreasurePosRed = SingletonMonoBehaviour<GameMainData>.Instance.m_GameWorkGimmick.GetGWGimmick( _Handle ).m_MapGimmick.GetComponent<MapGimmick22CannonTarget>();
 
-                            if( _MapGimmick22TreasurePosRed.State22 == MapGimmick22CannonTarget.Status.OFF )
+                            if( _MapGimmick22TreasurePosRed.State22 == MapGimmick22CannonTarget.STATE22.SHOW_OFF )
                             {
                                 m_CanonList.Add( _MapAtrPrimitive.m_AtrID );
                             }

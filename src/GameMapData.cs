@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Raltero;
-using DeviceKit;
 
 //
 // Native : マップデータを保持して動作する

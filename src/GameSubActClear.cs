@@ -85,7 +85,7 @@ public class GameSubActClear : GameSubBase
 			_AL = new ActionListAreaClearNakamaZero();
 		}
 		_AL.StartAction();
-		gmData.GetCharaManager().SetEnableEquipPlayer(_Enable: true);
+		gmData.GetCharaManager().SetEnableEquipPlayer(true);
 		ResumeRec(gmData);
 		SingletonMonoBehaviour<FadeManager>.Instance.FadeColor_White();
 		SingletonMonoBehaviour<FadeManager>.Instance.Fadein(0.5f);

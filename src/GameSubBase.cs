@@ -219,7 +219,7 @@ public class GameSubBase : MonoBehaviour
 
 		for(int i = 0; i < _ResultItemList.Count; i++)
 		{
-			if(_ResultItemList[i].m_MapItemType != GameDef.MapItemType.COIN) continue;
+			if(_ResultItemList[i].m_MapItemType != GameDef.MapItemType.COLLECTION) continue;
 			sData.Collection += _ResultItemList[i].m_Num;
 		}
 		

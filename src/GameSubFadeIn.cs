@@ -130,9 +130,9 @@ public class GameSubFadeIn : GameSubBase
 			yield return 0;
 		}
 		
-		// Any status other than Continue skips the intro windows and also the LittleBreak check
+		// Any status other than None (play goes on) skips the intro windows and also the LittleBreak check
 		// below.
-		if( gmData.m_GameWorkGameStatus.GetGameStatus() != GameWorkGameStatus.GameStatus.Continue)
+		if( gmData.m_GameWorkGameStatus.GetGameStatus() != GameWorkGameStatus.GameStatus.None)
 		{
 			// リトライ等は演出不要.
 			m_SyncProc = true;
@@ -215,7 +215,7 @@ public class GameSubFadeIn : GameSubBase
 			yield return 0;
 		}
 		
-		if( gmData.m_GameWorkGameStatus.GetGameStatus() != GameWorkGameStatus.GameStatus.Continue)
+		if( gmData.m_GameWorkGameStatus.GetGameStatus() != GameWorkGameStatus.GameStatus.None)
 		{
 			// リトライ等は演出不要.
 			m_SyncProc = true;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDefine;
 
 /// <summary>
 /// Game-end step: plays the clear or game-over sequence, waits for the save and that sequence, then

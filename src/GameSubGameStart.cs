@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 
 /// <summary>
 /// Game-start step: saves, runs the after-start tutorial, then branches on whatever game status has

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 
 /// <summary>
 /// Gate bonus step: once the gate is open and no tutorial is running, shows the insert frame and

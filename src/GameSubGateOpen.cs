@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDefine;
 
 /// <summary>
 /// Gate open step: opens the gate once the total nakama count reaches the gate queue number, runs

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 
 /// <summary>
 /// Gimmick progression step: ends the seishun EXP mode if its flag is set, then advances the map

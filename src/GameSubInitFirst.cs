@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 
 /// <summary>
 /// First init step: shows loading and tips, resets every work data object, prepares recording, then

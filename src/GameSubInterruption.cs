@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDefine;
 
 /// <summary>
 /// Interruption step: the coroutine moves straight to NEXT, which returns DESTROY.

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using GameDef = GameDefines;
 
 public class GameSubTapRoute : GameSubBase
 {
@@ -54,7 +53,7 @@ public class GameSubTapRoute : GameSubBase
 
     //「青春タイム」が残っていない場合、処理を抜ける。
     if( SingletonMonoBehaviour<GameMainData>.Instance.m_GameWorkGameStatus.GetFenbeNoTimeMSec() < 1 ){
-      SetSubStep( STEP.NEXT );
+      SetSubStep( (int)STEP.NEXT );
     }
 
     switch( GetSubStep() )
@@ -65,7 +64,7 @@ public class GameSubTapRoute : GameSubBase
         // The coroutine sets m_TutorialArea1_Sync to true only after every tutorial stage has
         // finished, so the next step waits on that flag.
         StartCoroutine( ProcTutorialArea1() );
-        SetSubStep( STEP.TUTORIAL_AREA_1_SYNC );
+        SetSubStep( (int)STEP.TUTORIAL_AREA_1_SYNC );
         break;
       case (int)STEP.TUTORIAL_AREA_1_SYNC:
         if( m_TutorialArea1_Sync == false ){
@@ -81,14 +80,14 @@ public class GameSubTapRoute : GameSubBase
           SingletonMonoBehaviour<GameMainData>.Instance.m_GameWorkTutorial.SetUseItemEnable();
         }
 
-        SetSubStep( STEP.INIT );
+        SetSubStep( (int)STEP.INIT );
         break;
 
       //////////////////////////////////////////////////////////////////////
       // [INIT]
       case (int)STEP.INIT:
         // アイテム使用
-        if( ( gmData.m_GameWorkItem.GetUseItemID() > GameDef.ItemType.I_INVALID ) &&
+        if( ( gmData.m_GameWorkItem.GetUseItemID() > GameDef.ItemType.I_000 ) &&
             ( gmData.m_GameWorkItem.IsCommitUseItem() == false ) ){
           return GameMain.STEP.ITEM_USE;
         }
@@ -114,7 +113,7 @@ public class GameSubTapRoute : GameSubBase
           SingletonMonoBehaviour<AudioManager>.Instance.SetBGMPtich( 1.0f, 0.2f );
         }
 
-        SetSubStep( STEP.WAIT );
+        SetSubStep( (int)STEP.WAIT );
         break;
 
       //////////////////////////////////////////////////////////////////////
@@ -131,7 +130,7 @@ public class GameSubTapRoute : GameSubBase
 
           RouteDisable();
 
-          SetSubStep( STEP.WINDOW );
+          SetSubStep( (int)STEP.WINDOW );
         }
         else
         {
@@ -145,7 +144,7 @@ public class GameSubTapRoute : GameSubBase
             FocusDisable();
 
             gmData.GetTapManager().TapScreen.SetMode( TapScreen.Mode.AutoRoute );
-            SetSubStep( STEP.DRAWROUTE_1 );
+            SetSubStep( (int)STEP.DRAWROUTE_1 );
           }
         }
         break;
@@ -157,11 +156,11 @@ public class GameSubTapRoute : GameSubBase
         // window is still active. Only after a window closes is SelectWay acted on.
         if( SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinItemList>() && ExecTutorial( GameDef.TutorialTrigger.ItemListWindow ) )
         {
-          SetSubStep( STEP.WINDOW_TUTO_SYNC );
+          SetSubStep( (int)STEP.WINDOW_TUTO_SYNC );
         }
         else if( SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinItemBuy>() && ExecTutorial( GameDef.TutorialTrigger.ItemBuyWindow ) )
         {
-          SetSubStep( STEP.WINDOW_TUTO_SYNC );
+          SetSubStep( (int)STEP.WINDOW_TUTO_SYNC );
         }
         else if( WindowIsOpen() )
         {
@@ -190,13 +189,13 @@ public class GameSubTapRoute : GameSubBase
               if( gmData.m_GameWorkItem.IsUseItemBuy() ){
 
                 m_UseItemSync = true;
-                SetSubStep( STEP.USEITEM_SYNC );
+                SetSubStep( (int)STEP.USEITEM_SYNC );
                 return GameMain.STEP.LOOP;
               }
 
               m_UseItemSync = false;
               UseItem( gmData );
-              SetSubStep( STEP.USEITEM_SYNC );
+              SetSubStep( (int)STEP.USEITEM_SYNC );
               return GameMain.STEP.LOOP;
 
             case GameWorkUI.SelectWayType.LittleBreak:
@@ -208,7 +207,7 @@ public class GameSubTapRoute : GameSubBase
             default:
               ResumeRec( gmData );
 
-              SetSubStep( STEP.INIT );
+              SetSubStep( (int)STEP.INIT );
               break;
           }
         }
@@ -228,7 +227,7 @@ public class GameSubTapRoute : GameSubBase
             SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataUser>().SeishunCoin_Add(item.CoinPrice);
           }
 
-          SetSubStep( STEP.WINDOW );
+          SetSubStep( (int)STEP.WINDOW );
         }
         break;
       //////////////////////////////////////////////////////////////////////
@@ -248,7 +247,7 @@ public class GameSubTapRoute : GameSubBase
         {
           if( RouteIsValid() == false )
           {
-            SetSubStep( STEP.INIT );
+            SetSubStep( (int)STEP.INIT );
           }
           else
           {
@@ -256,7 +255,7 @@ public class GameSubTapRoute : GameSubBase
             // on, the player must confirm with the route button unless the route is already fixed.
             if( AppSave.Doc.GetSettingMove() == false )
             {
-              SetSubStep( STEP.ROUTEFIXED_1 );
+              SetSubStep( (int)STEP.ROUTEFIXED_1 );
             }
             else
             {
@@ -264,10 +263,10 @@ public class GameSubTapRoute : GameSubBase
               {
                 if( RouteIsValid() == false )
                 {
-                  SetSubStep( STEP.INIT );
+                  SetSubStep( (int)STEP.INIT );
                 }
                 else
-                  SetSubStep( STEP.NEXT );
+                  SetSubStep( (int)STEP.NEXT );
               }
               else
               {
@@ -278,14 +277,14 @@ public class GameSubTapRoute : GameSubBase
 
                 if( TutorialAfterTapRoute() == true )
                 {
-                  SetSubStep( STEP.DRAWROUTE_2 );
+                  SetSubStep( (int)STEP.DRAWROUTE_2 );
                 }
                 else
                 {
                   ShowOnBtnRoute();
                   FocusEnable();
 
-                  SetSubStep( STEP.DRAWROUTE_3 );
+                  SetSubStep( (int)STEP.DRAWROUTE_3 );
                 }
               }
             }
@@ -301,7 +300,7 @@ public class GameSubTapRoute : GameSubBase
           ShowOnBtnRoute();
           FocusEnable();
 
-          SetSubStep( STEP.DRAWROUTE_3 );
+          SetSubStep( (int)STEP.DRAWROUTE_3 );
         }
         break;
       //////////////////////////////////////////////////////////////////////
@@ -313,7 +312,7 @@ public class GameSubTapRoute : GameSubBase
           // and the attribute list.
           ShowOffBtnRoute();
           gmData.GetCharaManager().UnlockAll();
-          SetSubStep( STEP.INIT );
+          SetSubStep( (int)STEP.INIT );
         }
         else if( RouteIsStart() )
         {
@@ -322,7 +321,7 @@ public class GameSubTapRoute : GameSubBase
           FocusDisable();
 
           gmData.GetTapManager().TapScreen.SetMode( TapScreen.Mode.AutoRoute );
-          SetSubStep( STEP.DRAWROUTE_1 );
+          SetSubStep( (int)STEP.DRAWROUTE_1 );
         }
         break;
 
@@ -331,17 +330,17 @@ public class GameSubTapRoute : GameSubBase
       case (int)STEP.ROUTEFIXED_1:
         if( TutorialAfterTapRoute() == true )
         {
-          SetSubStep( STEP.ROUTEFIXED_2 );
+          SetSubStep( (int)STEP.ROUTEFIXED_2 );
         }
         else
         {
           if( RouteIsValid() == false )
           {
-            SetSubStep( STEP.INIT );
+            SetSubStep( (int)STEP.INIT );
           }
           else
           {
-            SetSubStep( STEP.NEXT );
+            SetSubStep( (int)STEP.NEXT );
           }
         }
         break;
@@ -353,11 +352,11 @@ public class GameSubTapRoute : GameSubBase
         {
           if( RouteIsValid() == false )
           {
-            SetSubStep( STEP.INIT );
+            SetSubStep( (int)STEP.INIT );
           }
           else
           {
-            SetSubStep( STEP.NEXT );
+            SetSubStep( (int)STEP.NEXT );
           }
         }
         break;
@@ -567,7 +566,7 @@ public class GameSubTapRoute : GameSubBase
     }
 
     // 課金アイテムを持っていた場合は、課金アイテム使用を促す
-    if (SingletonMonoBehaviour<GameMainData>.Instance.m_GameWorkItem.GetKakinItemID() != GameDef.ItemType.I_INVALID) {
+    if (SingletonMonoBehaviour<GameMainData>.Instance.m_GameWorkItem.GetKakinItemID() != GameDef.ItemType.I_000) {
       if( ExecTutorial( GameDef.TutorialTrigger.StartTapRouteKakin ) ){
         while( IsTutorialDone() == false ){
         yield return 0;

@@ -2,7 +2,6 @@
 
 using UnityEngine;
 
-using GameDef = GameDefines;
 
 public class GameSubTurnEnd : GameSubBase
 {

@@ -2,7 +2,6 @@
 
 using UnityEngine;
 
-using GameDef = GameDefines;
 
 public class GameSubTurnEndItemAffect : GameSubBase
 {
@@ -37,7 +36,7 @@ public class GameSubTurnEndItemAffect : GameSubBase
         gmData.m_GameWorkAvatar.ReduceAvatarAffectByTurn();
 
         m_Counter = 0;
-        SetSubStep( STEP.WAIT );
+        SetSubStep( (int)STEP.WAIT );
         break;
 
       //////////////////////////////////////////////////////////////////////

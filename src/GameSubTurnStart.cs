@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using GameDef = GameDefines;
 
 public class GameSubTurnStart : GameSubBase
 {
@@ -51,11 +50,11 @@ public class GameSubTurnStart : GameSubBase
           // has finished.
           _EXPFlag = false;
           StartCoroutine(EXPPaform());
-          SetSubStep( STEP.SYNC_EXP_TELOP );
+          SetSubStep( (int)STEP.SYNC_EXP_TELOP );
         }
         else
         {
-          SetSubStep( STEP.INIT );
+          SetSubStep( (int)STEP.INIT );
         }
         break;
 
@@ -68,7 +67,7 @@ public class GameSubTurnStart : GameSubBase
         }
         
         SingletonMonoBehaviour<GameMainData>.Instance.GetCharaManager().StartEXPGather();
-        SetSubStep( STEP.EXP_TUTO );
+        SetSubStep( (int)STEP.EXP_TUTO );
         break;
 
       //////////////////////////////////////////////////////////////////////
@@ -80,11 +79,11 @@ public class GameSubTurnStart : GameSubBase
         }
         
         if( ExecTutorial( GameDef.TutorialTrigger.AfterEXPMode ) ){
-          SetSubStep( STEP.SYNC_EXP_TUTO );
+          SetSubStep( (int)STEP.SYNC_EXP_TUTO );
         }
         else
         {
-          SetSubStep( STEP.INIT );
+          SetSubStep( (int)STEP.INIT );
         }
         break;
         
@@ -94,7 +93,7 @@ public class GameSubTurnStart : GameSubBase
         if( IsTutorialDone() == false ){
           break;
         }
-        SetSubStep( STEP.INIT );
+        SetSubStep( (int)STEP.INIT );
         break;
 
       //////////////////////////////////////////////////////////////////////
@@ -146,9 +145,9 @@ public class GameSubTurnStart : GameSubBase
         }
 
         if( IsHurryUp() == false ){
-          SetSubStep( STEP.WAIT );
+          SetSubStep( (int)STEP.WAIT );
         }else{
-          SetSubStep( STEP.WAIT2 );
+          SetSubStep( (int)STEP.WAIT2 );
         }
         break;
 
@@ -161,7 +160,7 @@ public class GameSubTurnStart : GameSubBase
             break;
           }
           comp.Destroy( TelopManager.TYPE.TURN_START );
-          SetSubStep( STEP.SYNC_SAVE );
+          SetSubStep( (int)STEP.SYNC_SAVE );
         }
         break;
 
@@ -182,7 +181,7 @@ public class GameSubTurnStart : GameSubBase
           comp.Destroy( TelopManager.TYPE.TURN_START_HARRY );
         }
 
-        SetSubStep( STEP.SYNC_SAVE );
+        SetSubStep( (int)STEP.SYNC_SAVE );
         break;
 
       //////////////////////////////////////////////////////////////////////
@@ -193,9 +192,9 @@ public class GameSubTurnStart : GameSubBase
         }
         
         if( ExecTutorial( GameDef.TutorialTrigger.AfterTurnStart ) ){
-          SetSubStep( STEP.SYNC_TUTO );
+          SetSubStep( (int)STEP.SYNC_TUTO );
         }else{
-          SetSubStep( STEP.NEXT );
+          SetSubStep( (int)STEP.NEXT );
         }
         break;
 
@@ -205,7 +204,7 @@ public class GameSubTurnStart : GameSubBase
         if( IsTutorialDone() == false ){
           break;
         }
-        SetSubStep( STEP.NEXT );
+        SetSubStep( (int)STEP.NEXT );
         break;
 
       //////////////////////////////////////////////////////////////////////

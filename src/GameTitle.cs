@@ -1005,7 +1005,7 @@ public class GameTitle : MonoBehaviour
 			yield return 0;
 		}
 
-		if( nw.GetErrorStatus() == NetWorkError.ErrorStatus.ERROR_NONE )
+		if( nw.GetErrorStatus() == NetWorkError.ErrorStatus.SUCCESS )
 		{
 			if( nw.GetRespons.AdDeliveryFlag == "1" )
 			{

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UniExtensions;
 
 /// <summary>
 /// ゲーム内壁.

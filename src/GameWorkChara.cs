@@ -189,9 +189,9 @@ public class GameWorkChara
 			// レベル補正
 			if( w_MapData.m_Enum == (int)GameDef.MapObjChara.C_202 )
 			{
-				// This rewrites the shared map data entry in place, so later reads of MapDataList
-				// see C_021 rather than C_202.
-				w_MapData.m_Enum = (int)GameDef.MapObjChara.C_021;
+				// Type 21 is C_202 in the enum and "C_021" in the character table (GetHeartFirst), so
+				// the shared map data entry keeps its value.
+				w_MapData.m_Enum = (int)GameDef.MapObjChara.C_202;
 			}
 
 			// AdvChildのパラメータ補正
@@ -281,7 +281,7 @@ public class GameWorkChara
 			// レベル補正
 			if( w_MapData.m_Enum == (int)GameDef.MapObjChara.C_202 )
 			{
-				w_MapData.m_Enum = (int)GameDef.MapObjChara.C_021;
+				w_MapData.m_Enum = (int)GameDef.MapObjChara.C_202;
 			}
 
 			// AdvChildのパラメータ補正
@@ -390,10 +390,10 @@ public class GameWorkChara
 				case (int)GameDef.MapObjChara.C_017:
 				case (int)GameDef.MapObjChara.C_018:
 				case (int)GameDef.MapObjChara.C_019:
-				case (int)GameDef.MapObjChara.C_020:
-				case (int)GameDef.MapObjChara.C_021:
+				case (int)GameDef.MapObjChara.C_201:
+				case (int)GameDef.MapObjChara.C_202:
 
-				case (int)GameDef.MapObjChara.C_022:
+				case (int)GameDef.MapObjChara.C_999:
 					break;
 
 				default:

@@ -572,7 +572,7 @@ public class GameWorkMapItem
 	/// <param name="_State"></param>
 	private void CheckAprKakinItem( GameDef.ItemType KakinItem, GameDef.MapItemState _State )
 	{
-		if( KakinItem == GameDef.ItemType.NONE ) return;
+		if( KakinItem == GameDef.ItemType.I_000 ) return;
 
 		int atrID = GameMapData.Instance.GetKakinItemFall();
 

@@ -65,6 +65,8 @@ public class IABVault : MonoBehaviour
 		// The static methods use m_database, so this Awake must run before any receipt is saved,
 		// deleted or queried.
 		m_database = new SqliteDatabase(db_);
+		// The receipt table is made on first use; a database file that has it already is kept as it is.
+		m_database.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS " + table_ + "(" + id_ + " TEXT PRIMARY KEY, " + receipt_ + " TEXT, " + state_ + " TEXT)");
 
 		DebugCommon.Log("Database Create");
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GameDef;
 
 /// <summary>
 /// Startup scene: loads app data and save data, creates the fade manager, sets frame pacing and

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameDef;
-using PlayTime;
 
 /// <summary>
 /// Power-up reward screen. One item icon is shown twice, alongside the balls or jewel to be

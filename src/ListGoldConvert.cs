@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GHTypesConverter;
-using Util;
 
 /// <summary>
 /// Scrollable list of gold-exchange offers, one plate per exchange table record; plates are created

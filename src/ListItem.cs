@@ -1,5 +1,5 @@
 using UnityEngine;
-using GHData;
+using static GHData;
 
 /// <summary>
 /// アイテム一覧クラス

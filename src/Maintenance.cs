@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GameDef;
 
 /// <summary>
 /// Maintenance screen. The button rechecks the notice endpoint, shows the web view, and once it

@@ -57,7 +57,7 @@ public class MenuDataAvatar : MenuDataBase
 		for (int i = 0; i < nw.GetRespons.avatar_record.Count; i++)
 		{
 			Avatar avatar = new Avatar();
-			NWUserDataHome.Avatar_record avatar_record = nw.GetRespons.avatar_record[i];
+			NWUserDataHome.Avatar_info_record avatar_record = nw.GetRespons.avatar_record[i];
 			avatar.ID = StringConvert.GetInt(avatar_record.avatar_id);
 			// Only the value 1 counts as owned; any other or unparsable value reads as not owned.
 			avatar.Purchased = StringConvert.GetInt(avatar_record.purchased).Equals(1);

@@ -32,7 +32,7 @@ public class MenuDataClctItem : MenuDataBase
 		for (int i = 0; i < nw.GetRespons.clct_record.Count; i++)
 		{
 			ClctItem clctItem = new ClctItem();
-			NWUserDataHome.Clct record = nw.GetRespons.clct_record[i];
+			NWUserDataHome.Clct_info_record record = nw.GetRespons.clct_record[i];
 			clctItem.ID = StringConvert.GetInt(record.clctitem_id);
 			clctItem.Num = StringConvert.GetInt(record.clctitem_num);
 			// The home response carries no get flag, so IsGet is reset to false after loading from
@@ -48,7 +48,7 @@ public class MenuDataClctItem : MenuDataBase
 		for (int i = 0; i < nw.GetRespons.ClctitemRecord.Count; i++)
 		{
 			ClctItem clctItem = new ClctItem();
-			NWCollection.Clctitem clctitem = nw.GetRespons.ClctitemRecord[i];
+			NWCollection.Clctitem_info_record clctitem = nw.GetRespons.ClctitemRecord[i];
 			clctItem.ID = StringConvert.GetInt(clctitem.ClctitemID);
 			clctItem.Num = StringConvert.GetInt(clctitem.ClctitemNum);
 			clctItem.IsGet = false;

@@ -34,7 +34,7 @@ public class MenuDataClctList : MenuDataBase
 		for (int i = 0; i < nw.GetRespons.ClctserieseRecord.Count; i++)
 		{
 			ClctList clctList = new ClctList();
-			NWCollection.Clctseriese clctseriese = nw.GetRespons.ClctserieseRecord[i];
+			NWCollection.Clctseriese_info_record clctseriese = nw.GetRespons.ClctserieseRecord[i];
 			clctList.ID = StringConvert.GetInt(clctseriese.ClctserieseID);
 			clctList.IsComplete = StringConvert.GetInt(clctseriese.CompawardGetFlag);
 			data.Add(clctList);

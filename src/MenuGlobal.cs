@@ -207,7 +207,7 @@ public class MenuGlobal : MonoBehaviour
 
 		// The global reset runs on every header and footer button, with all left at its default of
 		// true.
-		SetAllBtnEvent(OnTapGlobal);
+		SetAllBtnEvent(delegate { OnTapGlobal(); });
 		SetAllBtnLink(IsWebViewActive);
 		SetAllBtnLink(IsDaily);
 		SetAllBtnLink(IsLoginStamp);
@@ -1294,7 +1294,7 @@ public class MenuGlobal : MonoBehaviour
 			}
 			
 			//通信に失敗した場合。
-			if(nw.GetErrorStatus() != NetWork.ERROR_STATUS.OK) {
+			if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.SUCCESS) {
 				SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWTicket>();
 				// もう一度確認する
 				if(count >= 6)

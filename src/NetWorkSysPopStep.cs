@@ -1,5 +1,4 @@
 using UnityEngine;
-using STORYGAME_GLOBALS;
 
 
 
@@ -143,7 +142,7 @@ public class NetWorkSysPopStep{
 		TextUtility.ID id = NetWorkError.GetErrorMessageID( nwErrorStatus );
 		// Shows the numeric status only when no specific message exists for it, e.g. status 503
 		// becomes "コード(503)".
-		if( id == TextUtility.ID.APP_ILLEGAL_ERROR || id == TextUtility.ID.NONE ){
+		if( id == TextUtility.ID.APP_ILLEGAL_ERROR || id == TextUtility.ID.NETWORK_ERROR ){
 			errorMassage = "コード(" + (int)nwErrorStatus + ")";
 		}
 

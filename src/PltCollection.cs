@@ -116,7 +116,7 @@ public class PltCollection : PlateBase
         switch ((NWEventList.RewardType)iconType)
         {
             case NWEventList.RewardType.GOLD: iconType = (int)GHData.IconType.GOLD; break;
-            case NWEventList.RewardType.COIN: iconType = (int)GHData.IconType.COIN; break;
+            case NWEventList.RewardType.COIN: iconType = (int)GHData.IconType.JEWEL; break;
             case NWEventList.RewardType.BALL: iconType = (int)GHData.IconType.BALL; break;
             case NWEventList.RewardType.TICKET: iconType = (int)GHData.IconType.TICKET; break;
             case NWEventList.RewardType.ITEM: iconType = (int)GHData.IconType.ITEM; break;
@@ -125,12 +125,12 @@ public class PltCollection : PlateBase
         GHData.IconData IcoDt = GHData.Doc.GetIconData((GHData.IconType)iconType, dt.ItemID, 0);
         m_SprReward.spriteName = IcoDt.SpriteName;
         m_SprReward.atlas = m_AtlasList[IcoDt.AtlasNo];
-        m_SprReward.width = (int)IcoDt.Size[(int)GHData.IconSize.Size_Old].x;
-        m_SprReward.height = (int)IcoDt.Size[(int)GHData.IconSize.Size_Old].y;
+        m_SprReward.width = (int)IcoDt.Size[(int)GHData.IconSize.Size_64].x;
+        m_SprReward.height = (int)IcoDt.Size[(int)GHData.IconSize.Size_64].y;
 
 
         // The shadow sprite is shown only for coin rewards.
-        m_SprShadow.SetActive(iconType.Equals((int)GHData.IconType.COIN));
+        m_SprShadow.SetActive(iconType.Equals((int)GHData.IconType.JEWEL));
 
         m_SprEx.SetActive(m_ExVisible);        
         m_SprComplete.SetActive(m_CompVisible);

@@ -61,10 +61,10 @@ public class PltGiftCode : PlateBase
 				icontype = (int)GHData.IconType.TICKET;
 				break;
 			case 4:
-				icontype = (int)GHData.IconType.RARE;
+				icontype = (int)GHData.IconType.TICKET;
 				break;
 			case 5:
-				icontype = (int)GHData.IconType.COIN;
+				icontype = (int)GHData.IconType.JEWEL;
 				break;
 			case 6:
 				icontype = (int)GHData.IconType.JEWEL;
@@ -85,7 +85,7 @@ public class PltGiftCode : PlateBase
 
 	}
 
-	public void SetEvent(EventDelegate.Callback tapcall, ButtonBase.valid valcall)
+	public void SetEvent(EventDelegate.Callback tapcall, ButtonBase.valid valcall = null)
 	{
 		SetBtnLink("BtnCodeInput", tapcall, valcall);
 	}

@@ -84,8 +84,8 @@ public class PltLoginRoulette : PlateBase
 		switch ((NWLoginBonus.AwardType)icontype)
 		{
 			case NWLoginBonus.AwardType.GOLD: icontype = (int)GHData.IconType.GOLD; break;		//1:ゴールド
-			case NWLoginBonus.AwardType.COIN: icontype = (int)GHData.IconType.COIN; break;			//5:青春コイン付与
-			case NWLoginBonus.AwardType.TICKET: icontype = (int)GHData.IconType.RARE; break;		//3:ガチャチケット
+			case NWLoginBonus.AwardType.COIN: icontype = (int)GHData.IconType.JEWEL; break;			//5:青春コイン付与
+			case NWLoginBonus.AwardType.TICKET: icontype = (int)GHData.IconType.TICKET; break;		//3:ガチャチケット
 			case NWLoginBonus.AwardType.ITEM: icontype = (int)GHData.IconType.TICKET; break;			//2:アイテム
 
 			//4:レアチケット以降はガチャパク書き直しにつき現在は無し
@@ -135,7 +135,7 @@ public class PltLoginRoulette : PlateBase
 
 		// The shadow shows only for coin prizes, and requires a child sprite named SprShadow.
 		GameObject shadow = GetSprite("SprShadow").gameObject;
-		shadow.SetActive(icontype.Equals((int)GHData.IconType.COIN));
+		shadow.SetActive(icontype.Equals((int)GHData.IconType.JEWEL));
 	}
 	//===============================================================
 	private void SpriteInit()

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using GHData;
+using static GHData;
 
 /// <summary>
 /// メールプレート操作クラス
@@ -126,10 +126,10 @@ public class PltMessageBox : PlateBase
 				switch (mesItem.Type)
 				{
 					case NWMessageList.PresentType.GOLD: type = (int)IconType.GOLD; break;
-					case NWMessageList.PresentType.COIN: type = (int)IconType.COIN; break;
+					case NWMessageList.PresentType.COIN: type = (int)IconType.JEWEL; break;
 					case NWMessageList.PresentType.BALL: type = (int)IconType.BALL; break;
-					case NWMessageList.PresentType.TICKET: type = (int)IconType.BALL10; break;
-					case NWMessageList.PresentType.ITEM: type = (int)IconType.ITEM_STONE; break;
+					case NWMessageList.PresentType.TICKET: type = (int)IconType.TICKET; break;
+					case NWMessageList.PresentType.ITEM: type = (int)IconType.ITEM; break;
 					// Never reached, since the outer switch already takes COLLECTION.
 					case NWMessageList.PresentType.COLLECTION: type = (int)IconType.COLLECTION; break;
 					case NWMessageList.PresentType.AVATAR: type = (int)IconType.AVATAR; break;
@@ -137,10 +137,10 @@ public class PltMessageBox : PlateBase
 				IconData spr = Doc.GetIconData((IconType)type, string.Empty, mesItem.ItemID);
 				m_SprIcon.spriteName = spr.SpriteName;
 				m_SprIcon.atlas = m_AtlasList[spr.AtlasNo];
-                m_SprIcon.width = (int)spr.Size[(int)IconData.SizeType.PICTURE].x;
-                m_SprIcon.height = (int)spr.Size[(int)IconData.SizeType.PICTURE].y;
+                m_SprIcon.width = (int)spr.Size[(int)IconSize.Size_96].x;
+                m_SprIcon.height = (int)spr.Size[(int)IconSize.Size_96].y;
                 // Only the coin icon shows a shadow.
-                m_SprShadow.SetActive(type.Equals((int)IconType.COIN));
+                m_SprShadow.SetActive(type.Equals((int)IconType.JEWEL));
 				break;
 		}
 
@@ -165,11 +165,11 @@ public class PltMessageBox : PlateBase
         string sprName = string.Empty;
         switch (mesItem.MessageType)
         {
-            case (int)FriendMessageList.MESSAGE_TYPE.COLLECSHARE:
+            case (int)NWFriendMessage.MessageType.ONEDARI:
                 m_SprIcon.atlas = m_AtlasList[1];
                 sprName = GHData.Doc.CollectionSpriteName(mesItem.ClctitemID);
                 break;
-            case (int)FriendMessageList.MESSAGE_TYPE.APIINVITE:
+            case (int)NWFriendMessage.MessageType.NORIKAE:
                 m_SprIcon.atlas = m_AtlasList[0];
                 sprName = "start_title_appli_04";
                 m_LblHelp.SetActive(true);

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using zCommon;
 
-using GameDef=zRecord.GameDef;
 
 /// <summary>
 /// 結果情報アイコン管理.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Tapjoy;
 
 /// <summary>
 /// One coin pack in the shop, filled from the product with the given ID.

@@ -17,7 +17,7 @@ public class PltTuto : PlateBase
 		SetBtnLink(this.gameObject.name, OnTapPlate, null ,true);
 	}
 
-	public void SetEvent(EventDelegate.Callback tapcall, ButtonBase.valid valcall)
+	public void SetEvent(EventDelegate.Callback tapcall, ButtonBase.valid valcall = null)
 	{
 		SetBtnLink(this.gameObject.name, tapcall, valcall);
 	}

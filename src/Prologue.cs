@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDef;
 
 /// <summary>
 /// Prologue: each tap fades the current page out and the next one in; after the last page a tap or

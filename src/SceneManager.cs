@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Parameters;
 
 /// <summary>
 /// Scene changes either fade first and wait for FadeManager, or load at once through NextScene.

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 文字列変換クラス
 /// </summary>
-public class StringConvert
+public static class StringConvert
 {
     #region 単体
 
@@ -15,7 +15,7 @@ public class StringConvert
     /// <returns>The int.</returns>
     /// <param name="str">String.</param>
     /// <param name="def">Def.</param>
-    public static int GetInt(string str, int def = 0)
+    public static int GetInt(this string str, int def = 0)
     {
         // null, empty and "-" all give def, and so does anything TryParse rejects, including
         // out-of-range values.
@@ -77,7 +77,7 @@ public class StringConvert
     /// <returns>The sym2 int.</returns>
     /// <param name="str">String.</param>
     /// <param name="prefix">Syom.</param>
-    public static int GetSym2Int(string str, string prefix, int def = 0)
+    public static int GetSym2Int(this string str, string prefix, int def = 0)
     {
         int all = str.Length;
         int symLen = prefix.Length;

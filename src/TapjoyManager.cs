@@ -1387,7 +1387,7 @@ public class TapjoyManager
 		return false ;
 	}
 	// 課金メッセージ
-	public bool SendEventPurchase( EventKind evKind , EventParam param1 , int param2 )
+	public bool SendEventPurchase( EventKind evKind , EventParam param1 , int param2 = 0 )
 	{
 		if( IsSendEvent( ) == false )
 		{

@@ -10,7 +10,7 @@ public class TelopAreaClear : TelopBase
 		END,
 	}
 
-	[SerializeField] private	TelopPlayer	m_TelopPlayer;
+	[SerializeField] private	EffectPlayer	m_TelopPlayer;
 	[SerializeField] private STEP 		m_Step;
 
 	/// <summary>
@@ -20,7 +20,7 @@ public class TelopAreaClear : TelopBase
 	{
 		base.Awake ();
 		m_Step = STEP.NONE;
-		m_TelopPlayer = this.gameObject.GetComponentInChildren<TelopPlayer> ();
+		m_TelopPlayer = this.gameObject.GetComponentInChildren<EffectPlayer> ();
 		this.gameObject.SetActive (true);
 	}
 

@@ -1,4 +1,3 @@
-using TapDB;
 using UnityEngine;
 
 

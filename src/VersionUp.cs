@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDef;
 
 /// <summary>
 /// Store update prompt; the button opens the URL taken from app data.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Tapjoy;
 
 /// <summary>
 /// Asks the player's age before buying, records it, then opens the coin shop.

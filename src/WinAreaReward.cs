@@ -179,29 +179,29 @@ public class WinAreaReward : MenuBase
 			return false;
 		}
 
-		var type = (int)GHData.IconType.REWARD_GOLD;
+		var type = (int)GHData.IconType.GOLD;
 
 		//ルーレットと条件を同じにする
 		var res = (NWEventList.RewardType)AR.Kind;
 		switch (res)
 		{
 			case NWEventList.RewardType.GOLD:
-				type = (int)GHData.IconType.REWARD_GOLD;
+				type = (int)GHData.IconType.GOLD;
 				break;
 			case NWEventList.RewardType.COIN:
-				type = (int)GHData.IconType.REWARD_COIN;
+				type = (int)GHData.IconType.JEWEL;
 				break;
 			case NWEventList.RewardType.BALL:
-				type = (int)GHData.IconType.REWARD_BALL;
+				type = (int)GHData.IconType.BALL;
 				break;
 			case NWEventList.RewardType.TICKET:
-				type = (int)GHData.IconType.REWARD_TICKET;
+				type = (int)GHData.IconType.TICKET;
 				break;
 			case NWEventList.RewardType.ITEM:
-				type = (int)GHData.IconType.POWERUP_ITEM;
+				type = (int)GHData.IconType.ITEM;
 				break;
 			case NWEventList.RewardType.AVATAR:
-				type = (int)GHData.IconType.POWERUP_AVATAR;
+				type = (int)GHData.IconType.AVATAR;
 				break;
 			default:
 				m_IconList[index].SetActive(false);
@@ -212,9 +212,9 @@ public class WinAreaReward : MenuBase
 		var gi = GHData.Doc.GetIconData((GHData.IconType)type, string.Empty, AR.ItemID);
 		m_IconList[index].Icon.spriteName = gi.SpriteName;
 		m_IconList[index].Icon.atlas = m_AtlasList[gi.AtlasNo];
-		m_IconList[index].Icon.width = (int)gi.Size[(int)GHData.IconSize.ListItem].x;
-		m_IconList[index].Icon.height = (int)gi.Size[(int)GHData.IconSize.ListItem].y;
-		m_IconList[index].SetActive(true, type == (int)GHData.IconType.REWARD_COIN);
+		m_IconList[index].Icon.width = (int)gi.Size[(int)GHData.IconSize.Size_64].x;
+		m_IconList[index].Icon.height = (int)gi.Size[(int)GHData.IconSize.Size_64].y;
+		m_IconList[index].SetActive(true, type == (int)GHData.IconType.JEWEL);
 
 		// The shared name starts empty, takes the first reward's name, and becomes "none" as soon
 		// as a different name appears; "none" is never cleared once set.
@@ -227,7 +227,7 @@ public class WinAreaReward : MenuBase
 			//違う報酬が混ざったらnoneをとる
 			itemname = "none";
 		}
-		return (type == (int)GHData.IconType.REWARD_COIN);
+		return (type == (int)GHData.IconType.JEWEL);
 	}
 
 }

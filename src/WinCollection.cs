@@ -208,7 +208,7 @@ public class WinCollection : MenuBase
         switch ((NWEventList.RewardType)iconType)
         {
             case NWEventList.RewardType.GOLD: iconType = (int)GHData.IconType.GOLD; break;
-            case NWEventList.RewardType.COIN: iconType = (int)GHData.IconType.COIN; break;
+            case NWEventList.RewardType.COIN: iconType = (int)GHData.IconType.JEWEL; break;
             case NWEventList.RewardType.BALL: iconType = (int)GHData.IconType.BALL; break;
             case NWEventList.RewardType.TICKET: iconType = (int)GHData.IconType.TICKET; break;
             case NWEventList.RewardType.ITEM: iconType = (int)GHData.IconType.ITEM; break;
@@ -220,7 +220,7 @@ public class WinCollection : MenuBase
         spr.width = (int)IcoDt.Size[(int)_size].x;
         spr.height = (int)IcoDt.Size[(int)_size].y;
 
-        shadow.gameObject.SetActive(iconType.Equals((int)GHData.IconType.COIN));
+        shadow.gameObject.SetActive(iconType.Equals((int)GHData.IconType.JEWEL));
 
         return IcoDt.ViewName;
     }

@@ -543,7 +543,7 @@ public class WinContinue : MenuBase
 
 		// On a network error the count label keeps its previous value and the network class is not
 		// removed.
-		if (nw.GetErrorStatus() != NetWork.ErrorStatus.NONE)
+		if (nw.GetErrorStatus() != NetWorkError.ErrorStatus.SUCCESS)
 		{
 			yield break;
 		}
@@ -927,7 +927,7 @@ public class WinContinue : MenuBase
 		}
 		// Completion is committed per video source, Tapjoy or otherwise, before the retry is
 		// chosen.
-		if (m_Tapjoy.GetVideoKind() == TapjoyManager.VideoKind.TAPJOY)
+		if (m_Tapjoy.GetVideoKind() == TapjoyComponent.VideoKind.TAPJOY)
 		{
 			SingletonMonoBehaviour<GameMainData>.Instance.m_GameWorkUI.CommitAdMovieTapjoy();
 		}

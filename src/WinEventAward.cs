@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using NWEventList;
+using static NWEventList;
 
 //*****************************************************************************
 //  アイテム取得ウィンドウ
@@ -225,7 +225,7 @@ public class WinEventAward : MenuBase
 			type = (int) GHData.IconType.GOLD;
 			break;
 		case RewardType.COIN:
-			type = (int) GHData.IconType.COIN;
+			type = (int) GHData.IconType.JEWEL;
 			break;
 		case RewardType.BALL:
 			type = (int) GHData.IconType.BALL;
@@ -262,7 +262,7 @@ public class WinEventAward : MenuBase
 		spIcon.Icon.atlas = m_AtlasList[iconData.AtlasNo];
 		spIcon.Icon.width = (int) iconData.Size[4].x;
 		spIcon.Icon.height = (int) iconData.Size[4].y ;			
-		spIcon.SetActive(true, type.Equals((int) GHData.IconType.COIN));
+		spIcon.SetActive(true, type.Equals((int) GHData.IconType.JEWEL));
 
 		RewardParent.transform.localPosition = ParentPos[index];
 
@@ -311,7 +311,7 @@ public class WinEventAward : MenuBase
 			type = (int) GHData.IconType.GOLD;
 			break;
 		case RewardType.COIN:
-			type = (int) GHData.IconType.COIN;
+			type = (int) GHData.IconType.JEWEL;
 			break;
 		case RewardType.BALL:
 			type = (int) GHData.IconType.BALL;
@@ -347,7 +347,7 @@ public class WinEventAward : MenuBase
 		spIcon.Icon.atlas = m_AtlasList[iconData.AtlasNo];
 		spIcon.Icon.width = (int) iconData.Size[4].x;
 		spIcon.Icon.height = (int) iconData.Size[4].y ;			
-		spIcon.SetActive(true, type.Equals((int) GHData.IconType.COIN));
+		spIcon.SetActive(true, type.Equals((int) GHData.IconType.JEWEL));
 		
 		RewardParent.transform.localPosition = ParentPos[index];
 
@@ -383,7 +383,7 @@ public class WinEventAward : MenuBase
 			type = (int) GHData.IconType.GOLD;
 			break;
 		case GHData.PresentType.COIN:
-			type = (int) GHData.IconType.COIN;
+			type = (int) GHData.IconType.JEWEL;
 			break;
 		case GHData.PresentType.BALL:
 			type = (int) GHData.IconType.BALL;
@@ -419,7 +419,7 @@ public class WinEventAward : MenuBase
 		spIcon.Icon.atlas = m_AtlasList[iconData.AtlasNo];
 		spIcon.Icon.width = (int) iconData.Size[4].x;
 		spIcon.Icon.height = (int) iconData.Size[4].y ;			
-		spIcon.SetActive(true, type.Equals((int) GHData.IconType.COIN));
+		spIcon.SetActive(true, type.Equals((int) GHData.IconType.JEWEL));
 		
 		RewardParent.transform.localPosition = ParentPos[index];
 

@@ -31,7 +31,7 @@ public class WinEventPlayCheck : MenuBase
     {
         int Area = StringConvert.GetSym2Int(GHData.Doc.AreaSelect() ,"area_",0);
         int Lv = GHData.Doc.AreaLevelSelect();
-        bool IsEvent = GHData.Doc.IsEventType().Equals((int)NWEventList.EventType.EVENT);
+        bool IsEvent = GHData.Doc.IsEventType().Equals(0);
 
         TsvRecStageList[] dt = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblStageList, TsvRecStageList>().FindArea(GHData.Doc.AreaSelect());
         MenuDataEvent.Event EvRec = SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataEvent>().FindData_Lv(Area, Lv, IsEvent);

@@ -194,7 +194,7 @@ public class WinExpPowerUp : MenuBase
 
 		// A failed refresh does not stop the scene change; the level-up animation flag is still
 		// set and the scene still reloads.
-		if(nw.GetErrorStatus() != API.NetWorkCommonStatus.OK){
+		if(nw.GetErrorStatus() != NetWorkError.ErrorStatus.SUCCESS){
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
 		}
 		

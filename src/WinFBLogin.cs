@@ -48,7 +48,7 @@ public class WinFBLogin : MenuBase
 			FacebookManager.LOGIN_STATE ls = FacebookManager.LOGIN_STATE.LOGIN_STATE_NONE;
 			while (true)
 			{
-				ls = SingletonMonoBehaviour<FacebookManager>.Instance.LoginState;
+				ls = (FacebookManager.LOGIN_STATE)SingletonMonoBehaviour<FacebookManager>.Instance.LoginState;
 				if (ls == FacebookManager.LOGIN_STATE.LOGIN_STATE_SUCCESS)
 				{
 					break;

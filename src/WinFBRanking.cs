@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TextUtility;
+using static TextUtility;
 
 /// <summary>
 /// Ranking window over the area detail screen. Page 0 shows the player's own score before a
@@ -451,7 +451,7 @@ public class WinFBRanking : MenuBase
 					yield return 0;
 				}
 
-				if( nw2.GetErrorStatus() == TextUtility.NetWorkBase.ERROR_STATUS.NONE ){
+				if( nw2.GetErrorStatus() == NetWorkError.ErrorStatus.SUCCESS ){
 					SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataRanking>().SetData(nw2);
 					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameRanking>();
 					break;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using GHData;
+using static GHData;
 
 /// <summary>
 /// メール受取確認クラス

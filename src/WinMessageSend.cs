@@ -1,5 +1,4 @@
 using UnityEngine;
-using GHData;
 
 /// <summary>
 /// プレゼント送信クラス
@@ -73,7 +72,7 @@ public class WinMessageSend : MenuBase
 
         //test or pair
         m_PgNo = 0;		// 通常
-        if (mesItem.MessageType == (int)FriendMessageList.MESSAGE_TYPE.APIINVITE)
+        if (mesItem.MessageType == (int)NWFriendMessage.MessageType.NORIKAE)
         {
             m_PgNo = 1;	// テスト
         }

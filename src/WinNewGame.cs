@@ -211,9 +211,9 @@ public class WinNewGame : MenuBase
 		AppBackupSave abs = SingletonMonoBehaviour<AppBackupSave>.Instance;
 
 		abs.SetUserID(userid);
-		// Clears the music and SE flags for the new account.
-		abs.SetFlags(AppBackupSaveData.AUTHKIND.AUTHKIND_MUSIC_BEFORE, 0);
-		abs.SetFlags(AppBackupSaveData.AUTHKIND.AUTHKIND_SE_BEFORE, 0);
+		// Clears backup flags 0 and 1 (the tutorial flags) for the new account.
+		abs.SetFlags(0, 0u);
+		abs.SetFlags(1, 0u);
 		abs.RequestSave();
 
 		// セーブ待ち

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TextUtility;
 
 /// <summary>
 /// Chooses between playing the whole area from its start and playing one stage, which opens the

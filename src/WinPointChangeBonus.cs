@@ -55,7 +55,7 @@ public class WinPointChangeBonus : MenuBase
 
             for (int i = 0; i < bonus.Length; i++)
             {
-                if (bonus[i].Kind == MenuDataNorikae.NORIKAE_BONUS.NONE)
+                if (bonus[i].Kind == MenuDataNorikae.RewardType.NONE)
                 {
                     continue;
                 }
@@ -70,7 +70,7 @@ public class WinPointChangeBonus : MenuBase
         {
             for (int i = m_PltList.Count; i < bonus.Length; i++)
             {
-                if (bonus[i].Kind == MenuDataNorikae.NORIKAE_BONUS.NONE)
+                if (bonus[i].Kind == MenuDataNorikae.RewardType.NONE)
                 {
                     continue;
                 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GHData;
+using static GHData;
 
 public class WinPresent : MenuBase
 {

@@ -97,7 +97,7 @@ public class WinSeishunCoin : MenuBase {
       return;
     }
 
-    if (m_MenuWindow.State == (MenuListView.WindowState.Init)) {
+    if (m_MenuWindow.State == (MenuListView.WindowState.Open)) {
       return ;
     }
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TextUtility;
-using ProductionAd;
+using static TextUtility;
 
 public class WinTicket : MenuBase
 {
@@ -827,7 +826,7 @@ public class WinTicket : MenuBase
 		////////////////////////////////////////////
 		// AD広告
 		// 一日5回以下なら通常広告でチェック
-		if ( m_Tapjoy.GetVideoKind() == TapjoyComponent.VideoKind.ONE )
+		if ( m_Tapjoy.GetVideoKind() == TapjoyComponent.VideoKind.TAPJOY )
 		{
 			yield return StartCoroutine( "CommTicketRecMovie", 1 );
 		}

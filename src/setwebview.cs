@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZDatabase;
 
 /// <summary>
 /// Start is empty, so this class adds no startup behaviour of its own.

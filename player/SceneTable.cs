@@ -1,0 +1,162 @@
+// The start's scene table: the host's part. Each scene name places the objects that the editor-built scene
+// holds and that nothing in the code creates; the editor-built screens and art are not here.
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// シーン配置テーブル
+	/// Install hands Place to the engine stand-in, which calls it on every level load.
+	/// </summary>
+	public static class SceneTable
+	{
+		public const string FADE_MANAGER_PATH = "System/Manager/FadeManager";
+
+		public static void Install()
+		{
+			EngineLoop.SceneLoader = Place;
+			EngineLoop.RegisterResource( FADE_MANAGER_PATH, CreateFadeManager() );
+		}
+
+		/// <summary>
+		/// Starts at the named scene. A scene after Boot finds the persistent objects that InitSetting
+		/// leaves behind, so they are placed and set up first, as Initialize does.
+		/// </summary>
+		public static void Start( string scene )
+		{
+			Install();
+			if( scene != "Boot" && scene != "InitSetting" ) {
+				PlacePersistent();
+				Object.Instantiate( Resources.Load( FADE_MANAGER_PATH ), Vector3.zero, Quaternion.identity );
+				AppData.Setup();
+				AppSave.Setup();
+				AppSave.Doc.Load();
+			}
+			EngineLoop.LoadScene( scene );
+		}
+
+		public static void Place( string scene )
+		{
+			switch( scene ) {
+			case "Boot":
+				Root<Boot>( "Boot" );
+				break;
+			case "InitSetting":
+				PlacePersistent();
+				Root<Initialize>( "Initialize" );
+				break;
+			case "AuMarketAuth":
+				Root<SceneAuMarketAuth>( "SceneAuMarketAuth" );
+				break;
+			case "GameTitle":
+				Root<GameTitle>( "GameTitle" );
+				break;
+			case "Prologue":
+				Root<Prologue>( "Prologue" );
+				break;
+			case "GameHome":
+				Root<MenuDataManager>( "MenuDataManager" );
+				Root<NendBannerManager>( "NendBannerManager" );
+				Root<GameHome>( "GameHome" );
+				break;
+			case "GameMain":
+				Root<EffectManager>( "EffectManager" );
+				GameObject main = new GameObject( "GameMain" );
+				main.AddComponent<GameMainData>();
+				main.AddComponent<GameMain>();
+				break;
+			case "ItemPowerUp":
+				Root<ItemPowerUp>( "ItemPowerUp" );
+				break;
+			case "Maintenance":
+				Root<Maintenance>( "Maintenance" );
+				break;
+			case "VersionUp":
+				Root<VersionUp>( "VersionUp" );
+				break;
+			case "DebugMenu":
+				Root<DebugMenu>( "DebugMenu" );
+				break;
+			case "DebugParameter":
+				Root<DebugParameter>( "DebugParameter" );
+				break;
+			case "debugsave":
+				Root<DebugSave>( "DebugSave" );
+				break;
+			case "debugavatar":
+				Root<DebugAvatar>( "DebugAvatar" );
+				break;
+			case "DebugMenuGame":
+				Root<DebugMenuGame>( "DebugMenuGame" );
+				break;
+			case "DebugGPGS":
+				Root<DebugGPGS>( "DebugGPGS" );
+				break;
+			case "FacebookTest":
+				Root<FacebookTest>( "FacebookTest" );
+				break;
+			default:
+				Debug.LogWarning( "SceneTable: no objects for scene " + scene );
+				break;
+			}
+		}
+
+		/// <summary>
+		/// The managers that keep themselves across scenes (DontDestroyOnLoad) and that no script creates.
+		/// </summary>
+		public static void PlacePersistent()
+		{
+			Root<SceneManager>( "SceneManager" );
+			Root<Nowloading>( "Nowloading" );
+			Root<MenuManager>( "MenuManager" );
+			Root<NetWorkHelper>( "NetWorkHelper" );
+			Root<AudioManager>( "AudioManager" );
+			Root<FacebookManager>( "FacebookManager" );
+			Root<FacebookIconManager>( "FacebookIconManager" );
+			Root<GPGSManager>( "GPGSManager" );
+			GameObject tapjoy = new GameObject( "TapjoyManager" );
+			tapjoy.AddComponent<TapjoyWrapper>();
+			tapjoy.AddComponent<TapjoyManager>();
+			Root<AvatarManager>( "AvatarManager" );
+			Root<AssetBundleManager>( "AssetBundleManager" );
+			Root<FiveManager>( "FiveManager" );
+			Root<FrontManager>( "FrontManager" );
+			Root<IABBindFenbeNo>( "IABBindFenbeNo" );
+			Root<AuMarketEventManager>( "AuMarketEventManager" );
+			Root<AuMarketBindFenbeNo>( "AuMarketBindFenbeNo" );
+			Root<mngShopEvent>( "mngShopEvent" );
+		}
+
+		private static T Root<T>( string name ) where T : Component
+		{
+			return new GameObject( name ).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// A blank stand-in for the FadeManager prefab: the object tree the scripts find by name, with no art.
+		/// </summary>
+		private static GameObject CreateFadeManager()
+		{
+			GameObject root = new GameObject( "FadeManager" );
+			root.SetActive( false );
+			root.AddComponent<FadeManager>();
+			GameObject uiRoot = Child( root, "Fade UI Root" );
+			Child( uiRoot, "Camera" ).AddComponent<Camera>();
+			GameObject back = Child( uiRoot, "PanelBack" );
+			back.AddComponent<UIPanel>();
+			Child( back, "Fadeback" ).AddComponent<UISprite>();
+			Child( Child( uiRoot, "PanelFore" ), "SysPop" ).AddComponent<SysPop>();
+			GameObject tipsPop = Child( Child( uiRoot, "PanelTips" ), "TipsPop" );
+			tipsPop.AddComponent<TipsDisp>();
+			Child( Child( tipsPop, "Tips" ), "TipsLabel" ).AddComponent<UILabel>();
+			return root;
+		}
+
+		private static GameObject Child( GameObject parent, string name )
+		{
+			GameObject go = new GameObject( name );
+			go.transform.SetParent( parent.transform, false );
+			return go;
+		}
+	}
+}

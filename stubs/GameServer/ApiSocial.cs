@@ -1,0 +1,424 @@
+// Stand-in for the game's server: the APIs of facebook links, friends, rankings, zone transfers and
+// collections. No social network is reached: friends are the other users of this server.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		private const int CLCT_PRESENT_MAX		= 10;
+		private const int NORIKAE_JEWEL			= 10;
+		private const int NORIKAE_FREE_HOURS	= 24;
+
+		private void SetupSocial()
+		{
+			Add( "link_fb.php", LinkFB );
+			Add( "link_fb_check.php", LinkFBCheck );
+			Add( "link_fb_release.php", LinkFBRelease );
+			Add( "get_friendlist.php", FriendList );
+			Add( "get_friendmessage.php", FriendMessage );
+			Add( "friendmessage_agree.php", FriendMessageAgree );
+			Add( "present_lifecoin.php", PresentLifeCoin );
+			Add( "present_clctitem.php", PresentClctItem );
+			Add( "onedari_clctitem.php", OnedariClctItem );
+			Add( "game_ranking.php", GameRanking );
+			Add( "get_norikae_info.php", NorikaeInfo );
+			Add( "norikae_norma.php", NorikaeNorma );
+			Add( "norikae_seishuncoin.php", NorikaeSeishunCoin );
+			Add( "norikae_friend.php", NorikaeFriend );
+			Add( "norikae_friend_ask.php", NorikaeFriendAsk );
+			Add( "norikae_friend_agree.php", NorikaeFriendAgree );
+			Add( "get_norikae_ask.php", NorikaeAsk );
+			Add( "get_collection.php", Collection );
+			Add( "kakunin_collection.php", CollectionKakunin );
+		}
+
+		/// <summary>
+		/// The facebook account a social request names; none answers FB_ARG_ERROR.
+		/// </summary>
+		private static string FbAccount( ApiRequest _req, string _field = "sel_fb_account" )
+		{
+			string account = _req.Get( _field );
+			if( string.IsNullOrEmpty( account ) || account == "0" ) throw new ApiException( Status.FB_ARG_ERROR );
+			return account;
+		}
+
+		private UserState Friend( string _userId )
+		{
+			UserState friend;
+			if( string.IsNullOrEmpty( _userId ) ) throw new ApiException( Status.FRIEND_ARG_ERROR );
+			if( m_Store.m_Users.TryGetValue( _userId, out friend ) == false || friend.m_MovedOut ) throw new ApiException( Status.FRIEND_UNREGISTER );
+			return friend;
+		}
+
+		//------------------------------------
+		// facebook link
+		//------------------------------------
+		// sel_link 1 takes over an account linked to another user.
+		private Dictionary<string, object> LinkFB( ApiRequest _req, UserState _user )
+		{
+			string account = FbAccount( _req, "sel_fbaccount" );
+			if( _user.m_FbAccount.Length > 0 && _user.m_FbAccount != account ) throw new ApiException( Status.FB_LINK_ALREADY );
+			string other;
+			if( m_Store.m_FbLinks.TryGetValue( account, out other ) && other != _user.m_UserId ){
+				if( _req.GetInt( "sel_link", 0 ) != 1 ) throw new ApiException( Status.FB_LINK_OTHER );
+				UserState before;
+				if( m_Store.m_Users.TryGetValue( other, out before ) ) before.m_FbAccount = string.Empty;
+			}
+			m_Store.m_FbLinks[ account ] = _user.m_UserId;
+			_user.m_FbAccount = account;
+			return Reply();
+		}
+
+		private Dictionary<string, object> LinkFBCheck( ApiRequest _req, UserState _user )
+		{
+			Dictionary<string, object> rec = new Dictionary<string, object>();
+			rec[ "fb_link" ] = _user.m_FbAccount.Length > 0 ? 1 : 0;
+			Dictionary<string, object> reply = Reply();
+			reply[ "Check_info" ] = One( rec );
+			return reply;
+		}
+
+		private Dictionary<string, object> LinkFBRelease( ApiRequest _req, UserState _user )
+		{
+			if( _user.m_FbAccount.Length == 0 ) throw new ApiException( Status.FB_UNREGISTER );
+			m_Store.m_FbLinks.Remove( _user.m_FbAccount );
+			_user.m_FbAccount = string.Empty;
+			return Reply();
+		}
+
+		//------------------------------------
+		// friends
+		//------------------------------------
+		// The friend list comes from the social network, which is not reached: it is empty.
+		private Dictionary<string, object> FriendList( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			Dictionary<string, object> reply = Reply();
+			reply[ "Friend_list" ]		= new List<object>();
+			reply[ "Friend_allcount" ]	= 0;
+			return reply;
+		}
+
+		private Dictionary<string, object> FriendMessage( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			Dictionary<string, object> reply = Reply();
+			reply[ "Message_info" ] = new List<object>();
+			return reply;
+		}
+
+		// No friend message is ever listed, so none can be answered.
+		private Dictionary<string, object> FriendMessageAgree( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			throw new ApiException( Status.MESSAGEBOX_INVALID );
+		}
+
+		// Each friend (a user id of this server) gets one life coin in the message box, once a day.
+		private Dictionary<string, object> PresentLifeCoin( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			List<string> ids = _req.GetAll( "sel_friendid[]" );
+			if( ids.Count == 0 ) throw new ApiException( Status.FRIEND_ARG_ERROR );
+			List<UserState> friends = new List<UserState>();
+			foreach( string id in ids ){
+				if( _user.m_LifeCoinSentTo.Contains( id ) ) throw new ApiException( Status.TICKET_ALREADY_PRESENT );
+				friends.Add( Friend( id ) );
+			}
+			foreach( UserState friend in friends ){
+				friend.AddMessage( PRESENT_TICKET, 0, 1, "A life coin from a friend." );
+				_user.m_LifeCoinSentTo.Add( friend.m_UserId );
+			}
+			return Reply();
+		}
+
+		private int ClctItemId( ApiRequest _req )
+		{
+			int id = _req.GetInt( "sel_clctitemid", Status.COLLECT_ITEM_ARG_ERROR, Status.COLLECT_ITEM_INVALID );
+			if( m_Data.CollectionItems().Exists( r => MasterData.Sym( r[ 0 ], "CI_" ) == id ) == false ) throw new ApiException( Status.COLLECT_ITEM_INVALID );
+			return id;
+		}
+
+		// Hands one collection item to a friend's message box, up to CLCT_PRESENT_MAX a day.
+		private Dictionary<string, object> PresentClctItem( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			UserState friend = Friend( _req.Get( "sel_friendid" ) );
+			int id = ClctItemId( _req );
+			int num;
+			_user.m_Clct.TryGetValue( id, out num );
+			if( num <= 0 ) throw new ApiException( Status.COLLECT_ITEM_SHORTAGE );
+			if( _user.m_ClctPresentSent >= CLCT_PRESENT_MAX ) throw new ApiException( Status.COLLECT_ITEM_ALREADY_10PRESENT );
+			_user.m_Clct[ id ] = num - 1;
+			_user.m_ClctPresentSent++;
+			friend.AddMessage( PRESENT_COLLECTION, id, 1, "A collection item from a friend." );
+			return Reply();
+		}
+
+		private Dictionary<string, object> OnedariClctItem( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			ClctItemId( _req );
+			if( _user.m_OnedariSent ) throw new ApiException( Status.COLLECT_ITEM_ALREADY_REQUEST );
+			_user.m_OnedariSent = true;
+			return Reply();
+		}
+
+		// Without friends the ranking holds the user alone.
+		private Dictionary<string, object> GameRanking( ApiRequest _req, UserState _user )
+		{
+			int area = _req.GetInt( "sel_areaid", Status.AREA_ARG_ERROR, Status.AREA_INVALID );
+			if( m_Data.AreaRow( area ) == null ) throw new ApiException( Status.AREA_INVALID );
+			Dictionary<string, object> rec = AreaRecord( _user, area, false );
+			rec.Remove( "area_star" );
+			rec[ "rank" ]			= 1;
+			rec[ "user_id" ]		= _user.m_UserId;
+			rec[ "name" ]			= _user.m_Nickname;
+			rec[ "picture" ]		= string.Empty;
+			rec[ "trans_flag" ]		= 0;
+			rec[ "avatar_head" ]	= _user.m_AvatarHead;
+			rec[ "avatar_top" ]		= _user.m_AvatarTop;
+			rec[ "avatar_bottom" ]	= _user.m_AvatarBottom;
+			Dictionary<string, object> reply = Reply();
+			reply[ "Personal_info" ]	= One( rec );
+			reply[ "Ranking_info" ]		= One( new Dictionary<string, object>( rec ) );
+			return reply;
+		}
+
+		//------------------------------------
+		// zone transfer (乗り換え)
+		//------------------------------------
+		/// <summary>
+		/// The PointChange row that opens the zone of the world: the one whose Area01 lies in that
+		/// zone. None answers ZONE_INVALID.
+		/// </summary>
+		private string[] PointChangeRow( ApiRequest _req, out int _zone )
+		{
+			int world = _req.GetInt( "sel_worldid", Status.WORLD_ARG_ERROR, Status.WORLD_INVALID );
+			_zone = _req.GetInt( "sel_zoneid", Status.ZONE_ARG_ERROR, Status.ZONE_INVALID );
+			string worldId = string.Format( "W_{0:00}", world );
+			string zoneId = string.Format( "Z_{0:00}", _zone );
+			foreach( string[] row in m_Data.PointChanges() ){
+				if( row[ 1 ] != worldId ) continue;
+				if( ZoneAreas( zoneId ).Contains( MasterData.Sym( row[ 3 ], "area_" ) ) ) return row;
+			}
+			throw new ApiException( Status.ZONE_INVALID );
+		}
+
+		private int WorldStars( UserState _user, string _worldId )
+		{
+			int stars = 0;
+			foreach( string[] z in m_Data.Zones() ){
+				if( z[ 1 ] == _worldId ) stars += ZoneStars( _user, z[ 0 ] );
+			}
+			return stars;
+		}
+
+		/// <summary>
+		/// The zone must not be open yet and the area before it must be cleared.
+		/// </summary>
+		private void CheckTransfer( UserState _user, string[] _row, int _zone )
+		{
+			if( _user.m_ZoneOpen.Contains( _zone ) ) throw new ApiException( Status.ZONE_NOTRELASE );
+			if( _user.Area( MasterData.Sym( _row[ 2 ], "area_" ) ).m_Clear == false ) throw new ApiException( Status.ZONE_TRANSFER_NOTRELASE );
+		}
+
+		/// <summary>
+		/// Opens the zone and its first area, gives the row's rewards and answers them.
+		/// </summary>
+		private Dictionary<string, object> OpenZone( UserState _user, string[] _row, int _zone )
+		{
+			_user.m_ZoneOpen.Add( _zone );
+			_user.m_AreaActive = Math.Max( _user.m_AreaActive, MasterData.Sym( _row[ 3 ], "area_" ) );
+			List<object> rewards = new List<object>();
+			for( int i = 0; i < 3; i++ ){
+				int kind = MasterData.Sym( _row[ 6 + i * 3 ], "PC_" );
+				if( kind == 0 ) continue;
+				int item = TailNumber( _row[ 7 + i * 3 ] ), num = MasterData.I( _row[ 8 + i * 3 ] );
+				Grant( _user, AwardToPresent( kind ), item, num );
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "reward_kind" ]	= kind;
+				rec[ "reward_item" ]	= item;
+				rec[ "reward_num" ]		= num;
+				rewards.Add( rec );
+			}
+			Dictionary<string, object> reply = Reply();
+			reply[ "Reward_info" ] = rewards;
+			return reply;
+		}
+
+		private Dictionary<string, object> NorikaeInfo( ApiRequest _req, UserState _user )
+		{
+			int zone;
+			string[] row = PointChangeRow( _req, out zone );
+			HashSet<string> agree;
+			_user.m_NorikaeAgree.TryGetValue( zone, out agree );
+			List<string> friends = new List<string>( agree ?? new HashSet<string>() );
+			Dictionary<string, object> rec = new Dictionary<string, object>();
+			rec[ "star_num" ]			= WorldStars( _user, row[ 1 ] );
+			rec[ "zone_norma" ]			= MasterData.I( row[ 4 ] );
+			rec[ "zone_friend_norma" ]	= MasterData.I( row[ 5 ] );
+			rec[ "agree_friend_num" ]	= friends.Count;
+			for( int i = 0; i < 5; i++ ){
+				rec[ "friend_id_" + ( i + 1 ) ]		= i < friends.Count ? friends[ i ] : "0";
+				rec[ "friend_url_" + ( i + 1 ) ]	= string.Empty;
+			}
+			UserState.AreaState before = _user.Area( MasterData.Sym( row[ 2 ], "area_" ) );
+			rec[ "free_time" ] = before.m_Clear ? TimeText( before.m_ClearTime.AddHours( NORIKAE_FREE_HOURS ) ) : "0";
+			Dictionary<string, object> reply = Reply();
+			reply[ "Norikae_info" ] = One( rec );
+			return reply;
+		}
+
+		// By stars (is_timelimit 0), or free once NORIKAE_FREE_HOURS passed after the area before (1).
+		private Dictionary<string, object> NorikaeNorma( ApiRequest _req, UserState _user )
+		{
+			int zone;
+			string[] row = PointChangeRow( _req, out zone );
+			CheckTransfer( _user, row, zone );
+			if( _req.GetInt( "is_timelimit", 0 ) == 1 ){
+				DateTime free = _user.Area( MasterData.Sym( row[ 2 ], "area_" ) ).m_ClearTime.AddHours( NORIKAE_FREE_HOURS );
+				if( DateTime.Now < free ) throw new ApiException( Status.ZONE_TRANSFER_BEFOREFREETIME );
+			}else if( WorldStars( _user, row[ 1 ] ) < MasterData.I( row[ 4 ] ) ){
+				throw new ApiException( Status.ZONE_TRANSFER_NOTQUOTA );
+			}
+			return OpenZone( _user, row, zone );
+		}
+
+		private Dictionary<string, object> NorikaeSeishunCoin( ApiRequest _req, UserState _user )
+		{
+			int zone;
+			string[] row = PointChangeRow( _req, out zone );
+			CheckTransfer( _user, row, zone );
+			if( _user.SpendJewel( NORIKAE_JEWEL ) == false ) throw new ApiException( Status.JEWEL_SHORTAGE );
+			return OpenZone( _user, row, zone );
+		}
+
+		private Dictionary<string, object> NorikaeFriend( ApiRequest _req, UserState _user )
+		{
+			int zone;
+			string[] row = PointChangeRow( _req, out zone );
+			CheckTransfer( _user, row, zone );
+			HashSet<string> agree;
+			_user.m_NorikaeAgree.TryGetValue( zone, out agree );
+			if( agree == null || agree.Count < MasterData.I( row[ 5 ] ) ) throw new ApiException( Status.TRANSFER_SHORTAGE_ADMIT );
+			return OpenZone( _user, row, zone );
+		}
+
+		private Dictionary<string, object> NorikaeFriendAsk( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			int zone;
+			string[] row = PointChangeRow( _req, out zone );
+			CheckTransfer( _user, row, zone );
+			if( _user.m_NorikaeAskedToday.Contains( zone ) ) throw new ApiException( Status.TRANSFER_ALREADY_REQUEST_TODAY );
+			_user.m_NorikaeAskedToday.Add( zone );
+			if( _user.m_NorikaeAgree.ContainsKey( zone ) == false ) _user.m_NorikaeAgree[ zone ] = new HashSet<string>();
+			return Reply();
+		}
+
+		// Agrees to the asks of the users linked to the accounts sent (the three arrays go together).
+		private Dictionary<string, object> NorikaeFriendAgree( ApiRequest _req, UserState _user )
+		{
+			List<string> worlds = _req.GetAll( "sel_worldid[]" );
+			List<string> zones = _req.GetAll( "sel_zoneid[]" );
+			List<string> friends = _req.GetAll( "sel_friendfb[]" );
+			if( worlds.Count == 0 || worlds.Count != zones.Count || zones.Count != friends.Count ) throw new ApiException( Status.FRIEND_ARG_ERROR );
+			for( int i = 0; i < friends.Count; i++ ){
+				string id;
+				if( friends[ i ] == "0" || m_Store.m_FbLinks.TryGetValue( friends[ i ], out id ) == false ) continue;
+				HashSet<string> agree;
+				if( m_Store.m_Users[ id ].m_NorikaeAgree.TryGetValue( MasterData.I( zones[ i ] ), out agree ) == false ) continue;
+				if( _user.m_FbAccount.Length == 0 ) throw new ApiException( Status.FB_UNREGISTER );
+				if( agree.Add( _user.m_FbAccount ) == false ) throw new ApiException( Status.TRANSFER_ALREADY_ADMIT );
+			}
+			return Reply();
+		}
+
+		private Dictionary<string, object> NorikaeAsk( ApiRequest _req, UserState _user )
+		{
+			FbAccount( _req );
+			Dictionary<string, object> reply = Reply();
+			reply[ "Ask_info" ] = new List<object>();
+			return reply;
+		}
+
+		//------------------------------------
+		// collection
+		//------------------------------------
+		/// <summary>
+		/// The series whose items the user all holds and whose reward is not taken yet.
+		/// </summary>
+		private List<int> CompleteSeries( UserState _user )
+		{
+			List<int> list = new List<int>();
+			List<string[]> items = m_Data.CollectionItems();
+			foreach( string[] s in m_Data.CollectionSeries() ){
+				int id = MasterData.Sym( s[ 0 ], "CS_" );
+				if( s[ 6 ] != "1" || _user.m_ClctSeriesGot.Contains( id ) ) continue;
+				if( SeriesComplete( _user, s[ 0 ], items ) ) list.Add( id );
+			}
+			return list;
+		}
+
+		private static bool SeriesComplete( UserState _user, string _seriesId, List<string[]> _items )
+		{
+			bool any = false;
+			foreach( string[] item in _items ){
+				if( item[ 3 ] != _seriesId ) continue;
+				any = true;
+				int num;
+				_user.m_Clct.TryGetValue( MasterData.Sym( item[ 0 ], "CI_" ), out num );
+				if( num <= 0 ) return false;
+			}
+			return any;
+		}
+
+		private Dictionary<string, object> Collection( ApiRequest _req, UserState _user )
+		{
+			List<object> series = new List<object>();
+			foreach( string[] s in m_Data.CollectionSeries() ){
+				int id = MasterData.Sym( s[ 0 ], "CS_" );
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "clctseriese_id" ]		= id;
+				rec[ "compaward_get_flag" ]	= _user.m_ClctSeriesGot.Contains( id ) ? 1 : 0;
+				series.Add( rec );
+			}
+			Dictionary<string, object> reply = Reply();
+			reply[ "Item_info" ]	= ClctList( _user, true );
+			reply[ "Seriese_info" ]	= series;
+			return reply;
+		}
+
+		// Takes the reward of each finished series sent.
+		private Dictionary<string, object> CollectionKakunin( ApiRequest _req, UserState _user )
+		{
+			List<string> ids = _req.GetAll( "sel_clctserieseid[]" );
+			if( ids.Count == 0 ) throw new ApiException( Status.COLLECT_SERIES_ARG_ERROR );
+			List<string[]> items = m_Data.CollectionItems();
+			List<string[]> series = new List<string[]>();
+			foreach( string text in ids ){
+				int id = MasterData.I( text );
+				string[] s = m_Data.CollectionSeries().Find( r => MasterData.Sym( r[ 0 ], "CS_" ) == id );
+				if( s == null || s[ 6 ] != "1" ) throw new ApiException( Status.COLLECT_SERIES_INVALID );
+				if( _user.m_ClctSeriesGot.Contains( id ) ) throw new ApiException( Status.COLLECT_SERIES_COMP_GET );
+				if( SeriesComplete( _user, s[ 0 ], items ) == false ) throw new ApiException( Status.COLLECT_SERIES_NOTCOMP );
+				series.Add( s );
+			}
+			List<object> comp = new List<object>();
+			foreach( string[] s in series ){
+				int id = MasterData.Sym( s[ 0 ], "CS_" );
+				_user.m_ClctSeriesGot.Add( id );
+				Grant( _user, AwardToPresent( MasterData.Sym( s[ 3 ], "PC_" ) ), TailNumber( s[ 4 ] ), MasterData.I( s[ 5 ] ) );
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "clctseriese_id" ] = id;
+				comp.Add( rec );
+			}
+			Dictionary<string, object> reply = Reply();
+			reply[ "Comp_info" ] = comp;
+			return reply;
+		}
+	}
+}

@@ -1,0 +1,348 @@
+// Stand-in for the Unity engine: Animation, Animator and animation data; clips hold their settings and play as already finished.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Default = 0,
+		Loop = 2,
+	}
+
+	/// <summary>
+	/// A clip asset; nothing is animated.
+	/// </summary>
+	public class AnimationClip : Object
+	{
+	}
+
+	/// <summary>
+	/// The play settings of one clip in an Animation.
+	/// </summary>
+	public class AnimationState
+	{
+		internal string m_Name;
+		internal AnimationClip m_Clip;
+
+		public WrapMode wrapMode;
+		public float speed = 1f;
+		public float time;
+	}
+
+	/// <summary>
+	/// Legacy animation player: keeps its clips and their states; playing ends at once, so isPlaying is false.
+	/// </summary>
+	public class Animation : Behaviour, IEnumerable
+	{
+		private List<AnimationState> m_States = new List<AnimationState>();
+
+		public AnimationState this[string name]
+		{
+			get { return GetState( name, false ); }
+		}
+
+		private AnimationState GetState( string name, bool create )
+		{
+			foreach( AnimationState s in m_States ) {
+				if( s.m_Name == name ) {
+					return s;
+				}
+			}
+			if( !create ) {
+				return null;
+			}
+			AnimationState state = new AnimationState();
+			state.m_Name = name;
+			m_States.Add( state );
+			return state;
+		}
+
+		public void AddClip( AnimationClip clip, string newName )
+		{
+			AnimationState state = GetState( newName, true );
+			state.m_Clip = clip;
+		}
+
+		public bool isPlaying
+		{
+			get { return false; }
+		}
+
+		public bool IsPlaying( string name )
+		{
+			return false;
+		}
+
+		public bool Play()
+		{
+			return m_States.Count > 0;
+		}
+
+		/// <summary>Plays the named clip: it reports finished at once (its time at the end).</summary>
+		public bool Play( string animation )
+		{
+			AnimationState state = GetState( animation, false );
+			return state != null;
+		}
+
+		public AnimationState PlayQueued( string animation )
+		{
+			AnimationState state = GetState( animation, false );
+			if( state != null ) {
+				Play( animation );
+			}
+			return state;
+		}
+
+		public void Stop()
+		{
+		}
+
+		public void Rewind()
+		{
+			foreach( AnimationState s in m_States ) {
+				s.time = 0f;
+			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return m_States.ToArray().GetEnumerator();
+		}
+	}
+
+	/// <summary>
+	/// The state an Animator reports: its full path hash and how far it has run (1 = one pass done).
+	/// </summary>
+	public struct AnimatorStateInfo
+	{
+		private int m_FullPathHash;
+		private float m_NormalizedTime;
+
+		internal AnimatorStateInfo( int fullPathHash, float normalizedTime )
+		{
+			m_FullPathHash = fullPathHash;
+			m_NormalizedTime = normalizedTime;
+		}
+
+		public int fullPathHash
+		{
+			get { return m_FullPathHash; }
+		}
+
+		public float normalizedTime
+		{
+			get { return m_NormalizedTime; }
+		}
+	}
+
+	/// <summary>
+	/// Stands in for the animator controller asset, which the host provides: the state an integer parameter's
+	/// value leads to, with the state's length in seconds, and the state it starts in.
+	/// </summary>
+	public class RuntimeAnimatorController : Object
+	{
+		internal class State
+		{
+			public string m_Parameter;
+			public int m_Value;
+			public string m_FullPath;
+			public float m_Length;
+		}
+
+		internal State m_Default = new State { m_FullPath = "", m_Length = 0f };
+		internal List<State> m_States = new List<State>();
+
+		/// <summary>The state before any parameter leads elsewhere, e.g. "Base Layer.Empty".</summary>
+		public void SetDefaultState( string fullPath, float length )
+		{
+			m_Default = new State { m_FullPath = fullPath, m_Length = length };
+		}
+
+		/// <summary>While the integer parameter has this value the animator is in the state at fullPath.</summary>
+		public void AddState( string parameter, int value, string fullPath, float length )
+		{
+			m_States.Add( new State { m_Parameter = parameter, m_Value = value, m_FullPath = fullPath, m_Length = length } );
+		}
+
+		internal State StateFor( Dictionary<string, int> ints )
+		{
+			foreach( State state in m_States ) {
+				int value;
+				if( ints.TryGetValue( state.m_Parameter, out value ) && value == state.m_Value ) {
+					return state;
+				}
+			}
+			return m_Default;
+		}
+	}
+
+	/// <summary>
+	/// Mecanim animator: keeps its parameters and speed. Without a controller it is in a state of hash 0 that is
+	/// always finished (normalizedTime 1). With one, it is in the state the parameters lead to, and normalizedTime
+	/// is the game time spent there over the state's length (a state of no length is over at once).
+	/// </summary>
+	public class Animator : Behaviour
+	{
+		private Dictionary<string, int> m_Ints = new Dictionary<string, int>();
+		private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+		private RuntimeAnimatorController m_Controller;
+		private RuntimeAnimatorController.State m_State;
+		private float m_EnteredAt;
+
+		public float speed { get; set; } = 1f;
+
+		public RuntimeAnimatorController runtimeAnimatorController
+		{
+			get { return m_Controller; }
+			set
+			{
+				m_Controller = value;
+				m_State = null;
+				UpdateState();
+			}
+		}
+
+		/// <summary>A stable hash of the name.</summary>
+		public static int StringToHash( string name )
+		{
+			unchecked {
+				int h = (int)2166136261;
+				foreach( char c in name ?? "" ) {
+					h = ( h ^ c ) * 16777619;
+				}
+				return h;
+			}
+		}
+
+		/// <summary>Moves to the state the parameters lead to; the time there starts when the state changes.</summary>
+		private void UpdateState()
+		{
+			if( m_Controller == null ) {
+				m_State = null;
+				return;
+			}
+			RuntimeAnimatorController.State state = m_Controller.StateFor( m_Ints );
+			if( state != m_State ) {
+				m_State = state;
+				m_EnteredAt = Time.time;
+			}
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo( int layerIndex )
+		{
+			if( m_Controller == null ) {
+				return new AnimatorStateInfo( 0, 1f );
+			}
+			UpdateState();
+			float normalizedTime = m_State.m_Length > 0f ? ( Time.time - m_EnteredAt ) / m_State.m_Length : float.MaxValue;
+			return new AnimatorStateInfo( StringToHash( m_State.m_FullPath ), normalizedTime );
+		}
+
+		public void SetInteger( string name, int value )
+		{
+			m_Ints[name] = value;
+			UpdateState();
+		}
+
+		public int GetInteger( string name )
+		{
+			int value;
+			return m_Ints.TryGetValue( name, out value ) ? value : 0;
+		}
+
+		public void SetBool( string name, bool value )
+		{
+			m_Bools[name] = value;
+		}
+
+		/// <summary>Puts the current state at that point of its run.</summary>
+		public void ForceStateNormalizedTime( float normalizedTime )
+		{
+			UpdateState();
+			if( m_State != null ) {
+				m_EnteredAt = Time.time - normalizedTime * m_State.m_Length;
+			}
+		}
+
+		/// <summary>Back to the default state with the parameters cleared.</summary>
+		public void Rebind()
+		{
+			m_Ints.Clear();
+			m_Bools.Clear();
+			m_State = null;
+			UpdateState();
+		}
+	}
+
+	/// <summary>
+	/// One key of an AnimationCurve.
+	/// </summary>
+	[Serializable]
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+
+		public Keyframe( float time, float value )
+		{
+			this.time = time;
+			this.value = value;
+		}
+	}
+
+	/// <summary>
+	/// A curve through keys, evaluated linearly between them and flat outside.
+	/// </summary>
+	[Serializable]
+	public class AnimationCurve
+	{
+		private Keyframe[] m_Keys;
+
+		public AnimationCurve( params Keyframe[] keys )
+		{
+			this.keys = keys;
+		}
+
+		public AnimationCurve()
+		{
+			m_Keys = new Keyframe[0];
+		}
+
+		public Keyframe[] keys
+		{
+			get { return (Keyframe[])m_Keys.Clone(); }
+			set
+			{
+				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+				Array.Sort( m_Keys, ( a, b ) => a.time.CompareTo( b.time ) );
+			}
+		}
+
+		public int length
+		{
+			get { return m_Keys.Length; }
+		}
+
+		public float Evaluate( float time )
+		{
+			if( m_Keys.Length == 0 ) {
+				return 0f;
+			}
+			if( time <= m_Keys[0].time ) {
+				return m_Keys[0].value;
+			}
+			for( int i = 1; i < m_Keys.Length; i++ ) {
+				if( time <= m_Keys[i].time ) {
+					Keyframe a = m_Keys[i - 1];
+					Keyframe b = m_Keys[i];
+					float span = b.time - a.time;
+					return span <= 0f ? b.value : a.value + ( b.value - a.value ) * ( time - a.time ) / span;
+				}
+			}
+			return m_Keys[m_Keys.Length - 1].value;
+		}
+	}
+}
