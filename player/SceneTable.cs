@@ -26,13 +26,21 @@ namespace Player
 		{
 			Install();
 			if( scene != "Boot" && scene != "InitSetting" ) {
-				PlacePersistent();
-				Object.Instantiate( Resources.Load( FADE_MANAGER_PATH ), Vector3.zero, Quaternion.identity );
-				AppData.Setup();
-				AppSave.Setup();
-				AppSave.Doc.Load();
+				PlaceAfterInitSetting();
 			}
 			EngineLoop.LoadScene( scene );
+		}
+
+		/// <summary>
+		/// What InitSetting leaves behind: the persistent managers, the FadeManager copy, AppData and AppSave set up.
+		/// </summary>
+		public static void PlaceAfterInitSetting()
+		{
+			PlacePersistent();
+			Object.Instantiate( Resources.Load( FADE_MANAGER_PATH ), Vector3.zero, Quaternion.identity );
+			AppData.Setup();
+			AppSave.Setup();
+			AppSave.Doc.Load();
 		}
 
 		public static void Place( string scene )

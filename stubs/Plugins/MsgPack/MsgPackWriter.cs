@@ -139,16 +139,6 @@ namespace MsgPack
 			m_Stream.Write(m_Buffer, 0, 9);
 		}
 
-		/// <summary>
-		/// UTF-8 text in the shortest str format.
-		/// </summary>
-		public void Write(string x)
-		{
-			byte[] bytes = Encoding.UTF8.GetBytes(x);
-			WriteHeader(bytes.Length, 0xa0, 32, 0xd9, 0xda, 0xdb);
-			m_Stream.Write(bytes, 0, bytes.Length);
-		}
-
 		public void WriteArrayHeader(int count)
 		{
 			WriteHeader(count, 0x90, 16, 0, 0xdc, 0xdd);

@@ -1,0 +1,62 @@
+// Steps the tests share: the objects the first scenes leave behind, a request through NetWorkHelper, a new user.
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public static class GameSteps
+	{
+		/// <summary>
+		/// The persistent managers of InitSetting and the objects GameTitle makes when they are missing.
+		/// </summary>
+		public static void Managers()
+		{
+			Player.SceneTable.Install();
+			Player.SceneTable.PlaceAfterInitSetting();
+			new GameObject( "TsvManager" ).AddComponent<TsvManager>();
+			new GameObject( "SysPopManager" ).AddComponent<SysPopManager>();
+			new GameObject( "TipsManager" ).AddComponent<TipsManager>();
+			new GameObject( "AppBackupSave" ).AddComponent<AppBackupSave>();
+			new GameObject( "GameSave" ).AddComponent<GameSave>();
+			new GameObject( "DailyChallengeSave" ).AddComponent<DailyChallengeSave>();
+			EngineLoop.Frame();
+		}
+
+		/// <summary>
+		/// Sends one request as the scripts do and runs frames until it is done.
+		/// </summary>
+		public static T Connect<T>( Action<T> _connect ) where T : NetWorkBase
+		{
+			T nw = SingletonMonoBehaviour<NetWorkHelper>.Instance.GetNWClass<T>();
+			_connect( nw );
+			Assert.True( EngineLoop.RunUntil( () => nw.isDone(), 600 ), typeof( T ).Name + " did not finish" );
+			return nw;
+		}
+
+		/// <summary>
+		/// Registers a new user on the server stand-in and keeps its id in AppSave, as WinNewGame does.
+		/// </summary>
+		public static string NewUser()
+		{
+			NWUserCreate nw = Connect<NWUserCreate>( n => n.Connect() );
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );
+			string userid = nw.GetRespons.UserID;
+			AppSave.Doc.SetUserId( userid );
+			AppSave.Doc.Save();
+			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserCreate>();
+			return userid;
+		}
+
+		/// <summary>
+		/// The title's table download (GameTitle.procGameStart_DL), run until every table is loaded.
+		/// </summary>
+		public static void Tables()
+		{
+			TsvManager.Instance.SetupRequest();
+			TsvManager.Instance.RequestTitle();
+			Assert.True( EngineLoop.RunUntil( () => TsvManager.Instance.GetCntNotLoad() == 0, 3000 ) );
+			Assert.False( TsvManager.Instance.IsError() );
+		}
+	}
+}
