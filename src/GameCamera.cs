@@ -85,7 +85,7 @@ public class GameCamera : MonoBehaviour
         // lookと重なった場合の特異点を回避（目視カメラ側）
         if (cam.transform.position == Look)
         {
-            cam.transform.position += new Vector3(0f, 0f, 0.05f);
+            cam.transform.AddPositionZ(0.05f);
         }
 
         Vector3 To;
