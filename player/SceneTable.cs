@@ -57,6 +57,9 @@ namespace Player
 				Root<SceneAuMarketAuth>( "SceneAuMarketAuth" );
 				break;
 			case "GameTitle":
+				// The shop manager's first coin refresh can end here, and it writes to MenuDataUser.
+				Root<MenuDataManager>( "MenuDataManager" );
+				Root<WebViewScene>( "WebViewScene" );
 				Root<GameTitle>( "GameTitle" );
 				break;
 			case "Prologue":
@@ -65,10 +68,14 @@ namespace Player
 			case "GameHome":
 				Root<MenuDataManager>( "MenuDataManager" );
 				Root<NendBannerManager>( "NendBannerManager" );
+				Root<WebViewScene>( "WebViewScene" );
 				Root<GameHome>( "GameHome" );
 				break;
 			case "GameMain":
 				Root<EffectManager>( "EffectManager" );
+				Root<MenuDataManager>( "MenuDataManager" );
+				Root<LobiRecWrapper>( "LobiRecWrap" );
+				Root<Camera>( "Main Camera" );
 				GameObject main = new GameObject( "GameMain" );
 				main.AddComponent<GameMainData>();
 				main.AddComponent<GameMain>();
@@ -77,6 +84,7 @@ namespace Player
 				Root<ItemPowerUp>( "ItemPowerUp" );
 				break;
 			case "Maintenance":
+				Root<WebViewScene>( "WebViewScene" );
 				Root<Maintenance>( "Maintenance" );
 				break;
 			case "VersionUp":
@@ -129,9 +137,10 @@ namespace Player
 			Root<AssetBundleManager>( "AssetBundleManager" );
 			Root<FiveManager>( "FiveManager" );
 			Root<FrontManager>( "FrontManager" );
-			Root<IABBindFenbeNo>( "IABBindFenbeNo" );
+			// The receipt stores sit on the binders, which keep their objects across scenes.
+			Root<IABBindFenbeNo>( "IABBindFenbeNo" ).gameObject.AddComponent<IABVault>();
 			Root<AuMarketEventManager>( "AuMarketEventManager" );
-			Root<AuMarketBindFenbeNo>( "AuMarketBindFenbeNo" );
+			Root<AuMarketBindFenbeNo>( "AuMarketBindFenbeNo" ).gameObject.AddComponent<AuVault>();
 			Root<mngShopEvent>( "mngShopEvent" );
 		}
 
@@ -153,7 +162,13 @@ namespace Player
 			GameObject back = Child( uiRoot, "PanelBack" );
 			back.AddComponent<UIPanel>();
 			Child( back, "Fadeback" ).AddComponent<UISprite>();
-			Child( Child( uiRoot, "PanelFore" ), "SysPop" ).AddComponent<SysPop>();
+			GameObject sysPop = Child( Child( uiRoot, "PanelFore" ), "SysPop" );
+			sysPop.AddComponent<SysPop>();
+			GameObject popBase = Child( sysPop, "base" );
+			Child( popBase, "mes" ).AddComponent<UILabel>();
+			foreach( string button in new string[] { "close", "retry", "yes", "no", "retryclose_close", "retryclose_retry" } ) {
+				Child( popBase, button );
+			}
 			GameObject tipsPop = Child( Child( uiRoot, "PanelTips" ), "TipsPop" );
 			tipsPop.AddComponent<TipsDisp>();
 			Child( Child( tipsPop, "Tips" ), "TipsLabel" ).AddComponent<UILabel>();

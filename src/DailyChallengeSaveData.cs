@@ -71,6 +71,13 @@ public class DailyChallengeSaveData : SaveDataBase {
 		LoadInt(byteArr, out m_Record.Gold);
 		LoadInt(byteArr, out m_Record.Collection);
 		LoadInt(byteArr, out m_Record.Avatar_Change);
+		LoadInt(byteArr, out m_Record.SecurityCode);
+
+		// バージョン、セキュリティコードチェック
+		if(!m_Record.IsVersionMatch() || !m_Record.IsSecurityCodeMatch()) {
+			DebugCommon.LogWarning("DailyChallengeSaveData:Version or SecurityCode mismatch! -> save data drop & remake.");
+			Clear();
+		}
 
 	}
 	public int Version {

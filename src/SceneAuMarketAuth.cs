@@ -286,6 +286,10 @@ public class SceneAuMarketAuth : MonoBehaviour
 			textid = TextUtility.ID.ALML_APPLICATION_ERROR;
 			m_popType = PopType.RETRY_CLOSE;
 			break;
+		// 認証エラー等: the refusal is shown and the app quits
+		default:
+			yield return StartCoroutine( showErrorMsg() );
+			yield break;
 		}
 		if ( m_popType != PopType.NONE )
 		{

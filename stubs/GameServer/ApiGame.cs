@@ -114,7 +114,9 @@ namespace GameServer
 			int level = Level( _req.GetInt( "sel_level", 0 ) );
 			int stageNum = MasterData.I( row[ 20 + level ] );
 			if( stage < 1 || stage > stageNum ) throw new ApiException( Status.STAGE_INVALID );
-			if( stage > 1 && ( _user.m_GotoArea != area || _user.m_GotoStage != stage - 1 || _user.m_GotoStageClear == false ) ){
+			// The started stage may be sent again: the client reloads it for a retry or a continue.
+			bool again = ( _user.m_GotoArea == area && _user.m_GotoStage == stage && _user.m_GotoStageClear == false );
+			if( stage > 1 && again == false && ( _user.m_GotoArea != area || _user.m_GotoStage != stage - 1 || _user.m_GotoStageClear == false ) ){
 				throw new ApiException( Status.STAGE_NOTRELASE );
 			}
 

@@ -20,7 +20,7 @@ namespace GameServer
 
 		private const int NICKNAME_MAX			= 12;
 		private const int GOLD_PER_TICKET		= 100;
-		private const int JEWEL_TICKET_FULL		= 5;
+		private const int JEWEL_TICKETS			= 5;	// the jewels a recovery costs, and the tickets it gives
 		private const int MOVE_CODE_DAYS		= 7;
 		private const int MOVE_AGAIN_DAYS		= 14;
 
@@ -104,6 +104,11 @@ namespace GameServer
 			string id = LastUserId( _req );
 			UserState user = m_Store.Create( id );
 			if( user.m_MovedOut ) throw new ApiException( Status.USER_NOTUSE );
+			// Every item of the table is held from the start, at level 1 (the home reads the level of I_11).
+			foreach( string[] row in m_Data.Rows( "app/csvdata/Item", 1 ) ){
+				UserState.ItemState item = user.Item( TailNumber( row[ 0 ] ) );
+				if( item.m_Level == 0 ) item.m_Level = 1;
+			}
 			return Reply();
 		}
 
@@ -137,7 +142,7 @@ namespace GameServer
 
 			Dictionary<string, object> reply = Reply();
 			reply[ "Move_code" ]	= code;
-			reply[ "Expire_date" ]	= TimeText( mc.m_Expire );
+			reply[ "Expire_date" ]	= mc.m_Expire.ToString( "yyyy-MM-dd" );
 			return reply;
 		}
 
@@ -185,7 +190,7 @@ namespace GameServer
 		private Dictionary<string, object> UserDataHome( ApiRequest _req, UserState _user )
 		{
 			string[] kpi = { "sel_ad_icon", "sel_ad_banner", "sel_share_fb", "sel_share_tw", "sel_share_line" };
-			for( int i = 0; i < kpi.Length; i++ ) _user.m_Share[ i ] += Math.Max( 0, _req.GetInt( kpi[ i ], 0 ) );
+			for( int i = 0; i < kpi.Length; i++ ) _user.m_Share[ i ] = Math.Max( _user.m_Share[ i ], _req.GetInt( kpi[ i ], 0 ) );	// the client sends its running totals
 
 			DateTime now = DateTime.Now;
 			Dictionary<string, object> u = new Dictionary<string, object>();
@@ -470,11 +475,12 @@ namespace GameServer
 			return reply;
 		}
 
+		// Five jewels give five tickets, past the maximum too (WinTicket adds the same five).
 		private Dictionary<string, object> TicketRecoverySeishunCoin( ApiRequest _req, UserState _user )
 		{
 			if( _user.m_Ticket >= UserState.TICKET_MAX ) throw new ApiException( Status.TICKET_MAXOVER );
-			if( _user.SpendJewel( JEWEL_TICKET_FULL ) == false ) throw new ApiException( Status.JEWEL_SHORTAGE );
-			_user.m_Ticket = UserState.TICKET_MAX;
+			if( _user.SpendJewel( JEWEL_TICKETS ) == false ) throw new ApiException( Status.JEWEL_SHORTAGE );
+			_user.m_Ticket += JEWEL_TICKETS;
 			_user.m_TicketBase = DateTime.Now;
 			return Reply();
 		}

@@ -149,6 +149,7 @@ namespace UnityEngine
 			}
 			Component c = (Component)Activator.CreateInstance( componentType, true );
 			c.m_GameObject = this;
+			ObjectCopier.FillEmptyCollections( c );
 			m_Components.Add( c );
 			MonoBehaviour mb = c as MonoBehaviour;
 			if( !ReferenceEquals( mb, null ) ) {

@@ -134,6 +134,39 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>What the engine's serializer gives a new component of the game's scripts: an empty list or array
+		/// in each kept list or array field that is still null, and a new instance in each kept field of a serializable
+		/// class that is still null, whose own kept fields are filled the same way.</summary>
+		internal static void FillEmptyCollections( Component c )
+		{
+			FillEmptyFields( c, 0 );
+		}
+
+		private static void FillEmptyFields( object obj, int depth )
+		{
+			for( Type t = obj.GetType(); t != null && !IsStandIn( t ); t = t.BaseType ) {
+				foreach( FieldInfo f in t.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) ) {
+					if( f.IsInitOnly || !IsKept( f ) || f.GetValue( obj ) != null ) {
+						continue;
+					}
+					if( f.FieldType.IsArray ) {
+						f.SetValue( obj, Array.CreateInstance( f.FieldType.GetElementType(), 0 ) );
+					} else if( f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof( List<> ) ) {
+						f.SetValue( obj, Activator.CreateInstance( f.FieldType ) );
+					} else if( f.FieldType.IsClass && f.FieldType != typeof( string ) && !typeof( Object ).IsAssignableFrom( f.FieldType ) && depth < MAX_DEPTH ) {
+						object instance;
+						try {
+							instance = Activator.CreateInstance( f.FieldType, true );
+						} catch( MissingMethodException ) {
+							instance = RuntimeHelpers.GetUninitializedObject( f.FieldType );
+						}
+						FillEmptyFields( instance, depth + 1 );
+						f.SetValue( obj, instance );
+					}
+				}
+			}
+		}
+
 		/// <summary>A field of the game's scripts that the engine keeps: public or [SerializeField], not [NonSerialized],
 		/// of a type it can keep.</summary>
 		private static bool IsKept( FieldInfo f )

@@ -205,11 +205,16 @@ namespace UnityEngine
 			return m_Children[index];
 		}
 
-		/// <summary>A descendant by path of child names, "a/b" being child b of child a.</summary>
+		/// <summary>A descendant by path of child names, "a/b" being child b of child a; a path starting with "/" starts
+		/// at the scene's root objects, as GameObject.Find does.</summary>
 		public Transform Find( string name )
 		{
 			if( name == null ) {
 				return null;
+			}
+			if( name.StartsWith( "/" ) ) {
+				GameObject found = GameObject.Find( name );
+				return found == null ? null : found.transform;
 			}
 			Transform t = this;
 			foreach( string part in name.Split( '/' ) ) {

@@ -1,0 +1,311 @@
+// J13–J22, J30: the home scene's load and the home screens' jobs, through the scripts their buttons call.
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class HomeTests
+	{
+		//------------------------------------
+		// J13, J14, J15: the GameHome scene
+		//------------------------------------
+		[Fact]
+		public void EnteringHomeFillsTheMenuDataFromTheServer()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameSteps.Tables();
+				DailyChallengeSave.Instance.GetData.Nakama_lineSet( 0, 1 );
+				LoadHome();
+
+				MenuDataUser user = Data<MenuDataUser>();
+				Assert.Equal( 1000, user.Gold() );
+				Assert.Equal( 10, user.SeishunCoin() );
+				Assert.Equal( 5, user.Ticket_Now() );
+				Assert.Equal( 5, user.Ticket_Max() );
+				Assert.Equal( 1, user.AvatarHead() );
+				Assert.Equal( 1, Data<MenuDataItem>().FindData( 11 ).Lv );
+				Assert.Equal( 3, Data<MenuDataSeishunBall>().Num( 2 ) );
+				Assert.Equal( 1, Data<MenuDataWorld>().NewArea( 1 ) );
+				Assert.NotEmpty( Data<MenuDataTelop>().GetDataAll() );
+				// The first home of the day clears the daily challenge counts.
+				Assert.Equal( 0, DailyChallengeSave.Instance.GetData.Nakama_lineGet( 0 ) );
+			}
+		}
+
+		[Fact]
+		public void TheFirstHomeOfTheDayGivesTheLoginBonusOnce()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameSteps.Tables();
+				LoadHome();
+
+				MenuDataLoginBonus bonus = Data<MenuDataLoginBonus>();
+				Assert.NotNull( bonus.AwardResult() );
+				Assert.True( bonus.IsLoginBonus() );
+				Assert.False( Data<MenuDataUser>().IsDaily() );
+
+				// The server has taken note: the next home data says the bonus is done, with its gold given.
+				Reload();
+				Assert.True( Data<MenuDataUser>().IsDaily() );
+				Assert.True( Data<MenuDataUser>().Gold() > 1000 );
+			}
+		}
+
+		//------------------------------------
+		// J17: starting an area
+		//------------------------------------
+		[Fact]
+		public void StartingTheFirstAreaSavesANewGameAndGoesToThePrologue()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				GHData.Doc.AreaSet( "area_0001" );
+				GHData.Doc.AreaLevelSet( 0 );
+				GHData.Doc.StageSet( "map_0001_01" );
+				MenuWorldMap map = Screen<MenuWorldMap>();
+
+				map.GameStart();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 300 ) );
+
+				// What the save file holds: read it back.
+				GameSave.Instance.GetData.Clear();
+				GameSave.Instance.RequestLoad();
+				Assert.True( EngineLoop.RunUntil( () => GameSave.Instance.IsDoneLoad, 100 ) );
+				Assert.Equal( GameSaveData.GameStateE.GameStart, GameSave.Instance.GetData.GameState );
+				Assert.Equal( 1, GameSave.Instance.GetData.AreaID );
+				Assert.Equal( 1, GameSave.Instance.GetData.StageID );
+				Assert.True( AppSave.Doc.GetSettingMove() );
+			}
+		}
+
+		[Fact]
+		public void StartingAnAreaWithNoTicketLeftOpensTheTicketWindow()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				// Five runs of the first area started and given up use the five tickets.
+				for( int i = 0; i < 5; i++ ) {
+					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) ).GetErrorStatus() );
+					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameReset>( n => n.Connect( 1 ) ).GetErrorStatus() );
+					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
+					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
+				}
+				Reload();
+				Assert.Equal( 0, Data<MenuDataUser>().Ticket_Now() );
+				bool ticket = false, start = false;
+				GHData.Doc.AreaSet( "area_0001" );
+				WinAreaDetail detail = Screen<WinAreaDetail>( w => {
+					w.OpenWinTicket = delegate { ticket = true; };
+					w.GameStart = delegate { start = true; };
+				} );
+
+				detail.OnTapStageStart();
+				Assert.True( ticket );
+				Assert.False( start );
+			}
+		}
+
+		//------------------------------------
+		// J19: ranking
+		//------------------------------------
+		[Fact]
+		public void LinkingFacebookFromTheRankingIsRefusedWithoutSignIn()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				FacebookManager.Instance.Init();
+				GHData.Doc.AreaSet( "area_0001" );
+				// The ranking sits on the area window, and closes itself when that window is gone.
+				Screen<WinAreaDetail>();
+				WinFBRanking ranking = Screen<WinFBRanking>( w => w.Scroll = Child<UIScrollView>( w ) );
+
+				ranking.OnTapFbLink();
+				AssertPopup( TextUtility.ID.FB_CANCELED );
+				Assert.False( AppData.Doc.IsFbLink() );
+			}
+		}
+
+		//------------------------------------
+		// J20: events
+		//------------------------------------
+		[Fact]
+		public void OpeningEventsWhenNoneIsOnSaysSo()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				Global().OnTapEvent();
+				AssertPopup( TextUtility.ID.EVENT_OPEN_NONE );
+				Assert.Empty( Data<MenuDataEvent>().GetDataAll( true ) );
+			}
+		}
+
+		//------------------------------------
+		// J21: collection
+		//------------------------------------
+		[Fact]
+		public void OpeningTheCollectionListsItsSeriesAndItems()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				Global().OnTapCollection();
+
+				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataClctList>().GetDataAll().Count > 0, 300 ) );
+				Assert.Equal( 0, Data<MenuDataClctList>().CompFlag( 1 ) );
+				Assert.Equal( 3, Data<MenuDataClctItem>().GetDataAll().Count );
+				Assert.Equal( 0, Data<MenuDataClctItem>().Num( 1 ) );
+			}
+		}
+
+		//------------------------------------
+		// J22: message box
+		//------------------------------------
+		[Fact]
+		public void TakingAPresentFromTheMessageBoxGivesItAndRemovesTheMessage()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				// A present arrives: the gift code of the campaign in the server's data.
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWCampaignCodeInput>( n => n.Connect( "1", "WELCOME" ) ).GetErrorStatus() );
+				Reload();
+				Assert.Equal( 1, Data<MenuDataUser>().GetData().IsNewMessage );
+
+				Global().OnTapMessageBox();
+				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataMessage>().GetDataAll().Count == 1, 300 ) );
+				MenuDataMessage.Message message = Data<MenuDataMessage>().GetDataAll()[0];
+				Assert.Equal( NWMessageList.PresentType.GOLD, message.Type );
+
+				GHData.Doc.MessageSet( message.ID );
+				Screen<ListMessageBox>( w => w.Scroll = Child<UIScrollView>( w ) ).OnTapPlate();
+				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 1500, 300 ) );
+				Assert.Equal( 0, Data<MenuDataUser>().GetData().IsNewMessage );
+
+				Reload();
+				Assert.Equal( 1500, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 0, Data<MenuDataUser>().GetData().IsNewMessage );
+			}
+		}
+
+		//------------------------------------
+		// J30: challenges
+		//------------------------------------
+		[Fact]
+		public void ADailyChallengeCountedInTheSaveCanBeClaimed()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				// A stage counted a line of friends in the daily save (as GameSubBase does).
+				DailyChallengeSave.Instance.GetData.Nakama_lineSet( 0, 1 );
+				Global().OnTapChallenge();
+				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataChallenge>().IsDailyChallengeComp(), 300 ) );
+
+				Screen<ListChallenge>().OnTapPlate( 101 );
+				Assert.True( EngineLoop.RunUntil( () => GHData.Doc.IsCommonReward, 300 ) );
+				Assert.Equal( MenuDataChallenge.State.COMPREWARD, Data<MenuDataChallenge>().FindData( 101 ).State );
+				Assert.False( Data<MenuDataChallenge>().IsDailyChallengeComp() );
+
+				Reload();
+				Assert.Equal( 1100, Data<MenuDataUser>().Gold() );
+			}
+		}
+
+		//------------------------------------
+		// steps
+		//------------------------------------
+		/// <summary>
+		/// Enters the GameHome scene as the title does. The scene's inspector fields that the editor
+		/// fills (the banner, the header/footer menu, the world map) are plain objects here.
+		/// </summary>
+		internal static void LoadHome()
+		{
+			GHData.Clear();
+			EngineLoop.SceneLoader = name => {
+				Player.SceneTable.Place( name );
+				if( name == "GameHome" ) {
+					GameObject.Find( "NendBannerManager" ).GetComponent<NendBannerManager>().m_NendAdBanner = new GameObject( "NendAdBanner" );
+					GameHome home = GameObject.Find( "GameHome" ).GetComponent<GameHome>();
+					home.m_MenuGlobal = Inactive<MenuGlobal>();
+					home.m_MenuWorldMap = Inactive<MenuWorldMap>();
+				}
+			};
+			SceneManager.Instance.NextScene( "GameHome" );
+			Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "MenuGlobal" ) != null && GameObject.Find( "MenuGlobal" ).activeSelf, 600 ) );
+		}
+
+		/// <summary>
+		/// A new user with the home data: the MenuDataManager the GameHome scene holds, filled as
+		/// GameHomeInit fills it.
+		/// </summary>
+		internal static void Home()
+		{
+			GameSteps.Managers();
+			GameSteps.NewUser();
+			GameSteps.Tables();
+			GHData.Clear();
+			new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
+			Reload();
+		}
+
+		/// <summary>
+		/// get_userdata_home again, into the menu data (what the server holds now).
+		/// </summary>
+		internal static void Reload()
+		{
+			NWUserDataHome nw = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );
+			GHData.Doc.MenuDataSetup( nw );
+			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
+		}
+
+		internal static T Data<T>() where T : MenuDataBase
+		{
+			return SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<T>();
+		}
+
+		/// <summary>
+		/// The header/footer menu with the avatar view it is given in the scene; its prefabs are missing.
+		/// </summary>
+		internal static MenuGlobal Global()
+		{
+			return Screen<MenuGlobal>( g => g.m_MenuAvatar = new GameObject( "MenuAvatar" ).AddComponent<MenuAvatar>() );
+		}
+
+		/// <summary>
+		/// A screen script on a new object: the fields set before it wakes, then one frame (Start).
+		/// </summary>
+		internal static T Screen<T>( Action<T> _set = null ) where T : MonoBehaviour
+		{
+			T screen = Inactive<T>();
+			if( _set != null ) {
+				_set( screen );
+			}
+			screen.gameObject.SetActive( true );
+			EngineLoop.Frame();
+			return screen;
+		}
+
+		internal static T Inactive<T>() where T : MonoBehaviour
+		{
+			GameObject go = new GameObject( typeof( T ).Name );
+			go.SetActive( false );
+			return go.AddComponent<T>();
+		}
+
+		internal static T Child<T>( Component _parent, string _name = null ) where T : Component
+		{
+			GameObject go = new GameObject( _name ?? typeof( T ).Name );
+			go.transform.SetParent( _parent.transform, false );
+			return go.AddComponent<T>();
+		}
+
+		internal static void AssertPopup( TextUtility.ID _id )
+		{
+			Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.IsShow(), 300 ) );
+			Assert.Equal( TextUtility.GetText( _id ), SysPopManager.Instance.m_SysPop.m_mes.text );
+		}
+	}
+}

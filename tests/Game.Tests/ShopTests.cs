@@ -1,0 +1,242 @@
+// J28: the jewel purchase through the shop manager on the billing stand-in, its receipt store and recovery, and
+// the purchase stop; BoxingPacker reading a server reply.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ShopTests
+	{
+		private const string SKU = "jewel_010";
+
+		/// <summary>
+		/// The home's user data (a new user) and the shop manager through its start: products, recovery, coin refresh.
+		/// </summary>
+		private static void ShopReady()
+		{
+			GHData.Clear();
+			new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
+			GameSteps.NewUser();
+			GameSteps.Tables();
+			NWUserDataHome home = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
+			GHData.Doc.MenuDataSetup( home );
+			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
+			Assert.True( EngineLoop.RunUntil( () => Shop.IsShopEnable(), 1000 ) );
+		}
+
+		private static mngShopEvent Shop
+		{
+			get { return SingletonMonoBehaviour<mngShopEvent>.Instance; }
+		}
+
+		private static MenuDataUser User
+		{
+			get { return SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataUser>(); }
+		}
+
+		private static int ServerCharged()
+		{
+			NWSeishunCoinNum nw = GameSteps.Connect<NWSeishunCoinNum>( n => n.Connect() );
+			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWSeishunCoinNum>();
+			return int.Parse( nw.GetRespons.SeishunCoinCharge );
+		}
+
+		private static SysPop Pop
+		{
+			get { return SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop; }
+		}
+
+		/// <summary>
+		/// The shop window as the age check adds it: a list grid and a plate with its shadow.
+		/// </summary>
+		private static WinSeishunCoin CoinWindow()
+		{
+			GameObject plate = new GameObject( "PltSeishunCoin" );
+			Child( Child( plate, "base" ), "BaseShadow" );
+			GameObject go = new GameObject( "WinSeishunCoin" );
+			go.SetActive( false );
+			WinSeishunCoin win = go.AddComponent<WinSeishunCoin>();
+			win.Grid = Child( go, "Grid" ).AddComponent<UIGrid>();
+			win.PlatePrefab = plate;
+			go.SetActive( true );
+			return win;
+		}
+
+		/// <summary>
+		/// The player's taps in the shop window: the first plate (jewel_010), then the buy button.
+		/// </summary>
+		private static void TapBuy()
+		{
+			WinSeishunCoin win = CoinWindow();
+			Assert.True( EngineLoop.RunUntil( () => GHData.Doc.ProductFindAll().Count == 3, 300 ) );
+			win.GetComponentsInChildren<PltSeishunCoin>()[ 0 ].OnTapPlate();
+			Assert.Equal( SKU, GHData.Doc.SCoinBuySelect() );
+			Assert.True( EngineLoop.RunUntil( () => win.gameObject.activeSelf && win.IsEnable(), 300 ) );
+			win.OnTapBuy();
+		}
+
+		/// <summary>
+		/// The paid purchase's receipt once the store sold it and IABVault stored it; the server is told it was issued.
+		/// </summary>
+		private static IABVault.RecoveryQueue.Detail SoldReceipt( TestEnv _env )
+		{
+			Assert.True( EngineLoop.RunUntil( () => IABVault.GetRecoveryQueue().Count > 0, 100 ) );
+			IABVault.RecoveryQueue.Detail detail = IABVault.GetRecoveryQueue().Dequeue();
+			_env.Server.IssueReceipt( detail.m_purchase.OriginalJson );
+			return detail;
+		}
+
+		/// <summary>
+		/// The home's header and footer menu with the object trees its Start looks up, and plain window prefabs.
+		/// </summary>
+		private static MenuGlobal GlobalMenu()
+		{
+			GameObject header = new GameObject( "Headder" );
+			Child( Child( Child( Child( header, "BG_Hedder" ), "Button_Rank" ), "Button_RankBG" ), "SprEx" );
+			GameObject footer = new GameObject( "Footer" );
+			GameObject bg = Child( footer, "BG_Footer" );
+			foreach( string button in new string[] { "Button_Message", "Button_Event", "Button_Shop" } ) {
+				Child( Child( Child( bg, button ), button + "BG" ), "SprEx" );
+			}
+			GameObject go = new GameObject( "MenuGlobal" );
+			go.SetActive( false );
+			MenuGlobal menu = go.AddComponent<MenuGlobal>();
+			menu.m_Header = header;
+			menu.m_Footer = footer;
+			menu.m_PltSaleInfoPrefab = new GameObject( "PltSaleInfo" );
+			menu.m_PltSaleInfoPrefab.AddComponent<PltSaleInfo>();
+			menu.m_PnlWindow = new GameObject( "PnlWindow" );
+			menu.m_WinAgeCheck = new GameObject( "WinAgeCheck" );
+			go.SetActive( true );
+			return menu;
+		}
+
+		private static GameObject Child( GameObject _parent, string _name )
+		{
+			GameObject go = new GameObject( _name );
+			go.transform.SetParent( _parent.transform, false );
+			return go;
+		}
+
+		[Fact]
+		public void BuyingJewelsOnTheStandInStoreEndsCancelledWithNothingPaid()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				ShopReady();
+				int coins = User.SeishunCoin();
+
+				TapBuy();
+				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow(), 300 ) );
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.PURCHASE_CANCELED ), Pop.m_mes.text );
+				// A cancel sends the shop back through recovery and the coin refresh before it sells again.
+				Assert.False( Shop.IsShopEnable() );
+				Pop.OnTapClose();
+				Assert.True( EngineLoop.RunUntil( () => !GHData.Doc.IsJewelBuy() && Shop.IsShopEnable(), 600 ) );
+
+				Assert.Equal( coins, User.SeishunCoin() );
+				Assert.Equal( 0, ServerCharged() );
+				Assert.Equal( 0, IABVault.GetRecoveryQueue().Count );
+			}
+		}
+
+		[Fact]
+		public void ForAReturningUserTheShopStartedAtBootIsReadyOnTheTitle()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				EngineLoop.Reset();
+
+				Player.SceneTable.Start( "Boot" );
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 60 ) );
+				Assert.True( EngineLoop.RunUntil( () => Shop.IsShopEnable(), 300 ) );
+				Assert.Equal( 10, User.SeishunCoin() );
+			}
+		}
+
+		[Fact]
+		public void APaidPurchaseWithAnIssuedReceiptAddsChargedJewelsAndClearsTheReceipt()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				ShopReady();
+				int coins = User.SeishunCoin();
+
+				OnePF.OpenIAB.TestQueuePaidPurchase( SKU );
+				TapBuy();
+				Assert.False( SoldReceipt( env ).m_consumed );
+				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow() && Pop.m_mes.text == TextUtility.GetText( TextUtility.ID.PURCHASE_SUCCESS ), 300 ) );
+				Pop.OnTapClose();
+				Assert.True( EngineLoop.RunUntil( () => !GHData.Doc.IsJewelBuy(), 300 ) );
+
+				Assert.Equal( coins + 10, User.SeishunCoin() );
+				Assert.Equal( 120, User.PurchasedMonthly() );
+				Assert.Equal( 10, ServerCharged() );
+				Assert.Equal( 0, IABVault.GetRecoveryQueue().Count );
+			}
+		}
+
+		[Fact]
+		public void AReceiptStoredByAnEarlierRunIsAppliedByTheRecoveryAtStart()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				ShopReady();
+				OnePF.OpenIAB.TestQueuePaidPurchase( SKU );
+				Shop.Purchase( SKU );
+				SoldReceipt( env );
+				// The store consumed it; the run ends before the server applied it.
+				Assert.True( EngineLoop.RunUntil( () => IABVault.GetRecoveryQueue().Dequeue().m_consumed, 100 ) );
+				EngineLoop.Reset();
+
+				GameSteps.Managers();
+				new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
+				Assert.Equal( 1, IABVault.GetRecoveryQueue().Count );
+				Assert.True( EngineLoop.RunUntil( () => Shop.IsShopEnable(), 1000 ) );
+
+				Assert.Equal( 0, IABVault.GetRecoveryQueue().Count );
+				Assert.Equal( 10, ServerCharged() );
+				Assert.Equal( 20, User.SeishunCoin() );
+			}
+		}
+
+		[Fact]
+		public void WhileTheServerStopsPurchasesTheJewelButtonOnlyTellsSo()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				ShopReady();
+				MenuGlobal menu = GlobalMenu();
+				EngineLoop.Frame();
+
+				AppData.Doc.SetPurchaseStop( true );
+				menu.OnTapCoin();
+				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow(), 100 ) );
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.IAB_STOP ), Pop.m_mes.text );
+				EngineLoop.Run( 10 );
+				Assert.False( SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClass<WinAgeCheck>() );
+			}
+		}
+
+		[Fact]
+		public void BoxingPackerUnpacksTheServersReplyMapAndRefusesOneCutShort()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				WWW www = new WWW( NetWorkURL.GetURLBase() + "get_product_list.php" );
+				Dictionary<object, object> reply = new MsgPack.BoxingPacker().Unpack( www.bytes ) as Dictionary<object, object>;
+				Assert.Equal( 0, Convert.ToInt32( reply[ "Status" ] ) );
+				IList products = (IList)reply[ "Product_info" ];
+				Assert.Equal( 3, products.Count );
+				IDictionary first = (IDictionary)products[ 0 ];
+				Assert.Equal( SKU, first[ "product_id" ] );
+				Assert.Equal( 10, Convert.ToInt32( first[ "quantity" ] ) );
+				Assert.Equal( "0", reply[ "Purchased_monthly" ] );
+				Assert.Throws<FormatException>( () => new MsgPack.BoxingPacker().Unpack( www.bytes, 0, www.bytes.Length - 1 ) );
+			}
+		}
+	}
+}

@@ -1,0 +1,523 @@
+// J02–J12: the au licence check, the title's start, a new user and a transfer, an interrupted game, the sign-ins,
+// quitting, the maintenance and version-up screens, the web views and the prologue.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TitleTests
+	{
+		//------------------------------------
+		// steps
+		//------------------------------------
+		/// <summary>
+		/// The title as its scene holds it, past its Init state (Facebook and the managers set up). The screen's prefabs
+		/// are not here, so the InitObj and Fadein states are passed over; the start needs only the progress bar and a
+		/// notice window with nothing in it.
+		/// </summary>
+		internal static GameTitle Title()
+		{
+			GameObject root = new GameObject( "UI Root" );
+			GameTitle title = Child( root, "GameTitle" ).AddComponent<GameTitle>();
+			title._winOshirase = new GameObject( "WinOshirase" );
+			ViewLoad load = Child( root, "ViewLoad" ).AddComponent<ViewLoad>();
+			load.meter = Child( load.gameObject, "meter" ).AddComponent<UISprite>();
+			load.c_michi = Child( load.gameObject, "michi" ).AddComponent<UISprite>();
+			load.mestxt = Child( load.gameObject, "mes" ).AddComponent<UILabel>();
+			load.dttxt = Child( load.gameObject, "num" ).AddComponent<UILabel>();
+			load.spname = new string[16];
+			BindingFlags member = BindingFlags.NonPublic | BindingFlags.Instance;
+			typeof( GameTitle ).GetField( "m_viewload", member ).SetValue( title, load );
+			EngineLoop.Frame();
+			FieldInfo next = typeof( GameTitle ).GetField( "m_NextState", member );
+			next.SetValue( title, Enum.Parse( next.FieldType, "Title" ) );
+			EngineLoop.Frame();
+			return title;
+		}
+
+		/// <summary>
+		/// Runs frames until the system popup shows and gives it back; its text is in m_mes, its buttons call OnTapX.
+		/// </summary>
+		internal static SysPop Popup()
+		{
+			SysPop pop = SysPopManager.Instance.m_SysPop;
+			Assert.True( EngineLoop.RunUntil( () => pop.IsShow(), 1500 ), "no popup" );
+			return pop;
+		}
+
+		/// <summary>
+		/// The user id that the backup file holds, loaded over a value that is not in it.
+		/// </summary>
+		internal static string BackupUserId()
+		{
+			AppBackupSave abs = AppBackupSave.Instance;
+			abs.SetUserID( "not-in-the-file" );
+			abs.RequestLoad();
+			Assert.True( EngineLoop.RunUntil( () => abs.IsDoneLoad, 100 ) );
+			return abs.GetUserID();
+		}
+
+		/// <summary>
+		/// The new-game window as the title opens it: its code input box, the buttons left out.
+		/// </summary>
+		internal static WinNewGame NewGameWindow()
+		{
+			GameObject go = new GameObject( "WinNewGame" );
+			GameObject input = Child( go, "input" );
+			input.AddComponent<UIInput>();
+			input.AddComponent<Collider2D>();
+			WinNewGame win = go.AddComponent<WinNewGame>();
+			EngineLoop.Frame();
+			return win;
+		}
+
+		private static GameObject Child( GameObject parent, string name )
+		{
+			GameObject go = new GameObject( name );
+			go.transform.SetParent( parent.transform, false );
+			return go;
+		}
+
+		/// <summary>
+		/// A game left in stage 1 of area 1: started on the server and saved on the device at the map revision given.
+		/// </summary>
+		private static void InterruptedGame( int stageRevision )
+		{
+			NWGameStart nw = GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[0], 7u ) );	// any request hash
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );
+			GameSave.Instance.GetData.SetupNewGame( 1, 1 );
+			GameSave.Instance.GetData.StageRevision = stageRevision;
+			GameSave.Instance.RequestSave();
+			Assert.True( EngineLoop.RunUntil( () => GameSave.Instance.IsDoneSave, 100 ) );
+		}
+
+		/// <summary>
+		/// The maintenance screen of the scene just loaded, given the fields that its Start and detail button use.
+		/// </summary>
+		private static Maintenance MaintenanceScreen( GameObject webWindow )
+		{
+			Maintenance screen = (Maintenance)UnityEngine.Object.FindObjectOfType( typeof( Maintenance ) );
+			screen.transform.SetParent( new GameObject( "UI Root" ).transform, false );
+			screen.m_BtnDetail = new GameObject( "BtnDetail" ).AddComponent<ButtonBase>().gameObject;
+			screen.m_WinWebView_S = webWindow;
+			EngineLoop.Run( 30 );
+			return screen;
+		}
+
+		/// <summary>
+		/// The notice window's prefab: the two buttons it looks up and its view panel.
+		/// </summary>
+		private static GameObject NoticeWindow()
+		{
+			GameObject window = new GameObject( "WinWebView_S" );
+			window.SetActive( false );
+			Child( window, "BtnOfficial" ).AddComponent<ButtonBase>();
+			Child( window, "BtnStart" ).AddComponent<ButtonBase>();
+			GameObject view = Child( window, "View" );
+			view.AddComponent<UIPanel>();
+			window.AddComponent<WinWebView_S>().View = view;
+			EngineLoop.RegisterResource( "test/WinWebView_S", window );
+			return window;
+		}
+
+		private static string ServerGotoArea()
+		{
+			NetWorkHelper.Instance.DelNWClass<NWUserDataHome>();
+			string flag = GameSteps.Connect<NWUserDataHome>( n => n.Connect() ).GetRespons.goto_area_flag;
+			NetWorkHelper.Instance.DelNWClass<NWUserDataHome>();
+			return flag;
+		}
+
+		/// <summary>
+		/// The au build's bundle id, read from AppData.Setup's string constants so that it is not written here.
+		/// </summary>
+		private static string AuBundleId()
+		{
+			MethodInfo setup = typeof( AppData ).GetMethod( "Setup" );
+			byte[] il = setup.GetMethodBody().GetILAsByteArray();
+			for( int i = 0; i + 4 < il.Length; i++ ) {
+				// ldstr with a user-string token
+				if( il[i] == 0x72 && il[i + 4] == 0x70 ) {
+					string text = setup.Module.ResolveString( BitConverter.ToInt32( il, i + 1 ) );
+					if( text.EndsWith( ".au" ) ) {
+						return text;
+					}
+				}
+			}
+			return null;
+		}
+
+		private static void ResetAppData()
+		{
+			typeof( AppData ).GetField( "gDoc", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+		}
+
+		private static string Logged( Action action )
+		{
+			TextWriter console = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut( log );
+			try {
+				action();
+			} finally {
+				Console.SetOut( console );
+			}
+			return log.ToString();
+		}
+
+		//------------------------------------
+		// J02
+		//------------------------------------
+		[Fact]
+		public void TheAuBuildWhoseLicenceIsRefusedShowsTheRefusalAndQuits()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Environment.SetEnvironmentVariable( "PACKAGE_BUNDLE_ID", AuBundleId() );
+				ResetAppData();
+				try {
+					Player.SceneTable.Start( "Boot" );
+					Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "AuMarketAuth", 60 ) );
+					Assert.True( AppData.Doc.IsAuMarket() );
+
+					// The licence answer (an authentication error) is shown, and closing it quits the app.
+					Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance != null, 10 ) );
+					SysPop pop = Popup();
+					Assert.Equal( TextUtility.GetText( TextUtility.ID.ALML_AUTH_ERROR ), pop.m_mes.text );
+					Assert.False( AuMarketBindFenbeNo.Instance.IsAlmlAuth() );
+					pop.OnTapClose();
+					EngineLoop.Run( 60 );
+					Assert.True( EngineLoop.IsQuit );
+					Assert.Equal( "AuMarketAuth", Application.loadedLevelName );
+				} finally {
+					Environment.SetEnvironmentVariable( "PACKAGE_BUNDLE_ID", null );
+					ResetAppData();
+				}
+			}
+		}
+
+		//------------------------------------
+		// J03
+		//------------------------------------
+		[Fact]
+		public void StartingWithAreaOneNotClearedLoadsTheTablesSetsUpStageOneAndPlaysThePrologue()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameTitle title = Title();
+
+				title.OnTapGameStart();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 1500 ) );
+
+				// The server's switches (gift codes on, ads off), the tables, the home data and the saves.
+				Assert.True( AppData.Doc.IsGiftCode() );
+				Assert.False( AppData.Doc.IsAdDelivery() );
+				Assert.Equal( 0, TsvManager.Instance.GetCntNotLoad() );
+				Assert.False( TsvManager.Instance.IsError() );
+				NWUserDataHome home = NetWorkHelper.Instance.GetNWClass<NWUserDataHome>();
+				Assert.Equal( "1", home.GetRespons.act_record[0].area_active_no );
+				Assert.True( DailyChallengeSave.Instance.IsFileExist );
+				GameSave.Instance.RequestLoad();
+				Assert.True( EngineLoop.RunUntil( () => GameSave.Instance.IsDoneLoad, 100 ) );
+				Assert.Equal( GameSaveData.GameStateE.GameStart, GameSave.Instance.GetData.GameState );
+				Assert.Equal( 1, GameSave.Instance.GetData.AreaID );
+				Assert.Equal( 1, GameSave.Instance.GetData.StageID );
+			}
+		}
+
+		//------------------------------------
+		// J04
+		//------------------------------------
+		[Fact]
+		public void TheFirstStartButtonRegistersANewUserAndKeepsItsIdInTheSaveAndTheBackup()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				WinNewGame win = NewGameWindow();
+
+				win.OnTapFirst();
+				Assert.True( EngineLoop.RunUntil( () => !win.gameObject.activeSelf, 300 ) );
+
+				string userid = AppSave.Doc.GetUserId();
+				Assert.True( AppSave.Doc.IsUserIdValid() );
+				Assert.Equal( userid, PlayerPrefs.GetString( "User" ) );
+				Assert.Equal( userid, BackupUserId() );
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWUserDataHome>( n => n.Connect() ).GetErrorStatus() );
+			}
+		}
+
+		[Fact]
+		public void AMoveCodeOfAnotherDeviceCarriesItsUserOverUnderANewId()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				string oldId = GameSteps.NewUser();
+				GameSteps.Connect<NWProfileChange>( n => n.Connect( "Mover" ) );
+				string code = GameSteps.Connect<NWUserMoveCreate>( n => n.Connect() ).GetRespons.MoveCode;
+				AppSave.Doc.SetUserId( string.Empty );
+				AppSave.Doc.Save();
+				WinNewGame win = NewGameWindow();
+
+				win.minput.value = code;
+				win.OnTapCode();
+				Assert.True( EngineLoop.RunUntil( () => !win.gameObject.activeSelf, 300 ) );
+
+				string newId = AppSave.Doc.GetUserId();
+				Assert.True( AppSave.Doc.IsUserIdValid() );
+				Assert.NotEqual( oldId, newId );
+				Assert.Equal( newId, BackupUserId() );
+				NWUserDataHome home = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
+				Assert.Equal( "Mover", home.GetRespons.nickname );
+				// The old id is no longer usable.
+				NetWorkHelper.Instance.DelNWClass<NWUserDataHome>();
+				AppSave.Doc.SetUserId( oldId );
+				Assert.Equal( NetWorkError.ErrorStatus.USER_NOTUSE, GameSteps.Connect<NWUserDataHome>( n => n.Connect() ).GetErrorStatus() );
+			}
+		}
+
+		//------------------------------------
+		// J05
+		//------------------------------------
+		[Fact]
+		public void DiscardingAnInterruptedGameResetsItOnTheServerAndClearsTheSave()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				InterruptedGame( GameServer.MasterData.MAP_REVISION );
+				GameTitle title = Title();
+
+				title.OnTapGameStart();
+				Popup().OnTapNo();		// not resumed
+				Popup().OnTapYes();		// thrown away
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 600 ) );
+
+				Assert.Equal( "0", ServerGotoArea() );
+				// Cleared, then set up anew for the first area's prologue.
+				Assert.Equal( GameSaveData.GameStateE.GameStart, GameSave.Instance.GetData.GameState );
+				Assert.Equal( 0, GameSave.Instance.GetData.StageRevision );
+			}
+		}
+
+		[Fact]
+		public void ResumingAnInterruptedGameGoesBackToItsStage()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				InterruptedGame( GameServer.MasterData.MAP_REVISION );
+				GameTitle title = Title();
+
+				title.OnTapGameStart();
+				Popup().OnTapYes();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameMain", 600 ) );
+
+				Assert.Equal( "1", ServerGotoArea() );
+				Assert.Equal( GameServer.MasterData.MAP_REVISION, GameSave.Instance.GetData.StageRevision );
+			}
+		}
+
+		[Fact]
+		public void AnInterruptedGameOfAnOlderMapRevisionIsThrownAwayWithoutAsking()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				InterruptedGame( GameServer.MasterData.MAP_REVISION - 1 );
+				GameTitle title = Title();
+
+				title.OnTapGameStart();
+				SysPop pop = Popup();
+				Assert.False( pop.m_yes.activeSelf );
+				pop.OnTapClose();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 600 ) );
+
+				Assert.Equal( "0", ServerGotoArea() );
+			}
+		}
+
+		//------------------------------------
+		// J06, J07
+		//------------------------------------
+		[Fact]
+		public void AFacebookLoginThatIsCancelledSaysSoAndLinksNothing()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameTitle title = Title();
+
+				title.OnTapLinkFB();
+				SysPop pop = Popup();
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.FB_CANCELED ), pop.m_mes.text );
+				pop.OnTapClose();
+				EngineLoop.Run( 10 );
+
+				Assert.False( MenuManager.Instance.IsMenuClass<WinLinkFB>() );
+				Assert.Equal( "0", GameSteps.Connect<NWLinkFBCheck>( n => n.Connect() ).GetRespons.FBLinkFlag );
+			}
+		}
+
+		[Fact]
+		public void AGooglePlaySignInThatFailsLeavesTheSavedSignInOff()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameTitle title = Title();
+
+				title.OnTapLinkGP();
+				EngineLoop.Run( 10 );
+
+				Assert.False( GPGSManager.Instance.IsSignIn() );
+				Assert.False( AppSave.Doc.GetGooglePlusLogin() );
+				Assert.Equal( 0, PlayerPrefs.GetInt( "GooglePlusLogin", 0 ) );
+			}
+		}
+
+		//------------------------------------
+		// J08
+		//------------------------------------
+		[Fact]
+		public void TheBackKeyOnTheTitleAsksAndQuitsOnYes()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameTitle title = Title();
+
+				EngineLoop.PressKey( KeyCode.Escape );
+				SysPop pop = Popup();
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.APP_QUIT_CONF_MESSAGE ), pop.m_mes.text );
+				pop.OnTapYes();
+				EngineLoop.Run( 5 );
+
+				Assert.True( EngineLoop.IsQuit );
+			}
+		}
+
+		//------------------------------------
+		// J09, J10
+		//------------------------------------
+		[Fact]
+		public void MaintenanceSendsTheStartToTheMaintenanceScreenWhichGoesBackToTheTitleOnceItEnds()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameTitle title = Title();
+				env.Server.SetMaintenance( true );
+
+				title.OnTapGameStart();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Maintenance", 300 ) );
+				Maintenance screen = MaintenanceScreen( new GameObject( "WinWebView_S" ) );
+
+				// Still in maintenance: the detail button shows the notice and stays.
+				screen.OnTapDetail();
+				EngineLoop.Run( 60 );
+				Assert.Equal( "Maintenance", Application.loadedLevelName );
+				Assert.Equal( WebViewScene.URL_KIND.NOTICE, GHData.Doc.UrlKindSelect() );
+
+				env.Server.SetMaintenance( false );
+				screen.OnTapDetail();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
+			}
+		}
+
+		[Fact]
+		public void AnAppTooOldIsSentToTheVersionUpScreenWhoseButtonOpensTheServersAddress()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameTitle title = Title();
+				env.Server.SetAppVersionTooOld( true );
+
+				title.OnTapGameStart();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "VersionUp", 600 ) );
+				VersionUp screen = (VersionUp)UnityEngine.Object.FindObjectOfType( typeof( VersionUp ) );
+				screen.m_BtnVersionUp = new GameObject( "BtnVersionUp" ).AddComponent<ButtonBase>().gameObject;
+				EngineLoop.Frame();
+
+				string log = Logged( screen.OnTapVersionUp );
+				Assert.Equal( "http://www.game.example/", AppData.Doc.GetUrlAppVerUp() );
+				Assert.Contains( "OpenURL: http://www.game.example/", log );
+			}
+		}
+
+		//------------------------------------
+		// J11
+		//------------------------------------
+		[Fact]
+		public void TheMaintenanceNoticeLoadsItsPageIntoTheSceneWebViewAndHidesItOnClose()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				env.Server.SetMaintenance( true );
+				EngineLoop.LoadScene( "Maintenance" );
+				Maintenance screen = MaintenanceScreen( NoticeWindow() );
+
+				string log = Logged( () => {
+					screen.OnTapDetail();
+					EngineLoop.Run( 30 );
+				} );
+				string url = NetWorkURL.GetURLNoticeInfo() + "INFO.html";
+				Assert.Equal( url, ( (WebViewScene)UnityEngine.Object.FindObjectOfType( typeof( WebViewScene ) ) ).webUrl );
+				Assert.Contains( "WebViewObject LoadURL " + url, log );
+				Assert.Contains( "WebViewObject SetVisibility True", log );
+
+				log = Logged( () => {
+					( (WinWebView_S)UnityEngine.Object.FindObjectOfType( typeof( WinWebView_S ) ) ).OnTapClose();
+					EngineLoop.Run( 30 );
+				} );
+				Assert.Contains( "WebViewObject SetVisibility False", log );
+				Assert.Equal( 0, MenuManager.Instance.GetActiveCnt() );
+			}
+		}
+
+		//------------------------------------
+		// J12
+		//------------------------------------
+		[Fact]
+		public void ThePrologueTurnsItsSixPagesByTapsAndThenStartsTheGame()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameObject go = new GameObject( "Prologue" );
+				Prologue prologue = go.AddComponent<Prologue>();
+				prologue.m_Sprite = Child( go, "Sprite" ).AddComponent<UISprite>();
+				prologue.m_Label = Child( go, "Label" ).AddComponent<UILabel>();
+				prologue.m_tween = prologue.m_Label.gameObject.AddComponent<TweenAlpha>();
+				prologue.m_tween.enabled = false;
+				Child( go, "BtnSkip" ).AddComponent<ButtonBase>();
+				EngineLoop.Run( 30 );
+
+				System.Collections.Generic.List<string> pages = new System.Collections.Generic.List<string>();
+				pages.Add( prologue.m_Label.text );
+				for( int page = 1; page < 6; page++ ) {
+					string before = prologue.m_Label.text;
+					Assert.True( TapUntil( () => prologue.m_Label.text != before ) );
+					pages.Add( prologue.m_Label.text );
+				}
+				Assert.Equal( "scene_06", prologue.m_Sprite.spriteName );
+				Assert.Equal( 6, new System.Collections.Generic.HashSet<string>( pages ).Count );
+				Assert.True( TapUntil( () => Application.loadedLevelName == "GameMain" ) );
+			}
+		}
+
+		/// <summary>
+		/// Taps the screen every ten frames until done.
+		/// </summary>
+		private static bool TapUntil( Func<bool> done )
+		{
+			for( int i = 0; i < 30 && !done(); i++ ) {
+				EngineLoop.SetMouse( true, Vector3.zero );
+				EngineLoop.SetMouse( false, Vector3.zero );
+				EngineLoop.RunUntil( done, 10 );
+			}
+			return done();
+		}
+	}
+}
