@@ -67,9 +67,12 @@ namespace Player
 				break;
 			case "GameHome":
 				Root<MenuDataManager>( "MenuDataManager" );
-				Root<NendBannerManager>( "NendBannerManager" );
+				Root<NendBannerManager>( "NendBannerManager" ).m_NendAdBanner = new GameObject( "NendAdBanner" );
 				Root<WebViewScene>( "WebViewScene" );
-				Root<GameHome>( "GameHome" );
+				// The header/footer menu and the world map are wired to GameHome in the scene; they wake when it opens them.
+				GameHome home = Root<GameHome>( "GameHome" );
+				home.m_MenuGlobal = Inactive<MenuGlobal>( "MenuGlobal" );
+				home.m_MenuWorldMap = Inactive<MenuWorldMap>( "MenuWorldMap" );
 				break;
 			case "GameMain":
 				Root<EffectManager>( "EffectManager" );
@@ -147,6 +150,13 @@ namespace Player
 		private static T Root<T>( string name ) where T : Component
 		{
 			return new GameObject( name ).AddComponent<T>();
+		}
+
+		private static T Inactive<T>( string name ) where T : Component
+		{
+			GameObject go = new GameObject( name );
+			go.SetActive( false );
+			return go.AddComponent<T>();
 		}
 
 		/// <summary>

@@ -58,5 +58,28 @@ namespace Game.Tests
 			Assert.True( EngineLoop.RunUntil( () => TsvManager.Instance.GetCntNotLoad() == 0, 3000 ) );
 			Assert.False( TsvManager.Instance.IsError() );
 		}
+
+		/// <summary>
+		/// A new user with the home data, in the MenuDataManager the GameHome scene holds, filled as GameHomeInit fills it.
+		/// </summary>
+		public static void HomeUser()
+		{
+			GHData.Clear();
+			new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
+			NewUser();
+			Tables();
+			HomeData();
+		}
+
+		/// <summary>
+		/// get_userdata_home again, into the menu data (what the server holds now).
+		/// </summary>
+		public static void HomeData()
+		{
+			NWUserDataHome nw = Connect<NWUserDataHome>( n => n.Connect() );
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );
+			GHData.Doc.MenuDataSetup( nw );
+			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
+		}
 	}
 }

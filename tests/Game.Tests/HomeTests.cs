@@ -50,7 +50,7 @@ namespace Game.Tests
 				Assert.False( Data<MenuDataUser>().IsDaily() );
 
 				// The server has taken note: the next home data says the bonus is done, with its gold given.
-				Reload();
+				GameSteps.HomeData();
 				Assert.True( Data<MenuDataUser>().IsDaily() );
 				Assert.True( Data<MenuDataUser>().Gold() > 1000 );
 			}
@@ -95,7 +95,7 @@ namespace Game.Tests
 					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
 					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
 				}
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 0, Data<MenuDataUser>().Ticket_Now() );
 				bool ticket = false, start = false;
 				GHData.Doc.AreaSet( "area_0001" );
@@ -171,7 +171,7 @@ namespace Game.Tests
 				Home();
 				// A present arrives: the gift code of the campaign in the server's data.
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWCampaignCodeInput>( n => n.Connect( "1", "WELCOME" ) ).GetErrorStatus() );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 1, Data<MenuDataUser>().GetData().IsNewMessage );
 
 				Global().OnTapMessageBox();
@@ -184,7 +184,7 @@ namespace Game.Tests
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 1500, 300 ) );
 				Assert.Equal( 0, Data<MenuDataUser>().GetData().IsNewMessage );
 
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 1500, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 0, Data<MenuDataUser>().GetData().IsNewMessage );
 			}
@@ -208,7 +208,7 @@ namespace Game.Tests
 				Assert.Equal( MenuDataChallenge.State.COMPREWARD, Data<MenuDataChallenge>().FindData( 101 ).State );
 				Assert.False( Data<MenuDataChallenge>().IsDailyChallengeComp() );
 
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 1100, Data<MenuDataUser>().Gold() );
 			}
 		}
@@ -223,42 +223,14 @@ namespace Game.Tests
 		internal static void LoadHome()
 		{
 			GHData.Clear();
-			EngineLoop.SceneLoader = name => {
-				Player.SceneTable.Place( name );
-				if( name == "GameHome" ) {
-					GameObject.Find( "NendBannerManager" ).GetComponent<NendBannerManager>().m_NendAdBanner = new GameObject( "NendAdBanner" );
-					GameHome home = GameObject.Find( "GameHome" ).GetComponent<GameHome>();
-					home.m_MenuGlobal = Inactive<MenuGlobal>();
-					home.m_MenuWorldMap = Inactive<MenuWorldMap>();
-				}
-			};
 			SceneManager.Instance.NextScene( "GameHome" );
 			Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "MenuGlobal" ) != null && GameObject.Find( "MenuGlobal" ).activeSelf, 600 ) );
 		}
 
-		/// <summary>
-		/// A new user with the home data: the MenuDataManager the GameHome scene holds, filled as
-		/// GameHomeInit fills it.
-		/// </summary>
 		internal static void Home()
 		{
 			GameSteps.Managers();
-			GameSteps.NewUser();
-			GameSteps.Tables();
-			GHData.Clear();
-			new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
-			Reload();
-		}
-
-		/// <summary>
-		/// get_userdata_home again, into the menu data (what the server holds now).
-		/// </summary>
-		internal static void Reload()
-		{
-			NWUserDataHome nw = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
-			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );
-			GHData.Doc.MenuDataSetup( nw );
-			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
+			GameSteps.HomeUser();
 		}
 
 		internal static T Data<T>() where T : MenuDataBase

@@ -8,20 +8,6 @@ namespace Game.Tests
 {
 	public class OptionTests
 	{
-		/// <summary>
-		/// A new user's home data, as the home loads it.
-		/// </summary>
-		private static void HomeUser()
-		{
-			GHData.Clear();
-			new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
-			GameSteps.NewUser();
-			GameSteps.Tables();
-			NWUserDataHome home = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
-			GHData.Doc.MenuDataSetup( home );
-			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
-		}
-
 		private static MenuDataUser User
 		{
 			get { return SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataUser>(); }
@@ -197,7 +183,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				UIInput input;
 				WinProfileChange win = InputWindow<WinProfileChange>( out input );
 
@@ -215,7 +201,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				string name = User.NickName;
 				UIInput input;
 				WinProfileChange win = InputWindow<WinProfileChange>( out input );
@@ -237,7 +223,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				GameObject go = new GameObject( "WinHikkoshi" );
 				go.SetActive( false );
 				UILabel code = Child( go, "LblCode" ).AddComponent<UILabel>();
@@ -257,7 +243,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				int messages = GameSteps.Connect<NWMessageList>( n => n.Connect() ).GetRespons.MessageListRecord.Count;
 				SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWMessageList>();
 				int news = User.GetData().IsNewMessage;
@@ -291,7 +277,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				int news = User.GetData().IsNewMessage + 1;
 				GHData.Doc.CodeSet( "1" );
 				UIInput input;
@@ -319,7 +305,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				ListOption list = Options();
 
 				list.OnTapCoinCheck();
@@ -338,7 +324,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				ListOption list = Options();
 
 				list.OnTapTuto();
@@ -356,7 +342,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				HomeUser();
+				GameSteps.HomeUser();
 				ListOption list = Options();
 				GHData.Doc.CodeSet( "1" );
 

@@ -20,7 +20,7 @@ namespace Game.Tests
 
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataItem>().Num( 1 ) == 1, 300 ) );
 				Assert.Equal( 500, Data<MenuDataUser>().Gold() );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 500, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 1, Data<MenuDataItem>().Num( 1 ) );
 			}
@@ -32,12 +32,12 @@ namespace Game.Tests
 			using( TestEnv env = new TestEnv() ) {
 				Home();
 				SetGold( 100 );
-				Reload();
+				GameSteps.HomeData();
 				GHData.Doc.ItemSet( "I_01" );
 				Screen<WinItemBuy>().OnTapBuy_Gold();
 
 				AssertPopup( TextUtility.ID.ITEMBUY_GOLD_NONE );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 100, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 0, Data<MenuDataItem>().Num( 1 ) );
 			}
@@ -92,7 +92,7 @@ namespace Game.Tests
 			using( TestEnv env = new TestEnv() ) {
 				Home();
 				SetJewels( 50 );
-				Reload();
+				GameSteps.HomeData();
 				Screen<WinExpPowerUp>().OnTapPowerUp();
 
 				// SEXP: level 2 needs 20 jewels.
@@ -119,7 +119,7 @@ namespace Game.Tests
 
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 2000, 300 ) );
 				Assert.Equal( 0, Data<MenuDataUser>().SeishunCoin() );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 2000, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 0, Data<MenuDataUser>().SeishunCoin() );
 			}
@@ -139,7 +139,7 @@ namespace Game.Tests
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Ticket_Now() == 5, 300 ) );
 				int gold = Data<MenuDataUser>().Gold();
 				Assert.True( gold < 1000 );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 5, Data<MenuDataUser>().Ticket_Now() );
 				Assert.Equal( gold, Data<MenuDataUser>().Gold() );
 			}
@@ -155,7 +155,7 @@ namespace Game.Tests
 
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Ticket_Now() == 9, 300 ) );
 				Assert.Equal( 5, Data<MenuDataUser>().SeishunCoin() );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 9, Data<MenuDataUser>().Ticket_Now() );
 				Assert.Equal( 5, Data<MenuDataUser>().SeishunCoin() );
 			}
@@ -171,7 +171,7 @@ namespace Game.Tests
 
 				Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.IsShow(), 300 ) );
 				Assert.Equal( 4, Data<MenuDataUser>().Ticket_Now() );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 4, Data<MenuDataUser>().Ticket_Now() );
 			}
 		}
@@ -184,7 +184,7 @@ namespace Game.Tests
 				Screen<WinTicket>().OnTapYesGoldTime();
 
 				AssertPopup( TextUtility.ID.TICKET_RECOVER_MAX );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 1000, Data<MenuDataUser>().Gold() );
 			}
 		}
@@ -198,7 +198,7 @@ namespace Game.Tests
 			using( TestEnv env = new TestEnv() ) {
 				Home();
 				SetJewels( 100 );
-				Reload();
+				GameSteps.HomeData();
 				Global().OnTapAvatarBuy();
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataAvatar>().GetProductAll().Count > 0, 300 ) );
 
@@ -212,7 +212,7 @@ namespace Game.Tests
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataAvatar>().IsPurchased( 4 ), 300 ) );
 				Assert.Equal( 70, Data<MenuDataUser>().SeishunCoin() );
 
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 70, Data<MenuDataUser>().SeishunCoin() );
 				Assert.True( Data<MenuDataAvatar>().IsSetPurchased( 4, 5, 6 ) );
 			}
@@ -231,7 +231,7 @@ namespace Game.Tests
 				AssertPopup( TextUtility.ID.AVATARBUY_JEWEL_NONE );
 				SysPopManager.Instance.m_SysPop.OnTapYes();
 				Assert.True( EngineLoop.RunUntil( () => shop, 100 ) );
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 10, Data<MenuDataUser>().SeishunCoin() );
 				Assert.False( Data<MenuDataAvatar>().IsPurchased( 4 ) );
 			}
@@ -244,7 +244,7 @@ namespace Game.Tests
 				Home();
 				SetJewels( 100 );
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWAvatarBuy>( n => n.Connect( 2 ) ).GetErrorStatus() );
-				Reload();
+				GameSteps.HomeData();
 				ListAvatarDressUp dress = Screen<ListAvatarDressUp>( w => {
 					w.Scroll = Child<UIScrollView>( w );
 					w.Grid = Child<UIGrid>( w );
@@ -257,7 +257,7 @@ namespace Game.Tests
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().AvatarHead() == 4, 300 ) );
 				Assert.Equal( 1, DailyChallengeSave.Instance.GetData.Avatar_Change );
 
-				Reload();
+				GameSteps.HomeData();
 				Assert.Equal( 4, Data<MenuDataUser>().AvatarHead() );
 				Assert.Equal( 5, Data<MenuDataUser>().AvatarTop() );
 				Assert.Equal( 6, Data<MenuDataUser>().AvatarBottom() );
@@ -291,7 +291,7 @@ namespace Game.Tests
 			NWGameStart nw = GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) );
 			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
-			Reload();
+			GameSteps.HomeData();
 			Assert.Equal( 4, Data<MenuDataUser>().Ticket_Now() );
 		}
 	}

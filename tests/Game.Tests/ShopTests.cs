@@ -17,13 +17,7 @@ namespace Game.Tests
 		/// </summary>
 		private static void ShopReady()
 		{
-			GHData.Clear();
-			new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
-			GameSteps.NewUser();
-			GameSteps.Tables();
-			NWUserDataHome home = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
-			GHData.Doc.MenuDataSetup( home );
-			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
+			GameSteps.HomeUser();
 			Assert.True( EngineLoop.RunUntil( () => Shop.IsShopEnable(), 1000 ) );
 		}
 
