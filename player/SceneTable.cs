@@ -20,13 +20,19 @@ namespace Player
 
 		/// <summary>
 		/// Starts at the named scene. A scene after Boot finds the persistent objects that InitSetting
-		/// leaves behind, so they are placed and set up first, as Initialize does.
+		/// leaves behind, so they are placed and set up first, as Initialize does, and it is loaded
+		/// through the SceneManager as Initialize loads the next scene.
 		/// </summary>
 		public static void Start( string scene )
 		{
 			Install();
 			if( scene != "Boot" && scene != "InitSetting" ) {
 				PlaceAfterInitSetting();
+				if( scene != "AuMarketAuth" && scene != "GameTitle" ) {
+					PlaceAfterTitle();
+				}
+				SceneManager.Instance.NextScene( scene );
+				return;
 			}
 			EngineLoop.LoadScene( scene );
 		}
@@ -118,6 +124,19 @@ namespace Player
 				Debug.LogWarning( "SceneTable: no objects for scene " + scene );
 				break;
 			}
+		}
+
+		/// <summary>
+		/// The objects GameTitle makes when they are missing (GameTitle.cs, state Init), for a start past the title.
+		/// </summary>
+		public static void PlaceAfterTitle()
+		{
+			Root<TsvManager>( "TsvManager" );
+			Root<SysPopManager>( "SysPopManager" );
+			Root<TipsManager>( "TipsManager" );
+			Root<AppBackupSave>( "AppBackupSave" );
+			Root<GameSave>( "GameSave" );
+			Root<DailyChallengeSave>( "DailyChallengeSave" );
 		}
 
 		/// <summary>

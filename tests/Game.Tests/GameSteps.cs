@@ -14,12 +14,7 @@ namespace Game.Tests
 		{
 			Player.SceneTable.Install();
 			Player.SceneTable.PlaceAfterInitSetting();
-			new GameObject( "TsvManager" ).AddComponent<TsvManager>();
-			new GameObject( "SysPopManager" ).AddComponent<SysPopManager>();
-			new GameObject( "TipsManager" ).AddComponent<TipsManager>();
-			new GameObject( "AppBackupSave" ).AddComponent<AppBackupSave>();
-			new GameObject( "GameSave" ).AddComponent<GameSave>();
-			new GameObject( "DailyChallengeSave" ).AddComponent<DailyChallengeSave>();
+			Player.SceneTable.PlaceAfterTitle();
 			EngineLoop.Frame();
 		}
 
