@@ -139,71 +139,15 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Stands in for the animator controller asset, which the host provides: the state an integer parameter's
-	/// value leads to, with the state's length in seconds, and the state it starts in.
-	/// </summary>
-	public class RuntimeAnimatorController : Object
-	{
-		internal class State
-		{
-			public string m_Parameter;
-			public int m_Value;
-			public string m_FullPath;
-			public float m_Length;
-		}
-
-		internal State m_Default = new State { m_FullPath = "", m_Length = 0f };
-		internal List<State> m_States = new List<State>();
-
-		/// <summary>The state before any parameter leads elsewhere, e.g. "Base Layer.Empty".</summary>
-		public void SetDefaultState( string fullPath, float length )
-		{
-			m_Default = new State { m_FullPath = fullPath, m_Length = length };
-		}
-
-		/// <summary>While the integer parameter has this value the animator is in the state at fullPath.</summary>
-		public void AddState( string parameter, int value, string fullPath, float length )
-		{
-			m_States.Add( new State { m_Parameter = parameter, m_Value = value, m_FullPath = fullPath, m_Length = length } );
-		}
-
-		internal State StateFor( Dictionary<string, int> ints )
-		{
-			foreach( State state in m_States ) {
-				int value;
-				if( ints.TryGetValue( state.m_Parameter, out value ) && value == state.m_Value ) {
-					return state;
-				}
-			}
-			return m_Default;
-		}
-	}
-
-	/// <summary>
-	/// Mecanim animator: keeps its parameters and speed. Without a controller it is in a state of hash 0 that is
-	/// always finished (normalizedTime 1). With one, it is in the state the parameters lead to, and normalizedTime
-	/// is the game time spent there over the state's length (a state of no length is over at once).
+	/// Mecanim animator: keeps its parameters and speed. There is no controller asset, so it is in a state of
+	/// hash 0 that is always finished (normalizedTime 1).
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		private Dictionary<string, int> m_Ints = new Dictionary<string, int>();
 		private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-		private RuntimeAnimatorController m_Controller;
-		private RuntimeAnimatorController.State m_State;
-		private float m_EnteredAt;
 
 		public float speed { get; set; } = 1f;
-
-		public RuntimeAnimatorController runtimeAnimatorController
-		{
-			get { return m_Controller; }
-			set
-			{
-				m_Controller = value;
-				m_State = null;
-				UpdateState();
-			}
-		}
 
 		/// <summary>A stable hash of the name.</summary>
 		public static int StringToHash( string name )
@@ -217,34 +161,14 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Moves to the state the parameters lead to; the time there starts when the state changes.</summary>
-		private void UpdateState()
-		{
-			if( m_Controller == null ) {
-				m_State = null;
-				return;
-			}
-			RuntimeAnimatorController.State state = m_Controller.StateFor( m_Ints );
-			if( state != m_State ) {
-				m_State = state;
-				m_EnteredAt = Time.time;
-			}
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo( int layerIndex )
 		{
-			if( m_Controller == null ) {
-				return new AnimatorStateInfo( 0, 1f );
-			}
-			UpdateState();
-			float normalizedTime = m_State.m_Length > 0f ? ( Time.time - m_EnteredAt ) / m_State.m_Length : float.MaxValue;
-			return new AnimatorStateInfo( StringToHash( m_State.m_FullPath ), normalizedTime );
+			return new AnimatorStateInfo( 0, 1f );
 		}
 
 		public void SetInteger( string name, int value )
 		{
 			m_Ints[name] = value;
-			UpdateState();
 		}
 
 		public int GetInteger( string name )
@@ -258,22 +182,15 @@ namespace UnityEngine
 			m_Bools[name] = value;
 		}
 
-		/// <summary>Puts the current state at that point of its run.</summary>
 		public void ForceStateNormalizedTime( float normalizedTime )
 		{
-			UpdateState();
-			if( m_State != null ) {
-				m_EnteredAt = Time.time - normalizedTime * m_State.m_Length;
-			}
 		}
 
-		/// <summary>Back to the default state with the parameters cleared.</summary>
+		/// <summary>The parameters cleared.</summary>
 		public void Rebind()
 		{
 			m_Ints.Clear();
 			m_Bools.Clear();
-			m_State = null;
-			UpdateState();
 		}
 	}
 
