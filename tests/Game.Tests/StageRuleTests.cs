@@ -1,4 +1,7 @@
-// J40–J44 rules: the turn end's game-over order, the gate, the area clear on the last stage, a map the server lacks.
+// J40–J44 rules: the turn end's game-over order, the gate, the exit gate's clear, the area clear on the last stage, a map the
+// server lacks.
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +34,26 @@ namespace Game.Tests
 			EngineLoop.Frame();
 			Assert.Equal( _next, StageTests.Step( _gm ) );
 			return status.GetGameStatus();
+		}
+
+		/// <summary>
+		/// A plain stand-in for an editor-built object: the component on a new object that does not wake yet.
+		/// </summary>
+		private static T Plain<T>() where T : Component
+		{
+			GameObject go = new GameObject( typeof( T ).Name );
+			go.SetActive( false );
+			return go.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// One CHARA_MOVE step with no route drawn: the step the machine goes to next.
+		/// </summary>
+		private static GameMain.STEP CharaMove( GameMain _gm )
+		{
+			StageTests.Jump( _gm, GameMain.STEP.CHARA_MOVE );
+			Assert.True( EngineLoop.RunUntil( () => StageTests.Step( _gm ) != GameMain.STEP.CHARA_MOVE, 60 ) );
+			return StageTests.Step( _gm );
 		}
 
 		[Fact]
@@ -114,6 +137,56 @@ namespace Game.Tests
 				Assert.True( EngineLoop.RunUntil( () => pop.IsShow(), 300 ) );
 				pop.m_SysPop.OnTapRetryClose_Close();
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
+			}
+		}
+
+		[Fact]
+		public void ReachingTheExitGateClearsTheStage()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameMain gm = Play( 1 );
+				GameMainData gd = gm.m_GameMainData;
+
+				// BUILD_GIMMICK links the gate G_16 at (0,3) and the tunnel it adds to their cells (plain models with
+				// the animator they set); BUILD_CAMERA makes the camera that the move step focuses.
+				MapGimmickBase gate = Plain<MapGimmick16Gate>();
+				MapGimmickBase tunnel = Plain<MapGimmick17ExitGate>();
+				gate.m_Prefab = tunnel.m_Prefab = new GameObject( "Model" ).AddComponent<Animator>().gameObject;
+				List<GameObject> prefabs = gd.GetMapGimmickManager().m_PrefabList;
+				prefabs.AddRange( new GameObject[18] );
+				prefabs[(int)GameDef.MapObjGimmick.G_016] = gate.gameObject;
+				prefabs[(int)GameDef.MapObjGimmick.G_017] = tunnel.gameObject;
+				StageTests.Jump( gm, GameMain.STEP.BUILD_GIMMICK );
+				EngineLoop.Frame();
+				StageTests.Jump( gm, GameMain.STEP.BUILD_CAMERA );
+				EngineLoop.Frame();
+
+				// The tap parts that the move step clears, and the player set from its GWChara as CharaManager.Setting
+				// does; both wake, then their frame update, which draws the markers and the body model, stays off. The
+				// player is off the manager's list, whose speed change also drives the body.
+				TapParts parts = Plain<TapParts>();
+				parts._TapMarker = Plain<TapMarker>().gameObject;
+				parts._TapMarkerAir = Plain<TapMarkerAir>().gameObject;
+				CharaParts player = Plain<CharaParts>();
+				foreach( Component c in new Component[] { parts, player } ) {
+					c.gameObject.SetActive( true );
+					c.gameObject.SetActive( false );
+				}
+				gd.GetTapManager().m_TapParts = parts;
+				GameWorkChara.GWChara gw = null;
+				gd.m_GameWorkChara.ForEach( c => { if( c.m_Enum == GameDef.MapObjChara.C_001 ) { gw = c; } return true; } );
+				gw.m_CharaParts = player;
+				player.Setting( gw );
+				typeof( CharaManager ).GetField( "m_CharaPartsPlayer", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( gd.GetCharaManager(), player );
+
+				// At its start cell the turn goes on to the dog; on the gate the stage is cleared.
+				GameWorkGameStatus status = gd.m_GameWorkGameStatus;
+				Assert.Equal( GameMain.STEP.DOG_MOVE, CharaMove( gm ) );
+				Assert.Equal( GameWorkGameStatus.GameStatus.None, status.GetGameStatus() );
+				gw.m_AtrID = GameMapAtr.CellXYToAtrID( 0, 3 );
+				player.Setting( gw );
+				Assert.Equal( GameMain.STEP.GAME_END, CharaMove( gm ) );
+				Assert.Equal( GameWorkGameStatus.GameStatus.GameClear, status.GetGameStatus() );
 			}
 		}
 	}
