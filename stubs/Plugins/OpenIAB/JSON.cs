@@ -1,4 +1,4 @@
-// Stand-in for the JSON helper of the OpenIAB plug-in: one JSON object of named values, read and written with System.Text.Json.
+// Stand-in for the JSON helper of the OpenIAB plug-in: one JSON object of named values, read with the MiniJSON stand-in and written with System.Text.Json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,7 +12,7 @@ namespace OnePF
 	/// </summary>
 	public class JSON
 	{
-		private readonly Dictionary<string, object> m_Fields = new Dictionary<string, object>();
+		private Dictionary<string, object> m_Fields = new Dictionary<string, object>();
 
 		public JSON()
 		{
@@ -20,12 +20,10 @@ namespace OnePF
 
 		public JSON(string json)
 		{
-			using (JsonDocument doc = JsonDocument.Parse(json))
+			Dictionary<string, object> fields = Facebook.MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
+			if (fields != null)
 			{
-				foreach (JsonProperty property in doc.RootElement.EnumerateObject())
-				{
-					m_Fields[property.Name] = ToValue(property.Value);
-				}
+				m_Fields = fields;
 			}
 		}
 
@@ -60,30 +58,6 @@ namespace OnePF
 		public override string ToString()
 		{
 			return serialized;
-		}
-
-		private static object ToValue(JsonElement element)
-		{
-			switch (element.ValueKind)
-			{
-			case JsonValueKind.String:
-				return element.GetString();
-			case JsonValueKind.Number:
-				long number;
-				if (element.TryGetInt64(out number))
-				{
-					return number;
-				}
-				return element.GetDouble();
-			case JsonValueKind.True:
-				return true;
-			case JsonValueKind.False:
-				return false;
-			case JsonValueKind.Null:
-				return null;
-			default:
-				return element.Clone();
-			}
 		}
 	}
 }
