@@ -23,7 +23,7 @@ namespace Game.Tests
 				GameTitle title = TitleTests.Title();
 
 				title.OnTapGameStart();
-				SysPop pop = TitleTests.Popup();
+				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.USER_UNREGISTER ), pop.m_mes.text );
 				pop.OnTapClose();
 				Assert.True( EngineLoop.RunUntil( () => !AppSave.Doc.IsUserIdValid() && abs.IsDoneSave, 300 ) );
@@ -44,7 +44,7 @@ namespace Game.Tests
 				env.Server.Dispose();
 
 				title.OnTapGameStart();
-				SysPop pop = TitleTests.Popup();
+				SysPop pop = GameSteps.Popup( 1500 );
 				string code = "コード(" + (int)NetWorkError.ErrorStatus.NETWORKKNOWN + ")";
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.NETWORK_ERROR ) + code, pop.m_mes.text );
 				pop.OnTapClose();
@@ -64,13 +64,13 @@ namespace Game.Tests
 				WinNewGame win = TitleTests.NewGameWindow();
 
 				win.OnTapCode();
-				SysPop pop = TitleTests.Popup();
+				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.BACKUPCODE_NOT_INPUT ), pop.m_mes.text );
 				pop.OnTapClose();
 
 				win.minput.value = "WRONG234";
 				win.OnTapCode();
-				pop = TitleTests.Popup();
+				pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.BACKUPCODE_FAILED_CODE ), pop.m_mes.text );
 				pop.OnTapClose();
 				EngineLoop.Run( 10 );
@@ -89,7 +89,7 @@ namespace Game.Tests
 				GameTitle title = TitleTests.Title();
 
 				title.OnTapLinkFB();
-				SysPop pop = TitleTests.Popup();
+				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.FB_NOTUSERCREATE ), pop.m_mes.text );
 				pop.OnTapClose();
 				EngineLoop.Run( 10 );

@@ -19,6 +19,36 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A new object under the parent, as the editor-built screens hold their named parts.
+		/// </summary>
+		public static GameObject Child( GameObject _parent, string _name )
+		{
+			GameObject go = new GameObject( _name );
+			go.transform.SetParent( _parent.transform, false );
+			return go;
+		}
+
+		/// <summary>
+		/// A plain stand-in for an editor-built object: the component on a new object that does not wake yet.
+		/// </summary>
+		public static T Inactive<T>() where T : Component
+		{
+			GameObject go = new GameObject( typeof( T ).Name );
+			go.SetActive( false );
+			return go.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// Runs frames until the system popup shows (at most _frames) and gives it back; its text is in m_mes, its
+		/// buttons call OnTapX.
+		/// </summary>
+		public static SysPop Popup( int _frames )
+		{
+			Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.IsShow(), _frames ), "no popup" );
+			return SysPopManager.Instance.m_SysPop;
+		}
+
+		/// <summary>
 		/// Sends one request as the scripts do and runs frames until it is done.
 		/// </summary>
 		public static T Connect<T>( Action<T> _connect ) where T : NetWorkBase

@@ -251,20 +251,13 @@ namespace Game.Tests
 		/// </summary>
 		internal static T Screen<T>( Action<T> _set = null ) where T : MonoBehaviour
 		{
-			T screen = Inactive<T>();
+			T screen = GameSteps.Inactive<T>();
 			if( _set != null ) {
 				_set( screen );
 			}
 			screen.gameObject.SetActive( true );
 			EngineLoop.Frame();
 			return screen;
-		}
-
-		internal static T Inactive<T>() where T : MonoBehaviour
-		{
-			GameObject go = new GameObject( typeof( T ).Name );
-			go.SetActive( false );
-			return go.AddComponent<T>();
 		}
 
 		internal static T Child<T>( Component _parent, string _name = null ) where T : Component
@@ -276,8 +269,7 @@ namespace Game.Tests
 
 		internal static void AssertPopup( TextUtility.ID _id )
 		{
-			Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.IsShow(), 300 ) );
-			Assert.Equal( TextUtility.GetText( _id ), SysPopManager.Instance.m_SysPop.m_mes.text );
+			Assert.Equal( TextUtility.GetText( _id ), GameSteps.Popup( 300 ).m_mes.text );
 		}
 	}
 }

@@ -13,18 +13,6 @@ namespace Game.Tests
 			get { return SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataUser>(); }
 		}
 
-		private static SysPop Pop
-		{
-			get { return SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop; }
-		}
-
-		private static GameObject Child( GameObject _parent, string _name )
-		{
-			GameObject go = new GameObject( _name );
-			go.transform.SetParent( _parent.transform, false );
-			return go;
-		}
-
 		/// <summary>
 		/// A blank window prefab with the named labels, as the editor would build it.
 		/// </summary>
@@ -33,7 +21,7 @@ namespace Game.Tests
 			GameObject go = new GameObject( _name );
 			go.SetActive( false );
 			foreach( string label in _labels ) {
-				Child( go, label ).AddComponent<UILabel>();
+				GameSteps.Child( go, label ).AddComponent<UILabel>();
 			}
 			EngineLoop.RegisterResource( "Test/" + _name, go );
 			return go;
@@ -57,10 +45,10 @@ namespace Game.Tests
 			AddInput( list.m_WinGiftCode );
 			GameObject tuto = Prefab( "WinTutoList" );
 			WinTutoList tutoList = tuto.AddComponent<WinTutoList>();
-			tutoList.Grid = Child( tuto, "Grid" ).AddComponent<UIGrid>();
+			tutoList.Grid = GameSteps.Child( tuto, "Grid" ).AddComponent<UIGrid>();
 			tutoList.PlatePrefab = Prefab( "PltTuto", "LblTitle" );
 			list.m_WinTutoList = tuto;
-			list.SetWinParent( Child( go, "Windows" ) );
+			list.SetWinParent( GameSteps.Child( go, "Windows" ) );
 			go.SetActive( true );
 			EngineLoop.Frame();
 			return list;
@@ -68,9 +56,9 @@ namespace Game.Tests
 
 		private static UIScrollView ScrollView( GameObject _parent )
 		{
-			GameObject scroll = Child( _parent, "Scroll" );
+			GameObject scroll = GameSteps.Child( _parent, "Scroll" );
 			scroll.AddComponent<UIPanel>();
-			Child( scroll, "Grid" ).AddComponent<UIGrid>();
+			GameSteps.Child( scroll, "Grid" ).AddComponent<UIGrid>();
 			return scroll.AddComponent<UIScrollView>();
 		}
 
@@ -80,9 +68,9 @@ namespace Game.Tests
 		private static GameObject GiftCodeList()
 		{
 			GameObject plate = Prefab( "PltGiftCode", "LblInfo" );
-			GameObject icon = Child( Child( plate, "base" ), "SprIcon" );
+			GameObject icon = GameSteps.Child( GameSteps.Child( plate, "base" ), "SprIcon" );
 			icon.AddComponent<UISprite>();
-			Child( icon, "SprShadow" );
+			GameSteps.Child( icon, "SprShadow" );
 			plate.AddComponent<PltGiftCode>().m_AtlasList = new List<UIAtlas> { new GameObject( "Atlas" ).AddComponent<UIAtlas>() };
 			GameObject go = Prefab( "WinGiftCodeList" );
 			WinGiftCodeList win = go.AddComponent<WinGiftCodeList>();
@@ -97,7 +85,7 @@ namespace Game.Tests
 		/// </summary>
 		private static UIInput AddInput( GameObject _window )
 		{
-			GameObject input = Child( _window, "Input" );
+			GameObject input = GameSteps.Child( _window, "Input" );
 			input.AddComponent<BoxCollider2D>();
 			return input.AddComponent<UIInput>();
 		}
@@ -121,9 +109,9 @@ namespace Game.Tests
 		/// </summary>
 		private static string ClosePop()
 		{
-			Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow(), 100 ) );
-			string text = Pop.m_mes.text;
-			Pop.OnTapClose();
+			SysPop pop = GameSteps.Popup( 100 );
+			string text = pop.m_mes.text;
+			pop.OnTapClose();
 			EngineLoop.Frame();
 			Assert.False( SingletonMonoBehaviour<SysPopManager>.Instance.IsShow() );
 			return text;
@@ -226,7 +214,7 @@ namespace Game.Tests
 				GameSteps.HomeUser();
 				GameObject go = new GameObject( "WinHikkoshi" );
 				go.SetActive( false );
-				UILabel code = Child( go, "LblCode" ).AddComponent<UILabel>();
+				UILabel code = GameSteps.Child( go, "LblCode" ).AddComponent<UILabel>();
 				WinHikkoshi win = go.AddComponent<WinHikkoshi>();
 				go.SetActive( true );
 				EngineLoop.Frame();

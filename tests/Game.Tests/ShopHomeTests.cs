@@ -54,8 +54,7 @@ namespace Game.Tests
 				WinItemBuy buy = Screen<WinItemBuy>();
 				buy.OnTapBuy_Gold();
 
-				Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.IsShow(), 300 ) );
-				SysPopManager.Instance.m_SysPop.OnTapClose();
+				GameSteps.Popup( 300 ).OnTapClose();
 				Assert.True( EngineLoop.RunUntil( () => buy.ValBuy(), 100 ) );
 				Assert.Equal( 1000, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 0, Data<MenuDataItem>().Num( 1 ) );
@@ -169,7 +168,7 @@ namespace Game.Tests
 				SpendTicket();
 				Screen<WinTicket>().OnTapYesTicket();
 
-				Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.IsShow(), 300 ) );
+				GameSteps.Popup( 300 );
 				Assert.Equal( 4, Data<MenuDataUser>().Ticket_Now() );
 				GameSteps.HomeData();
 				Assert.Equal( 4, Data<MenuDataUser>().Ticket_Now() );

@@ -49,11 +49,11 @@ namespace Game.Tests
 		private static WinSeishunCoin CoinWindow()
 		{
 			GameObject plate = new GameObject( "PltSeishunCoin" );
-			Child( Child( plate, "base" ), "BaseShadow" );
+			GameSteps.Child( GameSteps.Child( plate, "base" ), "BaseShadow" );
 			GameObject go = new GameObject( "WinSeishunCoin" );
 			go.SetActive( false );
 			WinSeishunCoin win = go.AddComponent<WinSeishunCoin>();
-			win.Grid = Child( go, "Grid" ).AddComponent<UIGrid>();
+			win.Grid = GameSteps.Child( go, "Grid" ).AddComponent<UIGrid>();
 			win.PlatePrefab = plate;
 			go.SetActive( true );
 			return win;
@@ -89,11 +89,11 @@ namespace Game.Tests
 		private static MenuGlobal GlobalMenu()
 		{
 			GameObject header = new GameObject( "Headder" );
-			Child( Child( Child( Child( header, "BG_Hedder" ), "Button_Rank" ), "Button_RankBG" ), "SprEx" );
+			GameSteps.Child( GameSteps.Child( GameSteps.Child( GameSteps.Child( header, "BG_Hedder" ), "Button_Rank" ), "Button_RankBG" ), "SprEx" );
 			GameObject footer = new GameObject( "Footer" );
-			GameObject bg = Child( footer, "BG_Footer" );
+			GameObject bg = GameSteps.Child( footer, "BG_Footer" );
 			foreach( string button in new string[] { "Button_Message", "Button_Event", "Button_Shop" } ) {
-				Child( Child( Child( bg, button ), button + "BG" ), "SprEx" );
+				GameSteps.Child( GameSteps.Child( GameSteps.Child( bg, button ), button + "BG" ), "SprEx" );
 			}
 			GameObject go = new GameObject( "MenuGlobal" );
 			go.SetActive( false );
@@ -108,13 +108,6 @@ namespace Game.Tests
 			return menu;
 		}
 
-		private static GameObject Child( GameObject _parent, string _name )
-		{
-			GameObject go = new GameObject( _name );
-			go.transform.SetParent( _parent.transform, false );
-			return go;
-		}
-
 		[Fact]
 		public void BuyingJewelsOnTheStandInStoreEndsCancelledWithNothingPaid()
 		{
@@ -124,8 +117,7 @@ namespace Game.Tests
 				int coins = User.SeishunCoin();
 
 				TapBuy();
-				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow(), 300 ) );
-				Assert.Equal( TextUtility.GetText( TextUtility.ID.PURCHASE_CANCELED ), Pop.m_mes.text );
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.PURCHASE_CANCELED ), GameSteps.Popup( 300 ).m_mes.text );
 				// A cancel sends the shop back through recovery and the coin refresh before it sells again.
 				Assert.False( Shop.IsShopEnable() );
 				Pop.OnTapClose();
@@ -209,8 +201,7 @@ namespace Game.Tests
 
 				AppData.Doc.SetPurchaseStop( true );
 				menu.OnTapCoin();
-				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow(), 100 ) );
-				Assert.Equal( TextUtility.GetText( TextUtility.ID.IAB_STOP ), Pop.m_mes.text );
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.IAB_STOP ), GameSteps.Popup( 100 ).m_mes.text );
 				EngineLoop.Run( 10 );
 				Assert.False( SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClass<WinAgeCheck>() );
 			}

@@ -37,16 +37,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A plain stand-in for an editor-built object: the component on a new object that does not wake yet.
-		/// </summary>
-		private static T Plain<T>() where T : Component
-		{
-			GameObject go = new GameObject( typeof( T ).Name );
-			go.SetActive( false );
-			return go.AddComponent<T>();
-		}
-
-		/// <summary>
 		/// One CHARA_MOVE step with no route drawn: the step the machine goes to next.
 		/// </summary>
 		private static GameMain.STEP CharaMove( GameMain _gm )
@@ -149,8 +139,8 @@ namespace Game.Tests
 
 				// BUILD_GIMMICK links the gate G_16 at (0,3) and the tunnel it adds to their cells (plain models with
 				// the animator they set); BUILD_CAMERA makes the camera that the move step focuses.
-				MapGimmickBase gate = Plain<MapGimmick16Gate>();
-				MapGimmickBase tunnel = Plain<MapGimmick17ExitGate>();
+				MapGimmickBase gate = GameSteps.Inactive<MapGimmick16Gate>();
+				MapGimmickBase tunnel = GameSteps.Inactive<MapGimmick17ExitGate>();
 				gate.m_Prefab = tunnel.m_Prefab = new GameObject( "Model" ).AddComponent<Animator>().gameObject;
 				List<GameObject> prefabs = gd.GetMapGimmickManager().m_PrefabList;
 				prefabs.AddRange( new GameObject[18] );
@@ -164,10 +154,10 @@ namespace Game.Tests
 				// The tap parts that the move step clears, and the player set from its GWChara as CharaManager.Setting
 				// does; both wake, then their frame update, which draws the markers and the body model, stays off. The
 				// player is off the manager's list, whose speed change also drives the body.
-				TapParts parts = Plain<TapParts>();
-				parts._TapMarker = Plain<TapMarker>().gameObject;
-				parts._TapMarkerAir = Plain<TapMarkerAir>().gameObject;
-				CharaParts player = Plain<CharaParts>();
+				TapParts parts = GameSteps.Inactive<TapParts>();
+				parts._TapMarker = GameSteps.Inactive<TapMarker>().gameObject;
+				parts._TapMarkerAir = GameSteps.Inactive<TapMarkerAir>().gameObject;
+				CharaParts player = GameSteps.Inactive<CharaParts>();
 				foreach( Component c in new Component[] { parts, player } ) {
 					c.gameObject.SetActive( true );
 					c.gameObject.SetActive( false );

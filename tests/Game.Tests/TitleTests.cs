@@ -21,13 +21,13 @@ namespace Game.Tests
 		internal static GameTitle Title()
 		{
 			GameObject root = new GameObject( "UI Root" );
-			GameTitle title = Child( root, "GameTitle" ).AddComponent<GameTitle>();
+			GameTitle title = GameSteps.Child( root, "GameTitle" ).AddComponent<GameTitle>();
 			title._winOshirase = new GameObject( "WinOshirase" );
-			ViewLoad load = Child( root, "ViewLoad" ).AddComponent<ViewLoad>();
-			load.meter = Child( load.gameObject, "meter" ).AddComponent<UISprite>();
-			load.c_michi = Child( load.gameObject, "michi" ).AddComponent<UISprite>();
-			load.mestxt = Child( load.gameObject, "mes" ).AddComponent<UILabel>();
-			load.dttxt = Child( load.gameObject, "num" ).AddComponent<UILabel>();
+			ViewLoad load = GameSteps.Child( root, "ViewLoad" ).AddComponent<ViewLoad>();
+			load.meter = GameSteps.Child( load.gameObject, "meter" ).AddComponent<UISprite>();
+			load.c_michi = GameSteps.Child( load.gameObject, "michi" ).AddComponent<UISprite>();
+			load.mestxt = GameSteps.Child( load.gameObject, "mes" ).AddComponent<UILabel>();
+			load.dttxt = GameSteps.Child( load.gameObject, "num" ).AddComponent<UILabel>();
 			load.spname = new string[16];
 			BindingFlags member = BindingFlags.NonPublic | BindingFlags.Instance;
 			typeof( GameTitle ).GetField( "m_viewload", member ).SetValue( title, load );
@@ -36,16 +36,6 @@ namespace Game.Tests
 			next.SetValue( title, Enum.Parse( next.FieldType, "Title" ) );
 			EngineLoop.Frame();
 			return title;
-		}
-
-		/// <summary>
-		/// Runs frames until the system popup shows and gives it back; its text is in m_mes, its buttons call OnTapX.
-		/// </summary>
-		internal static SysPop Popup()
-		{
-			SysPop pop = SysPopManager.Instance.m_SysPop;
-			Assert.True( EngineLoop.RunUntil( () => pop.IsShow(), 1500 ), "no popup" );
-			return pop;
 		}
 
 		/// <summary>
@@ -66,19 +56,12 @@ namespace Game.Tests
 		internal static WinNewGame NewGameWindow()
 		{
 			GameObject go = new GameObject( "WinNewGame" );
-			GameObject input = Child( go, "input" );
+			GameObject input = GameSteps.Child( go, "input" );
 			input.AddComponent<UIInput>();
 			input.AddComponent<Collider2D>();
 			WinNewGame win = go.AddComponent<WinNewGame>();
 			EngineLoop.Frame();
 			return win;
-		}
-
-		private static GameObject Child( GameObject parent, string name )
-		{
-			GameObject go = new GameObject( name );
-			go.transform.SetParent( parent.transform, false );
-			return go;
 		}
 
 		/// <summary>
@@ -114,9 +97,9 @@ namespace Game.Tests
 		{
 			GameObject window = new GameObject( "WinWebView_S" );
 			window.SetActive( false );
-			Child( window, "BtnOfficial" ).AddComponent<ButtonBase>();
-			Child( window, "BtnStart" ).AddComponent<ButtonBase>();
-			GameObject view = Child( window, "View" );
+			GameSteps.Child( window, "BtnOfficial" ).AddComponent<ButtonBase>();
+			GameSteps.Child( window, "BtnStart" ).AddComponent<ButtonBase>();
+			GameObject view = GameSteps.Child( window, "View" );
 			view.AddComponent<UIPanel>();
 			window.AddComponent<WinWebView_S>().View = view;
 			EngineLoop.RegisterResource( "test/WinWebView_S", window );
@@ -184,7 +167,7 @@ namespace Game.Tests
 
 					// The licence answer (an authentication error) is shown, and closing it quits the app.
 					Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance != null, 10 ) );
-					SysPop pop = Popup();
+					SysPop pop = GameSteps.Popup( 1500 );
 					Assert.Equal( TextUtility.GetText( TextUtility.ID.ALML_AUTH_ERROR ), pop.m_mes.text );
 					Assert.False( AuMarketBindFenbeNo.Instance.IsAlmlAuth() );
 					pop.OnTapClose();
@@ -291,8 +274,8 @@ namespace Game.Tests
 				GameTitle title = Title();
 
 				title.OnTapGameStart();
-				Popup().OnTapNo();		// not resumed
-				Popup().OnTapYes();		// thrown away
+				GameSteps.Popup( 1500 ).OnTapNo();		// not resumed
+				GameSteps.Popup( 1500 ).OnTapYes();		// thrown away
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 600 ) );
 
 				Assert.Equal( "0", ServerGotoArea() );
@@ -312,7 +295,7 @@ namespace Game.Tests
 				GameTitle title = Title();
 
 				title.OnTapGameStart();
-				Popup().OnTapYes();
+				GameSteps.Popup( 1500 ).OnTapYes();
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameMain", 600 ) );
 
 				Assert.Equal( "1", ServerGotoArea() );
@@ -330,7 +313,7 @@ namespace Game.Tests
 				GameTitle title = Title();
 
 				title.OnTapGameStart();
-				SysPop pop = Popup();
+				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.False( pop.m_yes.activeSelf );
 				pop.OnTapClose();
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 600 ) );
@@ -351,7 +334,7 @@ namespace Game.Tests
 				GameTitle title = Title();
 
 				title.OnTapLinkFB();
-				SysPop pop = Popup();
+				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.FB_CANCELED ), pop.m_mes.text );
 				pop.OnTapClose();
 				EngineLoop.Run( 10 );
@@ -389,7 +372,7 @@ namespace Game.Tests
 				GameTitle title = Title();
 
 				EngineLoop.PressKey( KeyCode.Escape );
-				SysPop pop = Popup();
+				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.APP_QUIT_CONF_MESSAGE ), pop.m_mes.text );
 				pop.OnTapYes();
 				EngineLoop.Run( 5 );
@@ -444,6 +427,7 @@ namespace Game.Tests
 				string log = Logged( screen.OnTapVersionUp );
 				Assert.Equal( "http://www.game.example/", AppData.Doc.GetUrlAppVerUp() );
 				Assert.Contains( "OpenURL: http://www.game.example/", log );
+				Assert.Contains( "OpenURL: http://www.game.example/", log );
 			}
 		}
 
@@ -487,11 +471,11 @@ namespace Game.Tests
 				GameSteps.Managers();
 				GameObject go = new GameObject( "Prologue" );
 				Prologue prologue = go.AddComponent<Prologue>();
-				prologue.m_Sprite = Child( go, "Sprite" ).AddComponent<UISprite>();
-				prologue.m_Label = Child( go, "Label" ).AddComponent<UILabel>();
+				prologue.m_Sprite = GameSteps.Child( go, "Sprite" ).AddComponent<UISprite>();
+				prologue.m_Label = GameSteps.Child( go, "Label" ).AddComponent<UILabel>();
 				prologue.m_tween = prologue.m_Label.gameObject.AddComponent<TweenAlpha>();
 				prologue.m_tween.enabled = false;
-				Child( go, "BtnSkip" ).AddComponent<ButtonBase>();
+				GameSteps.Child( go, "BtnSkip" ).AddComponent<ButtonBase>();
 				EngineLoop.Run( 30 );
 
 				System.Collections.Generic.List<string> pages = new System.Collections.Generic.List<string>();
