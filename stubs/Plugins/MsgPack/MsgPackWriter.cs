@@ -3,7 +3,6 @@
 using System;
 using System.Buffers.Binary;
 using System.IO;
-using System.Text;
 
 namespace MsgPack
 {
@@ -141,28 +140,22 @@ namespace MsgPack
 
 		public void WriteArrayHeader(int count)
 		{
-			WriteHeader(count, 0x90, 16, 0, 0xdc, 0xdd);
+			WriteHeader(count, 0x90, 0xdc, 0xdd);
 		}
 
 		public void WriteMapHeader(int count)
 		{
-			WriteHeader(count, 0x80, 16, 0, 0xde, 0xdf);
+			WriteHeader(count, 0x80, 0xde, 0xdf);
 		}
 
 		/// <summary>
-		/// A length below fixLimit goes into the fix code; code8 0 means the format has no 8-bit length.
+		/// An array or map length: below 16 in the fix code, else in 16 or 32 bits.
 		/// </summary>
-		private void WriteHeader(int length, byte fixCode, int fixLimit, byte code8, byte code16, byte code32)
+		private void WriteHeader(int length, byte fixCode, byte code16, byte code32)
 		{
-			if (length < fixLimit)
+			if (length < 16)
 			{
 				m_Stream.WriteByte((byte)(fixCode | length));
-			}
-			else if (code8 != 0 && length <= byte.MaxValue)
-			{
-				m_Buffer[0] = code8;
-				m_Buffer[1] = (byte)length;
-				m_Stream.Write(m_Buffer, 0, 2);
 			}
 			else if (length <= ushort.MaxValue)
 			{
