@@ -171,7 +171,10 @@ namespace Player
 			return new GameObject( name ).AddComponent<T>();
 		}
 
-		private static T Inactive<T>( string name ) where T : Component
+		/// <summary>
+		/// An object the scene holds switched off, with its script; it wakes when something turns it on.
+		/// </summary>
+		public static T Inactive<T>( string name ) where T : Component
 		{
 			GameObject go = new GameObject( name );
 			go.SetActive( false );
@@ -204,7 +207,10 @@ namespace Player
 			return root;
 		}
 
-		private static GameObject Child( GameObject parent, string name )
+		/// <summary>
+		/// A named part under the parent, as the editor-built object trees hold them.
+		/// </summary>
+		public static GameObject Child( GameObject parent, string name )
 		{
 			GameObject go = new GameObject( name );
 			go.transform.SetParent( parent.transform, false );

@@ -16,12 +16,7 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 		{
 			if( m_Instance == null )
 			{
-				m_Instance = null;
-				UnityEngine.Object[] objs = FindObjectsOfType( typeof( T ) );
-				if( objs != null && objs.Length > 0 )
-				{
-					m_Instance = (T)objs[0];
-				}
+				m_Instance = (T)FindObjectOfType( typeof( T ) );
 			}
 			return m_Instance;
 		}

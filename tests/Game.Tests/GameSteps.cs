@@ -19,23 +19,11 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A new object under the parent, as the editor-built screens hold their named parts.
-		/// </summary>
-		public static GameObject Child( GameObject _parent, string _name )
-		{
-			GameObject go = new GameObject( _name );
-			go.transform.SetParent( _parent.transform, false );
-			return go;
-		}
-
-		/// <summary>
 		/// A plain stand-in for an editor-built object: the component on a new object that does not wake yet.
 		/// </summary>
 		public static T Inactive<T>() where T : Component
 		{
-			GameObject go = new GameObject( typeof( T ).Name );
-			go.SetActive( false );
-			return go.AddComponent<T>();
+			return Player.SceneTable.Inactive<T>( typeof( T ).Name );
 		}
 
 		/// <summary>

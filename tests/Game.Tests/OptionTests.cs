@@ -21,7 +21,7 @@ namespace Game.Tests
 			GameObject go = new GameObject( _name );
 			go.SetActive( false );
 			foreach( string label in _labels ) {
-				GameSteps.Child( go, label ).AddComponent<UILabel>();
+				Player.SceneTable.Child( go, label ).AddComponent<UILabel>();
 			}
 			EngineLoop.RegisterResource( "Test/" + _name, go );
 			return go;
@@ -45,10 +45,10 @@ namespace Game.Tests
 			AddInput( list.m_WinGiftCode );
 			GameObject tuto = Prefab( "WinTutoList" );
 			WinTutoList tutoList = tuto.AddComponent<WinTutoList>();
-			tutoList.Grid = GameSteps.Child( tuto, "Grid" ).AddComponent<UIGrid>();
+			tutoList.Grid = Player.SceneTable.Child( tuto, "Grid" ).AddComponent<UIGrid>();
 			tutoList.PlatePrefab = Prefab( "PltTuto", "LblTitle" );
 			list.m_WinTutoList = tuto;
-			list.SetWinParent( GameSteps.Child( go, "Windows" ) );
+			list.SetWinParent( Player.SceneTable.Child( go, "Windows" ) );
 			go.SetActive( true );
 			EngineLoop.Frame();
 			return list;
@@ -56,9 +56,9 @@ namespace Game.Tests
 
 		private static UIScrollView ScrollView( GameObject _parent )
 		{
-			GameObject scroll = GameSteps.Child( _parent, "Scroll" );
+			GameObject scroll = Player.SceneTable.Child( _parent, "Scroll" );
 			scroll.AddComponent<UIPanel>();
-			GameSteps.Child( scroll, "Grid" ).AddComponent<UIGrid>();
+			Player.SceneTable.Child( scroll, "Grid" ).AddComponent<UIGrid>();
 			return scroll.AddComponent<UIScrollView>();
 		}
 
@@ -68,9 +68,9 @@ namespace Game.Tests
 		private static GameObject GiftCodeList()
 		{
 			GameObject plate = Prefab( "PltGiftCode", "LblInfo" );
-			GameObject icon = GameSteps.Child( GameSteps.Child( plate, "base" ), "SprIcon" );
+			GameObject icon = Player.SceneTable.Child( Player.SceneTable.Child( plate, "base" ), "SprIcon" );
 			icon.AddComponent<UISprite>();
-			GameSteps.Child( icon, "SprShadow" );
+			Player.SceneTable.Child( icon, "SprShadow" );
 			plate.AddComponent<PltGiftCode>().m_AtlasList = new List<UIAtlas> { new GameObject( "Atlas" ).AddComponent<UIAtlas>() };
 			GameObject go = Prefab( "WinGiftCodeList" );
 			WinGiftCodeList win = go.AddComponent<WinGiftCodeList>();
@@ -85,7 +85,7 @@ namespace Game.Tests
 		/// </summary>
 		private static UIInput AddInput( GameObject _window )
 		{
-			GameObject input = GameSteps.Child( _window, "Input" );
+			GameObject input = Player.SceneTable.Child( _window, "Input" );
 			input.AddComponent<BoxCollider2D>();
 			return input.AddComponent<UIInput>();
 		}
@@ -214,7 +214,7 @@ namespace Game.Tests
 				GameSteps.HomeUser();
 				GameObject go = new GameObject( "WinHikkoshi" );
 				go.SetActive( false );
-				UILabel code = GameSteps.Child( go, "LblCode" ).AddComponent<UILabel>();
+				UILabel code = Player.SceneTable.Child( go, "LblCode" ).AddComponent<UILabel>();
 				WinHikkoshi win = go.AddComponent<WinHikkoshi>();
 				go.SetActive( true );
 				EngineLoop.Frame();

@@ -49,11 +49,11 @@ namespace Game.Tests
 		private static WinSeishunCoin CoinWindow()
 		{
 			GameObject plate = new GameObject( "PltSeishunCoin" );
-			GameSteps.Child( GameSteps.Child( plate, "base" ), "BaseShadow" );
+			Player.SceneTable.Child( Player.SceneTable.Child( plate, "base" ), "BaseShadow" );
 			GameObject go = new GameObject( "WinSeishunCoin" );
 			go.SetActive( false );
 			WinSeishunCoin win = go.AddComponent<WinSeishunCoin>();
-			win.Grid = GameSteps.Child( go, "Grid" ).AddComponent<UIGrid>();
+			win.Grid = Player.SceneTable.Child( go, "Grid" ).AddComponent<UIGrid>();
 			win.PlatePrefab = plate;
 			go.SetActive( true );
 			return win;
@@ -89,11 +89,11 @@ namespace Game.Tests
 		private static MenuGlobal GlobalMenu()
 		{
 			GameObject header = new GameObject( "Headder" );
-			GameSteps.Child( GameSteps.Child( GameSteps.Child( GameSteps.Child( header, "BG_Hedder" ), "Button_Rank" ), "Button_RankBG" ), "SprEx" );
+			Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( header, "BG_Hedder" ), "Button_Rank" ), "Button_RankBG" ), "SprEx" );
 			GameObject footer = new GameObject( "Footer" );
-			GameObject bg = GameSteps.Child( footer, "BG_Footer" );
+			GameObject bg = Player.SceneTable.Child( footer, "BG_Footer" );
 			foreach( string button in new string[] { "Button_Message", "Button_Event", "Button_Shop" } ) {
-				GameSteps.Child( GameSteps.Child( GameSteps.Child( bg, button ), button + "BG" ), "SprEx" );
+				Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( bg, button ), button + "BG" ), "SprEx" );
 			}
 			GameObject go = new GameObject( "MenuGlobal" );
 			go.SetActive( false );

@@ -21,13 +21,13 @@ namespace Game.Tests
 		internal static GameTitle Title()
 		{
 			GameObject root = new GameObject( "UI Root" );
-			GameTitle title = GameSteps.Child( root, "GameTitle" ).AddComponent<GameTitle>();
+			GameTitle title = Player.SceneTable.Child( root, "GameTitle" ).AddComponent<GameTitle>();
 			title._winOshirase = new GameObject( "WinOshirase" );
-			ViewLoad load = GameSteps.Child( root, "ViewLoad" ).AddComponent<ViewLoad>();
-			load.meter = GameSteps.Child( load.gameObject, "meter" ).AddComponent<UISprite>();
-			load.c_michi = GameSteps.Child( load.gameObject, "michi" ).AddComponent<UISprite>();
-			load.mestxt = GameSteps.Child( load.gameObject, "mes" ).AddComponent<UILabel>();
-			load.dttxt = GameSteps.Child( load.gameObject, "num" ).AddComponent<UILabel>();
+			ViewLoad load = Player.SceneTable.Child( root, "ViewLoad" ).AddComponent<ViewLoad>();
+			load.meter = Player.SceneTable.Child( load.gameObject, "meter" ).AddComponent<UISprite>();
+			load.c_michi = Player.SceneTable.Child( load.gameObject, "michi" ).AddComponent<UISprite>();
+			load.mestxt = Player.SceneTable.Child( load.gameObject, "mes" ).AddComponent<UILabel>();
+			load.dttxt = Player.SceneTable.Child( load.gameObject, "num" ).AddComponent<UILabel>();
 			load.spname = new string[16];
 			BindingFlags member = BindingFlags.NonPublic | BindingFlags.Instance;
 			typeof( GameTitle ).GetField( "m_viewload", member ).SetValue( title, load );
@@ -56,7 +56,7 @@ namespace Game.Tests
 		internal static WinNewGame NewGameWindow()
 		{
 			GameObject go = new GameObject( "WinNewGame" );
-			GameObject input = GameSteps.Child( go, "input" );
+			GameObject input = Player.SceneTable.Child( go, "input" );
 			input.AddComponent<UIInput>();
 			input.AddComponent<Collider2D>();
 			WinNewGame win = go.AddComponent<WinNewGame>();
@@ -97,9 +97,9 @@ namespace Game.Tests
 		{
 			GameObject window = new GameObject( "WinWebView_S" );
 			window.SetActive( false );
-			GameSteps.Child( window, "BtnOfficial" ).AddComponent<ButtonBase>();
-			GameSteps.Child( window, "BtnStart" ).AddComponent<ButtonBase>();
-			GameObject view = GameSteps.Child( window, "View" );
+			Player.SceneTable.Child( window, "BtnOfficial" ).AddComponent<ButtonBase>();
+			Player.SceneTable.Child( window, "BtnStart" ).AddComponent<ButtonBase>();
+			GameObject view = Player.SceneTable.Child( window, "View" );
 			view.AddComponent<UIPanel>();
 			window.AddComponent<WinWebView_S>().View = view;
 			EngineLoop.RegisterResource( "test/WinWebView_S", window );
@@ -471,11 +471,11 @@ namespace Game.Tests
 				GameSteps.Managers();
 				GameObject go = new GameObject( "Prologue" );
 				Prologue prologue = go.AddComponent<Prologue>();
-				prologue.m_Sprite = GameSteps.Child( go, "Sprite" ).AddComponent<UISprite>();
-				prologue.m_Label = GameSteps.Child( go, "Label" ).AddComponent<UILabel>();
+				prologue.m_Sprite = Player.SceneTable.Child( go, "Sprite" ).AddComponent<UISprite>();
+				prologue.m_Label = Player.SceneTable.Child( go, "Label" ).AddComponent<UILabel>();
 				prologue.m_tween = prologue.m_Label.gameObject.AddComponent<TweenAlpha>();
 				prologue.m_tween.enabled = false;
-				GameSteps.Child( go, "BtnSkip" ).AddComponent<ButtonBase>();
+				Player.SceneTable.Child( go, "BtnSkip" ).AddComponent<ButtonBase>();
 				EngineLoop.Run( 30 );
 
 				System.Collections.Generic.List<string> pages = new System.Collections.Generic.List<string>();
