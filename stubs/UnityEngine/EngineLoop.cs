@@ -44,6 +44,7 @@ namespace UnityEngine
 		private static int s_FrameCount;
 		private static string s_DataPath;
 		private static string s_ResourcesPath;
+		private static List<Action> s_ResetActions = new List<Action>();
 
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool IsQuit
@@ -141,8 +142,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>Destroys every object at once (OnDisable, OnDestroy) and clears time, the scene name, the quit flag,
-		/// coroutines, invokes, input and registered resources; reads UNITY_DATA_PATH again and reloads PlayerPrefs
-		/// from that folder.</summary>
+		/// coroutines, invokes, input and registered resources; reads UNITY_DATA_PATH again, reloads PlayerPrefs
+		/// from that folder and runs what AtReset registered.</summary>
 		public static void Reset()
 		{
 			foreach( GameObject go in s_Objects.ToArray() ) {
@@ -176,6 +177,17 @@ namespace UnityEngine
 			Caching.Clear();
 			s_DataPath = null;
 			PlayerPrefs.Unload();
+			foreach( Action clear in s_ResetActions ) {
+				clear();
+			}
+		}
+
+		/// <summary>Runs _clear at every Reset from now on: a plug-in stand-in drops there what a test's own call set.</summary>
+		public static void AtReset( Action _clear )
+		{
+			if( !s_ResetActions.Contains( _clear ) ) {
+				s_ResetActions.Add( _clear );
+			}
 		}
 
 		/// <summary>Loads the level now, as Application.LoadLevel does at the end of a frame.</summary>
