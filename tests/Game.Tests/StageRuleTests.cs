@@ -105,7 +105,9 @@ namespace Game.Tests
 				Assert.Equal( 400 + gd.m_GameWorkGameStatus.GetScoreStage(), gd.m_GameWorkAreaResult.AreaScore );
 				Assert.Equal( GameSaveData.GameStateE.NoGame, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
 				NWUserDataHome.Respons home = StageTests.Home();
-				Assert.Equal( "2", home.act_record[0].area_active_no );
+				// Zone 1 is cleared; area 2 lies in zone 2, which waits for the zone transfer.
+				Assert.Equal( "1", home.norikae_record[0].clear_flag );
+				Assert.Equal( "1", home.act_record[0].area_active_no );
 				Assert.Equal( "0", home.goto_area_flag );
 			}
 		}
