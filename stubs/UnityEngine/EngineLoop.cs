@@ -333,7 +333,7 @@ namespace UnityEngine
 				return;
 			}
 			if( c is Transform ) {
-				Debug.LogError( "Can't destroy Transform component of '" + c.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead." );
+				Debug.LogError( "Destroy: a Transform goes only with its object; '" + c.name + "' is kept" );
 				return;
 			}
 			c.m_Dying = true;
@@ -576,7 +576,7 @@ namespace UnityEngine
 				}
 				System.Reflection.MethodInfo method = MonoBehaviour.FindMethod( entry.m_Owner.GetType(), entry.m_MethodName, 0 );
 				if( method == null ) {
-					Debug.LogError( "Trying to Invoke method: " + entry.m_Owner.GetType().Name + "." + entry.m_MethodName + " couldn't be called." );
+					Debug.LogError( "Invoke: " + entry.m_Owner.GetType().Name + " has no method " + entry.m_MethodName + " without arguments" );
 					entry.m_Cancelled = true;
 					continue;
 				}

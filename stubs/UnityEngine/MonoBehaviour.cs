@@ -110,7 +110,7 @@ namespace UnityEngine
 				method = FindMethod( GetType(), methodName, 1 );
 			}
 			if( method == null || !typeof( IEnumerator ).IsAssignableFrom( method.ReturnType ) ) {
-				Debug.LogError( "Coroutine '" + methodName + "' couldn't be started!" );
+				Debug.LogError( "StartCoroutine: " + GetType().Name + " has no coroutine method " + methodName );
 				return null;
 			}
 			object[] args = method.GetParameters().Length == 0 ? null : new object[] { value };
@@ -127,7 +127,7 @@ namespace UnityEngine
 				throw new NullReferenceException( "routine is null" );
 			}
 			if( m_GameObject == null || !m_GameObject.activeInHierarchy ) {
-				Debug.LogError( "Coroutine couldn't be started because the the game object '" + name + "' is inactive!" );
+				Debug.LogError( "StartCoroutine: '" + name + "' is not active; nothing is run" );
 				return null;
 			}
 			Coroutine co = new Coroutine( this, routine, methodName );

@@ -20,7 +20,7 @@ namespace UnityEngine
 		public static Object Copy( Object original, Vector3? position, Quaternion? rotation )
 		{
 			if( original == null ) {
-				throw new ArgumentException( "The Object you want to instantiate is null." );
+				throw new ArgumentException( "Instantiate: no original to copy" );
 			}
 			GameObject go = original as GameObject;
 			Component comp = original as Component;

@@ -45,7 +45,7 @@ namespace UnityEngine
 
 		public override int GetHashCode()
 		{
-			return x.GetHashCode() ^ ( y.GetHashCode() << 2 );
+			return HashCode.Combine( x, y );
 		}
 
 		public override string ToString()
@@ -159,7 +159,7 @@ namespace UnityEngine
 
 		public override int GetHashCode()
 		{
-			return x.GetHashCode() ^ ( y.GetHashCode() << 2 ) ^ ( z.GetHashCode() >> 2 );
+			return HashCode.Combine( x, y, z );
 		}
 
 		public override string ToString()
@@ -224,7 +224,7 @@ namespace UnityEngine
 
 		public override int GetHashCode()
 		{
-			return x.GetHashCode() ^ ( y.GetHashCode() << 2 ) ^ ( z.GetHashCode() >> 2 ) ^ ( w.GetHashCode() >> 1 );
+			return HashCode.Combine( x, y, z, w );
 		}
 
 		public override string ToString()
