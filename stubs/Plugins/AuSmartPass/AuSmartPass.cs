@@ -139,6 +139,18 @@ public class AuSmartPass : MonoBehaviour
 	private static readonly List<AlmlReceiptResponce> m_Pending = new List<AlmlReceiptResponce>();
 
 	/// <summary>
+	/// What a test's own call set lasts until the next EngineLoop.Reset.
+	/// </summary>
+	static AuSmartPass()
+	{
+		EngineLoop.AtReset(() =>
+		{
+			m_TestReceipt = null;
+			m_Pending.Clear();
+		});
+	}
+
+	/// <summary>
 	/// For tests only: the next IssueReceipt succeeds with this receipt.
 	/// </summary>
 	public static void TestSetReceipt(string receipt, string signature)

@@ -21,6 +21,18 @@ namespace OnePF
 		private static readonly List<Purchase> m_Owned = new List<Purchase>();
 		private static int m_OrderCount = 0;
 
+		/// <summary>
+		/// What a test's own calls sold lasts until the next EngineLoop.Reset.
+		/// </summary>
+		static OpenIAB()
+		{
+			EngineLoop.AtReset(() =>
+			{
+				m_TestPaidSkus.Clear();
+				m_Owned.Clear();
+			});
+		}
+
 		public static void init(Options options)
 		{
 			Debug.Log("OpenIAB init");
