@@ -293,12 +293,12 @@ namespace GameServer
 			return reply;
 		}
 
-		// Answers the receipt's pay number (its PayInfoNo element, else the receipt) as processed.
+		// Answers the receipt's pay number (its pay_info_no element, else the receipt) as processed.
 		private Dictionary<string, object> PurchaseSmartPass( ApiRequest _req, UserState _user )
 		{
 			string text;
 			Dictionary<string, object> reply = ApplyReceipt( _req, _user, out text );
-			Match m = Regex.Match( text, "<PayInfoNo>([^<]*)</PayInfoNo>", RegexOptions.IgnoreCase );
+			Match m = Regex.Match( text, "<pay_info_no>([^<]*)</pay_info_no>", RegexOptions.IgnoreCase );
 			List<object> processed = new List<object>();
 			processed.Add( m.Success ? m.Groups[ 1 ].Value : text );
 			reply[ "Processed_receipts" ] = processed;

@@ -223,5 +223,40 @@ namespace Game.Tests
 				Assert.Throws<FormatException>( () => new MsgPack.BoxingPacker().Unpack( www.bytes, 0, www.bytes.Length - 1 ) );
 			}
 		}
+
+		[Fact]
+		public void OnTheAuBuildAReceiptTheTestSetAddsTheJewelsAndIsConsumedAndTheNextPurchaseIsCancelled()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Environment.SetEnvironmentVariable( "PACKAGE_BUNDLE_ID", TitleTests.AuBundleId() );
+				try {
+					GameSteps.Managers();
+					ShopReady();
+					Assert.True( AppData.Doc.IsAuMarket() );
+					int coins = User.SeishunCoin();
+
+					string receipt = "<receipt><item><item_id>" + SKU + "</item_id><pay_info_no>7</pay_info_no></item></receipt>";
+					AuSmartPass.TestSetReceipt( receipt, "signature" );
+					env.Server.IssueReceipt( receipt );
+					TapBuy();
+					Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow() && Pop.m_mes.text == TextUtility.GetText( TextUtility.ID.PURCHASE_SUCCESS ), 300 ) );
+					Pop.OnTapClose();
+					Assert.True( EngineLoop.RunUntil( () => !GHData.Doc.IsJewelBuy(), 300 ) );
+					Assert.Equal( coins + 10, User.SeishunCoin() );
+					Assert.Equal( 10, ServerCharged() );
+					// The server names the receipt's pay number as processed; the store invalidated it, so nothing is left to recover.
+					Assert.Equal( new List<string> { "7" }, SingletonMonoBehaviour<NetWorkHelper>.Instance.GetNWClass<NWPurchaseAuSmartPass>().GetRespons.PayInfoNo );
+					Assert.Equal( 0, AuVault.GetRecoveryQueue().Count );
+
+					// The receipt paid one purchase only.
+					Shop.Purchase( SKU );
+					Assert.True( EngineLoop.RunUntil( () => Shop.IsPurchaseSync(), 100 ) );
+					Assert.Equal( mngShopEvent.PURCHASE_RESULT.ErrAuml, Shop.GetPurchaseResult() );
+					Assert.Equal( 10, ServerCharged() );
+				} finally {
+					Environment.SetEnvironmentVariable( "PACKAGE_BUNDLE_ID", null );
+				}
+			}
+		}
 	}
 }

@@ -117,7 +117,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The au build's bundle id, read from AppData.Setup's string constants so that it is not written here.
 		/// </summary>
-		private static string AuBundleId()
+		internal static string AuBundleId()
 		{
 			MethodInfo setup = typeof( AppData ).GetMethod( "Setup" );
 			byte[] il = setup.GetMethodBody().GetILAsByteArray();
