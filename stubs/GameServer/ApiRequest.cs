@@ -8,19 +8,17 @@ using System.Text;
 namespace GameServer
 {
 	/// <summary>
-	/// Method, API name and the url-encoded fields (query and body); a field sent more than once,
+	/// Path, API name and the url-encoded fields (query and body); a field sent more than once,
 	/// like put_items[], keeps every value in order.
 	/// </summary>
 	public class ApiRequest
 	{
-		public string m_Method;
 		public string m_Path;
 		public string m_Api;
 		private Dictionary<string, List<string>> m_Fields = new Dictionary<string, List<string>>();
 
-		public ApiRequest( string _method, string _target, byte[] _body )
+		public ApiRequest( string _target, byte[] _body )
 		{
-			m_Method = _method;
 			string query = string.Empty;
 			int q = _target.IndexOf( '?' );
 			m_Path = ( q >= 0 ) ? _target.Substring( 0, q ) : _target;

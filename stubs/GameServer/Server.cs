@@ -267,7 +267,7 @@ namespace GameServer
 						int slash = target.IndexOf( '/', "http://".Length );
 						target = ( slash >= 0 ) ? target.Substring( slash ) : "/";
 					}
-					ApiRequest req = new ApiRequest( first[ 0 ], target, body );
+					ApiRequest req = new ApiRequest( target, body );
 					byte[] answer = Answer( req );
 					WriteResponse( stream, answer );
 				}

@@ -74,7 +74,6 @@ namespace GameServer
 		public Dictionary<int, ItemState>	m_Items = new Dictionary<int, ItemState>();
 		public int[]						m_Tama = new int[ TAMA_NUM + 1 ];	// index = ball number
 		public Dictionary<int, int>			m_Clct = new Dictionary<int, int>();
-		public HashSet<int>					m_ClctSeen = new HashSet<int>();
 		public HashSet<int>					m_ClctSeriesGot = new HashSet<int>();
 
 		public Dictionary<int, AreaState>	m_Areas = new Dictionary<int, AreaState>();

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
 		Loop = 2,
 	}
 
@@ -24,7 +23,6 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		internal string m_Name;
-		internal AnimationClip m_Clip;
 
 		public WrapMode wrapMode;
 		public float speed = 1f;
@@ -61,8 +59,7 @@ namespace UnityEngine
 
 		public void AddClip( AnimationClip clip, string newName )
 		{
-			AnimationState state = GetState( newName, true );
-			state.m_Clip = clip;
+			GetState( newName, true );
 		}
 
 		public bool isPlaying
@@ -202,12 +199,6 @@ namespace UnityEngine
 	{
 		public float time;
 		public float value;
-
-		public Keyframe( float time, float value )
-		{
-			this.time = time;
-			this.value = value;
-		}
 	}
 
 	/// <summary>
@@ -218,11 +209,6 @@ namespace UnityEngine
 	{
 		private Keyframe[] m_Keys;
 
-		public AnimationCurve( params Keyframe[] keys )
-		{
-			this.keys = keys;
-		}
-
 		public AnimationCurve()
 		{
 			m_Keys = new Keyframe[0];
@@ -231,11 +217,6 @@ namespace UnityEngine
 		public Keyframe[] keys
 		{
 			get { return (Keyframe[])m_Keys.Clone(); }
-			set
-			{
-				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				Array.Sort( m_Keys, ( a, b ) => a.time.CompareTo( b.time ) );
-			}
 		}
 
 		public int length

@@ -31,20 +31,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent( string type )
-		{
-			return m_GameObject.GetComponent( type );
 		}
 
 		public T GetComponentInChildren<T>()
@@ -60,11 +49,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_GameObject.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>( bool includeInactive )
-		{
-			return m_GameObject.GetComponentsInChildren<T>( includeInactive );
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: coroutines and what they can wait on (a frame, seconds, end of frame, another coroutine).
+// Stand-in for the Unity engine: coroutines and what they can wait on (a frame, seconds, another coroutine).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,13 +23,6 @@ namespace UnityEngine
 		{
 			m_Seconds = seconds;
 		}
-	}
-
-	/// <summary>
-	/// Waits until the end of the current frame, after LateUpdate.
-	/// </summary>
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
 	}
 
 	/// <summary>
@@ -64,7 +57,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
 		internal string m_MethodName;
 		internal bool m_Done;
 		internal int m_LastStepFrame = -1;
@@ -75,14 +67,8 @@ namespace UnityEngine
 		internal Coroutine( MonoBehaviour owner, IEnumerator routine, string methodName )
 		{
 			m_Owner = owner;
-			m_Routine = routine;
 			m_MethodName = methodName;
 			m_Stack.Push( routine );
-		}
-
-		internal bool WaitsForEndOfFrame
-		{
-			get { return m_Wait is WaitForEndOfFrame; }
 		}
 
 		/// <summary>True when what the coroutine yielded lets it go on.</summary>
@@ -93,9 +79,6 @@ namespace UnityEngine
 			}
 			if( m_Wait is WaitForSeconds ) {
 				return Time.time >= m_ResumeTime;
-			}
-			if( m_Wait is WaitForEndOfFrame ) {
-				return true;
 			}
 			Coroutine co = m_Wait as Coroutine;
 			if( co != null ) {

@@ -16,7 +16,6 @@ namespace UnityEngine
 			public MonoBehaviour m_Owner;
 			public string m_MethodName;
 			public float m_Time;
-			public float m_RepeatRate;
 			public bool m_Cancelled;
 		}
 
@@ -86,8 +85,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs one frame: Start of new behaviours, Update, Invoke, coroutines, LateUpdate, end-of-frame
-		/// coroutines, then the destroys that are due and a pending level load.</summary>
+		/// <summary>Runs one frame: Start of new behaviours, Update, Invoke, coroutines, LateUpdate, then the destroys
+		/// that are due and a pending level load.</summary>
 		public static void Frame()
 		{
 			s_InFrame = true;
@@ -98,9 +97,8 @@ namespace UnityEngine
 				RunStarts();
 				RunMessage( "Update" );
 				RunInvokes();
-				RunCoroutines( false );
+				RunCoroutines();
 				RunMessage( "LateUpdate" );
-				RunCoroutines( true );
 				RunDestroys();
 				if( s_PendingScene != null ) {
 					DoLoadScene();
@@ -219,12 +217,6 @@ namespace UnityEngine
 		public static void SetMouse( bool pressed, Vector3 position )
 		{
 			Input.QueueMouse( pressed, position );
-		}
-
-		/// <summary>Queues the touches of one frame (the frames after it have none unless queued).</summary>
-		public static void SetTouches( Touch[] touches )
-		{
-			Input.QueueTouches( touches );
 		}
 
 		/// <summary>GetKeyDown(key) is true on the next frame only.</summary>
@@ -507,8 +499,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Steps the coroutines whose wait is over: the ordinary ones, or those waiting for the end of the frame.</summary>
-		private static void RunCoroutines( bool endOfFrame )
+		/// <summary>Steps the coroutines whose wait is over.</summary>
+		private static void RunCoroutines()
 		{
 			foreach( Coroutine co in s_Coroutines.ToArray() ) {
 				if( co.m_Done ) {
@@ -518,10 +510,7 @@ namespace UnityEngine
 					co.Stop();
 					continue;
 				}
-				if( co.WaitsForEndOfFrame != endOfFrame ) {
-					continue;
-				}
-				if( !endOfFrame && co.m_LastStepFrame == s_FrameCount ) {
+				if( co.m_LastStepFrame == s_FrameCount ) {
 					continue;
 				}
 				if( co.IsReady() ) {
@@ -530,33 +519,13 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke( MonoBehaviour owner, string methodName, float time, float repeatRate )
+		internal static void AddInvoke( MonoBehaviour owner, string methodName, float time )
 		{
 			InvokeEntry entry = new InvokeEntry();
 			entry.m_Owner = owner;
 			entry.m_MethodName = methodName;
 			entry.m_Time = Time.time + time;
-			entry.m_RepeatRate = repeatRate;
 			s_Invokes.Add( entry );
-		}
-
-		internal static void CancelInvokes( MonoBehaviour owner, string methodName )
-		{
-			foreach( InvokeEntry entry in s_Invokes ) {
-				if( entry.m_Owner == (object)owner && ( methodName == null || entry.m_MethodName == methodName ) ) {
-					entry.m_Cancelled = true;
-				}
-			}
-		}
-
-		internal static bool IsInvoking( MonoBehaviour owner, string methodName )
-		{
-			foreach( InvokeEntry entry in s_Invokes ) {
-				if( !entry.m_Cancelled && entry.m_Owner == (object)owner && ( methodName == null || entry.m_MethodName == methodName ) ) {
-					return true;
-				}
-			}
-			return false;
 		}
 
 		private static void RunInvokes()
@@ -569,15 +538,10 @@ namespace UnityEngine
 				if( Time.time < entry.m_Time ) {
 					continue;
 				}
-				if( entry.m_RepeatRate > 0f ) {
-					entry.m_Time += entry.m_RepeatRate;
-				} else {
-					entry.m_Cancelled = true;
-				}
+				entry.m_Cancelled = true;
 				System.Reflection.MethodInfo method = MonoBehaviour.FindMethod( entry.m_Owner.GetType(), entry.m_MethodName, 0 );
 				if( method == null ) {
 					Debug.LogError( "Invoke: " + entry.m_Owner.GetType().Name + " has no method " + entry.m_MethodName + " without arguments" );
-					entry.m_Cancelled = true;
 					continue;
 				}
 				entry.m_Owner.CallMethod( method, null );

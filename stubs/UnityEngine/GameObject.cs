@@ -18,10 +18,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this( "New Game Object" )
-		{
-		}
-
 		public GameObject( string name )
 		{
 			m_Name = name;
@@ -141,10 +137,8 @@ namespace UnityEngine
 				return m_Transform;
 			}
 			foreach( RequireComponent req in componentType.GetCustomAttributes( typeof( RequireComponent ), true ) ) {
-				foreach( Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 } ) {
-					if( t != null && GetComponent( t ) == null ) {
-						AddComponent( t );
-					}
+				if( GetComponent( req.m_Type0 ) == null ) {
+					AddComponent( req.m_Type0 );
 				}
 			}
 			Component c = (Component)Activator.CreateInstance( componentType, true );

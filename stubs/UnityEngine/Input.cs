@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input, reading the mouse, touches and keys that the host queued through EngineLoop.
+// Stand-in for the Unity engine: Input, reading the mouse and keys that the host queued through EngineLoop; there are no touches.
 using System;
 using System.Collections.Generic;
 
@@ -7,15 +7,10 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled,
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Alpha1 = 49,
 		Alpha2 = 50,
@@ -39,17 +34,15 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Input state for the current frame. Each frame takes the next queued mouse state (the button stays as it was
-	/// when nothing is queued), the touches queued for it (none otherwise) and the keys pressed since the last frame.
+	/// when nothing is queued) and the keys pressed since the last frame; no finger ever touches the screen.
 	/// </summary>
 	public static class Input
 	{
 		private static Queue<KeyValuePair<bool, Vector3>> s_MouseQueue = new Queue<KeyValuePair<bool, Vector3>>();
-		private static Queue<Touch[]> s_TouchQueue = new Queue<Touch[]>();
 		private static List<KeyCode> s_KeyQueue = new List<KeyCode>();
 		private static bool s_Pressed;
 		private static bool s_WasPressed;
 		private static Vector3 s_MousePosition;
-		private static Touch[] s_Touches = new Touch[0];
 		private static List<KeyCode> s_KeysDown = new List<KeyCode>();
 
 		public static Vector3 mousePosition
@@ -59,12 +52,12 @@ namespace UnityEngine
 
 		public static Touch[] touches
 		{
-			get { return (Touch[])s_Touches.Clone(); }
+			get { return new Touch[0]; }
 		}
 
 		public static int touchCount
 		{
-			get { return s_Touches.Length; }
+			get { return 0; }
 		}
 
 		/// <summary>Button 0 is the queued mouse button; the others are never down.</summary>
@@ -98,11 +91,6 @@ namespace UnityEngine
 			s_MouseQueue.Enqueue( new KeyValuePair<bool, Vector3>( pressed, position ) );
 		}
 
-		internal static void QueueTouches( Touch[] touches )
-		{
-			s_TouchQueue.Enqueue( touches == null ? new Touch[0] : (Touch[])touches.Clone() );
-		}
-
 		internal static void QueueKey( KeyCode key )
 		{
 			s_KeyQueue.Add( key );
@@ -117,7 +105,6 @@ namespace UnityEngine
 				s_Pressed = state.Key;
 				s_MousePosition = state.Value;
 			}
-			s_Touches = s_TouchQueue.Count > 0 ? s_TouchQueue.Dequeue() : new Touch[0];
 			s_KeysDown = s_KeyQueue;
 			s_KeyQueue = new List<KeyCode>();
 		}
@@ -125,13 +112,11 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_MouseQueue.Clear();
-			s_TouchQueue.Clear();
 			s_KeyQueue.Clear();
 			s_KeysDown.Clear();
 			s_Pressed = false;
 			s_WasPressed = false;
 			s_MousePosition = Vector3.zero;
-			s_Touches = new Touch[0];
 		}
 	}
 }

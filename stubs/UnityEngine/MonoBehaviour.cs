@@ -142,16 +142,6 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines( this, co => co.m_MethodName == methodName );
 		}
 
-		public void StopCoroutine( IEnumerator routine )
-		{
-			EngineLoop.StopCoroutines( this, co => co.m_Routine == routine );
-		}
-
-		public void StopCoroutine( Coroutine routine )
-		{
-			EngineLoop.StopCoroutines( this, co => co == routine );
-		}
-
 		public void StopAllCoroutines()
 		{
 			EngineLoop.StopCoroutines( this, co => true );
@@ -160,22 +150,7 @@ namespace UnityEngine
 		/// <summary>Calls the method by name after <paramref name="time"/> seconds of game time.</summary>
 		public void Invoke( string methodName, float time )
 		{
-			EngineLoop.AddInvoke( this, methodName, time, -1f );
-		}
-
-		public void InvokeRepeating( string methodName, float time, float repeatRate )
-		{
-			EngineLoop.AddInvoke( this, methodName, time, repeatRate );
-		}
-
-		public void CancelInvoke()
-		{
-			EngineLoop.CancelInvokes( this, null );
-		}
-
-		public void CancelInvoke( string methodName )
-		{
-			EngineLoop.CancelInvokes( this, methodName );
+			EngineLoop.AddInvoke( this, methodName, time );
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The file holds {"key": {"i": 1}} / {"f": 1.5} / {"s": "text"}.</summary>
+		/// <summary>The file holds {"key": {"i": 1}} / {"s": "text"}.</summary>
 		private static Dictionary<string, object> Load()
 		{
 			Dictionary<string, object> values = new Dictionary<string, object>();
@@ -54,8 +54,6 @@ namespace UnityEngine
 						foreach( JsonProperty entry in prop.Value.EnumerateObject() ) {
 							if( entry.Name == "i" ) {
 								values[prop.Name] = entry.Value.GetInt32();
-							} else if( entry.Name == "f" ) {
-								values[prop.Name] = entry.Value.GetSingle();
 							} else if( entry.Name == "s" ) {
 								values[prop.Name] = entry.Value.GetString();
 							}
@@ -80,8 +78,6 @@ namespace UnityEngine
 							w.WriteStartObject( kv.Key );
 							if( kv.Value is int ) {
 								w.WriteNumber( "i", (int)kv.Value );
-							} else if( kv.Value is float ) {
-								w.WriteNumber( "f", (float)kv.Value );
 							} else {
 								w.WriteString( "s", (string)kv.Value );
 							}
@@ -120,11 +116,6 @@ namespace UnityEngine
 			Set( key, value );
 		}
 
-		public static void SetFloat( string key, float value )
-		{
-			Set( key, value );
-		}
-
 		public static void SetString( string key, string value )
 		{
 			Set( key, value ?? "" );
@@ -136,16 +127,6 @@ namespace UnityEngine
 		}
 
 		public static int GetInt( string key, int defaultValue )
-		{
-			return Get( key, defaultValue );
-		}
-
-		public static float GetFloat( string key )
-		{
-			return Get( key, 0f );
-		}
-
-		public static float GetFloat( string key, float defaultValue )
 		{
 			return Get( key, defaultValue );
 		}

@@ -245,16 +245,9 @@ namespace UnityEngine
 	/// </summary>
 	public class Sprite : Object
 	{
-		private Texture2D m_Texture;
-		private Rect m_Rect;
-		private Vector2 m_Pivot;
-
 		public static Sprite Create( Texture2D texture, Rect rect, Vector2 pivot )
 		{
 			Sprite sprite = new Sprite();
-			sprite.m_Texture = texture;
-			sprite.m_Rect = rect;
-			sprite.m_Pivot = pivot;
 			sprite.m_Name = texture == null ? "" : texture.name;
 			return sprite;
 		}

@@ -29,10 +29,6 @@ namespace UnityEngine
 			get { return WWW.DecodeText( m_Bytes ); }
 		}
 
-		public byte[] bytes
-		{
-			get { return m_Bytes; }
-		}
 	}
 
 	/// <summary>
@@ -92,23 +88,16 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A downloaded bundle: holds the bytes; each asset asked for by name is a blank placeholder of the asked type
+	/// A downloaded bundle: each asset asked for by name is a blank placeholder of the asked type
 	/// (a GameObject named after the asset). Listing all assets gives none.
 	/// </summary>
 	public class AssetBundle : Object
 	{
-		private byte[] m_Bytes;
 		private Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
 
-		internal AssetBundle( string name, byte[] bytes )
+		internal AssetBundle( string name )
 		{
 			m_Name = name;
-			m_Bytes = bytes ?? new byte[0];
-		}
-
-		internal byte[] bytes
-		{
-			get { return m_Bytes; }
 		}
 
 		public T LoadAsset<T>( string name ) where T : Object

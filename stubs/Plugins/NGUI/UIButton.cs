@@ -1,10 +1,9 @@
-// Stand-in for the NGUI plug-in: UIButton runs its onClick list on a click while enabled; nothing is drawn.
+// Stand-in for the NGUI plug-in: UIButton keeps its onClick list, its enabled state and its sprites; nothing is drawn or clicked.
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A button. A click (the OnClick message) runs onClick; a disabled button ignores it and shows its
-/// disabled sprite.
+/// A button. A disabled button shows its disabled sprite.
 /// </summary>
 public class UIButton : UIButtonColor
 {
@@ -81,17 +80,6 @@ public class UIButton : UIButtonColor
 		else if (m_NormalSprite != null)
 		{
 			sprite.spriteName = m_NormalSprite;
-		}
-	}
-
-	/// <summary>
-	/// Message sent when the button is clicked.
-	/// </summary>
-	private void OnClick()
-	{
-		if (isEnabled)
-		{
-			EventDelegate.Execute(onClick);
 		}
 	}
 }

@@ -2,27 +2,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Places the active children in rows or columns of equal cells, in child order.
+/// Places the active children in rows of equal cells, in child order.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
 	/// <summary>
-	/// Layout as set in the prefab: direction, cell size, and cells to a line (0: one line).
+	/// Layout as set in the prefab: cell size, and cells to a row (0: one row).
 	/// </summary>
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public int maxPerLine = 0;
 
 	/// <summary>
-	/// Horizontal: left to right, then down a row. Vertical: top to bottom, then right a column.
-	/// The first cell is at the grid's origin; z stays.
+	/// Left to right, then down a row. The first cell is at the grid's origin; z stays.
 	/// </summary>
 	public void Reposition()
 	{
@@ -37,16 +29,8 @@ public class UIGrid : MonoBehaviour
 				continue;
 			}
 			Vector3 pos = child.localPosition;
-			if (arrangement == Arrangement.Horizontal)
-			{
-				pos.x = cellWidth * index;
-				pos.y = -cellHeight * line;
-			}
-			else
-			{
-				pos.x = cellWidth * line;
-				pos.y = -cellHeight * index;
-			}
+			pos.x = cellWidth * index;
+			pos.y = -cellHeight * line;
 			child.localPosition = pos;
 			index++;
 			if (maxPerLine > 0 && index >= maxPerLine)

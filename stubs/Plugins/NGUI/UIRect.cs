@@ -7,25 +7,16 @@ using UnityEngine;
 public abstract class UIRect : MonoBehaviour
 {
 	/// <summary>
-	/// One side's anchor: the target, the share of the target's size, and an offset in pixels.
+	/// One side's anchor: the share of the target's size where the side sits.
 	/// </summary>
 	[System.Serializable]
 	public class AnchorPoint
 	{
-		public Transform target;
 		public float relative;
-		public int absolute;
 
 		internal AnchorPoint(float relative)
 		{
 			this.relative = relative;
-		}
-
-		internal void Set(Transform target, float relative, int absolute)
-		{
-			this.target = target;
-			this.relative = relative;
-			this.absolute = absolute;
 		}
 	}
 
@@ -42,15 +33,14 @@ public abstract class UIRect : MonoBehaviour
 	public abstract float alpha { get; set; }
 
 	/// <summary>
-	/// Anchors the four sides to the object, left and bottom to its start, right and top to its end,
-	/// each moved by its offset.
+	/// Anchors left and bottom to the object's start, right and top to its end; as nothing is laid out,
+	/// the object and the offsets are not kept.
 	/// </summary>
 	public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
 	{
-		Transform t = (go != null) ? go.transform : null;
-		leftAnchor.Set(t, 0f, left);
-		bottomAnchor.Set(t, 0f, bottom);
-		rightAnchor.Set(t, 1f, right);
-		topAnchor.Set(t, 1f, top);
+		leftAnchor.relative = 0f;
+		bottomAnchor.relative = 0f;
+		rightAnchor.relative = 1f;
+		topAnchor.relative = 1f;
 	}
 }
