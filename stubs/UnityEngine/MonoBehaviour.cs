@@ -124,7 +124,7 @@ namespace UnityEngine
 		internal Coroutine StartRoutine( IEnumerator routine, string methodName )
 		{
 			if( routine == null ) {
-				throw new NullReferenceException( "routine is null" );
+				throw new NullReferenceException( "StartCoroutine: no routine given" );
 			}
 			if( m_GameObject == null || !m_GameObject.activeInHierarchy ) {
 				Debug.LogError( "StartCoroutine: '" + name + "' is not active; nothing is run" );

@@ -33,7 +33,7 @@ namespace UnityEngine
 		public static Vector2 operator -( Vector2 a ) { return new Vector2( -a.x, -a.y ); }
 		public static Vector2 operator *( Vector2 a, float d ) { return new Vector2( a.x * d, a.y * d ); }
 		public static Vector2 operator /( Vector2 a, float d ) { return new Vector2( a.x / d, a.y / d ); }
-		public static bool operator ==( Vector2 a, Vector2 b ) { return ( a - b ).sqrMagnitude < 9.999999e-11f; }
+		public static bool operator ==( Vector2 a, Vector2 b ) { return ( a - b ).sqrMagnitude < 1e-10f; }
 		public static bool operator !=( Vector2 a, Vector2 b ) { return !( a == b ); }
 		public static implicit operator Vector2( Vector3 v ) { return new Vector2( v.x, v.y ); }
 		public static implicit operator Vector3( Vector2 v ) { return new Vector3( v.x, v.y, 0f ); }
@@ -145,7 +145,7 @@ namespace UnityEngine
 		public static Vector3 operator *( Vector3 a, float d ) { return new Vector3( a.x * d, a.y * d, a.z * d ); }
 		public static Vector3 operator *( float d, Vector3 a ) { return new Vector3( a.x * d, a.y * d, a.z * d ); }
 		public static Vector3 operator /( Vector3 a, float d ) { return new Vector3( a.x / d, a.y / d, a.z / d ); }
-		public static bool operator ==( Vector3 a, Vector3 b ) { return ( a - b ).sqrMagnitude < 9.999999e-11f; }
+		public static bool operator ==( Vector3 a, Vector3 b ) { return ( a - b ).sqrMagnitude < 1e-10f; }
 		public static bool operator !=( Vector3 a, Vector3 b ) { return !( a == b ); }
 
 		public override bool Equals( object other )
@@ -206,7 +206,7 @@ namespace UnityEngine
 		public static Vector4 operator +( Vector4 a, Vector4 b ) { return new Vector4( a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w ); }
 		public static Vector4 operator -( Vector4 a, Vector4 b ) { return new Vector4( a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w ); }
 		public static Vector4 operator *( Vector4 a, float d ) { return new Vector4( a.x * d, a.y * d, a.z * d, a.w * d ); }
-		public static bool operator ==( Vector4 a, Vector4 b ) { return ( a - b ).sqrMagnitude < 9.999999e-11f; }
+		public static bool operator ==( Vector4 a, Vector4 b ) { return ( a - b ).sqrMagnitude < 1e-10f; }
 		public static bool operator !=( Vector4 a, Vector4 b ) { return !( a == b ); }
 		public static implicit operator Vector4( Vector3 v ) { return new Vector4( v.x, v.y, v.z, 0f ); }
 		public static implicit operator Vector3( Vector4 v ) { return new Vector3( v.x, v.y, v.z ); }

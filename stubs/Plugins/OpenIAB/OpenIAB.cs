@@ -58,7 +58,7 @@ namespace OnePF
 			Debug.Log("OpenIAB purchaseProduct " + sku);
 			if (!m_TestPaidSkus.Remove(sku))
 			{
-				PluginMessenger.Post(() => OpenIABEventManager.OnPurchaseFailed(UserCanceledErrorCode, "User canceled"));
+				PluginMessenger.Post(() => OpenIABEventManager.OnPurchaseFailed(UserCanceledErrorCode, "the stand-in store sells nothing: cancelled"));
 				return;
 			}
 
@@ -86,7 +86,7 @@ namespace OnePF
 			int index = m_Owned.FindIndex(owned => owned.OrderId == purchase.OrderId);
 			if (index < 0)
 			{
-				PluginMessenger.Post(() => OpenIABEventManager.OnConsumePurchaseFailed("Item not owned"));
+				PluginMessenger.Post(() => OpenIABEventManager.OnConsumePurchaseFailed("the stand-in store did not sell " + purchase.OrderId + " or it is consumed"));
 				return;
 			}
 			m_Owned.RemoveAt(index);
