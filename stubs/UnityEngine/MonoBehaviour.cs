@@ -110,7 +110,7 @@ namespace UnityEngine
 				method = FindMethod( GetType(), methodName, 1 );
 			}
 			if( method == null || !typeof( IEnumerator ).IsAssignableFrom( method.ReturnType ) ) {
-				Debug.LogError( "Coroutine '" + methodName + "' couldn't be started!" );
+				Debug.LogError( "StartCoroutine: " + GetType().Name + " has no coroutine method " + methodName );
 				return null;
 			}
 			object[] args = method.GetParameters().Length == 0 ? null : new object[] { value };
@@ -124,10 +124,10 @@ namespace UnityEngine
 		internal Coroutine StartRoutine( IEnumerator routine, string methodName )
 		{
 			if( routine == null ) {
-				throw new NullReferenceException( "routine is null" );
+				throw new NullReferenceException( "StartCoroutine: no routine given" );
 			}
 			if( m_GameObject == null || !m_GameObject.activeInHierarchy ) {
-				Debug.LogError( "Coroutine couldn't be started because the the game object '" + name + "' is inactive!" );
+				Debug.LogError( "StartCoroutine: '" + name + "' is not active; nothing is run" );
 				return null;
 			}
 			Coroutine co = new Coroutine( this, routine, methodName );
@@ -142,16 +142,6 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines( this, co => co.m_MethodName == methodName );
 		}
 
-		public void StopCoroutine( IEnumerator routine )
-		{
-			EngineLoop.StopCoroutines( this, co => co.m_Routine == routine );
-		}
-
-		public void StopCoroutine( Coroutine routine )
-		{
-			EngineLoop.StopCoroutines( this, co => co == routine );
-		}
-
 		public void StopAllCoroutines()
 		{
 			EngineLoop.StopCoroutines( this, co => true );
@@ -160,22 +150,7 @@ namespace UnityEngine
 		/// <summary>Calls the method by name after <paramref name="time"/> seconds of game time.</summary>
 		public void Invoke( string methodName, float time )
 		{
-			EngineLoop.AddInvoke( this, methodName, time, -1f );
-		}
-
-		public void InvokeRepeating( string methodName, float time, float repeatRate )
-		{
-			EngineLoop.AddInvoke( this, methodName, time, repeatRate );
-		}
-
-		public void CancelInvoke()
-		{
-			EngineLoop.CancelInvokes( this, null );
-		}
-
-		public void CancelInvoke( string methodName )
-		{
-			EngineLoop.CancelInvokes( this, methodName );
+			EngineLoop.AddInvoke( this, methodName, time );
 		}
 	}
 }

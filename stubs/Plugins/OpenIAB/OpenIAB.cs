@@ -21,6 +21,18 @@ namespace OnePF
 		private static readonly List<Purchase> m_Owned = new List<Purchase>();
 		private static int m_OrderCount = 0;
 
+		/// <summary>
+		/// What a test's own calls sold lasts until the next EngineLoop.Reset.
+		/// </summary>
+		static OpenIAB()
+		{
+			EngineLoop.AtReset(() =>
+			{
+				m_TestPaidSkus.Clear();
+				m_Owned.Clear();
+			});
+		}
+
 		public static void init(Options options)
 		{
 			Debug.Log("OpenIAB init");
@@ -46,7 +58,7 @@ namespace OnePF
 			Debug.Log("OpenIAB purchaseProduct " + sku);
 			if (!m_TestPaidSkus.Remove(sku))
 			{
-				PluginMessenger.Post(() => OpenIABEventManager.OnPurchaseFailed(UserCanceledErrorCode, "User canceled"));
+				PluginMessenger.Post(() => OpenIABEventManager.OnPurchaseFailed(UserCanceledErrorCode, "the stand-in store sells nothing: cancelled"));
 				return;
 			}
 
@@ -74,7 +86,7 @@ namespace OnePF
 			int index = m_Owned.FindIndex(owned => owned.OrderId == purchase.OrderId);
 			if (index < 0)
 			{
-				PluginMessenger.Post(() => OpenIABEventManager.OnConsumePurchaseFailed("Item not owned"));
+				PluginMessenger.Post(() => OpenIABEventManager.OnConsumePurchaseFailed("the stand-in store did not sell " + purchase.OrderId + " or it is consumed"));
 				return;
 			}
 			m_Owned.RemoveAt(index);
