@@ -275,10 +275,10 @@ namespace GameServer
 			Dictionary<string, object> sale = new Dictionary<string, object>();
 			sale[ "bargain_now" ]	= 0;
 			sale[ "bargain_end" ]	= string.Empty;
-			// No ads: the ad cycle and limit are 0.
+			// The Five ad: every 4th home visit, at most twice until the title starts the home data again.
 			Dictionary<string, object> ad = new Dictionary<string, object>();
-			ad[ "ad_denom" ]	= 0;
-			ad[ "ad_max" ]		= 0;
+			ad[ "ad_denom" ]	= 4;
+			ad[ "ad_max" ]		= 2;
 			ad[ "op_denom" ]	= 4;
 
 			Dictionary<string, object> reply = Reply();

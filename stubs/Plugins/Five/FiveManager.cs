@@ -1,8 +1,10 @@
-// Stand-in for the wrapper of the Five video ad SDK: no interstitial is ever loaded, so a show ends at once in error.
+// Stand-in for the wrapper of the Five video ad SDK: an interstitial is loaded only by a test's own call; without one a
+// show ends at once in error.
 using UnityEngine;
 
 /// <summary>
-/// The scene places it; the scripts reach it as SingletonMonoBehaviour&lt;FiveManager&gt;.Instance.
+/// The first scene places it and it keeps itself across scenes; the scripts reach it as
+/// SingletonMonoBehaviour&lt;FiveManager&gt;.Instance.
 /// </summary>
 public class FiveManager : MonoBehaviour
 {
@@ -14,17 +16,51 @@ public class FiveManager : MonoBehaviour
 		VIDEO_CLOSE,
 	}
 
+	private static int m_TestLoaded = 0;
+
 	private VideoStatus m_VideoStatus = VideoStatus.VIDEO_NONE;
+	private bool m_Complete = false;
+
+	static FiveManager()
+	{
+		EngineLoop.AtReset(() => m_TestLoaded = 0);
+	}
+
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	/// <summary>
+	/// For tests only: one more interstitial is loaded; a show plays it to its end and closes it on the next frame.
+	/// </summary>
+	public static void TestQueueInterstitial()
+	{
+		m_TestLoaded++;
+	}
 
 	public bool InterstitialLoaded()
 	{
-		return false;
+		return m_TestLoaded > 0;
 	}
 
 	public void InterstitialShow()
 	{
-		Debug.Log("FiveManager InterstitialShow: no ad loaded");
-		m_VideoStatus = VideoStatus.VIDEO_ERROR;
+		if (m_TestLoaded == 0)
+		{
+			Debug.Log("FiveManager InterstitialShow: no ad loaded");
+			m_VideoStatus = VideoStatus.VIDEO_ERROR;
+			return;
+		}
+		m_TestLoaded--;
+		Debug.Log("FiveManager InterstitialShow");
+		m_Complete = false;
+		m_VideoStatus = VideoStatus.VIDEO_START;
+		PluginMessenger.Post(() =>
+		{
+			m_Complete = true;
+			m_VideoStatus = VideoStatus.VIDEO_CLOSE;
+		});
 	}
 
 	public VideoStatus GetVideoStatus()
@@ -34,6 +70,6 @@ public class FiveManager : MonoBehaviour
 
 	public bool IsComplete()
 	{
-		return false;
+		return m_Complete;
 	}
 }

@@ -1,11 +1,13 @@
-// Stand-in for a Tapjoy placement: a content request succeeds with no content, so nothing is ever ready to show.
+// Stand-in for a Tapjoy placement: a content request succeeds, with content only where a test's own call gave it; that
+// content is a video that ShowContent plays to its end.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace TapjoyUnity
 {
 	/// <summary>
-	/// Only OnRequestSuccess is raised, on a later frame, after RequestContent.
+	/// OnRequestSuccess comes on a later frame after RequestContent; OnContentShow and OnContentDismiss come with a video.
 	/// </summary>
 	public class TJPlacement
 	{
@@ -17,11 +19,26 @@ namespace TapjoyUnity
 		public static event Action<TJPlacement, TJActionRequest, string> OnPurchaseRequest;
 		public static event Action<TJPlacement, TJActionRequest, string, int> OnRewardRequest;
 
+		private static readonly List<string> m_TestContent = new List<string>();
+
 		private readonly string m_Name;
+
+		static TJPlacement()
+		{
+			EngineLoop.AtReset(m_TestContent.Clear);
+		}
 
 		private TJPlacement(string name)
 		{
 			m_Name = name;
+		}
+
+		/// <summary>
+		/// For tests only: the placement of this name has a video, which the next ShowContent plays to its end.
+		/// </summary>
+		public static void TestQueueContent(string placementName)
+		{
+			m_TestContent.Add(placementName);
 		}
 
 		public static TJPlacement CreatePlacement(string placementName)
@@ -45,17 +62,29 @@ namespace TapjoyUnity
 
 		public bool IsContentAvailable()
 		{
-			return false;
+			return m_TestContent.Contains(m_Name);
 		}
 
 		public bool IsContentReady()
 		{
-			return false;
+			return m_TestContent.Contains(m_Name);
 		}
 
 		public void ShowContent()
 		{
-			Debug.Log("Tapjoy ShowContent " + m_Name + ": no content");
+			if (!m_TestContent.Remove(m_Name))
+			{
+				Debug.Log("Tapjoy ShowContent " + m_Name + ": no content");
+				return;
+			}
+			Debug.Log("Tapjoy ShowContent " + m_Name);
+			Tapjoy.PlayVideo(() =>
+			{
+				if (OnContentShow != null) OnContentShow(this);
+			}, () =>
+			{
+				if (OnContentDismiss != null) OnContentDismiss(this);
+			});
 		}
 	}
 }

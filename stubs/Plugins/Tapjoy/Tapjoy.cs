@@ -1,16 +1,25 @@
-// Stand-in for the Tapjoy SDK: it never connects and never has an offer or a video; user data, events and purchases
-// are logged.
+// Stand-in for the Tapjoy SDK: it connects by itself (it pays nothing and signs nobody in) and has no offer; a video
+// plays only where a test's own call gave its placement content. User data, events and purchases are logged.
 using System;
 using UnityEngine;
 
 namespace TapjoyUnity
 {
 	/// <summary>
-	/// None of the events is ever raised.
+	/// A listener of OnConnectSuccess hears it on a later frame; the view and video events come only with a video.
 	/// </summary>
 	public static class Tapjoy
 	{
-		public static event Action OnConnectSuccess;
+		/// <summary>
+		/// The view type handed to the view events; the scripts only log it.
+		/// </summary>
+		private const int VideoView = 0;
+
+		public static event Action OnConnectSuccess
+		{
+			add { PluginMessenger.Post(value); }
+			remove { }
+		}
 		public static event Action OnConnectFailure;
 		public static event Action OnOffersResponse;
 		public static event Action<string> OnOffersResponseFailure;
@@ -21,6 +30,28 @@ namespace TapjoyUnity
 		public static event Action OnVideoStart;
 		public static event Action<string> OnVideoError;
 		public static event Action OnVideoComplete;
+
+		/// <summary>
+		/// A video played to its end: the view opens and the video starts on the next frame (shown between), it ends
+		/// and the view closes on the frame after (dismissed last).
+		/// </summary>
+		internal static void PlayVideo(Action shown, Action dismissed)
+		{
+			PluginMessenger.Post(() =>
+			{
+				if (OnViewWillOpen != null) OnViewWillOpen(VideoView);
+				if (OnViewDidOpen != null) OnViewDidOpen(VideoView);
+				shown();
+				if (OnVideoStart != null) OnVideoStart();
+				PluginMessenger.Post(() =>
+				{
+					if (OnVideoComplete != null) OnVideoComplete();
+					if (OnViewWillClose != null) OnViewWillClose(VideoView);
+					if (OnViewDidClose != null) OnViewDidClose(VideoView);
+					dismissed();
+				});
+			});
+		}
 
 		public static void SetUserID(string userId)
 		{
