@@ -1,4 +1,4 @@
-// J46 (the Five ad rule), J47 (the share counts sent with the home data), J48 (the debug parameter and debug game screens).
+// J47 (the share counts sent with the home data), J48 (the debug parameter and debug game screens).
 using System.Collections.Specialized;
 using System.IO;
 using System.Reflection;
@@ -43,39 +43,6 @@ namespace Game.Tests
 			go.SetActive( true );
 			EngineLoop.Frame();
 			return screen;
-		}
-
-		//------------------------------------
-		// J46
-		//------------------------------------
-		[Fact]
-		public void TheFiveAdComesEveryAdDenomHomeVisitsAndAtMostAdMaxTimes()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				GameSteps.Managers();
-				GameSteps.NewUser();
-				GameSteps.Tables();
-				new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
-				GHData.Clear();
-				NWUserDataHome nw = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
-				nw.GetRespons.ad_denom = "4";
-				nw.GetRespons.ad_max = "2";
-				GHData.Doc.MenuDataSetup( nw );
-
-				// Each home visit, as GameHome.GameHomeInit counts it.
-				string ads = "";
-				for( int visit = 1; visit <= 12; visit++ ) {
-					GHData.Doc.AdOpen_Dec();
-					if( GHData.Doc.IsAdOpen() ) {
-						GHData.Doc.AdOpen_Reset();
-						GHData.Doc.AdMax_Dec();
-						ads += visit + " ";
-					}
-				}
-				// The first after half the cycle, then every cycle, no more than the limit.
-				Assert.Equal( "2 6 ", ads );
-				GHData.Clear();
-			}
 		}
 
 		//------------------------------------

@@ -285,7 +285,7 @@ namespace Game.Tests
 		/// <summary>
 		/// One ticket used by starting the first stage (game_start), then the home data again.
 		/// </summary>
-		private static void SpendTicket()
+		internal static void SpendTicket()
 		{
 			NWGameStart nw = GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) );
 			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );

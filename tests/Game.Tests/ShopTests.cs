@@ -15,7 +15,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The home's user data (a new user) and the shop manager through its start: products, recovery, coin refresh.
 		/// </summary>
-		private static void ShopReady()
+		internal static void ShopReady()
 		{
 			GameSteps.HomeUser();
 			Assert.True( EngineLoop.RunUntil( () => Shop.IsShopEnable(), 1000 ) );
@@ -62,7 +62,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The player's taps in the shop window: the first plate (jewel_010), then the buy button.
 		/// </summary>
-		private static void TapBuy()
+		internal static void TapBuy()
 		{
 			WinSeishunCoin win = CoinWindow();
 			Assert.True( EngineLoop.RunUntil( () => GHData.Doc.ProductFindAll().Count == 3, 300 ) );
@@ -75,7 +75,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The paid purchase's receipt once the store sold it and IABVault stored it; the server is told it was issued.
 		/// </summary>
-		private static IABVault.RecoveryQueue.Detail SoldReceipt( TestEnv _env )
+		internal static IABVault.RecoveryQueue.Detail SoldReceipt( TestEnv _env )
 		{
 			Assert.True( EngineLoop.RunUntil( () => IABVault.GetRecoveryQueue().Count > 0, 100 ) );
 			IABVault.RecoveryQueue.Detail detail = IABVault.GetRecoveryQueue().Dequeue();

@@ -1,0 +1,179 @@
+// J27 (the ticket by video), J45 (recording and posting), J46 (the Five ad of the home), J47 (the Tapjoy events): the ad,
+// recording and analytics stand-ins with a test's own call.
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using Kayac.Lobi.SDK;
+using TapjoyUnity;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.HomeTests;
+
+namespace Game.Tests
+{
+	public class AdsTests
+	{
+		private static readonly FieldInfo s_HomeStates = typeof( GameHome ).GetField( "m_NextState", BindingFlags.Instance | BindingFlags.NonPublic );
+		private static readonly FieldInfo s_HomeStateNo = typeof( GameHome ).GetField( "m_StateNo", BindingFlags.Instance | BindingFlags.NonPublic );
+
+		/// <summary>
+		/// The home scene's script, once GameHomeInit has queued its steps and opened the menus.
+		/// </summary>
+		private static GameHome HomeDone( GameHome _previous )
+		{
+			GameHome home = null;
+			Assert.True( EngineLoop.RunUntil( () => {
+				home = (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) );
+				return home != null && home != _previous && home.m_MenuGlobal.gameObject.activeSelf;
+			}, 600 ) );
+			return home;
+		}
+
+		/// <summary>
+		/// Where the home queued its Five ad step, or -1.
+		/// </summary>
+		private static int AdStep( GameHome _home )
+		{
+			IList states = (IList)s_HomeStates.GetValue( _home );
+			for( int i = 0; i < states.Count; i++ ) {
+				if( states[i].ToString() == "AdMovieForFive" ) {
+					return i;
+				}
+			}
+			return -1;
+		}
+
+		/// <summary>
+		/// What the program wrote to the log while the action ran.
+		/// </summary>
+		private static string Logged( Action _action )
+		{
+			TextWriter console = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut( log );
+			try {
+				_action();
+			} finally {
+				Console.SetOut( console );
+			}
+			return log.ToString();
+		}
+
+		//------------------------------------
+		// J27, J46: the Tapjoy video
+		//------------------------------------
+		[Fact]
+		public void ATicketRecoveredByWatchingTheTapjoyVideoIsRefilledOnTheServer()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				Home();
+				ShopHomeTests.SpendTicket();
+				TJPlacement.TestQueueContent( "GameHomeTicket" );
+				Screen<WinTicket>().OnTapYesMovie();
+
+				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Ticket_Now() == 5, 300 ) );
+				Assert.Equal( TapjoyManager.PlacementStatus.VIDEO_COMPLETE, TapjoyManager.Instance.GetVideoStatus() );
+				GameSteps.HomeData();
+				Assert.Equal( 5, Data<MenuDataUser>().Ticket_Now() );
+				Assert.Equal( 1, Data<MenuDataUser>().AdRecoveryCount() );
+			}
+		}
+
+		//------------------------------------
+		// J46: the Five ad
+		//------------------------------------
+		[Fact]
+		public void TheHomeShowsTheFiveAdOnEveryFourthVisitAtMostTwice()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameSteps.Tables();
+				LoadHome();
+				GameHome home = null;
+				string visits = "";
+				for( int visit = 1; visit <= 10; visit++ ) {
+					if( visit > 1 ) {
+						SceneManager.Instance.NextScene( "GameHome" );
+					}
+					home = HomeDone( home );
+					int step = AdStep( home );
+					if( step < 0 ) {
+						continue;
+					}
+					visits += visit + " ";
+					// Init waits for the menus, whose prefabs are missing: the machine is handed on to the ad step.
+					FiveManager.TestQueueInterstitial();
+					s_HomeStateNo.SetValue( home, step );
+					Assert.True( EngineLoop.RunUntil( () => (int)s_HomeStateNo.GetValue( home ) > step, 30 ) );
+					Assert.False( SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded() );
+					Assert.True( SingletonMonoBehaviour<FiveManager>.Instance.IsComplete() );
+				}
+				// The server's cycle of 4 (the first after half of it), and its limit of 2.
+				Assert.Equal( "2 6 ", visits );
+			}
+		}
+
+		//------------------------------------
+		// J45: recording
+		//------------------------------------
+		[Fact]
+		public void AStageRecordedAndClearedKeepsItsMovieAndPostsIt()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				LobiRecBridge.TestSupportRecording();
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameSteps.Tables();
+				AppSave.Doc.SetSettingRokuga( true );
+				GameMain gm = StageTests.Play( 1 );
+				GameMainData gd = gm.m_GameMainData;
+				Assert.True( gd.Rokuga );
+
+				string log = Logged( () => {
+					// The fade-in's last part starts the recording (its camera and overlay are prefabs).
+					StageTests.Jump( gm, GameMain.STEP.FADEIN );
+					typeof( GameSubBase ).GetField( "m_SubStep", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( gm.m_GameSubBase, (int)GameSubFadeIn.STEP.LOBIREC );
+					Assert.True( EngineLoop.RunUntil( () => gd.RokugaStart, 3 ) );
+					Assert.True( LobiRecBridge.IsCapturing() );
+
+					gd.m_GameWorkGameStatus.SetGameStatus( GameWorkGameStatus.GameStatus.GameClear );
+					StageTests.Jump( gm, GameMain.STEP.CLOSE_GAME );
+					Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.INTERRUPTION, 300 ) );
+				} );
+				Assert.True( gd.m_LobiRecWrap.HasSaveMovie() );
+				Assert.True( AppData.Doc.IsLobiPost() );
+				Assert.True( gd.m_LobiRecWrap.IsShareTryPost() );
+				Assert.Contains( "LobiRecBridge PresentLobiPost " + gd.m_LobiRecWrap.m_Title + " 0 area {\"area\":\"エリア1\",\"stage\":\"ステージ1\"}", log );
+				// J47: the clear (its turns, line and hearts left) and the post reach Tapjoy.
+				Assert.Contains( "Tapjoy TrackEvent Game GameClear Area0001 Stage01 1", log );
+				Assert.Contains( "Tapjoy TrackEvent Game GameClear(残りターン) Area0001Stage01 010 0", log );
+				Assert.Contains( "Tapjoy TrackEvent Game GameLobiRecShare Area0001 Stage01 1", log );
+			}
+		}
+
+		//------------------------------------
+		// J47: a purchase
+		//------------------------------------
+		[Fact]
+		public void APaidPurchaseReachesTapjoyAndPartytrackUnderItsProductName()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				ShopTests.ShopReady();
+				OnePF.OpenIAB.TestQueuePaidPurchase( "jewel_010" );
+
+				string log = Logged( () => {
+					ShopTests.TapBuy();
+					ShopTests.SoldReceipt( env );
+					Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.m_SysPop.m_mes.text == TextUtility.GetText( TextUtility.ID.PURCHASE_SUCCESS ), 300 ) );
+				} );
+				// A store product the scripts do not list is reported as Jewel9999.
+				Assert.Contains( "Tapjoy TrackEvent Purchase PurchasePushBuy Home Jewel9999 1", log );
+				Assert.Contains( "Tapjoy TrackPurchase Jewel9999 JPY ", log );
+				Assert.Contains( "Partytrack sendPayment Jewel9999 1 JPY ", log );
+			}
+		}
+	}
+}
