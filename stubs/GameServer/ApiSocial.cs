@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the APIs of facebook links, friends, rankings, zone transfers and
-// collections. No social network is reached: friends are the other users of this server.
+// collections. No social network is reached: friends are the other users of this server linked to the
+// facebook accounts that the request's access token lists.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,8 @@ namespace GameServer
 		private const int CLCT_PRESENT_MAX		= 10;
 		private const int NORIKAE_JEWEL			= 10;
 		private const int NORIKAE_FREE_HOURS	= 24;
+		private const int MESSAGE_ONEDARI		= 0;	// NWFriendMessage.MessageType
+		private const int MESSAGE_NORIKAE		= 1;
 
 		private void SetupSocial()
 		{
@@ -91,29 +94,138 @@ namespace GameServer
 		//------------------------------------
 		// friends
 		//------------------------------------
-		// The friend list comes from the social network, which is not reached: it is empty.
+		/// <summary>
+		/// The facebook accounts of the user's friends. The social network is not reached: the
+		/// Facebook stand-in's access token is the list of the friends' ids, joined by commas.
+		/// </summary>
+		private static string[] FbFriendAccounts( ApiRequest _req )
+		{
+			return ( _req.Get( "sel_access_token" ) ?? string.Empty ).Split( ',', StringSplitOptions.RemoveEmptyEntries );
+		}
+
+		/// <summary>
+		/// The users of this server linked to the accounts of the user's friends.
+		/// </summary>
+		private List<UserState> FbFriends( ApiRequest _req )
+		{
+			List<UserState> list = new List<UserState>();
+			foreach( string account in FbFriendAccounts( _req ) ){
+				string id;
+				UserState friend;
+				if( m_Store.m_FbLinks.TryGetValue( account, out id ) && m_Store.m_Users.TryGetValue( id, out friend ) && friend.m_MovedOut == false ) list.Add( friend );
+			}
+			return list;
+		}
+
 		private Dictionary<string, object> FriendList( ApiRequest _req, UserState _user )
 		{
 			FbAccount( _req );
+			List<object> list = new List<object>();
+			foreach( UserState friend in FbFriends( _req ) ){
+				int zone = MasterData.Sym( ZoneOfArea( friend.m_AreaActive ), "Z_" );
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "user_id" ]	= friend.m_UserId;
+				rec[ "name" ]		= friend.m_Nickname;
+				rec[ "picture" ]	= string.Empty;
+				rec[ "trans_flag" ]	= _user.m_LifeCoinSentTo.Contains( friend.m_UserId ) ? 1 : 0;
+				rec[ "new_world" ]	= WorldOfZone( zone );
+				rec[ "new_zone" ]	= zone;
+				rec[ "new_area" ]	= friend.m_AreaActive;
+				list.Add( rec );
+			}
 			Dictionary<string, object> reply = Reply();
-			reply[ "Friend_list" ]		= new List<object>();
-			reply[ "Friend_allcount" ]	= 0;
+			reply[ "Friend_list" ]		= list;
+			reply[ "Friend_allcount" ]	= FbFriendAccounts( _req ).Length;
 			return reply;
 		}
 
+		/// <summary>
+		/// The zone id ("Z_01") of an area by the stage list; "0" when it has no stage.
+		/// </summary>
+		private string ZoneOfArea( int _area )
+		{
+			string[] stage = m_Data.StageRows().Find( r => MasterData.Sym( r[ 2 ], "area_" ) == _area );
+			return ( stage == null ) ? "0" : stage[ 9 ];
+		}
+
+		/// <summary>
+		/// The world number of a zone number by the zones; 0 when it is not there.
+		/// </summary>
+		private int WorldOfZone( int _zone )
+		{
+			string[] row = m_Data.Zones().Find( z => MasterData.Sym( z[ 0 ], "Z_" ) == _zone );
+			return ( row == null ) ? 0 : MasterData.Sym( row[ 1 ], "W_" );
+		}
+
+		private static Dictionary<string, object> FriendMessageRecord( UserState _friend, int _type, int _param0, int _param1 )
+		{
+			Dictionary<string, object> rec = new Dictionary<string, object>();
+			rec[ "message_type" ]	= _type;
+			rec[ "message" ]		= ( _type == MESSAGE_ONEDARI ) ? "A friend asks for a collection item." : "A friend asks for help with a transfer.";
+			rec[ "user_id" ]		= _friend.m_UserId;
+			rec[ "fb_account" ]		= _friend.m_FbAccount;
+			rec[ "name" ]			= _friend.m_Nickname;
+			rec[ "picture" ]		= string.Empty;
+			rec[ "param_0" ]		= _param0;
+			rec[ "param_1" ]		= _param1;
+			rec[ "deadline" ]		= TimeText( DateTime.Now.Date.AddDays( 1 ) );
+			rec[ "new_arrivals" ]	= 1;
+			return rec;
+		}
+
+		// The asks of the user's friends that the user has not answered: today's collection item
+		// (ONEDARI) and the zones they ask help to transfer to and have not opened (NORIKAE).
 		private Dictionary<string, object> FriendMessage( ApiRequest _req, UserState _user )
 		{
 			FbAccount( _req );
+			List<object> list = new List<object>();
+			foreach( UserState friend in FbFriends( _req ) ){
+				if( friend.m_OnedariItem != 0 && friend.m_OnedariAnswered.Contains( _user.m_UserId ) == false ){
+					list.Add( FriendMessageRecord( friend, MESSAGE_ONEDARI, friend.m_OnedariItem, 0 ) );
+				}
+				foreach( KeyValuePair<int, HashSet<string>> ask in friend.m_NorikaeAgree ){
+					if( friend.m_ZoneOpen.Contains( ask.Key ) || ask.Value.Contains( _user.m_FbAccount ) || NorikaeDeclined( friend, ask.Key ).Contains( _user.m_FbAccount ) ) continue;
+					list.Add( FriendMessageRecord( friend, MESSAGE_NORIKAE, WorldOfZone( ask.Key ), ask.Key ) );
+				}
+			}
 			Dictionary<string, object> reply = Reply();
-			reply[ "Message_info" ] = new List<object>();
+			reply[ "Message_info" ] = list;
 			return reply;
 		}
 
-		// No friend message is ever listed, so none can be answered.
+		private static HashSet<string> NorikaeDeclined( UserState _friend, int _zone )
+		{
+			HashSet<string> declined;
+			if( _friend.m_NorikaeDeclined.TryGetValue( _zone, out declined ) == false ){
+				declined = new HashSet<string>();
+				_friend.m_NorikaeDeclined[ _zone ] = declined;
+			}
+			return declined;
+		}
+
+		// Answers a friend's ask (sel_friendfb): sel_agree 1 gives the collection item asked for, or
+		// helps the transfer to the zone (sel_param1); 0 declines. Either way the ask is answered.
 		private Dictionary<string, object> FriendMessageAgree( ApiRequest _req, UserState _user )
 		{
 			FbAccount( _req );
-			throw new ApiException( Status.MESSAGEBOX_INVALID );
+			string id;
+			if( m_Store.m_FbLinks.TryGetValue( _req.Get( "sel_friendfb" ) ?? string.Empty, out id ) == false ) throw new ApiException( Status.FRIEND_UNREGISTER );
+			UserState friend = Friend( id );
+			bool agree = _req.GetInt( "sel_agree", 0 ) == 1;
+			if( _req.GetInt( "sel_message_type", Status.MESSAGEBOX_ARG_ERROR, Status.MESSAGEBOX_INVALID ) == MESSAGE_ONEDARI ){
+				int item = _req.GetInt( "sel_param0", 0 );
+				if( friend.m_OnedariItem == 0 || friend.m_OnedariItem != item || friend.m_OnedariAnswered.Contains( _user.m_UserId ) ) throw new ApiException( Status.MESSAGEBOX_INVALID );
+				if( agree ) GiveClctItem( _user, friend, item );
+				friend.m_OnedariAnswered.Add( _user.m_UserId );
+				return Reply();
+			}
+			int zone = _req.GetInt( "sel_param1", 0 );
+			HashSet<string> agreed;
+			if( _user.m_FbAccount.Length == 0 ) throw new ApiException( Status.FB_UNREGISTER );
+			if( friend.m_NorikaeAgree.TryGetValue( zone, out agreed ) == false ) throw new ApiException( Status.MESSAGEBOX_INVALID );
+			if( agree ) agreed.Add( _user.m_FbAccount );
+			else NorikaeDeclined( friend, zone ).Add( _user.m_FbAccount );
+			return Reply();
 		}
 
 		// Each friend (a user id of this server) gets one life coin in the message box, once a day.
@@ -141,50 +253,72 @@ namespace GameServer
 			return id;
 		}
 
-		// Hands one collection item to a friend's message box, up to CLCT_PRESENT_MAX a day.
+		/// <summary>
+		/// Hands one of the user's collection items to a friend's message box, up to CLCT_PRESENT_MAX
+		/// a day.
+		/// </summary>
+		private static void GiveClctItem( UserState _user, UserState _friend, int _id )
+		{
+			int num;
+			_user.m_Clct.TryGetValue( _id, out num );
+			if( num <= 0 ) throw new ApiException( Status.COLLECT_ITEM_SHORTAGE );
+			if( _user.m_ClctPresentSent >= CLCT_PRESENT_MAX ) throw new ApiException( Status.COLLECT_ITEM_ALREADY_10PRESENT );
+			_user.m_Clct[ _id ] = num - 1;
+			_user.m_ClctPresentSent++;
+			_friend.AddMessage( PRESENT_COLLECTION, _id, 1, "A collection item from a friend." );
+		}
+
 		private Dictionary<string, object> PresentClctItem( ApiRequest _req, UserState _user )
 		{
 			FbAccount( _req );
 			UserState friend = Friend( _req.Get( "sel_friendid" ) );
-			int id = ClctItemId( _req );
-			int num;
-			_user.m_Clct.TryGetValue( id, out num );
-			if( num <= 0 ) throw new ApiException( Status.COLLECT_ITEM_SHORTAGE );
-			if( _user.m_ClctPresentSent >= CLCT_PRESENT_MAX ) throw new ApiException( Status.COLLECT_ITEM_ALREADY_10PRESENT );
-			_user.m_Clct[ id ] = num - 1;
-			_user.m_ClctPresentSent++;
-			friend.AddMessage( PRESENT_COLLECTION, id, 1, "A collection item from a friend." );
+			GiveClctItem( _user, friend, ClctItemId( _req ) );
 			return Reply();
 		}
 
+		// One ask a day, which the user's friends see in their friend messages.
 		private Dictionary<string, object> OnedariClctItem( ApiRequest _req, UserState _user )
 		{
 			FbAccount( _req );
-			ClctItemId( _req );
-			if( _user.m_OnedariSent ) throw new ApiException( Status.COLLECT_ITEM_ALREADY_REQUEST );
-			_user.m_OnedariSent = true;
+			int id = ClctItemId( _req );
+			if( _user.m_OnedariItem != 0 ) throw new ApiException( Status.COLLECT_ITEM_ALREADY_REQUEST );
+			_user.m_OnedariItem = id;
+			_user.m_OnedariAnswered.Clear();
 			return Reply();
 		}
 
-		// Without friends the ranking holds the user alone.
+		// The user and the friends the request names, by the scores the server recorded for the area
+		// (the highest first). Everyone is in Ranking_info, so Personal_info names nobody (user_id 0).
 		private Dictionary<string, object> GameRanking( ApiRequest _req, UserState _user )
 		{
 			int area = _req.GetInt( "sel_areaid", Status.AREA_ARG_ERROR, Status.AREA_INVALID );
 			if( m_Data.AreaRow( area ) == null ) throw new ApiException( Status.AREA_INVALID );
-			Dictionary<string, object> rec = AreaRecord( _user, area, false );
-			rec.Remove( "area_star" );
-			rec[ "rank" ]			= 1;
-			rec[ "user_id" ]		= _user.m_UserId;
-			rec[ "name" ]			= _user.m_Nickname;
-			rec[ "picture" ]		= string.Empty;
-			rec[ "trans_flag" ]		= 0;
-			rec[ "avatar_head" ]	= _user.m_AvatarHead;
-			rec[ "avatar_top" ]		= _user.m_AvatarTop;
-			rec[ "avatar_bottom" ]	= _user.m_AvatarBottom;
+			List<UserState> users = FbFriends( _req );
+			users.Add( _user );
+			List<Dictionary<string, object>> ranking = users.ConvertAll( u => RankRecord( _user, u, area ) );
+			ranking.Sort( ( a, b ) => ( (int)b[ "area_score" ] ).CompareTo( (int)a[ "area_score" ] ) );
+			for( int i = 0; i < ranking.Count; i++ ) ranking[ i ][ "rank" ] = i + 1;
+			Dictionary<string, object> nobody = RankRecord( _user, _user, area );
+			nobody[ "user_id" ] = "0";
 			Dictionary<string, object> reply = Reply();
-			reply[ "Personal_info" ]	= One( rec );
-			reply[ "Ranking_info" ]		= One( new Dictionary<string, object>( rec ) );
+			reply[ "Personal_info" ]	= One( nobody );
+			reply[ "Ranking_info" ]		= ranking.ConvertAll( r => (object)r );
 			return reply;
+		}
+
+		private Dictionary<string, object> RankRecord( UserState _user, UserState _ranked, int _area )
+		{
+			Dictionary<string, object> rec = AreaRecord( _ranked, _area, false );
+			rec.Remove( "area_star" );
+			rec[ "rank" ]			= 0;
+			rec[ "user_id" ]		= _ranked.m_UserId;
+			rec[ "name" ]			= _ranked.m_Nickname;
+			rec[ "picture" ]		= string.Empty;
+			rec[ "trans_flag" ]		= _user.m_LifeCoinSentTo.Contains( _ranked.m_UserId ) ? 1 : 0;
+			rec[ "avatar_head" ]	= _ranked.m_AvatarHead;
+			rec[ "avatar_top" ]		= _ranked.m_AvatarTop;
+			rec[ "avatar_bottom" ]	= _ranked.m_AvatarBottom;
+			return rec;
 		}
 
 		//------------------------------------

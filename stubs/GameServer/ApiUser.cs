@@ -202,7 +202,7 @@ namespace GameServer
 			u[ "ticket_max" ]			= UserState.TICKET_MAX;
 			u[ "login_bonus_flag" ]		= _user.m_LoginBonusGot ? 1 : 0;
 			u[ "coin_present_flag" ]	= _user.m_LifeCoinSentTo.Count > 0 ? 1 : 0;
-			u[ "onedari_trans_flag" ]	= _user.m_OnedariSent ? 0 : 1;
+			u[ "onedari_trans_flag" ]	= _user.m_OnedariItem != 0 ? 0 : 1;
 			u[ "present_trans_flag" ]	= _user.m_ClctPresentSent;
 			u[ "ad_recovery_flag" ]		= _user.m_AdRecovery;
 			u[ "ad_retry_flag" ]		= _user.m_AdRetry;

@@ -81,6 +81,7 @@ namespace GameServer
 		public int			m_AreaActive = 1;	// newest area open to play
 		public HashSet<int>	m_ZoneOpen = new HashSet<int>{ 1 };
 		public Dictionary<int, HashSet<string>>	m_NorikaeAgree = new Dictionary<int, HashSet<string>>();	// zone -> facebook accounts that agreed
+		public Dictionary<int, HashSet<string>>	m_NorikaeDeclined = new Dictionary<int, HashSet<string>>();	// zone -> facebook accounts that declined
 		public HashSet<int>	m_NorikaeAskedToday = new HashSet<int>();
 		public int			m_GotoArea;			// the area and stage the server holds as started
 		public int			m_GotoStage;
@@ -117,7 +118,8 @@ namespace GameServer
 		public bool			m_DailyReset;
 		public int			m_AdRecovery;
 		public int			m_AdRetry;
-		public bool			m_OnedariSent;
+		public int			m_OnedariItem;		// the collection item asked of friends today (0 none)
+		public HashSet<string>	m_OnedariAnswered = new HashSet<string>();	// the friends who answered that ask
 		public int			m_ClctPresentSent;
 		public HashSet<string>	m_LifeCoinSentTo = new HashSet<string>();
 
@@ -223,7 +225,8 @@ namespace GameServer
 			m_DailyReset = true;
 			m_AdRecovery = 0;
 			m_AdRetry = 0;
-			m_OnedariSent = false;
+			m_OnedariItem = 0;
+			m_OnedariAnswered.Clear();
 			m_ClctPresentSent = 0;
 			m_LifeCoinSentTo.Clear();
 			m_NorikaeAskedToday.Clear();

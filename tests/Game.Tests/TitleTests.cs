@@ -345,7 +345,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AGooglePlaySignInThatFailsLeavesTheSavedSignInOff()
+		public void TheGooglePlayButtonSavesTheSignInOnlyOfAnAccountThatSignsInAndASecondTapSignsOut()
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
@@ -354,9 +354,17 @@ namespace Game.Tests
 
 				title.OnTapLinkGP();
 				EngineLoop.Run( 10 );
-
 				Assert.False( GPGSManager.Instance.IsSignIn() );
-				Assert.False( AppSave.Doc.GetGooglePlusLogin() );
+				Assert.Equal( 0, PlayerPrefs.GetInt( "GooglePlusLogin", 0 ) );
+
+				GooglePlayGames.PlayGamesPlatform.TestSignIn( "Player" );
+				title.OnTapLinkGP();
+				EngineLoop.Run( 10 );
+				Assert.True( GPGSManager.Instance.IsSignIn() );
+				Assert.Equal( 1, PlayerPrefs.GetInt( "GooglePlusLogin", 0 ) );
+
+				title.OnTapLinkGP();
+				Assert.False( GPGSManager.Instance.IsSignIn() );
 				Assert.Equal( 0, PlayerPrefs.GetInt( "GooglePlusLogin", 0 ) );
 			}
 		}

@@ -1,0 +1,235 @@
+// J06, J07, J19, J21–J23: the Facebook link, Google Play achievements, the friends' ranking, asks and presents, with
+// users signed in by the sign-in stand-ins' test calls and made friends on the server stand-in.
+using System.Collections.Generic;
+using System.Reflection;
+using Facebook;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SocialTests
+	{
+		private static readonly string[] ACCOUNT = { "1001", "1002" };
+		private static readonly string[] NAME = { "Ann", "Bob" };
+
+		//------------------------------------
+		// steps
+		//------------------------------------
+		/// <summary>
+		/// The requests go as the user of this id, signed in to Facebook as the account of _who (0 Ann, 1 Bob), whose
+		/// friend is the other one.
+		/// </summary>
+		private static void As( string _userId, int _who )
+		{
+			AppSave.Doc.SetUserId( _userId );
+			FB.TestLogIn( ACCOUNT[_who], NAME[_who], new Dictionary<string, string> { { ACCOUNT[1 - _who], NAME[1 - _who] } } );
+		}
+
+		/// <summary>
+		/// Bob and Ann, new users named on the server and linked to their Facebook accounts, friends of each other; the
+		/// requests then go as Ann. Their ids, Ann's first.
+		/// </summary>
+		private static string[] Friends()
+		{
+			string[] ids = new string[2];
+			for( int who = 1; who >= 0; who-- ) {
+				ids[who] = GameSteps.NewUser();
+				As( ids[who], who );
+				GameSteps.Connect<NWProfileChange>( n => n.Connect( NAME[who] ) );
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWLinkFB>( n => n.Connect( ACCOUNT[who], 0 ) ).GetErrorStatus() );
+				NetWorkHelper.Instance.DelNWClass<NWProfileChange>();
+				NetWorkHelper.Instance.DelNWClass<NWLinkFB>();
+			}
+			AppData.Doc.SetFbLink( true );
+			FacebookManager.Instance.Init();
+			Assert.True( EngineLoop.RunUntil( () => FacebookManager.Instance.isLogin(), 10 ) );
+			return ids;
+		}
+
+		private static string LinkFlag()
+		{
+			NetWorkHelper.Instance.DelNWClass<NWLinkFBCheck>();
+			return GameSteps.Connect<NWLinkFBCheck>( n => n.Connect() ).GetRespons.FBLinkFlag;
+		}
+
+		/// <summary>
+		/// The popup shows the text and is closed.
+		/// </summary>
+		private static void ClosePopup( TextUtility.ID _id )
+		{
+			HomeTests.AssertPopup( _id );
+			SysPopManager.Instance.m_SysPop.OnTapClose();
+		}
+
+		/// <summary>
+		/// The parts of the Facebook link window that its script finds: the link and unlink pages, the user's name and
+		/// picture.
+		/// </summary>
+		private static void LinkWindow( WinLinkFB _win )
+		{
+			GameObject page = Player.SceneTable.Child( _win.gameObject, "base" );
+			Player.SceneTable.Child( page, "link" );
+			GameObject user = Player.SceneTable.Child( Player.SceneTable.Child( page, "unlink" ), "userbg" );
+			Player.SceneTable.Child( user, "username" ).AddComponent<UILabel>();
+			Player.SceneTable.Child( user, "usericon" ).AddComponent<UI2DSprite>();
+		}
+
+		/// <summary>
+		/// The parts of the friend list window that its script uses: the scroll view, the grid and the plate prefab with
+		/// the friend's picture and tick.
+		/// </summary>
+		private static void FriendWindow( WinFriendList _win )
+		{
+			_win.Scroll = Player.SceneTable.Child( _win.gameObject, "Scroll" ).AddComponent<UIScrollView>();
+			_win.Grid = Player.SceneTable.Child( _win.Scroll.gameObject, "Grid" ).AddComponent<UIGrid>();
+			GameObject plate = new GameObject( "PltFriend" );
+			plate.SetActive( false );
+			plate.AddComponent<ButtonBase>();
+			GameObject back = Player.SceneTable.Child( plate, "Background" );
+			Player.SceneTable.Child( back, "SprIcon" ).AddComponent<UI2DSprite>();
+			Player.SceneTable.Child( back, "SprCheck" ).AddComponent<UISprite>();
+			EngineLoop.RegisterResource( "test/PltFriend", plate );
+			_win.PlatePrefab = plate;
+		}
+
+		/// <summary>
+		/// Opens the message box and takes its one message, as its plate does; the message's type.
+		/// </summary>
+		private static NWMessageList.PresentType TakeMessage()
+		{
+			HomeTests.Global().OnTapMessageBox();
+			Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataMessage>().GetDataAll().Count == 1, 300 ) );
+			MenuDataMessage.Message message = HomeTests.Data<MenuDataMessage>().GetDataAll()[0];
+			GHData.Doc.MessageSet( message.ID );
+			HomeTests.Screen<ListMessageBox>( w => w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>() ).OnTapPlate();
+			Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataUser>().GetData().IsNewMessage == 0, 300 ) );
+			return message.Type;
+		}
+
+		//------------------------------------
+		// J06
+		//------------------------------------
+		[Fact]
+		public void ASignedInUserLinksTheFacebookAccountOnTheServerAndUnlinksIt()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				HomeTests.Home();
+				FB.TestLogIn( ACCOUNT[0], NAME[0], new Dictionary<string, string>() );
+				FacebookManager.Instance.Init();
+				HomeTests.LoadHome();
+
+				WinLinkFB link = HomeTests.Screen<WinLinkFB>( LinkWindow );
+				link.OnTapAdd();
+				ClosePopup( TextUtility.ID.FB_LINK_SUCCESS );
+				Assert.True( AppData.Doc.IsFbLink() );
+				Assert.Equal( "1", LinkFlag() );
+
+				// The home loads again, linked.
+				Assert.True( EngineLoop.RunUntil( () => link == null && GameObject.Find( "MenuGlobal" ) != null && GameObject.Find( "MenuGlobal" ).activeSelf, 600 ) );
+				HomeTests.Screen<WinLinkFB>( LinkWindow ).OnTapRemove();
+				ClosePopup( TextUtility.ID.FB_UNLINK_SUCCESS );
+				Assert.False( AppData.Doc.IsFbLink() );
+				Assert.False( FacebookManager.Instance.isLogin() );
+				Assert.Equal( "0", LinkFlag() );
+			}
+		}
+
+		//------------------------------------
+		// J07
+		//------------------------------------
+		[Fact]
+		public void AStageClearedWhileSignedInToGooglePlayReportsItsScoreAchievementAtHome()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameSteps.Tables();
+				PlayGamesPlatform.TestSignIn( NAME[0] );
+				GPGSManager.Instance.SignIn();
+				Assert.True( EngineLoop.RunUntil( () => GPGSManager.Instance.IsSignIn(), 10 ) );
+				// Stage 1 cleared with a score of 10000, the first score achievement's.
+				GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[0] ) );
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameResult>( n => n.Connect( 1, 10000, 1, 1, 1, 0, 0, new uint[0], 0, 0, new int[9] ) ).GetErrorStatus() );
+
+				HomeTests.LoadHome();
+
+				string[] ids = (string[])typeof( GPGSManager ).GetField( "m_AchivementID", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( GPGSManager.Instance );
+				Assert.Equal( new[] { ids[(int)GPGSManager.AchivementID.SCORE_000] }, PlayGamesPlatform.TestDoneAchievements() );
+			}
+		}
+
+		//------------------------------------
+		// J21
+		//------------------------------------
+		[Fact]
+		public void ACollectionItemAskedOfAFriendIsGivenFromTheFriendListAndArrivesInTheMessageBox()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				string[] ids = Friends();
+				GameSteps.Tables();
+				// Bob picks up collection item 1 in stage 1.
+				As( ids[1], 1 );
+				NWGameStart.PutItemRecord item = new NWGameStart.PutItemRecord { ArgHashID = 5, ArgItemType = NWGameStart.ItemType.COLLECTION, ArgItemParam = 1 };
+				GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new[] { item } ) );
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameResult>( n => n.Connect( 1, 100, 1, 1, 1, 0, 0, new uint[] { 5 }, 0, 0, new int[9] ) ).GetErrorStatus() );
+				// Ann asks her friends for it, as the collection window does.
+				As( ids[0], 0 );
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWOnedariClctItem>( n => n.Connect( FB.UserId, FB.AccessToken, 1 ) ).GetErrorStatus() );
+
+				// Bob's friend messages hold the ask; he answers it with the item from the friend list, Ann ticked as the
+				// message window leaves her.
+				As( ids[1], 1 );
+				HomeTests.LoadHome();
+				NWFriendMessage asks = GameSteps.Connect<NWFriendMessage>( n => n.Connect( FB.UserId, FB.AccessToken ) );
+				HomeTests.Data<MenuDataFriendMessage>().SetData( asks );
+				MenuDataFriendMessage.FriendMessage ask = HomeTests.Data<MenuDataFriendMessage>().FindSeq( 0 );
+				Assert.Equal( ids[0], ask.FriendUserID );
+				Assert.Equal( 1, ask.ClctitemID );
+				GHData.Doc.MessageSet( ask.ID );
+				GHData.Doc.CollectionItemSet( "CI_001" );
+				GHData.Doc.FriendListCollectionOnedari();
+				Assert.True( HomeTests.Data<MenuDataFriend>().SetCheck( ids[0], true ) );
+				HomeTests.Screen<WinFriendList>( FriendWindow ).OnTapPresent();
+				ClosePopup( TextUtility.ID.COLLECTION_PRESENT_SUCCESS );
+
+				As( ids[0], 0 );
+				GameSteps.HomeData();
+				Assert.Equal( NWMessageList.PresentType.COLLECTION, TakeMessage() );
+				GameSteps.HomeData();
+				Assert.Equal( 1, HomeTests.Data<MenuDataClctItem>().Num( 1 ) );
+				As( ids[1], 1 );
+				GameSteps.HomeData();
+				Assert.Equal( 0, HomeTests.Data<MenuDataClctItem>().Num( 1 ) );
+			}
+		}
+
+		//------------------------------------
+		// J22, J23
+		//------------------------------------
+		[Fact]
+		public void ALifeCoinSentFromTheFriendListReachesTheFriendsMessageBoxAndIsTaken()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				string[] ids = Friends();
+				GameSteps.Tables();
+				HomeTests.LoadHome();
+				Assert.Equal( NAME[1], HomeTests.Data<MenuDataFriend>().FindData( ids[1] ).Name );
+
+				GHData.Doc.FriendListTicket();
+				HomeTests.Screen<WinFriendList>( FriendWindow ).OnTapPresent();
+				Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataFriend>().IsPresent( ids[1] ), 300 ) );
+
+				As( ids[1], 1 );
+				GameSteps.HomeData();
+				Assert.Equal( NWMessageList.PresentType.TICKET, TakeMessage() );
+				Assert.Equal( 1, HomeTests.Data<MenuDataUser>().ChargeTicket() );
+				GameSteps.HomeData();
+				Assert.Equal( 1, HomeTests.Data<MenuDataUser>().ChargeTicket() );
+			}
+		}
+	}
+}
