@@ -1,5 +1,6 @@
 // J06, J07, J19, J21–J23: the Facebook link, Google Play achievements, the friends' ranking, asks and presents, with
 // users signed in by the sign-in stand-ins' test calls and made friends on the server stand-in.
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Facebook;
@@ -95,6 +96,48 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The parts of the ranking window that its script uses: the scroll view with its panel and loading note, the
+		/// grid and its centring, the plate prefab with its present button and labels, the avatar view and its places.
+		/// </summary>
+		private static void RankingWindow( WinFBRanking _win )
+		{
+			GameObject scroll = Player.SceneTable.Child( _win.gameObject, "Scroll" );
+			scroll.AddComponent<UIPanel>();
+			_win.Scroll = scroll.AddComponent<UIScrollView>();
+			Player.SceneTable.Child( scroll, "LblCheck" );
+			_win.Grid = Player.SceneTable.Child( scroll, "Grid" ).AddComponent<UIGrid>();
+			_win.Center = _win.Grid.gameObject.AddComponent<UICenterOnChild>();
+			GameObject plate = new GameObject( "PltFBRanking" );
+			plate.SetActive( false );
+			plate.AddComponent<UISprite>();
+			Player.SceneTable.Child( plate, "BtnPresent" ).AddComponent<ButtonBase>();
+			foreach( string label in new[] { "LblRank", "LblName", "LblScore" } ) {
+				Player.SceneTable.Child( plate, label ).AddComponent<UILabel>();
+			}
+			EngineLoop.RegisterResource( "test/PltFBRanking", plate );
+			_win.PlatePrefab = plate;
+			_win.m_MenuAvatar = new GameObject( "MenuAvatar" ).AddComponent<MenuAvatar>();
+			_win.MichiruParent = new[] { new GameObject( "Michiru1" ), new GameObject( "Michiru2" ), new GameObject( "Michiru3" ) };
+		}
+
+		/// <summary>
+		/// Area 1 cleared, zone 2 opened by its stars and the three stages of area 2 cleared with this score each, by
+		/// the requests the stages and the transfer window send.
+		/// </summary>
+		private static void ClearAreaTwo( int _score )
+		{
+			StageTests.Cleared( 5 );
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWNorikaeNorma>( n => n.Connect( 1, 2 ) ).GetErrorStatus() );
+			NetWorkHelper.Instance.DelNWClass<NWNorikaeNorma>();
+			for( int stage = 1; stage <= 3; stage++ ) {
+				GameSteps.Connect<NWGameStart>( n => n.Connect( 2, stage, new NWGameStart.PutItemRecord[0] ) );
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameResult>( n => n.Connect( 1, _score, 2, stage, 1, 0, 0, new uint[0], 0, 0, new int[9] ) ).GetErrorStatus() );
+				NetWorkHelper.Instance.DelNWClass<NWGameStart>();
+				NetWorkHelper.Instance.DelNWClass<NWGameResult>();
+			}
+		}
+
+		/// <summary>
 		/// Opens the message box and takes its one message, as its plate does; the message's type.
 		/// </summary>
 		private static NWMessageList.PresentType TakeMessage()
@@ -157,6 +200,45 @@ namespace Game.Tests
 
 				string[] ids = (string[])typeof( GPGSManager ).GetField( "m_AchivementID", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( GPGSManager.Instance );
 				Assert.Equal( new[] { ids[(int)GPGSManager.AchivementID.SCORE_000] }, PlayGamesPlatform.TestDoneAchievements() );
+			}
+		}
+
+		//------------------------------------
+		// J19
+		//------------------------------------
+		[Fact]
+		public void TheRankingOfAnAreaListsTheUserAndTheFriendByTheirScoresThere()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				// The Facebook friends' ranking of the builds before 1.1.4; later ones send no account.
+				Environment.SetEnvironmentVariable( "PACKAGE_VERSION", "1.1.3" );
+				try {
+					GameSteps.Managers();
+					string[] ids = Friends();
+					GameSteps.Tables();
+					As( ids[1], 1 );
+					ClearAreaTwo( 300 );
+					As( ids[0], 0 );
+					ClearAreaTwo( 500 );
+					HomeTests.LoadHome();
+
+					GHData.Doc.AreaSet( "area_0002" );
+					HomeTests.Screen<WinAreaDetail>();
+					// The area window opens the ranking on it.
+					WinFBRanking ranking = HomeTests.Screen<WinFBRanking>( RankingWindow );
+					ranking.Open();
+					Assert.True( EngineLoop.RunUntil( () => ranking.Grid.transform.childCount == 2, 300 ) );
+
+					List<string> shown = new List<string>();
+					foreach( Transform plate in ranking.Grid.transform ) {
+						foreach( string label in new[] { "LblRank", "LblName", "LblScore" } ) {
+							shown.Add( plate.Find( label ).GetComponent<UILabel>().text );
+						}
+					}
+					Assert.Equal( new[] { "1", NAME[0], "1500", "2", NAME[1], "900" }, shown );
+				} finally {
+					Environment.SetEnvironmentVariable( "PACKAGE_VERSION", null );
+				}
 			}
 		}
 
