@@ -66,7 +66,7 @@ namespace Player
 				// The shop manager's first coin refresh can end here, and it writes to MenuDataUser.
 				Root<MenuDataManager>( "MenuDataManager" );
 				Root<WebViewScene>( "WebViewScene" );
-				Root<GameTitle>( "GameTitle" );
+				PlaceTitle();
 				break;
 			case "Prologue":
 				Root<Prologue>( "Prologue" );
@@ -199,12 +199,87 @@ namespace Player
 			GameObject popBase = Child( sysPop, "base" );
 			Child( popBase, "mes" ).AddComponent<UILabel>();
 			foreach( string button in new string[] { "close", "retry", "yes", "no", "retryclose_close", "retryclose_retry" } ) {
-				Child( popBase, button );
+				Button( Child( popBase, button ) );
 			}
 			GameObject tipsPop = Child( Child( uiRoot, "PanelTips" ), "TipsPop" );
 			tipsPop.AddComponent<TipsDisp>();
 			Child( Child( tipsPop, "Tips" ), "TipsLabel" ).AddComponent<UILabel>();
 			return root;
+		}
+
+		/// <summary>
+		/// The title screen under its UI root, each inspector field given a blank prefab: the components and named
+		/// children that GameTitle and the scripts it adds look up or bind, no art.
+		/// </summary>
+		private static void PlaceTitle()
+		{
+			GameTitle title = Child( new GameObject( "UI Root" ), "GameTitle" ).AddComponent<GameTitle>();
+			title._bgTitle = Prefab( "BgTitle" );
+			title._labelVersion = Prefab( "LabelVersion" );
+			title._labelVersion.AddComponent<UILabel>();
+			title._effTitleLogo = Prefab( "EffTitleLogo" );
+
+			title._viewLoad = Prefab( "ViewLoad" );
+			ViewLoad load = title._viewLoad.AddComponent<ViewLoad>();
+			load.meter = Child( title._viewLoad, "meter" ).AddComponent<UISprite>();
+			load.c_michi = Child( title._viewLoad, "michi" ).AddComponent<UISprite>();
+			load.mestxt = Child( title._viewLoad, "mes" ).AddComponent<UILabel>();
+			load.dttxt = Child( title._viewLoad, "num" ).AddComponent<UILabel>();
+			load.spname = new string[16];
+
+			title._btnGameStart = Button( Prefab( "BtnGameStart" ) );
+			Child( title._btnGameStart, "Sprite" ).AddComponent<UISprite>();
+			title._btnLinkFB = Button( Prefab( "BtnLinkFB" ) );
+			Child( title._btnLinkFB, "Sprite" ).AddComponent<UISprite>();
+			title._btnLinkGP = Button( Prefab( "BtnLinkGP" ) );
+			GameObject gp = Child( title._btnLinkGP, "btnSprLinkGP" );
+			Child( gp, "btnSprLinkGP_SignIn" );
+			Child( gp, "btnSprLinkGP_SignOut" );
+
+			title._winLinkFB = Prefab( "WinLinkFB" );
+			GameObject fbBase = Child( title._winLinkFB, "base" );
+			Child( fbBase, "link" );
+			GameObject user = Child( Child( fbBase, "unlink" ), "userbg" );
+			Child( user, "username" ).AddComponent<UILabel>();
+			Child( user, "usericon" ).AddComponent<UI2DSprite>();
+			foreach( string button in new string[] { "close", "btnLinkFB", "btnUnLinkFB" } ) {
+				Button( Child( fbBase, button ) );
+			}
+
+			title._winOshirase = Prefab( "WinOshirase" );
+			foreach( string button in new string[] { "close", "BtnOfficial", "BtnStart" } ) {
+				Button( Child( title._winOshirase, button ) );
+			}
+			GameObject view = Child( title._winOshirase, "View" );
+			view.AddComponent<UIPanel>();
+			title._winOshirase.AddComponent<WinWebView_S>().View = view;
+
+			title._winNewGame = Prefab( "WinNewGame" );
+			GameObject input = Child( title._winNewGame, "input" );
+			input.AddComponent<UIInput>();
+			input.AddComponent<BoxCollider2D>();
+			Button( Child( title._winNewGame, "btnNewGame" ) );
+			Button( Child( title._winNewGame, "btnHikkoshi" ) );
+		}
+
+		/// <summary>
+		/// A blank prefab: an object tree out of the scene, as an asset whose copies alone wake.
+		/// </summary>
+		private static GameObject Prefab( string name )
+		{
+			GameObject go = new GameObject( name );
+			EngineLoop.RegisterResource( "GameTitle/" + name, go );
+			return go;
+		}
+
+		/// <summary>
+		/// Makes the object a button: the NGUI button and the ButtonBase that screens bind by the object's name.
+		/// </summary>
+		private static GameObject Button( GameObject go )
+		{
+			go.AddComponent<UIButton>();
+			go.AddComponent<ButtonBase>();
+			return go;
 		}
 
 		/// <summary>
