@@ -275,7 +275,7 @@ namespace Player
 		/// <summary>
 		/// Makes the object a button: the NGUI button and the ButtonBase that screens bind by the object's name.
 		/// </summary>
-		private static GameObject Button( GameObject go )
+		public static GameObject Button( GameObject go )
 		{
 			go.AddComponent<UIButton>();
 			go.AddComponent<ButtonBase>();

@@ -28,12 +28,25 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Runs frames until the system popup shows (at most _frames) and gives it back; its text is in m_mes, its
-		/// buttons call OnTapX.
+		/// buttons (m_close, m_yes...) are pressed with Tap.
 		/// </summary>
 		public static SysPop Popup( int _frames )
 		{
 			Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.IsShow(), _frames ), "no popup" );
 			return SysPopManager.Instance.m_SysPop;
+		}
+
+		/// <summary>
+		/// A tap on a button, as NGUI's click reaches it: a frame at least (the button's scripts start and check),
+		/// then frames until the button shows and its ButtonBase checks let it take touches (at most 60), then its
+		/// UIButton's onClick, where ButtonBase and the screens put their callbacks.
+		/// </summary>
+		public static void Tap( GameObject _button )
+		{
+			UIButton button = _button.GetComponent<UIButton>();
+			EngineLoop.Frame();
+			Assert.True( EngineLoop.RunUntil( () => _button.activeInHierarchy && button.isEnabled, 60 ), _button.name + " cannot be tapped" );
+			EventDelegate.Execute( button.onClick );
 		}
 
 		/// <summary>
@@ -73,12 +86,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A new user with the home data, in the MenuDataManager the GameHome scene holds, filled as GameHomeInit fills it.
+		/// A new user with the home data, in the MenuDataManager that the scene table places with the title (where
+		/// the user starts), filled as GameHomeInit fills it.
 		/// </summary>
 		public static void HomeUser()
 		{
 			GHData.Clear();
-			new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
+			Player.SceneTable.Place( "GameTitle" );
 			NewUser();
 			Tables();
 			HomeData();

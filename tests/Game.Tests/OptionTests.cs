@@ -68,6 +68,7 @@ namespace Game.Tests
 		private static GameObject GiftCodeList()
 		{
 			GameObject plate = Prefab( "PltGiftCode", "LblInfo" );
+			Player.SceneTable.Button( Player.SceneTable.Child( plate, "BtnCodeInput" ) );
 			GameObject icon = Player.SceneTable.Child( Player.SceneTable.Child( plate, "base" ), "SprIcon" );
 			icon.AddComponent<UISprite>();
 			Player.SceneTable.Child( icon, "SprShadow" );
@@ -105,13 +106,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The player reads the popup and closes it; returns its text.
+		/// The player reads the popup and taps its one button (close, or retry after a server refusal); returns its text.
 		/// </summary>
 		private static string ClosePop()
 		{
 			SysPop pop = GameSteps.Popup( 100 );
 			string text = pop.m_mes.text;
-			pop.OnTapClose();
+			GameSteps.Tap( pop.m_close.activeSelf ? pop.m_close : pop.m_retry );
 			EngineLoop.Frame();
 			Assert.False( SingletonMonoBehaviour<SysPopManager>.Instance.IsShow() );
 			return text;
@@ -131,10 +132,13 @@ namespace Game.Tests
 				WinMoveCheck check = new GameObject( "WinMoveCheck" ).AddComponent<WinMoveCheck>();
 				WinRec rec = new GameObject( "WinRec" ).AddComponent<WinRec>();
 				EngineLoop.Frame();
+				// Each window writes its own setting as it closes.
 				sound.OnTapBGM();
 				sound.OnTapClose();
+				Assert.Equal( bgm ? 0 : 1, PlayerPrefs.GetInt( "Setting01" ) );
 				check.OnTapMoveCheck();
 				check.OnTapClose();
+				Assert.Equal( move ? 0 : 1, PlayerPrefs.GetInt( "Setting04" ) );
 				rec.OnTapDoga();
 				rec.OnTapClose();
 
@@ -245,10 +249,9 @@ namespace Game.Tests
 				Assert.Equal( 2, plates.Length );
 				Assert.Equal( "Welcome", plates[ 0 ].transform.Find( "LblInfo" ).GetComponent<UILabel>().text );
 				// The plate's button: the campaign chosen, the code window opened, the list closed.
-				plates[ 0 ].OnTapPlate();
-				list.OpenGiftCode();
-				codes.OnTapClose();
+				GameSteps.Tap( plates[ 0 ].transform.Find( "BtnCodeInput" ).gameObject );
 				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinGiftCode>(), 100 ) );
+				Assert.False( codes.gameObject.activeSelf );
 				WinGiftCode win = list.GetComponentInChildren<WinGiftCode>();
 				EngineLoop.Frame();
 				win.GetComponentInChildren<UIInput>().value = "welcome";

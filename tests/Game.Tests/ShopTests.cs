@@ -180,7 +180,7 @@ namespace Game.Tests
 				EngineLoop.Reset();
 
 				GameSteps.Managers();
-				new GameObject( "MenuDataManager" ).AddComponent<MenuDataManager>();
+				Player.SceneTable.Place( "GameTitle" );
 				Assert.Equal( 1, IABVault.GetRecoveryQueue().Count );
 				Assert.True( EngineLoop.RunUntil( () => Shop.IsShopEnable(), 1000 ) );
 

@@ -1,5 +1,6 @@
-// J01: the start from Boot, through the player's scene table.
+// J01: the start from Boot to the title's Title state, through the player's scene table.
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +12,17 @@ namespace Game.Tests
 		public void BootRunsInitializeAndLoadsTheTitle()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Player.SceneTable.Start( "Boot" );
-				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 60 ) );
+				GameTitle title = null;
+				string log = TitleTests.Logged( () => {
+					Player.SceneTable.Start( "Boot" );
+					Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 60 ) );
+					// The title runs its own states to Title and waits there with its start button shown.
+					title = TitleTests.AtTitle();
+				} );
+				Assert.Equal( "Title", typeof( GameTitle ).GetField( "m_State", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( title ).ToString() );
+				// Every object the scripts look up or bind is in the scene table.
+				Assert.DoesNotContain( "Error:", log );
+				Assert.DoesNotContain( "was not found", log );
 
 				// What Initialize left behind: app data and save set up, the fade manager made, 30 fps.
 				Assert.NotNull( AppData.Doc );

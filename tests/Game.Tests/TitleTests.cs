@@ -14,28 +14,50 @@ namespace Game.Tests
 		// steps
 		//------------------------------------
 		/// <summary>
-		/// The title as its scene holds it, past its Init state (Facebook and the managers set up). The screen's prefabs
-		/// are not here, so the InitObj and Fadein states are passed over; the start needs only the progress bar and a
-		/// notice window with nothing in it.
+		/// The scene table's title, run through its states until it waits at the title (AtTitle).
 		/// </summary>
 		internal static GameTitle Title()
 		{
-			GameObject root = new GameObject( "UI Root" );
-			GameTitle title = Player.SceneTable.Child( root, "GameTitle" ).AddComponent<GameTitle>();
-			title._winOshirase = new GameObject( "WinOshirase" );
-			ViewLoad load = Player.SceneTable.Child( root, "ViewLoad" ).AddComponent<ViewLoad>();
-			load.meter = Player.SceneTable.Child( load.gameObject, "meter" ).AddComponent<UISprite>();
-			load.c_michi = Player.SceneTable.Child( load.gameObject, "michi" ).AddComponent<UISprite>();
-			load.mestxt = Player.SceneTable.Child( load.gameObject, "mes" ).AddComponent<UILabel>();
-			load.dttxt = Player.SceneTable.Child( load.gameObject, "num" ).AddComponent<UILabel>();
-			load.spname = new string[16];
-			BindingFlags member = BindingFlags.NonPublic | BindingFlags.Instance;
-			typeof( GameTitle ).GetField( "m_viewload", member ).SetValue( title, load );
-			EngineLoop.Frame();
-			FieldInfo next = typeof( GameTitle ).GetField( "m_NextState", member );
-			next.SetValue( title, Enum.Parse( next.FieldType, "Title" ) );
-			EngineLoop.Frame();
+			Player.SceneTable.Place( "GameTitle" );
+			return AtTitle();
+		}
+
+		/// <summary>
+		/// Runs frames until the title has gone through Init, InitObj and Fadein and shows its start button, which it
+		/// does only in its Title state once the backup save is in step.
+		/// </summary>
+		internal static GameTitle AtTitle()
+		{
+			GameTitle title = (GameTitle)UnityEngine.Object.FindObjectOfType( typeof( GameTitle ) );
+			Assert.True( EngineLoop.RunUntil( () => Shown( title, "BtnGameStart" ), 300 ), "no start button" );
 			return title;
+		}
+
+		/// <summary>
+		/// Whether the title's copy of the button prefab (ButtonBase.Clone) is there and shown.
+		/// </summary>
+		internal static bool Shown( GameTitle _title, string _button )
+		{
+			Transform button = _title.transform.Find( _button + "(Clone)" );
+			return button != null && button.gameObject.activeSelf;
+		}
+
+		/// <summary>
+		/// Taps one of the title's buttons (BtnGameStart, BtnLinkFB).
+		/// </summary>
+		private static void Tap( GameTitle _title, string _button )
+		{
+			GameSteps.Tap( _title.transform.Find( _button + "(Clone)" ).gameObject );
+		}
+
+		/// <summary>
+		/// Runs frames until the start opens the notice window (at most _frames), then taps its close button.
+		/// </summary>
+		private static void CloseNotice( int _frames )
+		{
+			Assert.True( EngineLoop.RunUntil( () => MenuManager.Instance.IsMenuClassActive<WinWebView_S>(), _frames ), "no notice" );
+			WinWebView_S notice = (WinWebView_S)UnityEngine.Object.FindObjectOfType( typeof( WinWebView_S ) );
+			GameSteps.Tap( notice.transform.Find( "close" ).gameObject );
 		}
 
 		/// <summary>
@@ -51,17 +73,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The new-game window as the title opens it: its code input box, the buttons left out.
+		/// The new-game window that the title's start button opens when the device has no user.
 		/// </summary>
 		internal static WinNewGame NewGameWindow()
 		{
-			GameObject go = new GameObject( "WinNewGame" );
-			GameObject input = Player.SceneTable.Child( go, "input" );
-			input.AddComponent<UIInput>();
-			input.AddComponent<Collider2D>();
-			WinNewGame win = go.AddComponent<WinNewGame>();
+			Tap( Title(), "BtnGameStart" );
+			Assert.True( EngineLoop.RunUntil( () => MenuManager.Instance.IsMenuClassActive<WinNewGame>(), 300 ), "no new-game window" );
 			EngineLoop.Frame();
-			return win;
+			return (WinNewGame)UnityEngine.Object.FindObjectOfType( typeof( WinNewGame ) );
 		}
 
 		/// <summary>
@@ -138,7 +157,7 @@ namespace Game.Tests
 			typeof( AppData ).GetField( "gDoc", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		}
 
-		private static string Logged( Action action )
+		internal static string Logged( Action action )
 		{
 			TextWriter console = Console.Out;
 			StringWriter log = new StringWriter();
@@ -170,7 +189,7 @@ namespace Game.Tests
 					SysPop pop = GameSteps.Popup( 1500 );
 					Assert.Equal( TextUtility.GetText( TextUtility.ID.ALML_AUTH_ERROR ), pop.m_mes.text );
 					Assert.False( AuMarketBindFenbeNo.Instance.IsAlmlAuth() );
-					pop.OnTapClose();
+					GameSteps.Tap( pop.m_close );
 					EngineLoop.Run( 60 );
 					Assert.True( EngineLoop.IsQuit );
 					Assert.Equal( "AuMarketAuth", Application.loadedLevelName );
@@ -192,7 +211,8 @@ namespace Game.Tests
 				GameSteps.NewUser();
 				GameTitle title = Title();
 
-				title.OnTapGameStart();
+				Tap( title, "BtnGameStart" );
+				CloseNotice( 1500 );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 1500 ) );
 
 				// The server's switches (gift codes on, ads off), the tables, the home data and the saves.
@@ -221,7 +241,7 @@ namespace Game.Tests
 				GameSteps.Managers();
 				WinNewGame win = NewGameWindow();
 
-				win.OnTapFirst();
+				GameSteps.Tap( win.transform.Find( "btnNewGame" ).gameObject );
 				Assert.True( EngineLoop.RunUntil( () => !win.gameObject.activeSelf, 300 ) );
 
 				string userid = AppSave.Doc.GetUserId();
@@ -245,7 +265,7 @@ namespace Game.Tests
 				WinNewGame win = NewGameWindow();
 
 				win.minput.value = code;
-				win.OnTapCode();
+				GameSteps.Tap( win.transform.Find( "btnHikkoshi" ).gameObject );
 				Assert.True( EngineLoop.RunUntil( () => !win.gameObject.activeSelf, 300 ) );
 
 				string newId = AppSave.Doc.GetUserId();
@@ -273,9 +293,10 @@ namespace Game.Tests
 				InterruptedGame( GameServer.MasterData.MAP_REVISION );
 				GameTitle title = Title();
 
-				title.OnTapGameStart();
-				GameSteps.Popup( 1500 ).OnTapNo();		// not resumed
-				GameSteps.Popup( 1500 ).OnTapYes();		// thrown away
+				Tap( title, "BtnGameStart" );
+				CloseNotice( 1500 );
+				GameSteps.Tap( GameSteps.Popup( 600 ).m_no );		// not resumed
+				GameSteps.Tap( GameSteps.Popup( 600 ).m_yes );		// thrown away
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 600 ) );
 
 				Assert.Equal( "0", ServerGotoArea() );
@@ -294,8 +315,9 @@ namespace Game.Tests
 				InterruptedGame( GameServer.MasterData.MAP_REVISION );
 				GameTitle title = Title();
 
-				title.OnTapGameStart();
-				GameSteps.Popup( 1500 ).OnTapYes();
+				Tap( title, "BtnGameStart" );
+				CloseNotice( 1500 );
+				GameSteps.Tap( GameSteps.Popup( 600 ).m_yes );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameMain", 600 ) );
 
 				Assert.Equal( "1", ServerGotoArea() );
@@ -312,10 +334,11 @@ namespace Game.Tests
 				InterruptedGame( GameServer.MasterData.MAP_REVISION - 1 );
 				GameTitle title = Title();
 
-				title.OnTapGameStart();
-				SysPop pop = GameSteps.Popup( 1500 );
+				Tap( title, "BtnGameStart" );
+				CloseNotice( 1500 );
+				SysPop pop = GameSteps.Popup( 600 );
 				Assert.False( pop.m_yes.activeSelf );
-				pop.OnTapClose();
+				GameSteps.Tap( pop.m_close );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 600 ) );
 
 				Assert.Equal( "0", ServerGotoArea() );
@@ -333,10 +356,10 @@ namespace Game.Tests
 				GameSteps.NewUser();
 				GameTitle title = Title();
 
-				title.OnTapLinkFB();
+				Tap( title, "BtnLinkFB" );
 				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.FB_CANCELED ), pop.m_mes.text );
-				pop.OnTapClose();
+				GameSteps.Tap( pop.m_close );
 				EngineLoop.Run( 10 );
 
 				Assert.False( MenuManager.Instance.IsMenuClass<WinLinkFB>() );
@@ -374,7 +397,7 @@ namespace Game.Tests
 				EngineLoop.PressKey( KeyCode.Escape );
 				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.APP_QUIT_CONF_MESSAGE ), pop.m_mes.text );
-				pop.OnTapYes();
+				GameSteps.Tap( pop.m_yes );
 				EngineLoop.Run( 5 );
 
 				Assert.True( EngineLoop.IsQuit );
@@ -393,7 +416,7 @@ namespace Game.Tests
 				GameTitle title = Title();
 				env.Server.SetMaintenance( true );
 
-				title.OnTapGameStart();
+				Tap( title, "BtnGameStart" );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Maintenance", 300 ) );
 				Maintenance screen = MaintenanceScreen( new GameObject( "WinWebView_S" ) );
 
@@ -418,7 +441,7 @@ namespace Game.Tests
 				GameTitle title = Title();
 				env.Server.SetAppVersionTooOld( true );
 
-				title.OnTapGameStart();
+				Tap( title, "BtnGameStart" );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "VersionUp", 600 ) );
 				VersionUp screen = (VersionUp)UnityEngine.Object.FindObjectOfType( typeof( VersionUp ) );
 				screen.m_BtnVersionUp = new GameObject( "BtnVersionUp" ).AddComponent<ButtonBase>().gameObject;
@@ -426,7 +449,6 @@ namespace Game.Tests
 
 				string log = Logged( screen.OnTapVersionUp );
 				Assert.Equal( "http://www.game.example/", AppData.Doc.GetUrlAppVerUp() );
-				Assert.Contains( "OpenURL: http://www.game.example/", log );
 				Assert.Contains( "OpenURL: http://www.game.example/", log );
 			}
 		}
