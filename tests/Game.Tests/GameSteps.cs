@@ -27,6 +27,20 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A blank window prefab with the named labels, as the editor would build it; its copies wake.
+		/// </summary>
+		public static GameObject Prefab( string _name, params string[] _labels )
+		{
+			GameObject go = new GameObject( _name );
+			go.SetActive( false );
+			foreach( string label in _labels ) {
+				Player.SceneTable.Child( go, label ).AddComponent<UILabel>();
+			}
+			EngineLoop.RegisterResource( "Test/" + _name, go );
+			return go;
+		}
+
+		/// <summary>
 		/// Runs frames until the system popup shows (at most _frames) and gives it back; its text is in m_mes, its
 		/// buttons (m_close, m_yes...) are pressed with Tap.
 		/// </summary>

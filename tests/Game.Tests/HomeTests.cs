@@ -95,18 +95,30 @@ namespace Game.Tests
 					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
 					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
 				}
-				GameSteps.HomeData();
+				LoadHome();
 				Assert.Equal( 0, Data<MenuDataUser>().Ticket_Now() );
-				bool ticket = false, start = false;
+				// The window prefabs of the scene's world map and header/footer menu, which GameHome has wired together.
+				GameHome home = (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) );
+				home.m_MenuWorldMap.m_PnlWindow = home.m_MenuGlobal.m_PnlWindow = new GameObject( "PnlWindow" );
+				home.m_MenuWorldMap.m_WinAreaDetail = GameSteps.Prefab( "WinAreaDetail" );
+				home.m_MenuWorldMap.m_WinAreaDetail.AddComponent<WinAreaDetail>();
+				home.m_MenuGlobal.m_WinTicket = GameSteps.Prefab( "WinTicket" );
+				GameObject top = Player.SceneTable.Child( Player.SceneTable.Child( home.m_MenuGlobal.m_WinTicket, "base" ), "PgHomeTop" );
+				Player.SceneTable.Child( top, "BgCaution" );
+				Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( top, "BtnGoldTime" ), "BtnSprGold" ), "text1" ), "text6" );
+				UILabel price = Player.SceneTable.Child( top, "TextgoldNum" ).AddComponent<UILabel>();
 				GHData.Doc.AreaSet( "area_0001" );
-				WinAreaDetail detail = Screen<WinAreaDetail>( w => {
-					w.OpenWinTicket = delegate { ticket = true; };
-					w.GameStart = delegate { start = true; };
-				} );
+				home.m_MenuWorldMap.OpenAreaDetail();
+				EngineLoop.Frame();
 
-				detail.OnTapStageStart();
-				Assert.True( ticket );
-				Assert.False( start );
+				( (WinAreaDetail)UnityEngine.Object.FindObjectOfType( typeof( WinAreaDetail ) ) ).OnTapStageStart();
+				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinTicket>(), 100 ) );
+				EngineLoop.Run( 30 );
+				// The ticket window offers its recoveries (the gold one at the server's price); no game started.
+				WinTicket ticket = (WinTicket)UnityEngine.Object.FindObjectOfType( typeof( WinTicket ) );
+				Assert.Equal( Data<MenuDataUser>().GetData().GoldRecoveryPrice.ToString(), ticket.transform.Find( "base/PgHomeTop/TextgoldNum" ).GetComponent<UILabel>().text );
+				Assert.Equal( "GameHome", Application.loadedLevelName );
+				Assert.NotEqual( GameSaveData.GameStateE.GameStart, GameSave.Instance.GetData.GameState );
 			}
 		}
 
@@ -122,7 +134,7 @@ namespace Game.Tests
 				GHData.Doc.AreaSet( "area_0001" );
 				// The ranking sits on the area window, and closes itself when that window is gone.
 				Screen<WinAreaDetail>();
-				WinFBRanking ranking = Screen<WinFBRanking>( w => w.Scroll = Child<UIScrollView>( w ) );
+				WinFBRanking ranking = Screen<WinFBRanking>( w => w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>() );
 
 				ranking.OnTapFbLink();
 				AssertPopup( TextUtility.ID.FB_CANCELED );
@@ -180,7 +192,7 @@ namespace Game.Tests
 				Assert.Equal( NWMessageList.PresentType.GOLD, message.Type );
 
 				GHData.Doc.MessageSet( message.ID );
-				Screen<ListMessageBox>( w => w.Scroll = Child<UIScrollView>( w ) ).OnTapPlate();
+				Screen<ListMessageBox>( w => w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>() ).OnTapPlate();
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 1500, 300 ) );
 				Assert.Equal( 0, Data<MenuDataUser>().GetData().IsNewMessage );
 
@@ -239,11 +251,17 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The header/footer menu with the avatar view it is given in the scene; its prefabs are missing.
+		/// The header/footer menu with the avatar view it is given in the scene; its prefabs are missing unless _set
+		/// gives them.
 		/// </summary>
-		internal static MenuGlobal Global()
+		internal static MenuGlobal Global( Action<MenuGlobal> _set = null )
 		{
-			return Screen<MenuGlobal>( g => g.m_MenuAvatar = new GameObject( "MenuAvatar" ).AddComponent<MenuAvatar>() );
+			return Screen<MenuGlobal>( g => {
+				g.m_MenuAvatar = new GameObject( "MenuAvatar" ).AddComponent<MenuAvatar>();
+				if( _set != null ) {
+					_set( g );
+				}
+			} );
 		}
 
 		/// <summary>
@@ -260,12 +278,6 @@ namespace Game.Tests
 			return screen;
 		}
 
-		internal static T Child<T>( Component _parent, string _name = null ) where T : Component
-		{
-			GameObject go = new GameObject( _name ?? typeof( T ).Name );
-			go.transform.SetParent( _parent.transform, false );
-			return go.AddComponent<T>();
-		}
 
 		internal static void AssertPopup( TextUtility.ID _id )
 		{

@@ -14,20 +14,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A blank window prefab with the named labels, as the editor would build it.
-		/// </summary>
-		private static GameObject Prefab( string _name, params string[] _labels )
-		{
-			GameObject go = new GameObject( _name );
-			go.SetActive( false );
-			foreach( string label in _labels ) {
-				Player.SceneTable.Child( go, label ).AddComponent<UILabel>();
-			}
-			EngineLoop.RegisterResource( "Test/" + _name, go );
-			return go;
-		}
-
-		/// <summary>
 		/// The option list as the footer opens it: a scroll view, a grid, plain plates and window prefabs.
 		/// </summary>
 		private static ListOption Options()
@@ -38,15 +24,15 @@ namespace Game.Tests
 			ListOption list = go.AddComponent<ListOption>();
 			list.Scroll = ScrollView( go );
 			list.Grid = list.Scroll.GetComponentInChildren<UIGrid>( true );
-			list.PlatePrefab = Prefab( "PltOption" );
-			list.m_WinCoinCheck = Prefab( "WinCoinCheck", "LblBuyNum", "LblFreeNum" );
+			list.PlatePrefab = GameSteps.Prefab( "PltOption" );
+			list.m_WinCoinCheck = GameSteps.Prefab( "WinCoinCheck", "LblBuyNum", "LblFreeNum" );
 			list.m_WinGiftCodeList = GiftCodeList();
-			list.m_WinGiftCode = Prefab( "WinGiftCode" );
+			list.m_WinGiftCode = GameSteps.Prefab( "WinGiftCode" );
 			AddInput( list.m_WinGiftCode );
-			GameObject tuto = Prefab( "WinTutoList" );
+			GameObject tuto = GameSteps.Prefab( "WinTutoList" );
 			WinTutoList tutoList = tuto.AddComponent<WinTutoList>();
 			tutoList.Grid = Player.SceneTable.Child( tuto, "Grid" ).AddComponent<UIGrid>();
-			tutoList.PlatePrefab = Prefab( "PltTuto", "LblTitle" );
+			tutoList.PlatePrefab = GameSteps.Prefab( "PltTuto", "LblTitle" );
 			list.m_WinTutoList = tuto;
 			list.SetWinParent( Player.SceneTable.Child( go, "Windows" ) );
 			go.SetActive( true );
@@ -67,13 +53,13 @@ namespace Game.Tests
 		/// </summary>
 		private static GameObject GiftCodeList()
 		{
-			GameObject plate = Prefab( "PltGiftCode", "LblInfo" );
+			GameObject plate = GameSteps.Prefab( "PltGiftCode", "LblInfo" );
 			Player.SceneTable.Button( Player.SceneTable.Child( plate, "BtnCodeInput" ) );
 			GameObject icon = Player.SceneTable.Child( Player.SceneTable.Child( plate, "base" ), "SprIcon" );
 			icon.AddComponent<UISprite>();
 			Player.SceneTable.Child( icon, "SprShadow" );
 			plate.AddComponent<PltGiftCode>().m_AtlasList = new List<UIAtlas> { new GameObject( "Atlas" ).AddComponent<UIAtlas>() };
-			GameObject go = Prefab( "WinGiftCodeList" );
+			GameObject go = GameSteps.Prefab( "WinGiftCodeList" );
 			WinGiftCodeList win = go.AddComponent<WinGiftCodeList>();
 			win.Scroll = ScrollView( go );
 			win.Grid = win.Scroll.GetComponentInChildren<UIGrid>( true );

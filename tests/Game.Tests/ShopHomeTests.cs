@@ -222,14 +222,24 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				Home();
-				bool shop = false;
+				// The avatar shop list and the buy window it opens, from the header/footer menu.
+				Global( g => {
+					g.m_PnlList = g.m_PnlWindow = new GameObject( "PnlWindow" );
+					g.m_ListAvatarBuy = AvatarShop();
+					g.m_WinAgeCheck = GameSteps.Prefab( "WinAgeCheck" );
+				} ).OnTapAvatarBuy();
+				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<ListAvatarBuy>(), 300 ) );
+				EngineLoop.Frame();
+				// The plate of set AVT_S_002 opens the buy window.
 				GHData.Doc.AvatarSetIDSet( "AVT_S_002" );
-				WinAvatarBuy buy = Screen<WinAvatarBuy>( w => w.OpenJewelShop = delegate { shop = true; } );
-				buy.OnTapBuy();
+				( (ListAvatarBuy)UnityEngine.Object.FindObjectOfType( typeof( ListAvatarBuy ) ) ).OpenWinAvatarBuy();
+				EngineLoop.Frame();
+				( (WinAvatarBuy)UnityEngine.Object.FindObjectOfType( typeof( WinAvatarBuy ) ) ).OnTapBuy();
 
 				AssertPopup( TextUtility.ID.AVATARBUY_JEWEL_NONE );
-				SysPopManager.Instance.m_SysPop.OnTapYes();
-				Assert.True( EngineLoop.RunUntil( () => shop, 100 ) );
+				GameSteps.Tap( SysPopManager.Instance.m_SysPop.m_yes );
+				// The jewel shop opens at its age check.
+				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinAgeCheck>(), 100 ) );
 				GameSteps.HomeData();
 				Assert.Equal( 10, Data<MenuDataUser>().SeishunCoin() );
 				Assert.False( Data<MenuDataAvatar>().IsPurchased( 4 ) );
@@ -245,8 +255,8 @@ namespace Game.Tests
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWAvatarBuy>( n => n.Connect( 2 ) ).GetErrorStatus() );
 				GameSteps.HomeData();
 				ListAvatarDressUp dress = Screen<ListAvatarDressUp>( w => {
-					w.Scroll = Child<UIScrollView>( w );
-					w.Grid = Child<UIGrid>( w );
+					w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>();
+					w.Grid = Player.SceneTable.Child( w.gameObject, "Grid" ).AddComponent<UIGrid>();
 				} );
 
 				// The plate of set AVT_S_002 is tapped, then the list is closed.
@@ -280,6 +290,29 @@ namespace Game.Tests
 		private static void SetJewels( int _jewels )
 		{
 			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWDebugCoin>( n => n.Connect( _jewels ) ).GetErrorStatus() );
+		}
+
+		/// <summary>
+		/// The avatar shop list's prefab: its slide, scroll view and grid, its plate, its two buttons, the buy window's prefab.
+		/// </summary>
+		private static GameObject AvatarShop()
+		{
+			GameObject go = GameSteps.Prefab( "ListAvatarBuy" );
+			go.AddComponent<TweenPosition>();
+			ListAvatarBuy list = go.AddComponent<ListAvatarBuy>();
+			GameObject scroll = Player.SceneTable.Child( go, "Scroll" );
+			scroll.AddComponent<UIPanel>();
+			list.Scroll = scroll.AddComponent<UIScrollView>();
+			list.Grid = Player.SceneTable.Child( scroll, "Grid" ).AddComponent<UIGrid>();
+			list.PlatePrefab = GameSteps.Prefab( "PltAvatarBuy", "LblSoldOut", "LblDate", "LblName", "LblPrice" );
+			Player.SceneTable.Button( list.PlatePrefab );
+			Player.SceneTable.Child( list.PlatePrefab, "SprEx" ).AddComponent<UISprite>();
+			Player.SceneTable.Child( list.PlatePrefab, "sprJewel" ).AddComponent<UISprite>();
+			Player.SceneTable.Button( Player.SceneTable.Child( go, "BtnAd" ) );
+			Player.SceneTable.Button( Player.SceneTable.Child( go, "BtnDressUp" ) );
+			list.MichiruParent = Player.SceneTable.Child( go, "Michiru" );
+			list.m_WinAvatarBuy = GameSteps.Prefab( "WinAvatarBuy" );
+			return go;
 		}
 
 		/// <summary>

@@ -20,8 +20,8 @@ namespace Game.Tests
 		{
 			GameObject map = Prefab<MapFixedControl>();
 			MapFixedControl fixedControl = map.GetComponent<MapFixedControl>();
-			fixedControl.m_MapObjectManager = Child<MapObjectManager>( map );
-			fixedControl.m_MapSkyDome = Child<MapSkyDome>( map );
+			fixedControl.m_MapObjectManager = Player.SceneTable.Child( map, "MapObjectManager" ).AddComponent<MapObjectManager>();
+			fixedControl.m_MapSkyDome = Player.SceneTable.Child( map, "MapSkyDome" ).AddComponent<MapSkyDome>();
 			_data.m_PrefabList.AddRange( new GameObject[] {
 				map, Prefab<MapGimmickManager>(), Prefab<CharaManager>(), Prefab<MapItemManager>(), Prefab<TapManager>(), null,
 				Prefab<TelopManager>(), Prefab<GameUIManager>(), Prefab<GameActionManager>() } );
@@ -34,13 +34,6 @@ namespace Game.Tests
 			go.AddComponent<T>();
 			EngineLoop.RegisterResource( "GameMain/" + typeof( T ).Name, go );
 			return go;
-		}
-
-		private static T Child<T>( GameObject _parent ) where T : Component
-		{
-			GameObject go = new GameObject( typeof( T ).Name );
-			go.transform.SetParent( _parent.transform, false );
-			return go.AddComponent<T>();
 		}
 
 		/// <summary>
@@ -267,7 +260,7 @@ namespace Game.Tests
 
 				new GameObject( "WinGameOption" ).AddComponent<WinGameOption>().OnTapResume();
 				EngineLoop.Frame();
-				SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop.OnTapYes();
+				GameSteps.Tap( SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop.m_yes );
 				EngineLoop.Run( 3 );
 				Assert.Equal( GameWorkUI.SelectWayType.LittleBreak, gm.m_GameMainData.m_GameWorkUI.SelectWay );
 				// GameSubTapRoute returns DESTROY for a little break.
