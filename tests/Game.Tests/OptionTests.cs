@@ -121,10 +121,10 @@ namespace Game.Tests
 				// Each window writes its own setting as it closes.
 				sound.OnTapBGM();
 				sound.OnTapClose();
-				Assert.Equal( bgm ? 0 : 1, PlayerPrefs.GetInt( "Setting01" ) );
+				Assert.Equal( bgm ? 0 : 1, PlayerPrefs.GetInt( "Setting01", -1 ) );
 				check.OnTapMoveCheck();
 				check.OnTapClose();
-				Assert.Equal( move ? 0 : 1, PlayerPrefs.GetInt( "Setting04" ) );
+				Assert.Equal( move ? 0 : 1, PlayerPrefs.GetInt( "Setting04", -1 ) );
 				rec.OnTapDoga();
 				rec.OnTapClose();
 
