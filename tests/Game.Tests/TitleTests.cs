@@ -36,7 +36,7 @@ namespace Game.Tests
 		/// <summary>
 		/// Whether the title's copy of the button prefab (ButtonBase.Clone) is there and shown.
 		/// </summary>
-		internal static bool Shown( GameTitle _title, string _button )
+		private static bool Shown( GameTitle _title, string _button )
 		{
 			Transform button = _title.transform.Find( _button + "(Clone)" );
 			return button != null && button.gameObject.activeSelf;
