@@ -2,7 +2,6 @@
 // recording and analytics stand-ins with a test's own call.
 using System;
 using System.Collections;
-using System.IO;
 using System.Reflection;
 using Kayac.Lobi.SDK;
 using TapjoyUnity;
@@ -42,22 +41,6 @@ namespace Game.Tests
 				}
 			}
 			return -1;
-		}
-
-		/// <summary>
-		/// What the program wrote to the log while the action ran.
-		/// </summary>
-		private static string Logged( Action _action )
-		{
-			TextWriter console = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut( log );
-			try {
-				_action();
-			} finally {
-				Console.SetOut( console );
-			}
-			return log.ToString();
 		}
 
 		//------------------------------------
@@ -131,7 +114,7 @@ namespace Game.Tests
 				GameMainData gd = gm.m_GameMainData;
 				Assert.True( gd.Rokuga );
 
-				string log = Logged( () => {
+				string log = TitleTests.Logged( () => {
 					// The fade-in's last part starts the recording (its camera and overlay are prefabs).
 					StageTests.Jump( gm, GameMain.STEP.FADEIN );
 					typeof( GameSubBase ).GetField( "m_SubStep", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( gm.m_GameSubBase, (int)GameSubFadeIn.STEP.LOBIREC );
@@ -164,7 +147,7 @@ namespace Game.Tests
 				ShopTests.ShopReady();
 				OnePF.OpenIAB.TestQueuePaidPurchase( "jewel_010" );
 
-				string log = Logged( () => {
+				string log = TitleTests.Logged( () => {
 					ShopTests.TapBuy();
 					ShopTests.SoldReceipt( env );
 					Assert.True( EngineLoop.RunUntil( () => SysPopManager.Instance.m_SysPop.m_mes.text == TextUtility.GetText( TextUtility.ID.PURCHASE_SUCCESS ), 300 ) );
