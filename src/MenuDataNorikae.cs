@@ -42,10 +42,11 @@ public class MenuDataNorikae : MenuDataBase {
 
 	/// <summary>
 	/// The three bonus slots are created only together with the Norikae object, so the SetData_*
-	/// methods can fill at most three rewards.
+	/// methods can fill at most three rewards. The engine gives a new component its Norikae with no
+	/// slots, so that one is made anew too.
 	/// </summary>
 	protected override void Init() {
-		if (data == null) {
+		if (data == null || data.Bonus.Length == 0) {
 			data = new Norikae();
 
 			data.Bonus = new NorikaeBonus[3];

@@ -15,7 +15,7 @@ namespace GameServer
 		private const int PUT_ITEM			= 4;
 
 		private const int CONTINUE_JEWEL	= 5;
-		private const int LOT_GOLD			= 100;
+		private const int CAPSULE_NUM		= 9;	// the capsules WinCapsule lays out
 
 		private void SetupGame()
 		{
@@ -302,6 +302,30 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The bonuses of an AreaMaster row (none for no row) at a level: item_type (the PC_ kind, which is
+		/// NWEventList.RewardType too), item_id, item_num.
+		/// </summary>
+		private static List<Dictionary<string, object>> AreaBonuses( string[] _row, int _level )
+		{
+			List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
+			for( int b = 0; _row != null && b < 3; b++ ){
+				int kind = MasterData.Sym( _row[ 6 + b * 5 ], "PC_" );
+				if( kind == 0 ) continue;
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "item_type" ]	= kind;
+				rec[ "item_id" ]	= TailNumber( _row[ 7 + b * 5 ] );
+				rec[ "item_num" ]	= MasterData.I( _row[ 7 + b * 5 + Level( _level ) ] );
+				list.Add( rec );
+			}
+			return list;
+		}
+
+		private void GrantBonus( UserState _user, Dictionary<string, object> _bonus )
+		{
+			Grant( _user, AwardToPresent( (int)_bonus[ "item_type" ] ), (int)_bonus[ "item_id" ], (int)_bonus[ "item_num" ] );
+		}
+
+		/// <summary>
 		/// Keeps the run's best scores and stars, gives the area's bonuses on its first clear and
 		/// opens the next area when its zone is open (or when there is no next area).
 		/// </summary>
@@ -317,18 +341,12 @@ namespace GameServer
 			a.m_StageNum = Math.Max( a.m_StageNum, Math.Max( stages, _user.m_GotoStage ) );
 			a.m_ClearTime = DateTime.Now;
 			if( a.m_Clear == false ){
-				for( int b = 0; b < 3; b++ ){
-					int kind = MasterData.Sym( _row[ 6 + b * 5 ], "PC_" );
-					if( kind == 0 ) continue;
-					Grant( _user, AwardToPresent( kind ), TailNumber( _row[ 7 + b * 5 ] ), MasterData.I( _row[ 7 + b * 5 + _user.m_PlayLevel ] ) );
-				}
+				foreach( Dictionary<string, object> bonus in AreaBonuses( _row, _user.m_PlayLevel ) ) GrantBonus( _user, bonus );
 				a.m_RewardAccept = true;
 			}
 			a.m_Clear = true;
-			if( _area == _user.m_AreaActive ){
-				string[] next = m_Data.AreaRow( _area + 1 );
-				string[] nextStage = ( next == null ) ? null : m_Data.StageRow( next[ 1 ] );
-				if( nextStage == null || _user.m_ZoneOpen.Contains( MasterData.Sym( nextStage[ 9 ], "Z_" ) ) ) _user.m_AreaActive = _area + 1;
+			if( _area == _user.m_AreaActive && ( m_Data.AreaRow( _area + 1 ) == null || _user.m_ZoneOpen.Contains( AreaZone( _area + 1 ) ) ) ){
+				_user.m_AreaActive = _area + 1;
 			}
 		}
 
@@ -418,31 +436,38 @@ namespace GameServer
 			return reply;
 		}
 
-		// Opens one capsule picked up in a stage: it holds LOT_GOLD gold.
+		// Opens the capsules picked up in stages, the ones the player chose out of CAPSULE_NUM: each holds a
+		// bonus of the area played last (AreaMaster, at its level), in turn; the others show what they held.
 		private Dictionary<string, object> GameRewardChoice( ApiRequest _req, UserState _user )
 		{
 			uint hash = RequestHash( _req );
 			Dictionary<string, object> done = Done( _user, "lot", hash );
 			if( done != null ) return done;
-			if( _user.m_CapsuleNum <= 0 ) throw new ApiException( Status.EVENT_REWARD_NO_SELECT );
-			_user.m_CapsuleNum--;
-			_user.AddGold( LOT_GOLD );
+			List<Dictionary<string, object>> prizes = AreaBonuses( m_Data.AreaRow( _user.m_BeforeArea ), _user.m_BeforeLevel );
+			if( _user.m_CapsuleNum <= 0 || prizes.Count == 0 ) throw new ApiException( Status.EVENT_REWARD_NO_SELECT );
+			List<object> hit = new List<object>(), off = new List<object>();
+			for( int i = 0; i < CAPSULE_NUM; i++ ){
+				Dictionary<string, object> prize = prizes[ i % prizes.Count ];
+				if( i < _user.m_CapsuleNum ){
+					GrantBonus( _user, prize );
+					hit.Add( prize );
+				}else{
+					off.Add( prize );
+				}
+			}
+			_user.m_CapsuleNum = 0;
 
-			Dictionary<string, object> lot = new Dictionary<string, object>();
-			lot[ "item_type" ]	= 1;
-			lot[ "item_id" ]	= 0;
-			lot[ "item_num" ]	= LOT_GOLD;
 			Dictionary<string, object> u = new Dictionary<string, object>();
 			u[ "seishun_coin" ]	= _user.Jewel;
 			u[ "life_coin" ]	= _user.m_LifeCoin;
 			u[ "gold" ]			= _user.m_Gold;
 			Dictionary<string, object> reply = Reply();
 			reply[ "User_info" ]	= One( u );
-			reply[ "Item_info" ]	= new List<object>();
-			reply[ "Tama_info" ]	= new List<object>();
-			reply[ "Hit_lot" ]		= One( lot );
-			reply[ "Off_lot" ]		= new List<object>();
-			reply[ "Reward_info" ]	= One( new Dictionary<string, object>( lot ) );
+			reply[ "Item_info" ]	= ItemList( _user );
+			reply[ "Tama_info" ]	= TamaList( _user );
+			reply[ "Hit_lot" ]		= hit;
+			reply[ "Off_lot" ]		= off;
+			reply[ "Reward_info" ]	= new List<object>( hit );
 			KeepDone( _user, "lot", hash, reply );
 			return reply;
 		}

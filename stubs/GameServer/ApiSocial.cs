@@ -8,7 +8,7 @@ namespace GameServer
 	public partial class Server
 	{
 		private const int CLCT_PRESENT_MAX		= 10;
-		private const int NORIKAE_JEWEL			= 10;
+		private const int NORIKAE_JEWEL			= 5;	// what WinPointChange checks and takes off
 		private const int NORIKAE_FREE_HOURS	= 24;
 
 		private void SetupSocial()
@@ -191,20 +191,40 @@ namespace GameServer
 		// zone transfer (乗り換え)
 		//------------------------------------
 		/// <summary>
-		/// The PointChange row that opens the zone of the world: the one whose Area01 lies in that
-		/// zone. None answers ZONE_INVALID.
+		/// The PointChange row of the transfer point sent: its ID is the zone the point leaves
+		/// (sel_zoneid, as the world map's point icon keeps it). None answers ZONE_INVALID.
 		/// </summary>
 		private string[] PointChangeRow( ApiRequest _req, out int _zone )
 		{
 			int world = _req.GetInt( "sel_worldid", Status.WORLD_ARG_ERROR, Status.WORLD_INVALID );
 			_zone = _req.GetInt( "sel_zoneid", Status.ZONE_ARG_ERROR, Status.ZONE_INVALID );
-			string worldId = string.Format( "W_{0:00}", world );
-			string zoneId = string.Format( "Z_{0:00}", _zone );
-			foreach( string[] row in m_Data.PointChanges() ){
-				if( row[ 1 ] != worldId ) continue;
-				if( ZoneAreas( zoneId ).Contains( MasterData.Sym( row[ 3 ], "area_" ) ) ) return row;
-			}
-			throw new ApiException( Status.ZONE_INVALID );
+			string[] row = PointChangeOf( world, _zone );
+			if( row == null ) throw new ApiException( Status.ZONE_INVALID );
+			return row;
+		}
+
+		private string[] PointChangeOf( int _world, int _zone )
+		{
+			string worldId = string.Format( "W_{0:00}", _world );
+			return m_Data.PointChanges().Find( r => r[ 1 ] == worldId && MasterData.I( r[ 0 ] ) == _zone );
+		}
+
+		/// <summary>
+		/// The zone of an area by the stage list (0 when the area has no stage).
+		/// </summary>
+		private int AreaZone( int _area )
+		{
+			string[] area = m_Data.AreaRow( _area );
+			string[] stage = ( area == null ) ? null : m_Data.StageRow( area[ 1 ] );
+			return ( stage == null ) ? 0 : MasterData.Sym( stage[ 9 ], "Z_" );
+		}
+
+		/// <summary>
+		/// The transfer of the point is done: the zone of its Area01 is open.
+		/// </summary>
+		private bool Transferred( UserState _user, string[] _row )
+		{
+			return _user.m_ZoneOpen.Contains( AreaZone( MasterData.Sym( _row[ 3 ], "area_" ) ) );
 		}
 
 		private int WorldStars( UserState _user, string _worldId )
@@ -217,21 +237,22 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The zone must not be open yet and the area before it must be cleared.
+		/// The transfer must not be done yet and the area before it must be cleared.
 		/// </summary>
-		private void CheckTransfer( UserState _user, string[] _row, int _zone )
+		private void CheckTransfer( UserState _user, string[] _row )
 		{
-			if( _user.m_ZoneOpen.Contains( _zone ) ) throw new ApiException( Status.ZONE_NOTRELASE );
+			if( Transferred( _user, _row ) ) throw new ApiException( Status.ZONE_NOTRELASE );
 			if( _user.Area( MasterData.Sym( _row[ 2 ], "area_" ) ).m_Clear == false ) throw new ApiException( Status.ZONE_TRANSFER_NOTRELASE );
 		}
 
 		/// <summary>
-		/// Opens the zone and its first area, gives the row's rewards and answers them.
+		/// Opens the zone of the row's Area01 and that area, gives the row's rewards and answers them.
 		/// </summary>
-		private Dictionary<string, object> OpenZone( UserState _user, string[] _row, int _zone )
+		private Dictionary<string, object> OpenZone( UserState _user, string[] _row )
 		{
-			_user.m_ZoneOpen.Add( _zone );
-			_user.m_AreaActive = Math.Max( _user.m_AreaActive, MasterData.Sym( _row[ 3 ], "area_" ) );
+			int area = MasterData.Sym( _row[ 3 ], "area_" );
+			_user.m_ZoneOpen.Add( AreaZone( area ) );
+			_user.m_AreaActive = Math.Max( _user.m_AreaActive, area );
 			List<object> rewards = new List<object>();
 			for( int i = 0; i < 3; i++ ){
 				int kind = MasterData.Sym( _row[ 6 + i * 3 ], "PC_" );
@@ -277,34 +298,34 @@ namespace GameServer
 		{
 			int zone;
 			string[] row = PointChangeRow( _req, out zone );
-			CheckTransfer( _user, row, zone );
+			CheckTransfer( _user, row );
 			if( _req.GetInt( "is_timelimit", 0 ) == 1 ){
 				DateTime free = _user.Area( MasterData.Sym( row[ 2 ], "area_" ) ).m_ClearTime.AddHours( NORIKAE_FREE_HOURS );
 				if( DateTime.Now < free ) throw new ApiException( Status.ZONE_TRANSFER_BEFOREFREETIME );
 			}else if( WorldStars( _user, row[ 1 ] ) < MasterData.I( row[ 4 ] ) ){
 				throw new ApiException( Status.ZONE_TRANSFER_NOTQUOTA );
 			}
-			return OpenZone( _user, row, zone );
+			return OpenZone( _user, row );
 		}
 
 		private Dictionary<string, object> NorikaeSeishunCoin( ApiRequest _req, UserState _user )
 		{
 			int zone;
 			string[] row = PointChangeRow( _req, out zone );
-			CheckTransfer( _user, row, zone );
+			CheckTransfer( _user, row );
 			if( _user.SpendJewel( NORIKAE_JEWEL ) == false ) throw new ApiException( Status.JEWEL_SHORTAGE );
-			return OpenZone( _user, row, zone );
+			return OpenZone( _user, row );
 		}
 
 		private Dictionary<string, object> NorikaeFriend( ApiRequest _req, UserState _user )
 		{
 			int zone;
 			string[] row = PointChangeRow( _req, out zone );
-			CheckTransfer( _user, row, zone );
+			CheckTransfer( _user, row );
 			HashSet<string> agree;
 			_user.m_NorikaeAgree.TryGetValue( zone, out agree );
 			if( agree == null || agree.Count < MasterData.I( row[ 5 ] ) ) throw new ApiException( Status.TRANSFER_SHORTAGE_ADMIT );
-			return OpenZone( _user, row, zone );
+			return OpenZone( _user, row );
 		}
 
 		private Dictionary<string, object> NorikaeFriendAsk( ApiRequest _req, UserState _user )
@@ -312,7 +333,7 @@ namespace GameServer
 			FbAccount( _req );
 			int zone;
 			string[] row = PointChangeRow( _req, out zone );
-			CheckTransfer( _user, row, zone );
+			CheckTransfer( _user, row );
 			if( _user.m_NorikaeAskedToday.Contains( zone ) ) throw new ApiException( Status.TRANSFER_ALREADY_REQUEST_TODAY );
 			_user.m_NorikaeAskedToday.Add( zone );
 			if( _user.m_NorikaeAgree.ContainsKey( zone ) == false ) _user.m_NorikaeAgree[ zone ] = new HashSet<string>();
@@ -337,11 +358,29 @@ namespace GameServer
 			return Reply();
 		}
 
+		// The asks (norikae_friend_ask) of the other linked users whose transfer is still to do and
+		// that this user has not agreed to yet.
 		private Dictionary<string, object> NorikaeAsk( ApiRequest _req, UserState _user )
 		{
 			FbAccount( _req );
+			List<object> asks = new List<object>();
+			foreach( UserState friend in m_Store.m_Users.Values ){
+				if( friend == _user || friend.m_MovedOut || friend.m_FbAccount.Length == 0 ) continue;
+				foreach( KeyValuePair<int, HashSet<string>> ask in friend.m_NorikaeAgree ){
+					string[] row = m_Data.PointChanges().Find( r => MasterData.I( r[ 0 ] ) == ask.Key );
+					if( row == null || ask.Value.Contains( _user.m_FbAccount ) || Transferred( friend, row ) ) continue;
+					Dictionary<string, object> rec = new Dictionary<string, object>();
+					rec[ "user_id" ]	= friend.m_UserId;
+					rec[ "fb_account" ]	= friend.m_FbAccount;
+					rec[ "name" ]		= friend.m_Nickname;
+					rec[ "picture" ]	= string.Empty;
+					rec[ "world_id" ]	= MasterData.Sym( row[ 1 ], "W_" );
+					rec[ "area_id" ]	= MasterData.Sym( row[ 3 ], "area_" );
+					asks.Add( rec );
+				}
+			}
 			Dictionary<string, object> reply = Reply();
-			reply[ "Ask_info" ] = new List<object>();
+			reply[ "Ask_info" ] = asks;
 			return reply;
 		}
 

@@ -214,7 +214,7 @@ namespace GameServer
 			u[ "before_stage_flag" ]	= _user.m_BeforeStage;
 			u[ "before_play_level" ]	= _user.m_BeforeLevel;
 			u[ "before_play_mode" ]		= 0;
-			u[ "reward_select" ]		= 0;
+			u[ "reward_select" ]		= _user.m_CapsuleNum;
 			u[ "ssex_level" ]			= _user.m_SsexLevel;
 			u[ "total_score" ]			= _user.m_TotalScore;
 			u[ "total_peoples" ]		= _user.m_TotalPeoples;
@@ -242,14 +242,17 @@ namespace GameServer
 				areas.Add( AreaRecord( _user, id, true ) );
 			}
 
+			// A zone's record is its transfer point (the PointChange row of the zone's ID), as the world
+			// map reads it: open once the area before the point is cleared, cleared once the transfer is done.
 			List<object> zones = new List<object>();
 			foreach( string[] row in m_Data.Zones() ){
 				int zone = MasterData.Sym( row[ 0 ], "Z_" );
+				string[] point = PointChangeOf( MasterData.Sym( row[ 1 ], "W_" ), zone );
 				Dictionary<string, object> z = new Dictionary<string, object>();
 				z[ "world_id" ]		= MasterData.Sym( row[ 1 ], "W_" );
 				z[ "zone_id" ]		= zone;
-				z[ "open_flag" ]	= _user.m_ZoneOpen.Contains( zone ) ? 1 : 0;
-				z[ "clear_flag" ]	= ZoneClear( _user, row[ 0 ] ) ? 1 : 0;
+				z[ "open_flag" ]	= ( point != null && _user.Area( MasterData.Sym( point[ 2 ], "area_" ) ).m_Clear ) ? 1 : 0;
+				z[ "clear_flag" ]	= ( point != null && Transferred( _user, point ) ) ? 1 : 0;
 				z[ "star_num" ]		= ZoneStars( _user, row[ 0 ] );
 				zones.Add( z );
 			}
@@ -346,15 +349,6 @@ namespace GameServer
 				if( row[ 9 ] == _zoneId && list.Contains( area ) == false ) list.Add( area );
 			}
 			return list;
-		}
-
-		private bool ZoneClear( UserState _user, string _zoneId )
-		{
-			List<int> areas = ZoneAreas( _zoneId );
-			foreach( int area in areas ){
-				if( _user.Area( area ).m_Clear == false ) return false;
-			}
-			return areas.Count > 0;
 		}
 
 		private int ZoneStars( UserState _user, string _zoneId )

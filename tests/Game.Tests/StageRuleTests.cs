@@ -105,8 +105,8 @@ namespace Game.Tests
 				Assert.Equal( 400 + gd.m_GameWorkGameStatus.GetScoreStage(), gd.m_GameWorkAreaResult.AreaScore );
 				Assert.Equal( GameSaveData.GameStateE.NoGame, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
 				NWUserDataHome.Respons home = StageTests.Home();
-				// Zone 1 is cleared; area 2 lies in zone 2, which waits for the zone transfer.
-				Assert.Equal( "1", home.norikae_record[0].clear_flag );
+				// The transfer point out of zone 1 opens; area 2 lies in zone 2, which waits for the transfer.
+				Assert.Equal( "1", home.norikae_record[0].open_flag );
 				Assert.Equal( "1", home.act_record[0].area_active_no );
 				Assert.Equal( "0", home.goto_area_flag );
 			}
