@@ -71,6 +71,91 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Stand-ins for the GameUIManager's window prefabs, one a GameUIManager.ELEMENT: blank objects, the stage
+		/// result window with the labels and grid its script reads, the wall with its tween.
+		/// </summary>
+		private static void ResultWindows( GameMainData _data )
+		{
+			List<GameObject> prefabs = _data.GetGameUIManager().m_PrefabList;
+			for( GameUIManager.ELEMENT e = 0; e < GameUIManager.ELEMENT.NUM; e++ ) {
+				prefabs.Add( Prefab<Transform>( e.ToString() ).gameObject );
+			}
+			prefabs[(int)GameUIManager.ELEMENT.GAME_WALL].AddComponent<TweenAlpha>();
+			prefabs[(int)GameUIManager.ELEMENT.GAME_WALL].AddComponent<GameWall>();
+			GameObject stage = prefabs[(int)GameUIManager.ELEMENT.RESULT_STAGE];
+			stage.AddComponent<TweenScale>();
+			Player.SceneTable.Child( stage, "LblGoldTotal" ).AddComponent<UILabel>();
+			GameObject total = Player.SceneTable.Child( stage, "LblScoreAreaTotal" );
+			total.AddComponent<UILabel>();
+			total.AddComponent<Animator>();
+			WinStageResult win = stage.AddComponent<WinStageResult>();
+			win.Grid = Player.SceneTable.Child( stage, "Grid" ).AddComponent<UIGrid>();
+			PltResultIcon plate = Prefab<PltResultIcon>( "PltResultIcon" );
+			plate.m_AtlasList = new List<UIAtlas> { new GameObject( "BallAtlas" ).AddComponent<UIAtlas>(), new GameObject( "CollectionAtlas" ).AddComponent<UIAtlas>() };
+			win.PlatePrefab = plate.gameObject;
+			win.PlatePrefab.AddComponent<UISprite>();
+			win.PlatePrefab.AddComponent<Animator>();
+			Player.SceneTable.Child( win.PlatePrefab, "LblNum" ).AddComponent<UILabel>();
+			// The area result window's script is added by GameSubAreaResult.
+			GameObject area = prefabs[(int)GameUIManager.ELEMENT.RESULT_AREA];
+			area.AddComponent<TweenScale>();
+			Player.SceneTable.Child( area, "base_share" ).AddComponent<UIGrid>();
+			GameObject rankTop = Player.SceneTable.Child( area, "RankTop" );
+			rankTop.AddComponent<Animator>();
+			Player.SceneTable.Child( rankTop, "Stamp" ).AddComponent<UISprite>();
+			total = Player.SceneTable.Child( area, "LblTotalScore" );
+			total.AddComponent<UILabel>();
+			total.AddComponent<Animator>();
+		}
+
+		/// <summary>
+		/// The player on the exit gate (GameSubCharaMove sets the clear): the stage closes and the machine runs to the step.
+		/// </summary>
+		private static void Clear( GameMain _gm, GameMain.STEP _until )
+		{
+			ResultWindows( _gm.m_GameMainData );
+			_gm.m_GameMainData.m_GameWorkGameStatus.SetGameStatus( GameWorkGameStatus.GameStatus.GameClear );
+			StageTests.Jump( _gm, GameMain.STEP.CLOSE_GAME );
+			Assert.True( EngineLoop.RunUntil( () => StageTests.Step( _gm ) == _until, 600 ) );
+		}
+
+		/// <summary>
+		/// The result window that the stage's step shows, once it has opened.
+		/// </summary>
+		private static T Shown<T>( GameMain _gm ) where T : MenuBase
+		{
+			T win = null;
+			Assert.True( EngineLoop.RunUntil( () => ( win = _gm.m_GameMainData.GetGameUIManager().GetClass<T>() ) != null && win.IsEnable(), 300 ) );
+			return win;
+		}
+
+		/// <summary>
+		/// Taps a result window until the machine leaves the step that shows it.
+		/// </summary>
+		private static void TapThrough( GameMain _gm, GameMain.STEP _step, System.Action _tap )
+		{
+			Assert.True( EngineLoop.RunUntil( () => {
+				_tap();
+				return StageTests.Step( _gm ) != _step;
+			}, 600 ) );
+		}
+
+		/// <summary>
+		/// The player's walk onto a map item: GameWorkMapItem.GainMapItem, as CharaControl calls it.
+		/// </summary>
+		private static void Gain( GameMainData _data, GameDef.MapItemType _type )
+		{
+			GameWorkMapItem items = _data.m_GameWorkMapItem;
+			for( int i = 0; i < items.GetGWMapItemNum(); i++ ) {
+				if( items.GetGWMapItem( i ).m_MapItemType == _type ) {
+					Assert.True( items.GainMapItem( i ) );
+					return;
+				}
+			}
+			Assert.Fail( "no " + _type + " on the map" );
+		}
+
+		/// <summary>
 		/// The home's world map with its scroll view and window panel as plain objects; its plates and icons are art.
 		/// </summary>
 		private static MenuWorldMap WorldMap( System.Action<MenuWorldMap> _set = null )
@@ -85,15 +170,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A window prefab as the editor would build it: the script on a blank object.
+		/// A prefab as the editor would build it: the script on a blank object.
 		/// </summary>
-		private static GameObject Prefab<T>() where T : Component
+		private static T Prefab<T>( string _name ) where T : Component
 		{
-			GameObject go = new GameObject( typeof( T ).Name );
+			GameObject go = new GameObject( _name );
 			go.SetActive( false );
-			go.AddComponent<T>();
-			EngineLoop.RegisterResource( "Test/" + typeof( T ).Name, go );
-			return go;
+			T component = go.GetComponent<T>() ?? go.AddComponent<T>();
+			EngineLoop.RegisterResource( "Test/" + _name, go );
+			return component;
 		}
 
 		//------------------------------------
@@ -129,7 +214,7 @@ namespace Game.Tests
 
 				// The transfer point's icon keeps its PointChange id as the zone, and the world map opens its window.
 				GHData.Doc.ZoneSet( 1 );
-				GameObject window = Prefab<WinPointChange>();
+				GameObject window = Prefab<WinPointChange>( "WinPointChange" ).gameObject;
 				MenuWorldMap map = WorldMap( m => m.m_WinPointChange = window );
 				map.OpenPointChange();
 				WinPointChange win = null;
@@ -219,6 +304,87 @@ namespace Game.Tests
 				GameMain resumed = Resume( gm, steps );
 				Assert.Contains( GameMain.STEP.LOAD_STAGEHASH, steps );
 				Assert.Equal( 7, resumed.m_GameMainData.m_GameWorkGameStatus.GetTurnRemain() );
+			}
+		}
+
+		//------------------------------------
+		// J44: results
+		//------------------------------------
+		[Fact]
+		public void ClearingAStageOfTheSecondAreaShowsWhatWasGatheredAndRecordsIt()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMain gm = Start( 1 );
+				GameMainData gd = gm.m_GameMainData;
+				GameSteps.HomeData();
+				int gold = HomeTests.Data<MenuDataUser>().Gold();
+				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 2 );
+
+				// The map's red ball (SB_2) and 50 gold (MO_50) picked up, then the player on the exit gate.
+				Gain( gd, GameDef.MapItemType.SEISHUN );
+				Gain( gd, GameDef.MapItemType.GOLD );
+				Clear( gm, GameMain.STEP.STAGE_RESULT );
+
+				// The stage result window: the gold, and a plate for the ball.
+				WinStageResult win = Shown<WinStageResult>( gm );
+				Assert.Equal( "50G", win.GetComponentInChildren<UILabel>( true ).text );
+				PltResultIcon[] plates = win.Grid.GetComponentsInChildren<PltResultIcon>( true );
+				Assert.Single( plates );
+
+				// The server has recorded them.
+				GameSteps.HomeData();
+				Assert.Equal( gold + 50, HomeTests.Data<MenuDataUser>().Gold() );
+				Assert.Equal( balls + 1, HomeTests.Data<MenuDataSeishunBall>().Num( 2 ) );
+
+				// Taps through the result; the next stage loads.
+				TapThrough( gm, GameMain.STEP.STAGE_RESULT, win.OnTapNext );
+				StageTests.Built( gm );
+				Assert.Equal( "map_0002_02", GameStageData.Instance.MapCode );
+			}
+		}
+
+		[Fact]
+		public void ClearingTheLastStageOfTheSecondAreaShowsTheAreaResultAndGivesItsReward()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMain gm = Start( 1 );
+				for( int stage = 1; stage < 3; stage++ ) {
+					Clear( gm, GameMain.STEP.STAGE_RESULT );
+					TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
+					gm = StageTests.Built( gm );
+				}
+				Assert.Equal( "map_0002_03", GameStageData.Instance.MapCode );
+				GameSteps.HomeData();
+				int gold = HomeTests.Data<MenuDataUser>().Gold();
+				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 3 );
+
+				// The last stage: the area clear dance needs the character models, so the machine is handed the
+				// stage result that the dance ends in; then the area result.
+				Clear( gm, GameMain.STEP.ACT_CLEAR );
+				StageTests.Jump( gm, GameMain.STEP.STAGE_RESULT );
+				TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
+				Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.AREA_RESULT, 300 ) );
+				WinAreaResult result = Shown<WinAreaResult>( gm );
+				UILabel label = result.GetComponentInChildren<UILabel>( true );
+				TapThrough( gm, GameMain.STEP.AREA_RESULT, result.OnTapNext );
+
+				// The area's total as the server scored the run, and home.
+				int total = 0;
+				foreach( int score in gm.m_GameMainData.m_GameWorkAreaResult.StageScore ) {
+					total += score;
+				}
+				Assert.True( total > 0 );
+				Assert.Equal( total + "点", label.text );
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameHome", 600 ) );
+
+				// The area's reward at level 1: 200 gold, a blue ball, an item 3.
+				NWUserDataHome.Respons home = StageTests.Home();
+				Assert.Equal( "1", home.area_record.Find( a => a.area_id == "2" ).reward_accept );
+				Assert.Equal( gold + 200, int.Parse( home.gold ) );
+				Assert.Equal( ( balls + 1 ).ToString(), home.tama_record.Find( t => t.tama_id == "3" ).tama_num );
+				Assert.Equal( "1", home.item_record.Find( r => r.item_id == "3" ).item_num );
 			}
 		}
 	}
