@@ -130,6 +130,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A window's label by name.
+		/// </summary>
+		private static UILabel Label( MenuBase _win, string _name )
+		{
+			return System.Array.Find( _win.GetComponentsInChildren<UILabel>( true ), l => l.name == _name );
+		}
+
+		/// <summary>
 		/// Taps a result window until the machine leaves the step that shows it.
 		/// </summary>
 		private static void TapThrough( GameMain _gm, GameMain.STEP _step, System.Action _tap )
@@ -244,7 +252,8 @@ namespace Game.Tests
 				InZone2();
 				GameMain gm = Start( 1 );
 				PlayTurns( gm, 3 );
-				string jewel = StageTests.Home().seishun_coin, ticket = StageTests.Home().ticket;
+				NWUserDataHome.Respons before = StageTests.Home();
+				string jewel = before.seishun_coin, ticket = before.ticket;
 
 				ContinueForJewels( gm );
 				Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.DESTROY, 300 ) );
@@ -262,7 +271,88 @@ namespace Game.Tests
 		}
 
 		//------------------------------------
-		// J42: the stage hash of a resumed stage
+		// J44: results
+		//------------------------------------
+		[Fact]
+		public void ClearingAStageOfTheSecondAreaShowsWhatWasGatheredAndRecordsIt()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMain gm = Start( 1 );
+				GameMainData gd = gm.m_GameMainData;
+				GameSteps.HomeData();
+				int gold = HomeTests.Data<MenuDataUser>().Gold();
+				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 2 );
+
+				// The map's red ball (SB_2) and 50 gold (MO_50) picked up, then the player on the exit gate.
+				Gain( gd, GameDef.MapItemType.SEISHUN );
+				Gain( gd, GameDef.MapItemType.GOLD );
+				Clear( gm, GameMain.STEP.STAGE_RESULT );
+
+				// The stage result window: the gold, and a plate for the ball.
+				WinStageResult win = Shown<WinStageResult>( gm );
+				Assert.Equal( "50G", Label( win, "LblGoldTotal" ).text );
+				PltResultIcon[] plates = win.Grid.GetComponentsInChildren<PltResultIcon>( true );
+				Assert.Single( plates );
+
+				// The server has recorded them.
+				GameSteps.HomeData();
+				Assert.Equal( gold + 50, HomeTests.Data<MenuDataUser>().Gold() );
+				Assert.Equal( balls + 1, HomeTests.Data<MenuDataSeishunBall>().Num( 2 ) );
+
+				// Taps through the result; the next stage loads.
+				TapThrough( gm, GameMain.STEP.STAGE_RESULT, win.OnTapNext );
+				StageTests.Built( gm );
+				Assert.Equal( "map_0002_02", GameStageData.Instance.MapCode );
+			}
+		}
+
+		[Fact]
+		public void ClearingTheLastStageOfTheSecondAreaShowsTheAreaResultAndGivesItsReward()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMain gm = Start( 1 );
+				for( int stage = 1; stage < 3; stage++ ) {
+					Clear( gm, GameMain.STEP.STAGE_RESULT );
+					TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
+					gm = StageTests.Built( gm );
+				}
+				Assert.Equal( "map_0002_03", GameStageData.Instance.MapCode );
+				GameSteps.HomeData();
+				int gold = HomeTests.Data<MenuDataUser>().Gold();
+				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 3 );
+
+				// The last stage: the area clear dance needs the character models, so the machine is handed the
+				// stage result that the dance ends in; then the area result.
+				Clear( gm, GameMain.STEP.ACT_CLEAR );
+				StageTests.Jump( gm, GameMain.STEP.STAGE_RESULT );
+				TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
+				Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.AREA_RESULT, 300 ) );
+				WinAreaResult result = Shown<WinAreaResult>( gm );
+				UILabel label = Label( result, "LblTotalScore" );
+				TapThrough( gm, GameMain.STEP.AREA_RESULT, result.OnTapNext );
+
+				// The area's total as the server scored the run, and home.
+				int total = 0;
+				foreach( int score in gm.m_GameMainData.m_GameWorkAreaResult.StageScore ) {
+					total += score;
+				}
+				Assert.True( total > 0 );
+				Assert.Equal( total + "点", label.text );
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameHome", 600 ) );
+
+				// The area's reward at level 1: 200 gold, a blue ball, an item 3.
+				NWUserDataHome.Respons home = StageTests.Home();
+				Assert.Equal( "1", home.area_record.Find( a => a.area_id == "2" ).reward_accept );
+				Assert.Equal( gold + 200, int.Parse( home.gold ) );
+				Assert.Equal( ( balls + 1 ).ToString(), home.tama_record.Find( t => t.tama_id == "3" ).tama_num );
+				Assert.Equal( "1", home.item_record.Find( r => r.item_id == "3" ).item_num );
+			}
+		}
+
+		//------------------------------------
+		// J44: the stage hash of a resumed stage
 		//------------------------------------
 		[Fact]
 		public void AResumedStageWhoseSavedRetryTheServerHoldsGoesOnAsARetry()
@@ -304,87 +394,6 @@ namespace Game.Tests
 				GameMain resumed = Resume( gm, steps );
 				Assert.Contains( GameMain.STEP.LOAD_STAGEHASH, steps );
 				Assert.Equal( 7, resumed.m_GameMainData.m_GameWorkGameStatus.GetTurnRemain() );
-			}
-		}
-
-		//------------------------------------
-		// J44: results
-		//------------------------------------
-		[Fact]
-		public void ClearingAStageOfTheSecondAreaShowsWhatWasGatheredAndRecordsIt()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				InZone2();
-				GameMain gm = Start( 1 );
-				GameMainData gd = gm.m_GameMainData;
-				GameSteps.HomeData();
-				int gold = HomeTests.Data<MenuDataUser>().Gold();
-				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 2 );
-
-				// The map's red ball (SB_2) and 50 gold (MO_50) picked up, then the player on the exit gate.
-				Gain( gd, GameDef.MapItemType.SEISHUN );
-				Gain( gd, GameDef.MapItemType.GOLD );
-				Clear( gm, GameMain.STEP.STAGE_RESULT );
-
-				// The stage result window: the gold, and a plate for the ball.
-				WinStageResult win = Shown<WinStageResult>( gm );
-				Assert.Equal( "50G", win.GetComponentInChildren<UILabel>( true ).text );
-				PltResultIcon[] plates = win.Grid.GetComponentsInChildren<PltResultIcon>( true );
-				Assert.Single( plates );
-
-				// The server has recorded them.
-				GameSteps.HomeData();
-				Assert.Equal( gold + 50, HomeTests.Data<MenuDataUser>().Gold() );
-				Assert.Equal( balls + 1, HomeTests.Data<MenuDataSeishunBall>().Num( 2 ) );
-
-				// Taps through the result; the next stage loads.
-				TapThrough( gm, GameMain.STEP.STAGE_RESULT, win.OnTapNext );
-				StageTests.Built( gm );
-				Assert.Equal( "map_0002_02", GameStageData.Instance.MapCode );
-			}
-		}
-
-		[Fact]
-		public void ClearingTheLastStageOfTheSecondAreaShowsTheAreaResultAndGivesItsReward()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				InZone2();
-				GameMain gm = Start( 1 );
-				for( int stage = 1; stage < 3; stage++ ) {
-					Clear( gm, GameMain.STEP.STAGE_RESULT );
-					TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
-					gm = StageTests.Built( gm );
-				}
-				Assert.Equal( "map_0002_03", GameStageData.Instance.MapCode );
-				GameSteps.HomeData();
-				int gold = HomeTests.Data<MenuDataUser>().Gold();
-				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 3 );
-
-				// The last stage: the area clear dance needs the character models, so the machine is handed the
-				// stage result that the dance ends in; then the area result.
-				Clear( gm, GameMain.STEP.ACT_CLEAR );
-				StageTests.Jump( gm, GameMain.STEP.STAGE_RESULT );
-				TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
-				Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.AREA_RESULT, 300 ) );
-				WinAreaResult result = Shown<WinAreaResult>( gm );
-				UILabel label = result.GetComponentInChildren<UILabel>( true );
-				TapThrough( gm, GameMain.STEP.AREA_RESULT, result.OnTapNext );
-
-				// The area's total as the server scored the run, and home.
-				int total = 0;
-				foreach( int score in gm.m_GameMainData.m_GameWorkAreaResult.StageScore ) {
-					total += score;
-				}
-				Assert.True( total > 0 );
-				Assert.Equal( total + "点", label.text );
-				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameHome", 600 ) );
-
-				// The area's reward at level 1: 200 gold, a blue ball, an item 3.
-				NWUserDataHome.Respons home = StageTests.Home();
-				Assert.Equal( "1", home.area_record.Find( a => a.area_id == "2" ).reward_accept );
-				Assert.Equal( gold + 200, int.Parse( home.gold ) );
-				Assert.Equal( ( balls + 1 ).ToString(), home.tama_record.Find( t => t.tama_id == "3" ).tama_num );
-				Assert.Equal( "1", home.item_record.Find( r => r.item_id == "3" ).item_num );
 			}
 		}
 	}
