@@ -127,7 +127,7 @@ namespace Game.Tests
 		private static void ClearAreaTwo( int _score )
 		{
 			StageTests.Cleared( 5 );
-			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWNorikaeNorma>( n => n.Connect( 1, 2 ) ).GetErrorStatus() );
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWNorikaeNorma>( n => n.Connect( 1, 1 ) ).GetErrorStatus() );
 			NetWorkHelper.Instance.DelNWClass<NWNorikaeNorma>();
 			for( int stage = 1; stage <= 3; stage++ ) {
 				GameSteps.Connect<NWGameStart>( n => n.Connect( 2, stage, new NWGameStart.PutItemRecord[0] ) );
