@@ -285,6 +285,9 @@ namespace Game.Tests
 				As( ids[1], 1 );
 				GameSteps.HomeData();
 				Assert.Equal( 0, HomeTests.Data<MenuDataClctItem>().Num( 1 ) );
+				// The ask is answered, not only a present sent.
+				NetWorkHelper.Instance.DelNWClass<NWFriendMessage>();
+				Assert.Empty( GameSteps.Connect<NWFriendMessage>( n => n.Connect( FB.UserId, FB.AccessToken ) ).GetRespons.MessageRecord );
 			}
 		}
 
