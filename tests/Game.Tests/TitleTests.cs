@@ -125,6 +125,15 @@ namespace Game.Tests
 			return window;
 		}
 
+		/// <summary>
+		/// The title of the scene table, its start button tapped and the notice closed.
+		/// </summary>
+		private static void StartGame()
+		{
+			Tap( Title(), "BtnGameStart" );
+			CloseNotice( 1500 );
+		}
+
 		private static string ServerGotoArea()
 		{
 			NetWorkHelper.Instance.DelNWClass<NWUserDataHome>();
@@ -209,10 +218,7 @@ namespace Game.Tests
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
 				GameSteps.NewUser();
-				GameTitle title = Title();
-
-				Tap( title, "BtnGameStart" );
-				CloseNotice( 1500 );
+				StartGame();
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 1500 ) );
 
 				// The server's switches (gift codes on, ads off), the tables, the home data and the saves.
@@ -291,10 +297,7 @@ namespace Game.Tests
 				GameSteps.Managers();
 				GameSteps.NewUser();
 				InterruptedGame( GameServer.MasterData.MAP_REVISION );
-				GameTitle title = Title();
-
-				Tap( title, "BtnGameStart" );
-				CloseNotice( 1500 );
+				StartGame();
 				GameSteps.Tap( GameSteps.Popup( 600 ).m_no );		// not resumed
 				GameSteps.Tap( GameSteps.Popup( 600 ).m_yes );		// thrown away
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 600 ) );
@@ -313,10 +316,7 @@ namespace Game.Tests
 				GameSteps.Managers();
 				GameSteps.NewUser();
 				InterruptedGame( GameServer.MasterData.MAP_REVISION );
-				GameTitle title = Title();
-
-				Tap( title, "BtnGameStart" );
-				CloseNotice( 1500 );
+				StartGame();
 				GameSteps.Tap( GameSteps.Popup( 600 ).m_yes );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameMain", 600 ) );
 
@@ -332,10 +332,7 @@ namespace Game.Tests
 				GameSteps.Managers();
 				GameSteps.NewUser();
 				InterruptedGame( GameServer.MasterData.MAP_REVISION - 1 );
-				GameTitle title = Title();
-
-				Tap( title, "BtnGameStart" );
-				CloseNotice( 1500 );
+				StartGame();
 				SysPop pop = GameSteps.Popup( 600 );
 				Assert.False( pop.m_yes.activeSelf );
 				GameSteps.Tap( pop.m_close );
