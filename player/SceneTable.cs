@@ -8,7 +8,7 @@ namespace Player
 	/// シーン配置テーブル
 	/// Install hands Place to the engine stand-in, which calls it on every level load.
 	/// </summary>
-	public static class SceneTable
+	public static partial class SceneTable
 	{
 		public const string FADE_MANAGER_PATH = "System/Manager/FadeManager";
 
@@ -68,57 +68,24 @@ namespace Player
 				Root<WebViewScene>( "WebViewScene" );
 				PlaceTitle();
 				break;
-			case "Prologue":
-				Root<Prologue>( "Prologue" );
-				break;
 			case "GameHome":
-				Root<MenuDataManager>( "MenuDataManager" );
-				Root<NendBannerManager>( "NendBannerManager" ).m_NendAdBanner = new GameObject( "NendAdBanner" );
-				Root<WebViewScene>( "WebViewScene" );
-				// The header/footer menu and the world map are wired to GameHome in the scene; they wake when it opens them.
-				GameHome home = Root<GameHome>( "GameHome" );
-				home.m_MenuGlobal = Inactive<MenuGlobal>( "MenuGlobal" );
-				home.m_MenuWorldMap = Inactive<MenuWorldMap>( "MenuWorldMap" );
+				PlaceHome();
 				break;
 			case "GameMain":
-				Root<EffectManager>( "EffectManager" );
-				Root<MenuDataManager>( "MenuDataManager" );
-				Root<LobiRecWrapper>( "LobiRecWrap" );
-				Root<Camera>( "Main Camera" );
-				GameObject main = new GameObject( "GameMain" );
-				main.AddComponent<GameMainData>();
-				main.AddComponent<GameMain>();
+				PlaceMain();
 				break;
+			case "Prologue":
 			case "ItemPowerUp":
-				Root<ItemPowerUp>( "ItemPowerUp" );
-				break;
 			case "Maintenance":
-				Root<WebViewScene>( "WebViewScene" );
-				Root<Maintenance>( "Maintenance" );
-				break;
 			case "VersionUp":
-				Root<VersionUp>( "VersionUp" );
-				break;
 			case "DebugMenu":
-				Root<DebugMenu>( "DebugMenu" );
-				break;
 			case "DebugParameter":
-				Root<DebugParameter>( "DebugParameter" );
-				break;
 			case "debugsave":
-				Root<DebugSave>( "DebugSave" );
-				break;
 			case "debugavatar":
-				Root<DebugAvatar>( "DebugAvatar" );
-				break;
 			case "DebugMenuGame":
-				Root<DebugMenuGame>( "DebugMenuGame" );
-				break;
 			case "DebugGPGS":
-				Root<DebugGPGS>( "DebugGPGS" );
-				break;
 			case "FacebookTest":
-				Root<FacebookTest>( "FacebookTest" );
+				PlaceOther( scene );
 				break;
 			default:
 				Debug.LogWarning( "SceneTable: no objects for scene " + scene );
@@ -166,7 +133,7 @@ namespace Player
 			Root<mngShopEvent>( "mngShopEvent" );
 		}
 
-		private static T Root<T>( string name ) where T : Component
+		internal static T Root<T>( string name ) where T : Component
 		{
 			return new GameObject( name ).AddComponent<T>();
 		}
@@ -267,8 +234,16 @@ namespace Player
 		/// </summary>
 		private static GameObject Prefab( string name )
 		{
+			return Prefab( "GameTitle", name );
+		}
+
+		/// <summary>
+		/// A blank prefab of the scene's, registered under the scene's name.
+		/// </summary>
+		internal static GameObject Prefab( string scene, string name )
+		{
 			GameObject go = new GameObject( name );
-			EngineLoop.RegisterResource( "GameTitle/" + name, go );
+			EngineLoop.RegisterResource( scene + "/" + name, go );
 			return go;
 		}
 
