@@ -88,8 +88,10 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A downloaded bundle: each asset asked for by name is a blank placeholder of the asked type
-	/// (a GameObject named after the asset). Listing all assets gives none.
+	/// A downloaded bundle. No art exists: it holds what the host registered under the bundle's file name
+	/// (EngineLoop.RegisterResource( "ATLAS_MENU_WORLD01/WorldMap01", asset ), blank assets named as the data names
+	/// them); any other asset asked for by name is a blank placeholder of the asked type (a GameObject named after
+	/// the asset).
 	/// </summary>
 	public class AssetBundle : Object
 	{
@@ -115,19 +117,39 @@ namespace UnityEngine
 			if( m_Loaded.TryGetValue( key, out asset ) && asset != null ) {
 				return asset;
 			}
-			asset = EngineLoop.CreatePlaceholder( name, type );
+			asset = EngineLoop.FindResource( Folder + "/" + name );
+			if( asset == null || !type.IsInstanceOfType( asset ) ) {
+				asset = EngineLoop.CreatePlaceholder( name, type );
+			}
 			m_Loaded[key] = asset;
 			return asset;
 		}
 
 		public Object[] LoadAllAssets()
 		{
-			return new Object[0];
+			return LoadAllAssets<Object>();
 		}
 
+		/// <summary>What the host registered under the bundle's file name, of the type.</summary>
 		public T[] LoadAllAssets<T>() where T : Object
 		{
-			return new T[0];
+			List<T> found = new List<T>();
+			if( m_Destroyed ) {
+				return found.ToArray();
+			}
+			foreach( Object asset in EngineLoop.FindResources( Folder ) ) {
+				T t = asset as T;
+				if( t != null ) {
+					found.Add( t );
+				}
+			}
+			return found.ToArray();
+		}
+
+		/// <summary>The bundle's file name without its extension, the folder of its registered assets.</summary>
+		private string Folder
+		{
+			get { return Path.GetFileNameWithoutExtension( m_Name ); }
 		}
 
 		/// <summary>Frees the bundle; with true the assets taken from it are destroyed too.</summary>

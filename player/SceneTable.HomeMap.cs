@@ -1,0 +1,139 @@
+// The start's scene table: the home's world map (MenuWorldMap), its plates and icons and the area window.
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// シーン配置テーブル: GameHome のワールドマップ
+	/// </summary>
+	public static partial class SceneTable
+	{
+		/// <summary>
+		/// MenuWorldMap switched off under the UI root: its scroll view with the grid of zone plates and the centring
+		/// under it, the plate, icon and stop prefabs, the window panel and the window prefabs it opens.
+		/// </summary>
+		private static MenuWorldMap PlaceWorldMap( GameObject uiRoot, GameObject window )
+		{
+			GameObject go = Child( uiRoot, "MenuWorldMap" );
+			go.SetActive( false );
+			MenuWorldMap map = go.AddComponent<MenuWorldMap>();
+			map.Scroll = Scroll( go, out map.Grid );
+			map.center = map.Grid.gameObject.AddComponent<UICenterOnChild>();
+			map.ZonePlateBase = HomePrefab( "ZonePlateBase" );
+			map.ZonePlateBase.AddComponent<UISprite>();
+			map.AreaStopBase = HomePrefab( "AreaStopBase" );
+			GameObject myIcon = MyIcon();
+			map.AreaIconBase = AreaIcon( myIcon );
+			map.PointIconBase = PointIcon( myIcon );
+			map.m_PnlWindow = window;
+			map.m_WinAreaDetail = AreaDetail();
+			WorldMapArt();
+			return map;
+		}
+
+		/// <summary>
+		/// What the world's two bundles hold: for each atlas id of the zone table a blank atlas in the atlas bundle and
+		/// a blank texture of the same name in the texture bundle.
+		/// </summary>
+		private static void WorldMapArt()
+		{
+			foreach( TsvRecWorldMap zone in TsvManager.Instance.GetTsv<TsvTblWorldMap, TsvRecWorldMap>( false ).m_data ) {
+				GameObject atlas = new GameObject( zone.AtlasID );
+				EngineLoop.RegisterResource( GHData.Doc.GetABID( zone.WorldID, true ) + "/" + zone.AtlasID, atlas );
+				atlas.AddComponent<UIAtlas>();
+				Texture2D texture = new Texture2D( 1, 1 );
+				texture.name = zone.AtlasID;
+				EngineLoop.RegisterResource( GHData.Doc.GetABID( zone.WorldID, false ) + "/" + zone.AtlasID, texture );
+			}
+		}
+
+		/// <summary>
+		/// The player's marker: its picture, animator and the frame that shows it is here.
+		/// </summary>
+		private static GameObject MyIcon()
+		{
+			GameObject icon = HomePrefab( "PltMyIcon" );
+			icon.AddComponent<UI2DSprite>();
+			icon.AddComponent<Animator>();
+			Child( Child( icon, "bg_frame" ), "win" );
+			icon.AddComponent<PltMyIcon>();
+			return icon;
+		}
+
+		/// <summary>
+		/// An area's button: its number labels, reward icon, stars and continue mark under the icon sprite, and the
+		/// friend, marker and avatar icons it adds.
+		/// </summary>
+		private static GameObject AreaIcon( GameObject myIcon )
+		{
+			GameObject icon = Button( HomePrefab( "AreaIconBase" ) );
+			GameObject spr = Child( icon, "BtnSprAreaIcon" );
+			Labels( spr, "LblNoDisable", "LblNoNormal", "LblNoGetStar" );
+			GameObject reward = Child( Child( spr, "SprAreaReward" ), "SprIcon" );
+			reward.AddComponent<UISprite>();
+			Child( reward, "SprShadow" );
+			GameObject stars = Child( spr, "StarGroup" );
+			for( int i = 1; i <= 5; i++ ) {
+				Child( stars, "SprStar" + i );
+			}
+			Child( spr, "SprContinue" );
+			BtnAreaIcon area = icon.AddComponent<BtnAreaIcon>();
+			area.m_PltFriendIcon = HomePrefab( "PltFriendIcon" );
+			Labels( area.m_PltFriendIcon, "LblFriendNum" );
+			area.m_PltMyIcon = myIcon;
+			area.m_PltAvatarIcon = HomePrefab( "PltAvatarIcon" );
+			Sprites( area.m_PltAvatarIcon, "SprAvatar" );
+			return icon;
+		}
+
+		/// <summary>
+		/// A transfer point's button: its animator, star count, bar and icon sprite, and the marker it adds.
+		/// </summary>
+		private static GameObject PointIcon( GameObject myIcon )
+		{
+			GameObject icon = Button( HomePrefab( "PointIconBase" ) );
+			icon.AddComponent<Animator>();
+			Labels( Child( icon, "BG_SumStar" ), "LblStar" );
+			Child( icon, "ChangeBar" );
+			Child( icon, "BtnSprPointIcon" );
+			icon.AddComponent<BtnPointIcon>().m_PltMyIcon = myIcon;
+			return icon;
+		}
+
+		/// <summary>
+		/// The area window: its home and in-game pages, the stage plates' grid and plate, the mission labels and marks,
+		/// its buttons, and the friend ranking it opens beside itself.
+		/// </summary>
+		private static GameObject AreaDetail()
+		{
+			WinAreaDetail win = HomeWindow<WinAreaDetail>( "WinAreaDetail", new string[] { "LblAreaName", "LblStageName", "LblMission" },
+				"BtnStageStart", "close", "BtnGameStart", "BtnResume" );
+			Pages( win, "PgHome", "PgGame" );
+			Sprites( win.gameObject, "SprArrow", "SprClear", "SprAreaRole" );
+			win.Grid = Child( win.gameObject, "Grid" ).AddComponent<UIGrid>();
+			win.PlatePrefab = HomePrefab( "PltStage" );
+			Labels( Button( Child( win.PlatePrefab, "BtnStage" ) ), "LblStageNo" );
+			Sprites( win.PlatePrefab, "SprStar", "SprContinue", "SprAreaReward", "SprIcon", "SprShadow" );
+			win.m_WinFBRanking = FBRanking();
+			return win.gameObject;
+		}
+
+		/// <summary>
+		/// The friend ranking beside the area window: its pages, scroll view with the check label, link button.
+		/// </summary>
+		private static GameObject FBRanking()
+		{
+			WinFBRanking win = HomeWindow<WinFBRanking>( "WinFBRanking", new string[] { "LblTitle", "LblScore", "LblAttention" }, "BtnFbLink" );
+			Pages( win, "PgNoLink", "PgRanking", "PgAttention", "PgCoupon" );
+			win.Scroll = Scroll( win.gameObject, out win.Grid );
+			Child( win.Scroll.gameObject, "LblCheck" );
+			win.Center = win.Grid.gameObject.AddComponent<UICenterOnChild>();
+			win.PlatePrefab = HomePrefab( "PltFBRanking" );
+			win.PlatePrefab.AddComponent<UISprite>();
+			Buttons( win.PlatePrefab, "BtnPresent" );
+			Labels( win.PlatePrefab, "LblRank", "LblName", "LblScore" );
+			win.MichiruParent = new GameObject[] { Child( win.gameObject, "Michiru1" ), Child( win.gameObject, "Michiru2" ), Child( win.gameObject, "Michiru3" ) };
+			return win.gameObject;
+		}
+	}
+}
