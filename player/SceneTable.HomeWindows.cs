@@ -18,6 +18,10 @@ namespace Player
 			GameObject[] pages = Pages( win, "PgRoulette", "PgResult" );
 			win.m_AtlasList = Atlases();
 			win.m_Roulette = Child( pages[0], "Roulette" );
+			// The wheel turns 15° a frame and its landing windows' edges lie on those steps; braking turns it less than
+			// the 135° between the window that starts it and the one that stops it, so a wheel at rest on a step (0°)
+			// reaches the first window on its edge and never lands. It rests half a step off them.
+			win.m_Roulette.transform.localRotation = Quaternion.Euler( 0f, 0f, 7.5f );
 			win.m_Michiru = Child( pages[0], "Michiru" ).AddComponent<UISprite>();
 			IconWithShadow( pages[1] );
 			GameObject prize = HomePrefab( "PrizeBase" );

@@ -508,8 +508,8 @@ namespace GameServer
 		//------------------------------------
 		// login bonus
 		//------------------------------------
-		// The roulette: award no, kind (NWLoginBonus.AwardType), item, number.
-		private static readonly int[,] ROULETTE = { { 1, 1, 0, 100 }, { 2, 2, 2, 1 }, { 3, 5, 0, 1 } };
+		// The roulette's table: award no, rate, kind (PC_ and NWLoginBonus.AwardType), item, number, state.
+		private const string ROULETTE = "app/csvdata/LoginRoulette";
 
 		private Dictionary<string, object> LoginBonus( ApiRequest _req, UserState _user )
 		{
@@ -547,31 +547,33 @@ namespace GameServer
 			return rec;
 		}
 
-		// Once a day; the award turns round with the login count.
+		// Once a day; the wheel's prizes are the table's rows, one a slot, and the award turns round with the login count.
 		private Dictionary<string, object> LoginRoulette( ApiRequest _req, UserState _user )
 		{
 			if( _user.m_LoginBonusGot ) throw new ApiException( Status.LOGIN_BONUS_ALREADY_GET );
 			_user.m_LoginBonusGot = true;
+			List<string[]> rows = m_Data.Rows( ROULETTE, 1 );
 			List<object> awards = new List<object>();
-			for( int i = 0; i < ROULETTE.GetLength( 0 ); i++ ){
-				Dictionary<string, object> a = new Dictionary<string, object>();
-				a[ "award_no" ]		= ROULETTE[ i, 0 ];
-				a[ "award_kind" ]	= ROULETTE[ i, 1 ];
-				a[ "award_i_id" ]	= ROULETTE[ i, 2 ];
-				a[ "award_num" ]	= ROULETTE[ i, 3 ];
-				awards.Add( a );
+			foreach( string[] row in rows ){
+				awards.Add( RouletteAward( row, "award_" ) );
 			}
-			int hit = ( _user.m_TotalLogin - 1 ) % ROULETTE.GetLength( 0 );
-			Grant( _user, AwardToPresent( ROULETTE[ hit, 1 ] ), ROULETTE[ hit, 2 ], ROULETTE[ hit, 3 ] );
-			Dictionary<string, object> result = new Dictionary<string, object>();
-			result[ "result_no" ]	= ROULETTE[ hit, 0 ];
-			result[ "result_kind" ]	= ROULETTE[ hit, 1 ];
-			result[ "result_i_id" ]	= ROULETTE[ hit, 2 ];
-			result[ "result_num" ]	= ROULETTE[ hit, 3 ];
+			string[] hit = rows[ ( _user.m_TotalLogin - 1 ) % rows.Count ];
+			Grant( _user, AwardToPresent( MasterData.Sym( hit[ 2 ], "PC_" ) ), TailNumber( hit[ 3 ] ), MasterData.I( hit[ 4 ] ) );
 			Dictionary<string, object> reply = Reply();
 			reply[ "Award_list" ]	= awards;
-			reply[ "Award_result" ]	= One( result );
+			reply[ "Award_result" ]	= One( RouletteAward( hit, "result_" ) );
 			return reply;
+		}
+
+		// A row of the roulette's table as the reply's keys of the prefix give it.
+		private static Dictionary<string, object> RouletteAward( string[] _row, string _prefix )
+		{
+			Dictionary<string, object> a = new Dictionary<string, object>();
+			a[ _prefix + "no" ]		= MasterData.I( _row[ 0 ] );
+			a[ _prefix + "kind" ]	= MasterData.Sym( _row[ 2 ], "PC_" );
+			a[ _prefix + "i_id" ]	= TailNumber( _row[ 3 ] );
+			a[ _prefix + "num" ]	= MasterData.I( _row[ 4 ] );
+			return a;
 		}
 
 		//------------------------------------
