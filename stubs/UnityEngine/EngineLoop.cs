@@ -85,7 +85,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs one frame: Start of new behaviours, Update, Invoke, coroutines, LateUpdate, then the destroys
+		/// <summary>Runs one frame: Start of new behaviours, Update, Invoke, coroutines, LateUpdate, OnGUI, then the destroys
 		/// that are due and a pending level load.</summary>
 		public static void Frame()
 		{
@@ -99,6 +99,7 @@ namespace UnityEngine
 				RunInvokes();
 				RunCoroutines();
 				RunMessage( "LateUpdate" );
+				RunMessage( "OnGUI" );
 				RunDestroys();
 				if( s_PendingScene != null ) {
 					DoLoadScene();
@@ -172,6 +173,7 @@ namespace UnityEngine
 			Application.targetFrameRate = -1;
 			Time.Reset();
 			Input.Reset();
+			GUI.s_Pressed = null;
 			Caching.Clear();
 			s_DataPath = null;
 			PlayerPrefs.Unload();
@@ -223,6 +225,18 @@ namespace UnityEngine
 		public static void PressKey( KeyCode key )
 		{
 			Input.QueueKey( key );
+		}
+
+		/// <summary>The GUI.Button with this caption answers true in the next OnGUI that draws it; null takes the press back.</summary>
+		public static void PressGUIButton( string _caption )
+		{
+			GUI.s_Pressed = _caption;
+		}
+
+		/// <summary>True while a pressed GUI button has not been drawn.</summary>
+		public static bool IsGUIButtonPressed
+		{
+			get { return GUI.s_Pressed != null; }
 		}
 
 		internal static void MakeAsset( GameObject root )
