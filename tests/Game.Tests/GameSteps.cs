@@ -57,10 +57,9 @@ namespace Game.Tests
 		/// </summary>
 		public static void Tap( GameObject _button )
 		{
-			UIButton button = _button.GetComponent<UIButton>();
 			EngineLoop.Frame();
-			Assert.True( EngineLoop.RunUntil( () => _button.activeInHierarchy && button.isEnabled, 60 ), _button.name + " cannot be tapped" );
-			EventDelegate.Execute( button.onClick );
+			Assert.True( EngineLoop.RunUntil( () => Player.UserInput.CanTap( _button ), 60 ), _button.name + " cannot be tapped" );
+			Player.UserInput.Tap( _button );
 		}
 
 		/// <summary>
