@@ -22,7 +22,8 @@ namespace Player
 			menu.m_PnlWindow = window;
 			menu.m_Header = Header();
 			menu.m_Footer = Footer();
-			menu.m_PltSaleInfoPrefab = SaleInfo();
+			MenuLists( menu );
+			menu.m_PltSaleInfoPrefab = SaleInfo( menu.m_WinSale );
 			menu.m_MenuTelop = HomePrefab( "MenuTelop" );
 			menu.m_MenuTelop.AddComponent<TweenPosition>();
 			Child( menu.m_MenuTelop, "LblMessage" ).AddComponent<UILabel>();
@@ -62,12 +63,12 @@ namespace Player
 		/// <summary>
 		/// The header's sale plate: a button with its collider and date label, and the sale window it opens.
 		/// </summary>
-		private static GameObject SaleInfo()
+		private static GameObject SaleInfo( GameObject sale )
 		{
 			GameObject plate = Button( HomePrefab( "PltSaleInfo" ) );
 			plate.AddComponent<BoxCollider2D>();
 			Labels( plate, "LblDate" );
-			plate.AddComponent<PltSaleInfo>().m_WinSale = HomePrefab( "WinSale" );
+			plate.AddComponent<PltSaleInfo>().m_WinSale = sale;
 			return plate;
 		}
 	}

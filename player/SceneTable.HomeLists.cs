@@ -1,0 +1,170 @@
+// The start's scene table: the lists and windows the home's footer and header open (shop, gold conversion, messages,
+// challenges, avatars, options, tickets, the jewel shop's age check).
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// シーン配置テーブル: GameHome のメニュー一覧とウインドウ
+	/// </summary>
+	public static partial class SceneTable
+	{
+		/// <summary>
+		/// Gives MenuGlobal the list and window prefabs its footer and header buttons open.
+		/// </summary>
+		private static void MenuLists( MenuGlobal menu )
+		{
+			menu.m_ListItemTop = ItemTop();
+			menu.m_ListGoldConvert = GoldConvert();
+			menu.m_ListMessageBox = MessageBox();
+			menu.m_ListChallenge = Challenges();
+			menu.m_ListAvatar = Avatars();
+			menu.m_ListOption = Options();
+			menu.m_WinTicket = Ticket();
+			menu.m_WinSale = HomePrefab( "WinSale" );
+			menu.m_WinAgeCheck = AgeCheck();
+		}
+
+		/// <summary>
+		/// A list of the home's: a window prefab that slides in (its tween), with its script, labels and buttons.
+		/// </summary>
+		private static T HomeList<T>( string name, string[] labels, params string[] buttons ) where T : Component
+		{
+			T list = HomeWindow<T>( name, labels, buttons );
+			list.gameObject.AddComponent<TweenPosition>();
+			return list;
+		}
+
+		/// <summary>
+		/// A list's plate prefab: a button with its script and labels.
+		/// </summary>
+		private static T Plate<T>( string name, params string[] labels ) where T : Component
+		{
+			GameObject plate = Button( HomePrefab( name ) );
+			Labels( plate, labels );
+			return plate.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// The shop's top: its scroll view and the plates to the item shop, power-ups, collection, gold conversion,
+		/// jewels and express level.
+		/// </summary>
+		private static GameObject ItemTop()
+		{
+			ListItemTop list = HomeList<ListItemTop>( "ListItemTop", new string[ 0 ],
+				"PltItemBuy", "PltItemPowerUp", "PltGoldConvert", "PltJewelBuy", "PltExpPowerUp" );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			Child( Child( Button( Child( list.gameObject, "PltCollectionCheck" ) ), "BtnCollectionCheck" ), "SprEx" );
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The gold conversion list: its scroll view, the exchange's plate and the window it opens.
+		/// </summary>
+		private static GameObject GoldConvert()
+		{
+			ListGoldConvert list = HomeList<ListGoldConvert>( "ListGoldConvert", new string[ 0 ] );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			list.PlatePrefab = Plate<PltGoldConvert>( "PltGoldConvert", "LblGold", "LblJewel", "LblOtoku" ).gameObject;
+			Child( list.PlatePrefab, "BtnDummy" ).AddComponent<BoxCollider2D>();
+			Sprites( list.PlatePrefab, "BaseShadow" );
+			list.m_WinGoldConvert = HomeWindow<WinGoldConvert>( "WinGoldConvert", new string[] { "LblGold", "LblJewel" }, "BtnGoldConvert", "close" ).gameObject;
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The message box: its tabs and titles, scroll view and message plate, and the windows it opens.
+		/// </summary>
+		private static GameObject MessageBox()
+		{
+			ListMessageBox list = HomeList<ListMessageBox>( "ListMessageBox", new string[] { "LblTitle", "LblShadow" }, "BtnMessage", "BtnFriend" );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			list.m_SprEx_Mes = Child( list.gameObject, "SprEx_Mes" );
+			list.m_SprEx_Fri = Child( list.gameObject, "SprEx_Fri" );
+			PltMessageBox plate = Plate<PltMessageBox>( "PltMessageBox", "LblInfo", "LblLimit", "LblHelp" );
+			GameObject plateBase = Child( plate.gameObject, "base" );
+			Child( plateBase, "SprEx" );
+			IconWithShadow( plateBase );
+			Buttons( plate.gameObject, "BtnGet" );
+			list.PlatePrefab = plate.gameObject;
+			WinMessageGet get = HomeWindow<WinMessageGet>( "WinMessageGet", new string[] { "LblInfo", "LblName" }, "BtnFB", "BtnLine", "BtnTwi", "close" );
+			Sprites( Child( get.gameObject, "base" ), "SprItem" );
+			list.m_WinMessageGet = get.gameObject;
+			list.m_WinFriendList = FriendList();
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The challenges: the tab button and its labels, the caution, scroll view and challenge plate, the reward mark
+		/// and the award window.
+		/// </summary>
+		private static GameObject Challenges()
+		{
+			ListChallenge list = HomeList<ListChallenge>( "ListChallenge", new string[] { "LblTitle", "LblShadow", "LblBtnName", "LblCaution" }, "BtnChange" );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			list.m_SprEx = Child( list.gameObject, "SprEx" );
+			PltChallenge plate = Plate<PltChallenge>( "PltChallenge", "LblAchive", "LblChallenge", "LblNum" );
+			plate.m_AtlasList = Atlases();
+			GameObject button = Button( Child( plate.gameObject, "BtnChallenge" ) );
+			Sprites( button, "SprClear", "SprGray" );
+			IconWithShadow( button );
+			Child( plate.gameObject, "BtnDummy" );
+			list.PlatePrefab = plate.gameObject;
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The avatar list: its buy and dress-up buttons with their marks, grid, plate and the girl's place.
+		/// </summary>
+		private static GameObject Avatars()
+		{
+			ListAvatar list = HomeList<ListAvatar>( "ListAvatar", new string[] { "LblName", "LblEff" } );
+			foreach( string name in new string[] { "BtnBuy", "BtnDressUp" } ) {
+				Child( Child( Button( Child( list.gameObject, name ) ), "BtnSpr" + name.Substring( 3 ) ), "SprEx" );
+			}
+			list.Grid = Child( list.gameObject, "Grid" ).AddComponent<UIGrid>();
+			list.platebase = HomePrefab( "PltAvatar" );
+			list.platebase.AddComponent<UISprite>();
+			Labels( list.platebase, "LblName", "LblEff" );
+			list.MichiruParent = Child( list.gameObject, "Michiru" );
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The option list: its scroll view and option plate.
+		/// </summary>
+		private static GameObject Options()
+		{
+			ListOption list = HomeList<ListOption>( "ListOption", new string[ 0 ] );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			list.PlatePrefab = Plate<PltOption>( "PltOption", "LblTitle" ).gameObject;
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The ticket window: the home page's caution, gold button and its price, the recovery buttons and labels.
+		/// </summary>
+		private static GameObject Ticket()
+		{
+			WinTicket win = HomeWindow<WinTicket>( "WinTicket", new string[ 0 ],
+				"BtnJewelAdd", "BtnYesGoldTime", "BtnYesJewel", "BtnYesMovie", "BtnYesTicket", "BtnJewel", "BtnMovie", "BtnNo", "BtnTicket", "close" );
+			GameObject top = Pages( win, "PgHomeTop" )[0];
+			Child( top, "BgCaution" );
+			Child( Child( Child( Button( Child( top, "BtnGoldTime" ) ), "BtnSprGold" ), "text1" ), "text6" );
+			Labels( top, "TextgoldNum" );
+			return win.gameObject;
+		}
+
+		/// <summary>
+		/// The jewel shop's age check: its three age buttons and the jewel shop behind them.
+		/// </summary>
+		private static GameObject AgeCheck()
+		{
+			WinAgeCheck win = HomeWindow<WinAgeCheck>( "WinAgeCheck", new string[ 0 ], "Btn_16", "Btn_1619", "Btn_20", "close" );
+			WinSeishunCoin shop = HomeWindow<WinSeishunCoin>( "WinSeishunCoin", new string[] { "LblNum", "LblPrice" }, "BtnBuy", "BtnShikin", "BtnTokusho", "close" );
+			shop.Grid = Child( shop.gameObject, "Grid" ).AddComponent<UIGrid>();
+			win.m_WinSeishunCoin = shop.gameObject;
+			return win.gameObject;
+		}
+	}
+}
