@@ -1,7 +1,6 @@
 // J27 (the ticket by video), J45 (recording and posting), J46 (the Five ad of the home), J47 (the Tapjoy events): the ad,
 // recording and analytics stand-ins with a test's own call.
 using System;
-using System.Collections;
 using System.Reflection;
 using Kayac.Lobi.SDK;
 using TapjoyUnity;
@@ -13,9 +12,6 @@ namespace Game.Tests
 {
 	public class AdsTests
 	{
-		private static readonly FieldInfo s_HomeStates = typeof( GameHome ).GetField( "m_NextState", BindingFlags.Instance | BindingFlags.NonPublic );
-		private static readonly FieldInfo s_HomeStateNo = typeof( GameHome ).GetField( "m_StateNo", BindingFlags.Instance | BindingFlags.NonPublic );
-
 		/// <summary>
 		/// The home scene's script, once GameHomeInit has queued its steps and opened the menus.
 		/// </summary>
@@ -27,20 +23,6 @@ namespace Game.Tests
 				return home != null && home != _previous && home.m_MenuGlobal.gameObject.activeSelf;
 			}, 600 ) );
 			return home;
-		}
-
-		/// <summary>
-		/// Where the home queued its Five ad step, or -1.
-		/// </summary>
-		private static int AdStep( GameHome _home )
-		{
-			IList states = (IList)s_HomeStates.GetValue( _home );
-			for( int i = 0; i < states.Count; i++ ) {
-				if( states[i].ToString() == "AdMovieForFive" ) {
-					return i;
-				}
-			}
-			return -1;
 		}
 
 		//------------------------------------
@@ -80,18 +62,16 @@ namespace Game.Tests
 					if( visit > 1 ) {
 						SceneManager.Instance.NextScene( "GameHome" );
 					}
+					// An interstitial is ready at each visit; the home's steps show it after the fade-in or leave it.
+					if( !SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded() ) {
+						FiveManager.TestQueueInterstitial();
+					}
 					home = HomeDone( home );
-					int step = AdStep( home );
-					if( step < 0 ) {
+					if( !EngineLoop.RunUntil( () => !SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded(), 60 ) ) {
 						continue;
 					}
 					visits += visit + " ";
-					// Init waits for the menus, whose prefabs are missing: the machine is handed on to the ad step.
-					FiveManager.TestQueueInterstitial();
-					s_HomeStateNo.SetValue( home, step );
-					Assert.True( EngineLoop.RunUntil( () => (int)s_HomeStateNo.GetValue( home ) > step, 30 ) );
-					Assert.False( SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded() );
-					Assert.True( SingletonMonoBehaviour<FiveManager>.Instance.IsComplete() );
+					Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<FiveManager>.Instance.IsComplete(), 5 ) );
 				}
 				// The server's cycle of 4 (the first after half of it), and its limit of 2.
 				Assert.Equal( "2 6 ", visits );

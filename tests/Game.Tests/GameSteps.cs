@@ -121,5 +121,79 @@ namespace Game.Tests
 			GHData.Doc.MenuDataSetup( nw );
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
 		}
+	
+		/// <summary>
+		/// The newest shown button whose name, and its parents' names, end as the path does (a name or its copy's
+		/// NAME(Clone)), as the player's input finds it; null when none shows.
+		/// </summary>
+		public static GameObject Shown( string _path )
+		{
+			string[] names = _path.Split( '/' );
+			UnityEngine.Object[] shown = UnityEngine.Object.FindObjectsOfType( typeof( UIButton ) );
+			for( int i = shown.Length - 1; i >= 0; i-- ) {
+				Transform t = ( (UIButton)shown[i] ).transform;
+				int n = names.Length - 1;
+				while( n >= 0 && t != null && ( t.name == names[n] || t.name == names[n] + "(Clone)" ) ) {
+					t = t.parent;
+					n--;
+				}
+				if( n < 0 ) {
+					return ( (UIButton)shown[i] ).gameObject;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A tap on the button the path names once it shows (at most 300 frames).
+		/// </summary>
+		public static void Tap( string _path )
+		{
+			GameObject button = null;
+			Assert.True( EngineLoop.RunUntil( () => ( button = Shown( _path ) ) != null, 300 ), _path + " not shown" );
+			Tap( button );
+		}
+
+		/// <summary>
+		/// A touch on the screen for a frame, then let go.
+		/// </summary>
+		public static void Touch()
+		{
+			EngineLoop.SetMouse( true, Vector3.zero );
+			EngineLoop.Frame();
+			EngineLoop.SetMouse( false, Vector3.zero );
+			EngineLoop.Frame();
+		}
+
+		/// <summary>
+		/// The home's first visit of the day for a new user with the tables, answered as the user does: the roulette
+		/// stopped and its prize touched away, the login bonus and the window after it closed, until the home waits at
+		/// its world map (the first area's plate takes taps).
+		/// </summary>
+		public static void HomeScreen()
+		{
+			HomeTests.LoadHome();
+			Tap( "BtnStop" );
+			Assert.True( EngineLoop.RunUntil( () => GameObject.Find( "PgResult" ) != null, 300 ) );
+			Touch();
+			Tap( "WinPresent/close" );
+			// What the visit opens next (the first area's window, or the ticket window when none is left) is closed.
+			GameObject area = null;
+			int settled = 0;
+			Assert.True( EngineLoop.RunUntil( () => {
+				GameObject close = Shown( "close" );
+				if( close != null && Player.UserInput.CanTap( close ) ) {
+					Player.UserInput.Tap( close );
+				}
+				bool idle = !SingletonMonoBehaviour<MenuManager>.Instance.IsWindowActive() && ( area = Shown( AREA_1 ) ) != null && Player.UserInput.CanTap( area );
+				settled = idle ? settled + 1 : 0;
+				return settled > 10;
+			}, 300 ) );
+		}
+
+		/// <summary>
+		/// The first area's plate on the world map's first zone.
+		/// </summary>
+		public const string AREA_1 = "ZonePlateBase(Clone)0/AreaIconBase(Clone)1";
 	}
 }

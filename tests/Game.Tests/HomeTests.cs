@@ -36,23 +36,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFirstHomeOfTheDayGivesTheLoginBonusOnce()
+		public void TheFirstHomeOfTheDayGivesTheRouletteAndTheLoginBonusOnce()
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
 				GameSteps.NewUser();
 				GameSteps.Tables();
-				LoadHome();
+				GameSteps.HomeScreen();
 
+				// The wheel held the roulette table's eight prizes and stopped at the first (100 gold).
 				MenuDataLoginBonus bonus = Data<MenuDataLoginBonus>();
-				Assert.NotNull( bonus.AwardResult() );
+				Assert.Equal( 8, bonus.GetAwardData().Count );
+				Assert.Equal( 1, bonus.AwardResult().ID );
 				Assert.True( bonus.IsLoginBonus() );
-				Assert.False( Data<MenuDataUser>().IsDaily() );
 
-				// The server has taken note: the next home data says the bonus is done, with its gold given.
+				// The server has taken note: the next home data says the bonus is done, with both prizes' gold given.
 				GameSteps.HomeData();
 				Assert.True( Data<MenuDataUser>().IsDaily() );
-				Assert.True( Data<MenuDataUser>().Gold() > 1000 );
+				Assert.Equal( 1200, Data<MenuDataUser>().Gold() );
 			}
 		}
 
@@ -63,13 +64,12 @@ namespace Game.Tests
 		public void StartingTheFirstAreaSavesANewGameAndGoesToThePrologue()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				GHData.Doc.AreaSet( "area_0001" );
-				GHData.Doc.AreaLevelSet( 0 );
-				GHData.Doc.StageSet( "map_0001_01" );
-				MenuWorldMap map = Screen<MenuWorldMap>();
-
-				map.GameStart();
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameSteps.Tables();
+				GameSteps.HomeScreen();
+				GameSteps.Tap( GameSteps.AREA_1 );
+				GameSteps.Tap( "BtnStageStart" );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 300 ) );
 
 				// What the save file holds: read it back.
@@ -87,7 +87,9 @@ namespace Game.Tests
 		public void StartingAnAreaWithNoTicketLeftOpensTheTicketWindow()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				GameSteps.Tables();
 				// Five runs of the first area started and given up use the five tickets.
 				for( int i = 0; i < 5; i++ ) {
 					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) ).GetErrorStatus() );
@@ -95,23 +97,10 @@ namespace Game.Tests
 					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
 					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
 				}
-				LoadHome();
+				GameSteps.HomeScreen();
 				Assert.Equal( 0, Data<MenuDataUser>().Ticket_Now() );
-				// The window prefabs of the scene's world map and header/footer menu, which GameHome has wired together.
-				GameHome home = (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) );
-				home.m_MenuWorldMap.m_PnlWindow = home.m_MenuGlobal.m_PnlWindow = new GameObject( "PnlWindow" );
-				home.m_MenuWorldMap.m_WinAreaDetail = GameSteps.Prefab( "WinAreaDetail" );
-				home.m_MenuWorldMap.m_WinAreaDetail.AddComponent<WinAreaDetail>();
-				home.m_MenuGlobal.m_WinTicket = GameSteps.Prefab( "WinTicket" );
-				GameObject top = Player.SceneTable.Child( Player.SceneTable.Child( home.m_MenuGlobal.m_WinTicket, "base" ), "PgHomeTop" );
-				Player.SceneTable.Child( top, "BgCaution" );
-				Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( top, "BtnGoldTime" ), "BtnSprGold" ), "text1" ), "text6" );
-				UILabel price = Player.SceneTable.Child( top, "TextgoldNum" ).AddComponent<UILabel>();
-				GHData.Doc.AreaSet( "area_0001" );
-				home.m_MenuWorldMap.OpenAreaDetail();
-				EngineLoop.Frame();
-
-				( (WinAreaDetail)UnityEngine.Object.FindObjectOfType( typeof( WinAreaDetail ) ) ).OnTapStageStart();
+				GameSteps.Tap( GameSteps.AREA_1 );
+				GameSteps.Tap( "BtnStageStart" );
 				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinTicket>(), 100 ) );
 				EngineLoop.Run( 30 );
 				// The ticket window offers its recoveries (the gold one at the server's price); no game started.
