@@ -1,5 +1,6 @@
 // Steps the tests share: the objects the first scenes leave behind, a request through NetWorkHelper, a new user.
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -195,5 +196,29 @@ namespace Game.Tests
 		/// The first area's plate on the world map's first zone.
 		/// </summary>
 		public const string AREA_1 = "ZonePlateBase(Clone)0/AreaIconBase(Clone)1";
+	
+		/// <summary>
+		/// A second run of the player, as a new process finds what the first one saved: the engine and the game's
+		/// static documents start empty, the data folder stays.
+		/// </summary>
+		public static void Restart()
+		{
+			EngineLoop.Reset();
+			typeof( AppData ).GetField( "gDoc", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+			typeof( AppSave ).GetField( "gDoc", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+			GHData.Clear();
+		}
+
+		/// <summary>
+		/// Runs the player from the scene with the lines as its standard input, unpaced; gives back the log.
+		/// </summary>
+		public static string Play( string _scene, string _lines, int _frames )
+		{
+			Player.UserInput input = new Player.UserInput();
+			foreach( string line in _lines.Split( '\n' ) ) {
+				input.Add( line );
+			}
+			return TitleTests.Logged( () => Player.Program.Run( _scene, _frames, input, false ) );
+		}
 	}
 }

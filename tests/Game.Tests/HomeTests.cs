@@ -57,6 +57,35 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The lines that answer the first visit of the day in the start: the roulette's stop, its prize, the login
+		/// bonus and the first area's window.
+		/// </summary>
+		public const string FIRST_VISIT = "BtnStop\nwait 150\ntouch 0 0\nclose\nclose";
+
+		[Fact]
+		public void TheStartOpensTheHomeForASavedUserAndEachMenuButtonOpensItsScreen()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InputTests.Play( "BtnGameStart\nbtnNewGame\nclose", 600 );
+				GameSteps.Restart();
+				// Each footer and header button, then a button of the list or window it opened.
+				string log = GameSteps.Play( "GameHome", FIRST_VISIT + "\nButton_Shop\nListItemTop/PltGoldConvert\nwait 30"
+					+ "\nButton_Message\nListMessageBox/BtnMessage\nButton_Setting\nwait 30\nButton_Event\nclose"
+					+ "\nButton_TicketAdd\nWinTicket/close\nButton_JuelAdd\nWinAgeCheck/close\nButton_GoldConvert\nwait 30"
+					+ "\nButton_Home\nButton_Rank\nListChallenge/BtnChange\nButton_Home\n" + GameSteps.AREA_1 + "\nBtnStageStart", 3000 );
+
+				// Every line found its button shown, and the home ran with no error and no missing part.
+				Assert.DoesNotContain( "input:", log );
+				Assert.Contains( "popup: " + TextUtility.GetText( TextUtility.ID.EVENT_OPEN_NONE ), log );
+				Assert.Contains( "get_message.php", log );
+				Assert.Contains( "get_challenge_list.php", log );
+				string home = log.Substring( 0, log.IndexOf( "LoadLevel: Prologue" ) );
+				Assert.DoesNotContain( "Error:", home );
+				Assert.DoesNotContain( "was not found", home );
+			}
+		}
+
 		//------------------------------------
 		// J17: starting an area
 		//------------------------------------
