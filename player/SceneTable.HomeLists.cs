@@ -131,14 +131,68 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The option list: its scroll view and option plate.
+		/// The option list: its scroll view, the option plate (the list adds its script) and the windows its plates
+		/// open.
 		/// </summary>
 		private static GameObject Options()
 		{
 			ListOption list = HomeList<ListOption>( "ListOption", new string[ 0 ] );
 			list.Scroll = Scroll( list.gameObject, out list.Grid );
-			list.PlatePrefab = Plate<PltOption>( "PltOption", "LblTitle" ).gameObject;
+			list.PlatePrefab = Button( HomePrefab( "PltOption" ) );
+			Labels( list.PlatePrefab, "LblTitle" );
+			list.m_WinSound = HomeWindow<WinSound>( "WinSound", new string[ 0 ], "BtnBgm", "BtnSe", "close" ).gameObject;
+			list.m_WinMoveCheck = HomeWindow<WinMoveCheck>( "WinMoveCheck", new string[ 0 ], "BtnCheck", "close" ).gameObject;
+			list.m_WinRec = HomeWindow<WinRec>( "WinRec", new string[ 0 ], "BtnMike", "BtnMovie", "BtnRec", "close" ).gameObject;
+			list.m_WinFBLogin = HomeWindow<WinFBLogin>( "WinFBLogin", new string[ 0 ], "BtnFbLink", "close" ).gameObject;
+			list.m_WinProfileChange = InputWindow<WinProfileChange>( "WinProfileChange", "LblName" );
+			list.m_WinGiftCode = InputWindow<WinGiftCode>( "WinGiftCode", "LblEx", "LblFromTo", "LblInfo" );
+			list.m_WinHikkoshi = HomeWindow<WinHikkoshi>( "WinHikkoshi", new string[] { "LblCode", "LblLimit" }, "BtnCode", "close" ).gameObject;
+			list.m_WinCoinCheck = HomeWindow<WinCoinCheck>( "WinCoinCheck", new string[] { "LblBuyNum", "LblFreeNum" }, "close" ).gameObject;
+			list.m_WinGiftCodeList = GiftCodeList();
+			list.m_WinTutoList = TutoList();
+			WinTuto tuto = HomeWindow<WinTuto>( "WinTuto", new string[] { "LblInfo", "LblName" }, "BtnBack", "close" );
+			Sprites( Pages( tuto, "PgFirst", "PgNext" )[0].transform.parent.gameObject, "SprTuto" );
+			list.m_WinTuto = tuto.gameObject;
 			return list.gameObject;
+		}
+
+		/// <summary>
+		/// A window with a text input and the collider it switches, its send button and labels.
+		/// </summary>
+		private static GameObject InputWindow<T>( string name, params string[] labels ) where T : Component
+		{
+			T win = HomeWindow<T>( name, labels, "BtnSend", "close" );
+			GameObject input = Child( win.gameObject, "Input" );
+			input.AddComponent<BoxCollider2D>();
+			input.AddComponent<UIInput>();
+			return win.gameObject;
+		}
+
+		/// <summary>
+		/// The campaign list: its scroll view and a campaign's plate with its icon and code button.
+		/// </summary>
+		private static GameObject GiftCodeList()
+		{
+			WinGiftCodeList win = HomeWindow<WinGiftCodeList>( "WinGiftCodeList", new string[ 0 ], "close" );
+			win.Scroll = Scroll( win.gameObject, out win.Grid );
+			PltGiftCode plate = Plate<PltGiftCode>( "PltGiftCode", "LblInfo", "LblLimit" );
+			Buttons( plate.gameObject, "BtnCodeInput" );
+			IconWithShadow( Child( plate.gameObject, "base" ) );
+			plate.m_AtlasList = Atlases();
+			win.PlatePrefab = plate.gameObject;
+			return win.gameObject;
+		}
+
+		/// <summary>
+		/// The tutorial list: its scroll view and a tutorial's plate (the list adds its script).
+		/// </summary>
+		private static GameObject TutoList()
+		{
+			WinTutoList win = HomeWindow<WinTutoList>( "WinTutoList", new string[ 0 ], "close" );
+			win.Scroll = Scroll( win.gameObject, out win.Grid );
+			win.PlatePrefab = Button( HomePrefab( "PltTuto" ) );
+			Labels( win.PlatePrefab, "LblTitle" );
+			return win.gameObject;
 		}
 
 		/// <summary>
