@@ -1,5 +1,5 @@
 // J33–J39: the option list's jobs (local settings, nickname, move code, gift code, jewel balance, tutorial list,
-// back to the title) through the scripts its plates and windows call.
+// back to the title), the list opened from the home's footer and its plates and windows' buttons tapped.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -14,81 +14,58 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The option list as the footer opens it: a scroll view, a grid, plain plates and window prefabs.
+		/// The option list as the footer's setting button opens it on a new user's first home visit.
 		/// </summary>
-		private static ListOption Options()
+		private static void Options()
 		{
-			GameObject go = new GameObject( "ListOption" );
-			go.SetActive( false );
-			go.AddComponent<TweenPosition>();
-			ListOption list = go.AddComponent<ListOption>();
-			list.Scroll = ScrollView( go );
-			list.Grid = list.Scroll.GetComponentInChildren<UIGrid>( true );
-			list.PlatePrefab = GameSteps.Prefab( "PltOption" );
-			list.m_WinCoinCheck = GameSteps.Prefab( "WinCoinCheck", "LblBuyNum", "LblFreeNum" );
-			list.m_WinGiftCodeList = GiftCodeList();
-			list.m_WinGiftCode = GameSteps.Prefab( "WinGiftCode" );
-			AddInput( list.m_WinGiftCode );
-			GameObject tuto = GameSteps.Prefab( "WinTutoList" );
-			WinTutoList tutoList = tuto.AddComponent<WinTutoList>();
-			tutoList.Grid = Player.SceneTable.Child( tuto, "Grid" ).AddComponent<UIGrid>();
-			tutoList.PlatePrefab = GameSteps.Prefab( "PltTuto", "LblTitle" );
-			list.m_WinTutoList = tuto;
-			list.SetWinParent( Player.SceneTable.Child( go, "Windows" ) );
-			go.SetActive( true );
-			EngineLoop.Frame();
-			return list;
-		}
-
-		private static UIScrollView ScrollView( GameObject _parent )
-		{
-			GameObject scroll = Player.SceneTable.Child( _parent, "Scroll" );
-			scroll.AddComponent<UIPanel>();
-			Player.SceneTable.Child( scroll, "Grid" ).AddComponent<UIGrid>();
-			return scroll.AddComponent<UIScrollView>();
+			GameSteps.NewUser();
+			GameSteps.Tables();
+			GameSteps.HomeScreen();
+			GameSteps.Tap( "Button_Setting" );
 		}
 
 		/// <summary>
-		/// The campaign list window: a plate per campaign with its icon from one atlas.
+		/// Taps the option list's plate of that title once the list shows it.
 		/// </summary>
-		private static GameObject GiftCodeList()
+		private static void TapPlate( string _title )
 		{
-			GameObject plate = GameSteps.Prefab( "PltGiftCode", "LblInfo" );
-			Player.SceneTable.Button( Player.SceneTable.Child( plate, "BtnCodeInput" ) );
-			GameObject icon = Player.SceneTable.Child( Player.SceneTable.Child( plate, "base" ), "SprIcon" );
-			icon.AddComponent<UISprite>();
-			Player.SceneTable.Child( icon, "SprShadow" );
-			plate.AddComponent<PltGiftCode>().m_AtlasList = new List<UIAtlas> { new GameObject( "Atlas" ).AddComponent<UIAtlas>() };
-			GameObject go = GameSteps.Prefab( "WinGiftCodeList" );
-			WinGiftCodeList win = go.AddComponent<WinGiftCodeList>();
-			win.Scroll = ScrollView( go );
-			win.Grid = win.Scroll.GetComponentInChildren<UIGrid>( true );
-			win.PlatePrefab = plate;
-			return go;
+			PltOption plate = null;
+			Assert.True( EngineLoop.RunUntil( () => ( plate = Find<PltOption>( p => p.PltTitle == _title && p.gameObject.activeInHierarchy ) ) != null, 100 ) );
+			GameSteps.Tap( plate.gameObject );
 		}
 
 		/// <summary>
-		/// The text input of a window, with the collider its window turns on and off.
+		/// The shown object of the script that fits, or null.
 		/// </summary>
-		private static UIInput AddInput( GameObject _window )
+		private static T Find<T>( System.Predicate<T> _fits ) where T : Component
 		{
-			GameObject input = Player.SceneTable.Child( _window, "Input" );
-			input.AddComponent<BoxCollider2D>();
-			return input.AddComponent<UIInput>();
+			foreach( UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType( typeof( T ) ) ) {
+				if( _fits( (T)o ) ) {
+					return (T)o;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>
-		/// A window with a text input, the way WinProfileChange and WinGiftCode are built.
+		/// The window the plate of that title opens, once it shows.
 		/// </summary>
-		private static T InputWindow<T>( out UIInput _input ) where T : MenuBase
+		private static T Window<T>( string _title ) where T : Component
 		{
-			GameObject go = new GameObject( typeof( T ).Name );
-			go.SetActive( false );
-			_input = AddInput( go );
-			T win = go.AddComponent<T>();
-			go.SetActive( true );
-			EngineLoop.Frame();
+			TapPlate( _title );
+			T win = null;
+			Assert.True( EngineLoop.RunUntil( () => ( win = Find<T>( w => true ) ) != null, 100 ) );
 			return win;
+		}
+
+		/// <summary>
+		/// Types into the window's input once it has opened, and taps its send button.
+		/// </summary>
+		private static void Send( MenuBase _win, string _text )
+		{
+			Assert.True( EngineLoop.RunUntil( () => _win.IsEnable() && Player.UserInput.CanTap( _win.transform.Find( "BtnSend" ).gameObject ), 100 ) );
+			_win.GetComponentInChildren<UIInput>().value = _text;
+			GameSteps.Tap( _win.transform.Find( "BtnSend" ).gameObject );
 		}
 
 		/// <summary>
@@ -109,24 +86,25 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
+				Options();
 				bool bgm = AppSave.Doc.GetSettingBgm();
 				bool se = AppSave.Doc.GetSettingSe();
 				bool move = AppSave.Doc.GetSettingMove();
 				bool doga = AppSave.Doc.GetSettingDoga();
 
-				WinSound sound = new GameObject( "WinSound" ).AddComponent<WinSound>();
-				WinMoveCheck check = new GameObject( "WinMoveCheck" ).AddComponent<WinMoveCheck>();
-				WinRec rec = new GameObject( "WinRec" ).AddComponent<WinRec>();
-				EngineLoop.Frame();
 				// Each window writes its own setting as it closes.
-				sound.OnTapBGM();
-				sound.OnTapClose();
-				Assert.Equal( bgm ? 0 : 1, PlayerPrefs.GetInt( "Setting01", -1 ) );
-				check.OnTapMoveCheck();
-				check.OnTapClose();
-				Assert.Equal( move ? 0 : 1, PlayerPrefs.GetInt( "Setting04", -1 ) );
-				rec.OnTapDoga();
-				rec.OnTapClose();
+				Window<WinSound>( "サウンド" );
+				GameSteps.Tap( "WinSound/BtnBgm" );
+				GameSteps.Tap( "WinSound/close" );
+				Assert.True( EngineLoop.RunUntil( () => PlayerPrefs.GetInt( "Setting01", -1 ) == ( bgm ? 0 : 1 ), 100 ) );
+				Window<WinMoveCheck>( "移動確認" );
+				GameSteps.Tap( "WinMoveCheck/BtnCheck" );
+				GameSteps.Tap( "WinMoveCheck/close" );
+				Assert.True( EngineLoop.RunUntil( () => PlayerPrefs.GetInt( "Setting04", -1 ) == ( move ? 0 : 1 ), 100 ) );
+				Window<WinRec>( "動画設定" );
+				GameSteps.Tap( "WinRec/BtnMovie" );
+				GameSteps.Tap( "WinRec/close" );
+				Assert.True( EngineLoop.RunUntil( () => PlayerPrefs.GetInt( "Setting06", -1 ) == ( doga ? 0 : 1 ), 100 ) );
 
 				// The app ends; the next start reads the settings back from the device.
 				EngineLoop.Reset();
@@ -142,17 +120,17 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
+				Options();
 				AppSave.Doc.SetSettingRokuga( true );
 				AppSave.Doc.SetSettingMike( true );
 
-				WinRec rec = new GameObject( "WinRec" ).AddComponent<WinRec>();
-				EngineLoop.Frame();
+				WinRec rec = Window<WinRec>( "動画設定" );
+				EngineLoop.Run( 30 );
 				Assert.False( AppSave.Doc.GetSettingRokuga() );
 				Assert.False( AppSave.Doc.GetSettingMike() );
-				rec.OnTapRec();
-				rec.OnTapMike();
-				Assert.False( AppSave.Doc.GetSettingRokuga() );
-				Assert.False( AppSave.Doc.GetSettingMike() );
+				// Their buttons take no tap.
+				Assert.False( Player.UserInput.CanTap( rec.transform.Find( "BtnRec" ).gameObject ) );
+				Assert.False( Player.UserInput.CanTap( rec.transform.Find( "BtnMike" ).gameObject ) );
 			}
 		}
 
@@ -161,12 +139,8 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
-				UIInput input;
-				WinProfileChange win = InputWindow<WinProfileChange>( out input );
-
-				input.value = "Haru\n";
-				win.OnTapNameSend();
+				Options();
+				Send( Window<WinProfileChange>( "ニックネーム" ), "Haru\n" );
 				Assert.True( EngineLoop.RunUntil( () => User.NickName == "Haru", 100 ) );
 				Assert.True( AppSave.Doc.IsTotalChallenge( AppSave.ChallengeType.NICKNAME ) );
 				NWUserDataHome home = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
@@ -179,16 +153,13 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
+				Options();
 				string name = User.NickName;
-				UIInput input;
-				WinProfileChange win = InputWindow<WinProfileChange>( out input );
+				WinProfileChange win = Window<WinProfileChange>( "ニックネーム" );
 
-				input.value = string.Empty;
-				win.OnTapNameSend();
+				Send( win, string.Empty );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.PROFILE_NICKNAME_NULL ), ClosePop() );
-				input.value = "ThirteenChars";
-				win.OnTapNameSend();
+				Send( win, "ThirteenChars" );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.PROFILE_NICKNAME_LONGER ), ClosePop() );
 				Assert.Equal( name, User.NickName );
 				NWUserDataHome home = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
@@ -201,15 +172,10 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
-				GameObject go = new GameObject( "WinHikkoshi" );
-				go.SetActive( false );
-				UILabel code = Player.SceneTable.Child( go, "LblCode" ).AddComponent<UILabel>();
-				WinHikkoshi win = go.AddComponent<WinHikkoshi>();
-				go.SetActive( true );
-				EngineLoop.Frame();
+				Options();
+				UILabel code = Window<WinHikkoshi>( "バックアップ" ).transform.Find( "LblCode" ).GetComponent<UILabel>();
 
-				win.OnTapCodeCreate();
+				GameSteps.Tap( "WinHikkoshi/BtnCode" );
 				Assert.True( EngineLoop.RunUntil( () => code.text.Length == 8 && code.text != "AAAAAAAA", 100 ) );
 				NWUserMoveInput nw = GameSteps.Connect<NWUserMoveInput>( n => n.Connect( code.text ) );
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, nw.GetErrorStatus() );
@@ -221,15 +187,12 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
+				Options();
 				int messages = GameSteps.Connect<NWMessageList>( n => n.Connect() ).GetRespons.MessageListRecord.Count;
 				SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWMessageList>();
 				int news = User.GetData().IsNewMessage;
-				ListOption list = Options();
 
-				list.OnTapGiftCode();
-				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinGiftCodeList>(), 100 ) );
-				WinGiftCodeList codes = list.GetComponentInChildren<WinGiftCodeList>();
+				WinGiftCodeList codes = Window<WinGiftCodeList>( "特典コード" );
 				EngineLoop.Frame();
 				PltGiftCode[] plates = codes.GetComponentsInChildren<PltGiftCode>();
 				Assert.Equal( 2, plates.Length );
@@ -238,10 +201,7 @@ namespace Game.Tests
 				GameSteps.Tap( plates[ 0 ].transform.Find( "BtnCodeInput" ).gameObject );
 				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinGiftCode>(), 100 ) );
 				Assert.False( codes.gameObject.activeSelf );
-				WinGiftCode win = list.GetComponentInChildren<WinGiftCode>();
-				EngineLoop.Frame();
-				win.GetComponentInChildren<UIInput>().value = "welcome";
-				win.OnTapCodeSend();
+				Send( Find<WinGiftCode>( w => true ), "welcome" );
 				Assert.True( EngineLoop.RunUntil( () => User.GetData().IsNewMessage == news + 1, 100 ) );
 
 				NWMessageList nw = GameSteps.Connect<NWMessageList>( n => n.Connect() );
@@ -254,21 +214,20 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
+				Options();
 				int news = User.GetData().IsNewMessage + 1;
-				GHData.Doc.CodeSet( "1" );
-				UIInput input;
-				WinGiftCode win = InputWindow<WinGiftCode>( out input );
-				input.value = "welcome";
-				win.OnTapCodeSend();
+				Window<WinGiftCodeList>( "特典コード" );
+				GameSteps.Tap( "PltGiftCode0/BtnCodeInput" );
+				WinGiftCode win = null;
+				Assert.True( EngineLoop.RunUntil( () => ( win = Find<WinGiftCode>( w => true ) ) != null, 100 ) );
+				Send( win, "welcome" );
 				Assert.True( EngineLoop.RunUntil( () => User.GetData().IsNewMessage == news, 100 ) );
 
 				TextUtility.ID[] refusals = { TextUtility.ID.CAMPAIGNCODE_FAILED_CODE, TextUtility.ID.CAMPAIGNCODE_ALREADY_USE };
 				string[] codes = { "wrong", "welcome" };
 				for( int i = 0; i < codes.Length; i++ ) {
 					Assert.True( EngineLoop.RunUntil( () => win.gameObject.activeSelf && win.IsEnable(), 100 ) );
-					input.value = codes[ i ];
-					win.OnTapCodeSend();
+					Send( win, codes[ i ] );
 					Assert.Equal( TextUtility.GetText( refusals[ i ] ), ClosePop() );
 				}
 				Assert.Equal( news, User.GetData().IsNewMessage );
@@ -282,15 +241,12 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
-				ListOption list = Options();
+				Options();
 
-				list.OnTapCoinCheck();
-				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClass<WinCoinCheck>(), 100 ) );
+				WinCoinCheck win = Window<WinCoinCheck>( "宝石の確認" );
 				EngineLoop.Frame();
 				Assert.Equal( 0, User.SeishunCoin_Charge() );
 				Assert.Equal( 10, User.SeishunCoin_Free() );
-				WinCoinCheck win = list.GetComponentInChildren<WinCoinCheck>();
 				Assert.Equal( "× 0", win.transform.Find( "LblBuyNum" ).GetComponent<UILabel>().text );
 				Assert.Equal( "× 10", win.transform.Find( "LblFreeNum" ).GetComponent<UILabel>().text );
 			}
@@ -301,15 +257,14 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
-				ListOption list = Options();
+				Options();
 
-				list.OnTapTuto();
+				WinTutoList list = Window<WinTutoList>( "遊び方" );
 				EngineLoop.Frame();
 				PltTuto[] plates = list.GetComponentsInChildren<PltTuto>();
 				Assert.Equal( 2, plates.Length );
 				Assert.Equal( "How to play", plates[ 0 ].transform.Find( "LblTitle" ).GetComponent<UILabel>().text );
-				plates[ 1 ].OnTapPlate();
+				GameSteps.Tap( plates[ 1 ].gameObject );
 				Assert.Equal( new List<string> { "TU_002" }, GHData.Doc.TutoSelect() );
 			}
 		}
@@ -319,11 +274,10 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameSteps.HomeUser();
-				ListOption list = Options();
+				Options();
 				GHData.Doc.CodeSet( "1" );
 
-				list.OnTapTitle();
+				TapPlate( "タイトルへ" );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
 				Assert.Equal( string.Empty, GHData.Doc.CodeSelect() );
 			}
