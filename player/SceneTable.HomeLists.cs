@@ -210,13 +210,18 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The jewel shop's age check: its three age buttons and the jewel shop behind them.
+		/// The jewel shop's age check: its three age buttons and the jewel shop behind them with its product plate (the
+		/// shop adds the plate's script).
 		/// </summary>
 		private static GameObject AgeCheck()
 		{
 			WinAgeCheck win = HomeWindow<WinAgeCheck>( "WinAgeCheck", new string[ 0 ], "Btn_16", "Btn_1619", "Btn_20", "close" );
 			WinSeishunCoin shop = HomeWindow<WinSeishunCoin>( "WinSeishunCoin", new string[] { "LblNum", "LblPrice" }, "BtnBuy", "BtnShikin", "BtnTokusho", "close" );
 			shop.Grid = Child( shop.gameObject, "Grid" ).AddComponent<UIGrid>();
+			shop.PlatePrefab = HomePrefab( "PltSeishunCoin" );
+			Labels( shop.PlatePrefab, "LblNum", "LblPrice", "LblOtoku" );
+			Buttons( shop.PlatePrefab, "BtnBuySelect" );
+			Child( Child( shop.PlatePrefab, "base" ), "BaseShadow" );
 			win.m_WinSeishunCoin = shop.gameObject;
 			return win.gameObject;
 		}

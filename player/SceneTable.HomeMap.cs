@@ -27,24 +27,37 @@ namespace Player
 			map.PointIconBase = PointIcon( myIcon );
 			map.m_PnlWindow = window;
 			map.m_WinAreaDetail = AreaDetail();
-			WorldMapArt();
+			BundleArt();
 			return map;
 		}
 
 		/// <summary>
-		/// What the world's two bundles hold: for each atlas id of the zone table a blank atlas in the atlas bundle and
-		/// a blank texture of the same name in the texture bundle.
+		/// What the bundles of art hold: for each atlas id of the zone table a blank atlas in its world's atlas bundle
+		/// and a blank texture of the same name in its texture bundle; the same for the tutorial table's atlases
+		/// (TUAT_n is the atlas tutorial_00n).
 		/// </summary>
-		private static void WorldMapArt()
+		private static void BundleArt()
 		{
 			foreach( TsvRecWorldMap zone in TsvManager.Instance.GetTsv<TsvTblWorldMap, TsvRecWorldMap>( false ).m_data ) {
-				GameObject atlas = new GameObject( zone.AtlasID );
-				EngineLoop.RegisterResource( GHData.Doc.GetABID( zone.WorldID, true ) + "/" + zone.AtlasID, atlas );
-				atlas.AddComponent<UIAtlas>();
-				Texture2D texture = new Texture2D( 1, 1 );
-				texture.name = zone.AtlasID;
-				EngineLoop.RegisterResource( GHData.Doc.GetABID( zone.WorldID, false ) + "/" + zone.AtlasID, texture );
+				BundleAtlas( GHData.Doc.GetABID( zone.WorldID, true ), GHData.Doc.GetABID( zone.WorldID, false ), zone.AtlasID );
 			}
+			foreach( TsvRecTutorial tuto in TsvManager.Instance.GetTsv<TsvTblTutorial, TsvRecTutorial>( false ).m_data ) {
+				BundleAtlas( AssetBundleManager.ID.ATLAS_TUTORIAL_000, AssetBundleManager.ID.TEXTURE_TUTORIAL_000,
+					string.Format( "tutorial_{0:000}", StringConvert.GetSym2Int( tuto.AtlasID, "TUAT_" ) ) );
+			}
+		}
+
+		/// <summary>
+		/// A blank atlas of the name in the atlas bundle and a blank texture of the name in the texture bundle.
+		/// </summary>
+		private static void BundleAtlas( AssetBundleManager.ID atlasBundle, AssetBundleManager.ID textureBundle, string name )
+		{
+			GameObject atlas = new GameObject( name );
+			EngineLoop.RegisterResource( atlasBundle + "/" + name, atlas );
+			atlas.AddComponent<UIAtlas>();
+			Texture2D texture = new Texture2D( 1, 1 );
+			texture.name = name;
+			EngineLoop.RegisterResource( textureBundle + "/" + name, texture );
 		}
 
 		/// <summary>
