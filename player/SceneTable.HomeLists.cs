@@ -1,5 +1,6 @@
 // The start's scene table: the lists and windows the home's footer and header open (shop, gold conversion, messages,
 // challenges, avatars, options, tickets, the jewel shop's age check).
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Player
@@ -15,6 +16,7 @@ namespace Player
 		private static void MenuLists( MenuGlobal menu )
 		{
 			menu.m_ListItemTop = ItemTop();
+			menu.m_ListItem = Items();
 			menu.m_ListGoldConvert = GoldConvert();
 			menu.m_ListMessageBox = MessageBox();
 			menu.m_ListChallenge = Challenges();
@@ -56,6 +58,57 @@ namespace Player
 			list.Scroll = Scroll( list.gameObject, out list.Grid );
 			Child( Child( Button( Child( list.gameObject, "PltCollectionCheck" ) ), "BtnCollectionCheck" ), "SprEx" );
 			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The item list: its title, ball and ad buttons, scroll view and item plate (the list adds the plate's
+		/// script), and the buy and power-up windows its plates open.
+		/// </summary>
+		private static GameObject Items()
+		{
+			ListItem list = HomeList<ListItem>( "ListItem", new string[ 0 ], "BtnBallCheck", "BtnAd" );
+			GameObject title = Child( Child( list.gameObject, "title" ), "Label" );
+			title.AddComponent<UILabel>();
+			Labels( title, "Label_Shadow" );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			list.PlatePrefab = ItemPlate( "PltItem" );
+			WinItemBuy buy = HomeWindow<WinItemBuy>( "WinItemBuy", new string[] { "LblGoldNum", "LblJewelNum", "LblTitle" }, "BtnJewelAdd", "close" );
+			GameObject[] pages = Pages( buy, "PgHome", "PgGame" );
+			buy.Grid = new List<UIGrid>();
+			foreach( GameObject page in pages ) {
+				UIGrid grid = Child( page, "Grid" ).AddComponent<UIGrid>();
+				Buttons( grid.gameObject, "BtnGold", "BtnJewel" );
+				buy.Grid.Add( grid );
+			}
+			buy.platebaseHome = ItemPlate( "PltItemHome" );
+			list.m_WinItemBuy = buy.gameObject;
+			WinItemPowerUp powerUp = HomeWindow<WinItemPowerUp>( "WinItemPowerUp", new string[] { "LblTitle" }, "BtnPowerUp", "BtnMore", "close" );
+			Pages( powerUp, "PgPowerUp" );
+			powerUp.Grid = Child( powerUp.gameObject, "Grid" ).AddComponent<UIGrid>();
+			powerUp.PlatePrefab_Item = HomePrefab( "PltItem_W" );
+			Labels( powerUp.PlatePrefab_Item, "LblInfo" );
+			Sprites( powerUp.PlatePrefab_Item, "SprIcon" );
+			powerUp.PlatePrefab_Ball = HomePrefab( "PltNeedBall" );
+			Labels( powerUp.PlatePrefab_Ball, "LblNum" );
+			Sprites( powerUp.PlatePrefab_Ball, "SprBall" );
+			list.m_WinItemPowerUp = powerUp.gameObject;
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// An item's plate (its script is added to the copy): a button with the item's icon and count, its labels.
+		/// </summary>
+		private static GameObject ItemPlate( string name )
+		{
+			GameObject plate = Button( HomePrefab( name ) );
+			Labels( plate, "LblInfo", "LblLv", "LblName" );
+			GameObject item = Child( plate, "BtnItem" );
+			GameObject icon = Child( item, "SprIcon" );
+			icon.AddComponent<UISprite>();
+			Labels( icon, "LblNum" );
+			Child( item, "SprNotUse" );
+			Child( plate, "BtnDummy" );
+			return plate;
 		}
 
 		/// <summary>
