@@ -17,6 +17,9 @@ namespace Player
 		{
 			menu.m_ListItemTop = ItemTop();
 			menu.m_ListItem = Items();
+			WinExpPowerUp express = HomeWindow<WinExpPowerUp>( "WinExpPowerUp", new string[] { "LblNeedInfo", "LblTitle" }, "BtnPowerUp", "close" );
+			express.PlatePrefab_Item = PowerUpPlate();
+			menu.m_WinExpPowerUp = express.gameObject;
 			menu.m_ListGoldConvert = GoldConvert();
 			menu.m_ListMessageBox = MessageBox();
 			menu.m_ListChallenge = Challenges();
@@ -85,14 +88,23 @@ namespace Player
 			WinItemPowerUp powerUp = HomeWindow<WinItemPowerUp>( "WinItemPowerUp", new string[] { "LblTitle" }, "BtnPowerUp", "BtnMore", "close" );
 			Pages( powerUp, "PgPowerUp" );
 			powerUp.Grid = Child( powerUp.gameObject, "Grid" ).AddComponent<UIGrid>();
-			powerUp.PlatePrefab_Item = HomePrefab( "PltItem_W" );
-			Labels( powerUp.PlatePrefab_Item, "LblInfo" );
-			Sprites( powerUp.PlatePrefab_Item, "SprIcon" );
+			powerUp.PlatePrefab_Item = PowerUpPlate();
 			powerUp.PlatePrefab_Ball = HomePrefab( "PltNeedBall" );
 			Labels( powerUp.PlatePrefab_Ball, "LblNum" );
 			Sprites( powerUp.PlatePrefab_Ball, "SprBall" );
 			list.m_WinItemPowerUp = powerUp.gameObject;
 			return list.gameObject;
+		}
+
+		/// <summary>
+		/// A power-up window's plate of what the level gives (its script is added to the copy): its icon and text.
+		/// </summary>
+		private static GameObject PowerUpPlate()
+		{
+			GameObject plate = HomePrefab( "PltItem_W" );
+			Labels( plate, "LblInfo" );
+			Sprites( plate, "SprIcon" );
+			return plate;
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
-// J24–J27, J29: what the home's shop screens buy and spend, through the scripts their buttons call.
+// J24–J27, J29: what the home's shop screens buy and spend, tapped from the home's footer and header on the scene
+// table's placeholders (the avatars through the scripts their buttons call).
 using UnityEngine;
 using Xunit;
 using static Game.Tests.HomeTests;
@@ -14,14 +15,14 @@ namespace Game.Tests
 		public void BuyingAnItemWithGoldSpendsTheGoldAndAddsTheItem()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				GHData.Doc.ItemSet( "I_01" );
-				Screen<WinItemBuy>().OnTapBuy_Gold();
+				FirstVisit();
+				BuyFirstItem();
 
+				// The first visit's prizes made 1200 gold; I_01 costs 500.
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataItem>().Num( 1 ) == 1, 300 ) );
-				Assert.Equal( 500, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 700, Data<MenuDataUser>().Gold() );
 				GameSteps.HomeData();
-				Assert.Equal( 500, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 700, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 1, Data<MenuDataItem>().Num( 1 ) );
 			}
 		}
@@ -30,11 +31,10 @@ namespace Game.Tests
 		public void ABuyerShortOfGoldIsToldSoAndNothingIsBought()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				FirstVisit();
 				SetGold( 100 );
 				GameSteps.HomeData();
-				GHData.Doc.ItemSet( "I_01" );
-				Screen<WinItemBuy>().OnTapBuy_Gold();
+				BuyFirstItem();
 
 				AssertPopup( TextUtility.ID.ITEMBUY_GOLD_NONE );
 				GameSteps.HomeData();
@@ -47,16 +47,16 @@ namespace Game.Tests
 		public void AServerRefusalLeavesTheItemAndGoldAsTheyWere()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				FirstVisit();
 				// The server's gold drops after the home data was read: the screen still thinks it is enough.
 				SetGold( 100 );
-				GHData.Doc.ItemSet( "I_01" );
-				WinItemBuy buy = Screen<WinItemBuy>();
-				buy.OnTapBuy_Gold();
+				int gold = Data<MenuDataUser>().Gold();
+				BuyFirstItem();
 
-				GameSteps.Popup( 300 ).OnTapClose();
+				GameSteps.Tap( GameSteps.Popup( 300 ).m_close );
+				WinItemBuy buy = (WinItemBuy)UnityEngine.Object.FindObjectOfType( typeof( WinItemBuy ) );
 				Assert.True( EngineLoop.RunUntil( () => buy.ValBuy(), 100 ) );
-				Assert.Equal( 1000, Data<MenuDataUser>().Gold() );
+				Assert.Equal( gold, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 0, Data<MenuDataItem>().Num( 1 ) );
 			}
 		}
@@ -68,9 +68,11 @@ namespace Game.Tests
 		public void PoweringUpAnItemSpendsBallsRaisesItsLevelAndPlaysThePowerUpScene()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				GHData.Doc.ItemSet( "I_01" );
-				Screen<WinItemPowerUp>().OnTapPowerUp();
+				FirstVisit();
+				GameSteps.Tap( "Button_Shop" );
+				GameSteps.Tap( "ListItemTop/PltItemPowerUp" );
+				GameSteps.Tap( "PltItem0" );
+				GameSteps.Tap( "WinItemPowerUp/BtnPowerUp" );
 
 				// ItemLevelUp: level 2 of I_01 costs one red and one blue ball.
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataItem>().FindData( 1 ).Lv == 2, 300 ) );
@@ -89,10 +91,12 @@ namespace Game.Tests
 		public void RaisingTheExpressLevelSpendsJewels()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				FirstVisit();
 				SetJewels( 50 );
 				GameSteps.HomeData();
-				Screen<WinExpPowerUp>().OnTapPowerUp();
+				GameSteps.Tap( "Button_Shop" );
+				GameSteps.Tap( "ListItemTop/PltExpPowerUp" );
+				GameSteps.Tap( "WinExpPowerUp/BtnPowerUp" );
 
 				// SEXP: level 2 needs 20 jewels.
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().SSEXLv() == 2, 300 ) );
@@ -111,15 +115,16 @@ namespace Game.Tests
 		public void ConvertingJewelsGivesTheirGold()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				// The plate of the 10-jewel row was chosen (Exchange: 10 jewels, 1000 gold).
-				GHData.Doc.GoldConvertUseJewelSet( 10 );
-				Screen<WinGoldConvert>().OnTapGoldConvert();
+				FirstVisit();
+				// The plate of the 10-jewel row (Exchange: 10 jewels, 1000 gold).
+				GameSteps.Tap( "Button_GoldConvert" );
+				GameSteps.Tap( "PltGoldConvert0" );
+				GameSteps.Tap( "WinGoldConvert/BtnGoldConvert" );
 
-				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 2000, 300 ) );
+				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 2200, 300 ) );
 				Assert.Equal( 0, Data<MenuDataUser>().SeishunCoin() );
 				GameSteps.HomeData();
-				Assert.Equal( 2000, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 2200, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 0, Data<MenuDataUser>().SeishunCoin() );
 			}
 		}
@@ -131,13 +136,13 @@ namespace Game.Tests
 		public void RecoveringTicketsWithGoldFillsThem()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				FirstVisit();
 				SpendTicket();
-				Screen<WinTicket>().OnTapYesGoldTime();
+				TapTicket( "BtnYesGoldTime" );
 
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Ticket_Now() == 5, 300 ) );
 				int gold = Data<MenuDataUser>().Gold();
-				Assert.True( gold < 1000 );
+				Assert.True( gold < 1200 );
 				GameSteps.HomeData();
 				Assert.Equal( 5, Data<MenuDataUser>().Ticket_Now() );
 				Assert.Equal( gold, Data<MenuDataUser>().Gold() );
@@ -148,9 +153,9 @@ namespace Game.Tests
 		public void RecoveringTicketsWithJewelsAddsFivePastTheMaximum()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				FirstVisit();
 				SpendTicket();
-				Screen<WinTicket>().OnTapYesJewel();
+				TapTicket( "BtnYesJewel" );
 
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Ticket_Now() == 9, 300 ) );
 				Assert.Equal( 5, Data<MenuDataUser>().SeishunCoin() );
@@ -164,9 +169,9 @@ namespace Game.Tests
 		public void RecoveringWithALifeCoinYouDoNotHaveIsRefused()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				FirstVisit();
 				SpendTicket();
-				Screen<WinTicket>().OnTapYesTicket();
+				TapTicket( "BtnYesTicket" );
 
 				GameSteps.Popup( 300 );
 				Assert.Equal( 4, Data<MenuDataUser>().Ticket_Now() );
@@ -179,12 +184,12 @@ namespace Game.Tests
 		public void FullTicketsAreNotRecovered()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				Screen<WinTicket>().OnTapYesGoldTime();
+				FirstVisit();
+				TapTicket( "BtnYesGoldTime" );
 
 				AssertPopup( TextUtility.ID.TICKET_RECOVER_MAX );
 				GameSteps.HomeData();
-				Assert.Equal( 1000, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 1200, Data<MenuDataUser>().Gold() );
 			}
 		}
 
@@ -276,6 +281,36 @@ namespace Game.Tests
 		//------------------------------------
 		// steps
 		//------------------------------------
+		/// <summary>
+		/// A new user's first home visit of the day, answered (GameSteps.HomeScreen).
+		/// </summary>
+		internal static void FirstVisit()
+		{
+			GameSteps.Managers();
+			GameSteps.NewUser();
+			GameSteps.Tables();
+			GameSteps.HomeScreen();
+		}
+
+		/// <summary>
+		/// The shop's item list, its first plate (I_01) and the buy window's gold button.
+		/// </summary>
+		private static void BuyFirstItem()
+		{
+			GameSteps.Tap( "Button_Shop" );
+			GameSteps.Tap( "ListItemTop/PltItemBuy" );
+			GameSteps.Tap( "PltItem0" );
+			GameSteps.Tap( "PgHome/Grid/BtnGold" );
+		}
+
+		/// <summary>
+		/// The header's ticket button, then the ticket window's button.
+		/// </summary>
+		internal static void TapTicket( string _button )
+		{
+			GameSteps.Tap( "Button_TicketAdd" );
+			GameSteps.Tap( "WinTicket/" + _button );
+		}
 		/// <summary>
 		/// The server's gold, as the debug parameter screen sets it.
 		/// </summary>
