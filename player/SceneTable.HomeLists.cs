@@ -21,6 +21,7 @@ namespace Player
 			express.PlatePrefab_Item = PowerUpPlate();
 			menu.m_WinExpPowerUp = express.gameObject;
 			menu.m_ListGoldConvert = GoldConvert();
+			menu.m_ListCollection = Collection();
 			menu.m_ListMessageBox = MessageBox();
 			menu.m_ListChallenge = Challenges();
 			menu.m_ListAvatar = Avatars();
@@ -121,6 +122,36 @@ namespace Player
 			Child( item, "SprNotUse" );
 			Child( plate, "BtnDummy" );
 			return plate;
+		}
+
+		/// <summary>
+		/// The collection list: its scroll view and series plate, the series window with its item button (the window
+		/// adds its script) and reward, and the friend list it asks items of.
+		/// </summary>
+		private static GameObject Collection()
+		{
+			ListCollection list = HomeList<ListCollection>( "ListCollection", new string[ 0 ] );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			PltCollection plate = Plate<PltCollection>( "PltCollection", "LblTitle" );
+			Sprites( plate.gameObject, "SprComplete", "SprEx", "SprReward", "SprShadow" );
+			plate.m_AtlasList = Atlases();
+			list.PlatePrefab = plate.gameObject;
+			WinCollection win = HomeWindow<WinCollection>( "WinCollection",
+				new string[] { "LblAtPresent", "LblInfo", "LblName", "LblNum", "LblReward", "LblRewardNum", "LblTitle" }, "close" );
+			GameObject[] pages = Pages( win, "PgList", "PgItem", "PgComplete" );
+			IconWithShadow( Child( pages[0], "reward" ) ).name = "SprReward";
+			Buttons( pages[1], "BtnPresent" );
+			Sprites( pages[1], "SprItem" );
+			IconWithShadow( pages[2] ).name = "SprReward";
+			win.Grid = Child( pages[0], "Grid" ).AddComponent<UIGrid>();
+			win.m_AtlasList = plate.m_AtlasList;
+			win.ItemPrefab = Button( HomePrefab( "BtnCollection" ) );
+			GameObject item = Child( win.ItemPrefab, "btnSprCollection" );
+			Sprites( item, "SprItem" );
+			Labels( item, "LblNum" );
+			list.m_WinCollection = win.gameObject;
+			list.m_WinFriendList = FriendList();
+			return list.gameObject;
 		}
 
 		/// <summary>

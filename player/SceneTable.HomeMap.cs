@@ -136,8 +136,8 @@ namespace Player
 		/// </summary>
 		private static GameObject FBRanking()
 		{
-			WinFBRanking win = HomeWindow<WinFBRanking>( "WinFBRanking", new string[] { "LblTitle", "LblScore", "LblAttention" }, "BtnFbLink" );
-			Pages( win, "PgNoLink", "PgRanking", "PgAttention", "PgCoupon" );
+			WinFBRanking win = HomeWindow<WinFBRanking>( "WinFBRanking", new string[] { "LblTitle", "LblScore", "LblAttention" } );
+			Buttons( Pages( win, "PgNoLink", "PgRanking", "PgAttention", "PgCoupon" )[0], "BtnFbLink" );
 			win.Scroll = Scroll( win.gameObject, out win.Grid );
 			Child( win.Scroll.gameObject, "LblCheck" );
 			win.Center = win.Grid.gameObject.AddComponent<UICenterOnChild>();

@@ -193,6 +193,17 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A new user's first home visit of the day with the managers and the tables, answered (HomeScreen).
+		/// </summary>
+		public static void FirstVisit()
+		{
+			Managers();
+			NewUser();
+			Tables();
+			HomeScreen();
+		}
+
+		/// <summary>
 		/// The first area's plate on the world map's first zone.
 		/// </summary>
 		public const string AREA_1 = "ZonePlateBase(Clone)0/AreaIconBase(Clone)1";

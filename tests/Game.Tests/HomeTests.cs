@@ -39,10 +39,7 @@ namespace Game.Tests
 		public void TheFirstHomeOfTheDayGivesTheRouletteAndTheLoginBonusOnce()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				GameSteps.Managers();
-				GameSteps.NewUser();
-				GameSteps.Tables();
-				GameSteps.HomeScreen();
+				GameSteps.FirstVisit();
 
 				// The wheel held the roulette table's eight prizes and stopped at the first (100 gold).
 				MenuDataLoginBonus bonus = Data<MenuDataLoginBonus>();
@@ -93,10 +90,7 @@ namespace Game.Tests
 		public void StartingTheFirstAreaSavesANewGameAndGoesToThePrologue()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				GameSteps.Managers();
-				GameSteps.NewUser();
-				GameSteps.Tables();
-				GameSteps.HomeScreen();
+				GameSteps.FirstVisit();
 				GameSteps.Tap( GameSteps.AREA_1 );
 				GameSteps.Tap( "BtnStageStart" );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 300 ) );
@@ -147,12 +141,12 @@ namespace Game.Tests
 		public void LinkingFacebookFromTheRankingIsRefusedWithoutSignIn()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				GameSteps.FirstVisit();
 				FacebookManager.Instance.Init();
-				GHData.Doc.AreaSet( "area_0001" );
-				// The ranking sits on the area window, and closes itself when that window is gone.
-				Screen<WinAreaDetail>();
-				WinFBRanking ranking = Screen<WinFBRanking>( w => w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>() );
+				// The ranking opens beside the area window; for area 1 it shows the tutorial note, not its link page.
+				GameSteps.Tap( GameSteps.AREA_1 );
+				WinFBRanking ranking = null;
+				Assert.True( EngineLoop.RunUntil( () => ( ranking = (WinFBRanking)UnityEngine.Object.FindObjectOfType( typeof( WinFBRanking ) ) ) != null && ranking.IsEnable(), 100 ) );
 
 				ranking.OnTapFbLink();
 				AssertPopup( TextUtility.ID.FB_CANCELED );
@@ -167,8 +161,8 @@ namespace Game.Tests
 		public void OpeningEventsWhenNoneIsOnSaysSo()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				Global().OnTapEvent();
+				GameSteps.FirstVisit();
+				GameSteps.Tap( "Button_Event" );
 				AssertPopup( TextUtility.ID.EVENT_OPEN_NONE );
 				Assert.Empty( Data<MenuDataEvent>().GetDataAll( true ) );
 			}
@@ -181,8 +175,9 @@ namespace Game.Tests
 		public void OpeningTheCollectionListsItsSeriesAndItems()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				Global().OnTapCollection();
+				GameSteps.FirstVisit();
+				GameSteps.Tap( "Button_Shop" );
+				GameSteps.Tap( "ListItemTop/PltCollectionCheck" );
 
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataClctList>().GetDataAll().Count > 0, 300 ) );
 				Assert.Equal( 0, Data<MenuDataClctList>().CompFlag( 1 ) );
@@ -198,24 +193,23 @@ namespace Game.Tests
 		public void TakingAPresentFromTheMessageBoxGivesItAndRemovesTheMessage()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				GameSteps.FirstVisit();
 				// A present arrives: the gift code of the campaign in the server's data.
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWCampaignCodeInput>( n => n.Connect( "1", "WELCOME" ) ).GetErrorStatus() );
 				GameSteps.HomeData();
 				Assert.Equal( 1, Data<MenuDataUser>().GetData().IsNewMessage );
 
-				Global().OnTapMessageBox();
+				GameSteps.Tap( "Button_Message" );
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataMessage>().GetDataAll().Count == 1, 300 ) );
-				MenuDataMessage.Message message = Data<MenuDataMessage>().GetDataAll()[0];
-				Assert.Equal( NWMessageList.PresentType.GOLD, message.Type );
+				Assert.Equal( NWMessageList.PresentType.GOLD, Data<MenuDataMessage>().GetDataAll()[0].Type );
 
-				GHData.Doc.MessageSet( message.ID );
-				Screen<ListMessageBox>( w => w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>() ).OnTapPlate();
-				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 1500, 300 ) );
+				// The message's plate takes it: 500 gold more than the first visit's 1200.
+				GameSteps.Tap( "PltMessageBox0/BtnGet" );
+				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Gold() == 1700, 300 ) );
 				Assert.Equal( 0, Data<MenuDataUser>().GetData().IsNewMessage );
 
 				GameSteps.HomeData();
-				Assert.Equal( 1500, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 1700, Data<MenuDataUser>().Gold() );
 				Assert.Equal( 0, Data<MenuDataUser>().GetData().IsNewMessage );
 			}
 		}
@@ -227,19 +221,19 @@ namespace Game.Tests
 		public void ADailyChallengeCountedInTheSaveCanBeClaimed()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				GameSteps.FirstVisit();
 				// A stage counted a line of friends in the daily save (as GameSubBase does).
 				DailyChallengeSave.Instance.GetData.Nakama_lineSet( 0, 1 );
-				Global().OnTapChallenge();
+				GameSteps.Tap( "Button_Rank" );
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataChallenge>().IsDailyChallengeComp(), 300 ) );
 
-				Screen<ListChallenge>().OnTapPlate( 101 );
+				GameSteps.Tap( "PltChallenge0" );
 				Assert.True( EngineLoop.RunUntil( () => GHData.Doc.IsCommonReward, 300 ) );
 				Assert.Equal( MenuDataChallenge.State.COMPREWARD, Data<MenuDataChallenge>().FindData( 101 ).State );
 				Assert.False( Data<MenuDataChallenge>().IsDailyChallengeComp() );
 
 				GameSteps.HomeData();
-				Assert.Equal( 1100, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 1300, Data<MenuDataUser>().Gold() );
 			}
 		}
 

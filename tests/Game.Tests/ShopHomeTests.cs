@@ -15,7 +15,7 @@ namespace Game.Tests
 		public void BuyingAnItemWithGoldSpendsTheGoldAndAddsTheItem()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				BuyFirstItem();
 
 				// The first visit's prizes made 1200 gold; I_01 costs 500.
@@ -31,7 +31,7 @@ namespace Game.Tests
 		public void ABuyerShortOfGoldIsToldSoAndNothingIsBought()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				SetGold( 100 );
 				GameSteps.HomeData();
 				BuyFirstItem();
@@ -47,7 +47,7 @@ namespace Game.Tests
 		public void AServerRefusalLeavesTheItemAndGoldAsTheyWere()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				// The server's gold drops after the home data was read: the screen still thinks it is enough.
 				SetGold( 100 );
 				int gold = Data<MenuDataUser>().Gold();
@@ -68,7 +68,7 @@ namespace Game.Tests
 		public void PoweringUpAnItemSpendsBallsRaisesItsLevelAndPlaysThePowerUpScene()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				GameSteps.Tap( "Button_Shop" );
 				GameSteps.Tap( "ListItemTop/PltItemPowerUp" );
 				GameSteps.Tap( "PltItem0" );
@@ -91,7 +91,7 @@ namespace Game.Tests
 		public void RaisingTheExpressLevelSpendsJewels()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				SetJewels( 50 );
 				GameSteps.HomeData();
 				GameSteps.Tap( "Button_Shop" );
@@ -115,7 +115,7 @@ namespace Game.Tests
 		public void ConvertingJewelsGivesTheirGold()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				// The plate of the 10-jewel row (Exchange: 10 jewels, 1000 gold).
 				GameSteps.Tap( "Button_GoldConvert" );
 				GameSteps.Tap( "PltGoldConvert0" );
@@ -136,7 +136,7 @@ namespace Game.Tests
 		public void RecoveringTicketsWithGoldFillsThem()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				SpendTicket();
 				TapTicket( "BtnYesGoldTime" );
 
@@ -153,7 +153,7 @@ namespace Game.Tests
 		public void RecoveringTicketsWithJewelsAddsFivePastTheMaximum()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				SpendTicket();
 				TapTicket( "BtnYesJewel" );
 
@@ -169,7 +169,7 @@ namespace Game.Tests
 		public void RecoveringWithALifeCoinYouDoNotHaveIsRefused()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				SpendTicket();
 				TapTicket( "BtnYesTicket" );
 
@@ -184,7 +184,7 @@ namespace Game.Tests
 		public void FullTicketsAreNotRecovered()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				FirstVisit();
+				GameSteps.FirstVisit();
 				TapTicket( "BtnYesGoldTime" );
 
 				AssertPopup( TextUtility.ID.TICKET_RECOVER_MAX );
@@ -281,17 +281,6 @@ namespace Game.Tests
 		//------------------------------------
 		// steps
 		//------------------------------------
-		/// <summary>
-		/// A new user's first home visit of the day, answered (GameSteps.HomeScreen).
-		/// </summary>
-		internal static void FirstVisit()
-		{
-			GameSteps.Managers();
-			GameSteps.NewUser();
-			GameSteps.Tables();
-			GameSteps.HomeScreen();
-		}
-
 		/// <summary>
 		/// The shop's item list, its first plate (I_01) and the buy window's gold button.
 		/// </summary>
