@@ -78,46 +78,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The parts of the friend list window that its script uses: the scroll view, the grid and the plate prefab with
-		/// the friend's picture and tick.
+		/// The home's friend list, placed on its window panel as GameHome opens it.
 		/// </summary>
-		private static void FriendWindow( WinFriendList _win )
+		private static WinFriendList FriendList()
 		{
-			_win.Scroll = Player.SceneTable.Child( _win.gameObject, "Scroll" ).AddComponent<UIScrollView>();
-			_win.Grid = Player.SceneTable.Child( _win.Scroll.gameObject, "Grid" ).AddComponent<UIGrid>();
-			GameObject plate = new GameObject( "PltFriend" );
-			plate.SetActive( false );
-			plate.AddComponent<ButtonBase>();
-			GameObject back = Player.SceneTable.Child( plate, "Background" );
-			Player.SceneTable.Child( back, "SprIcon" ).AddComponent<UI2DSprite>();
-			Player.SceneTable.Child( back, "SprCheck" ).AddComponent<UISprite>();
-			EngineLoop.RegisterResource( "test/PltFriend", plate );
-			_win.PlatePrefab = plate;
-		}
-
-		/// <summary>
-		/// The parts of the ranking window that its script uses: the scroll view with its panel and loading note, the
-		/// grid and its centring, the plate prefab with its present button and labels, the avatar view and its places.
-		/// </summary>
-		private static void RankingWindow( WinFBRanking _win )
-		{
-			GameObject scroll = Player.SceneTable.Child( _win.gameObject, "Scroll" );
-			scroll.AddComponent<UIPanel>();
-			_win.Scroll = scroll.AddComponent<UIScrollView>();
-			Player.SceneTable.Child( scroll, "LblCheck" );
-			_win.Grid = Player.SceneTable.Child( scroll, "Grid" ).AddComponent<UIGrid>();
-			_win.Center = _win.Grid.gameObject.AddComponent<UICenterOnChild>();
-			GameObject plate = new GameObject( "PltFBRanking" );
-			plate.SetActive( false );
-			plate.AddComponent<UISprite>();
-			Player.SceneTable.Child( plate, "BtnPresent" ).AddComponent<ButtonBase>();
-			foreach( string label in new[] { "LblRank", "LblName", "LblScore" } ) {
-				Player.SceneTable.Child( plate, label ).AddComponent<UILabel>();
-			}
-			EngineLoop.RegisterResource( "test/PltFBRanking", plate );
-			_win.PlatePrefab = plate;
-			_win.m_MenuAvatar = new GameObject( "MenuAvatar" ).AddComponent<MenuAvatar>();
-			_win.MichiruParent = new[] { new GameObject( "Michiru1" ), new GameObject( "Michiru2" ), new GameObject( "Michiru3" ) };
+			GameHome home = (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) );
+			WinFriendList win = NGUITools.AddChild( home.m_MenuGlobal.m_PnlWindow, home.m_WinFriendList ).GetComponent<WinFriendList>();
+			EngineLoop.Frame();
+			return win;
 		}
 
 		/// <summary>
@@ -222,11 +190,11 @@ namespace Game.Tests
 					ClearAreaTwo( 500 );
 					HomeTests.LoadHome();
 
+					// The world map opens area 2's window, which opens the ranking beside itself.
 					GHData.Doc.AreaSet( "area_0002" );
-					HomeTests.Screen<WinAreaDetail>();
-					// The area window opens the ranking on it.
-					WinFBRanking ranking = HomeTests.Screen<WinFBRanking>( RankingWindow );
-					ranking.Open();
+					( (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) ) ).m_MenuWorldMap.OpenAreaDetail();
+					WinFBRanking ranking = null;
+					Assert.True( EngineLoop.RunUntil( () => ( ranking = (WinFBRanking)UnityEngine.Object.FindObjectOfType( typeof( WinFBRanking ) ) ) != null, 100 ) );
 					Assert.True( EngineLoop.RunUntil( () => ranking.Grid.transform.childCount == 2, 300 ) );
 
 					List<string> shown = new List<string>();
@@ -274,7 +242,7 @@ namespace Game.Tests
 				GHData.Doc.CollectionItemSet( "CI_001" );
 				GHData.Doc.FriendListCollectionOnedari();
 				Assert.True( HomeTests.Data<MenuDataFriend>().SetCheck( ids[0], true ) );
-				HomeTests.Screen<WinFriendList>( FriendWindow ).OnTapPresent();
+				GameSteps.Tap( FriendList().transform.Find( "BtnPresent" ).gameObject );
 				ClosePopup( TextUtility.ID.COLLECTION_PRESENT_SUCCESS );
 
 				As( ids[0], 0 );
@@ -305,7 +273,7 @@ namespace Game.Tests
 				Assert.Equal( NAME[1], HomeTests.Data<MenuDataFriend>().FindData( ids[1] ).Name );
 
 				GHData.Doc.FriendListTicket();
-				HomeTests.Screen<WinFriendList>( FriendWindow ).OnTapPresent();
+				GameSteps.Tap( FriendList().transform.Find( "BtnPresent" ).gameObject );
 				Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataFriend>().IsPresent( ids[1] ), 300 ) );
 
 				As( ids[1], 1 );
