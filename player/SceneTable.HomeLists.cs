@@ -28,6 +28,13 @@ namespace Player
 			menu.m_ListOption = Options();
 			menu.m_WinTicket = Ticket();
 			menu.m_WinSale = HomePrefab( "WinSale" );
+			WinOnePoint onePoint = HomeWindow<WinOnePoint>( "WinOnePoint", new string[] { "LblInfo" },
+				"BtnAvatarBuy", "BtnItemBuy", "BtnItemPowerUp", "BtnLobiRec", "BtnSSEXLvup", "close" );
+			Pages( onePoint, "PgTutorial01", "PgTutorial02", "PgItemBuy", "PgItemPowerUp", "PgAvatarBuy", "PgLobiRec", "PgSSEXLevelUp" );
+			menu.m_WinOnePoint = onePoint.gameObject;
+			menu.m_WinTutorialMessage = HomeWindow<WinTutorialMessage>( "WinTutorialMessage", new string[] { "LblInfo" }, "close" ).gameObject;
+			menu.m_GameArrow = HomePrefab( "GameArrow" );
+			Sprites( menu.m_GameArrow, "arrow" );
 			menu.m_WinAgeCheck = AgeCheck();
 		}
 

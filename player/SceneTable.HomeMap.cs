@@ -27,6 +27,14 @@ namespace Player
 			map.PointIconBase = PointIcon( myIcon );
 			map.m_PnlWindow = window;
 			map.m_WinAreaDetail = AreaDetail();
+			map.m_WinPointChange = PointChange();
+			WinPointChangeBonus bonus = HomeWindow<WinPointChangeBonus>( "WinPointChangeBonus", new string[ 0 ], "close" );
+			bonus.Grid = Child( bonus.gameObject, "Grid" ).AddComponent<UIGrid>();
+			PltPointChangeBonus plate = Plate<PltPointChangeBonus>( "PltPointChangeBonus", "LblNum", "LblName" );
+			IconWithShadow( plate.gameObject );
+			plate.m_AtlasList = Atlases();
+			bonus.PlatePrefab = plate.gameObject;
+			map.m_WinPointChangeBonus = bonus.gameObject;
 			BundleArt();
 			return map;
 		}
@@ -128,6 +136,23 @@ namespace Player
 			Labels( Button( Child( win.PlatePrefab, "BtnStage" ) ), "LblStageNo" );
 			Sprites( win.PlatePrefab, "SprStar", "SprContinue", "SprAreaReward", "SprIcon", "SprShadow" );
 			win.m_WinFBRanking = FBRanking();
+			return win.gameObject;
+		}
+
+		/// <summary>
+		/// The transfer point's window: its four ways (time, stars, friends, jewels), each with its unable mark, their
+		/// labels, the friends' pictures and the Facebook link window it opens.
+		/// </summary>
+		private static GameObject PointChange()
+		{
+			WinPointChange win = HomeWindow<WinPointChange>( "WinPointChange", new string[] { "LblAtTime", "LblFriendNum", "LblStarNum" }, "close" );
+			foreach( string way in new string[] { "BtnTime", "BtnStar", "BtnFriend", "BtnCoin" } ) {
+				Child( Child( Button( Child( win.gameObject, way ) ), way + "Spr" ), "BtnUnable" );
+			}
+			for( int i = 0; i < 3; i++ ) {
+				Child( win.gameObject, "SprFriend" + i ).AddComponent<UI2DSprite>();
+			}
+			win.m_WinLinkFB = HomePrefab( "WinLinkFB" );
 			return win.gameObject;
 		}
 
