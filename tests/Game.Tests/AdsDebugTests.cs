@@ -30,19 +30,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A debug screen as its scene holds it: the button style object its inspector names, then Start.
+		/// A debug scene from the scene table (its screen with the button style prefab), once it has started.
 		/// </summary>
-		private static T DebugScreen<T>() where T : DebugMenuBase
+		private static T DebugScreen<T>( string _scene ) where T : DebugMenuBase
 		{
-			GameObject go = new GameObject( typeof( T ).Name );
-			go.SetActive( false );
-			T screen = go.AddComponent<T>();
-			GameObject style = new GameObject( "DebugBtnStyle" );
-			style.AddComponent<DebugBtnStyle>().g_btnstyle = new GUIStyle();
-			screen._debugbtnstyle = style;
-			go.SetActive( true );
-			EngineLoop.Frame();
-			return screen;
+			EngineLoop.LoadScene( _scene );
+			EngineLoop.Run( 2 );
+			return (T)Object.FindObjectOfType( typeof( T ) );
 		}
 
 		//------------------------------------
@@ -79,7 +73,7 @@ namespace Game.Tests
 				GameSteps.NewUser();
 				Assert.Equal( "1000", UserDataHome().GetRespons.gold );
 
-				DebugParameter screen = DebugScreen<DebugParameter>();
+				DebugParameter screen = DebugScreen<DebugParameter>( "DebugParameter" );
 				// What the set buttons start (mn_003_comm, mn_002_comm), with the counts at their minimum.
 				screen.StartCoroutine( "Goldchange" );
 				EngineLoop.Run( 30 );
@@ -100,7 +94,7 @@ namespace Game.Tests
 				GameSteps.NewUser();
 				// The debug menu's "local" switch (AppData outlives the test, so it is put back).
 				AppData.Doc.DebugModeLocalData = true;
-				DebugMenuGame screen = DebugScreen<DebugMenuGame>();
+				DebugMenuGame screen = DebugScreen<DebugMenuGame>( "DebugMenuGame" );
 				bool loaded = EngineLoop.RunUntil( () => TsvManager.Instance.GetTsv<TsvGameMapData, TsvGameMapDataRecord>() != null, 300 );
 				AppData.Doc.DebugModeLocalData = false;
 				Assert.True( loaded );

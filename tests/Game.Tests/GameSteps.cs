@@ -122,5 +122,24 @@ namespace Game.Tests
 			GHData.Doc.MenuDataSetup( nw );
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
 		}
+
+		/// <summary>
+		/// A touch on the screen: pressed for a frame, then let go.
+		/// </summary>
+		public static void Touch()
+		{
+			EngineLoop.SetMouse( true, Vector3.zero );
+			EngineLoop.SetMouse( false, Vector3.zero );
+		}
+
+		/// <summary>
+		/// Runs frames until an object of the name is shown (at most 60) and gives it back.
+		/// </summary>
+		public static GameObject Shown( string _name )
+		{
+			GameObject go = null;
+			Assert.True( EngineLoop.RunUntil( () => ( go = GameObject.Find( _name ) ) != null, 60 ), "no " + _name );
+			return go;
+		}
 	}
 }

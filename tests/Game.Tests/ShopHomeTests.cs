@@ -82,6 +82,14 @@ namespace Game.Tests
 				NWUserDataHome home = SingletonMonoBehaviour<NetWorkHelper>.Instance.GetNWClass<NWUserDataHome>();
 				Assert.Equal( NetWorkBase.NETWORK_STATE.DONE, home.m_NetWorkState );
 				Assert.Equal( "2", home.GetRespons.item_record.Find( r => r.item_id == "1" ).item_level );
+
+				// The scene shows the item on its two hooks; a touch goes home.
+				Transform scene = GameSteps.Shown( "01_ItemPowerUp 1" ).transform;
+				EngineLoop.Frame();
+				Assert.Equal( "Item(Clone)", scene.Find( "itemGP/item/item1" ).GetChild( 0 ).name );
+				Assert.Equal( 1, GameObject.Find( "01_ItemPowerUp_Eff2" ).transform.Find( "01_ItemPowerUp_Telop/01_ItemPowerUp_Telop/Item" ).childCount );
+				GameSteps.Touch();
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameHome", 300 ) );
 			}
 		}
 

@@ -97,32 +97,11 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The maintenance screen of the scene just loaded, given the fields that its Start and detail button use.
+		/// Taps the maintenance screen's detail button (the scene table's copy of its prefab).
 		/// </summary>
-		private static Maintenance MaintenanceScreen( GameObject webWindow )
+		private static void TapDetail()
 		{
-			Maintenance screen = (Maintenance)UnityEngine.Object.FindObjectOfType( typeof( Maintenance ) );
-			screen.transform.SetParent( new GameObject( "UI Root" ).transform, false );
-			screen.m_BtnDetail = new GameObject( "BtnDetail" ).AddComponent<ButtonBase>().gameObject;
-			screen.m_WinWebView_S = webWindow;
-			EngineLoop.Run( 30 );
-			return screen;
-		}
-
-		/// <summary>
-		/// The notice window's prefab: the two buttons it looks up and its view panel.
-		/// </summary>
-		private static GameObject NoticeWindow()
-		{
-			GameObject window = new GameObject( "WinWebView_S" );
-			window.SetActive( false );
-			Player.SceneTable.Child( window, "BtnOfficial" ).AddComponent<ButtonBase>();
-			Player.SceneTable.Child( window, "BtnStart" ).AddComponent<ButtonBase>();
-			GameObject view = Player.SceneTable.Child( window, "View" );
-			view.AddComponent<UIPanel>();
-			window.AddComponent<WinWebView_S>().View = view;
-			EngineLoop.RegisterResource( "test/WinWebView_S", window );
-			return window;
+			GameSteps.Tap( GameSteps.Shown( "BtnDetail(Clone)" ) );
 		}
 
 		/// <summary>
@@ -423,16 +402,17 @@ namespace Game.Tests
 
 				Tap( title, "BtnGameStart" );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Maintenance", 300 ) );
-				Maintenance screen = MaintenanceScreen( new GameObject( "WinWebView_S" ) );
 
-				// Still in maintenance: the detail button shows the notice and stays.
-				screen.OnTapDetail();
+				// Still in maintenance: the detail button shows the notice, and closing it stays.
+				TapDetail();
+				CloseNotice( 300 );
 				EngineLoop.Run( 60 );
 				Assert.Equal( "Maintenance", Application.loadedLevelName );
 				Assert.Equal( WebViewScene.URL_KIND.NOTICE, GHData.Doc.UrlKindSelect() );
 
 				env.Server.SetMaintenance( false );
-				screen.OnTapDetail();
+				TapDetail();
+				CloseNotice( 300 );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
 			}
 		}
@@ -448,11 +428,8 @@ namespace Game.Tests
 
 				Tap( title, "BtnGameStart" );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "VersionUp", 600 ) );
-				VersionUp screen = (VersionUp)UnityEngine.Object.FindObjectOfType( typeof( VersionUp ) );
-				screen.m_BtnVersionUp = new GameObject( "BtnVersionUp" ).AddComponent<ButtonBase>().gameObject;
-				EngineLoop.Frame();
 
-				string log = Logged( screen.OnTapVersionUp );
+				string log = Logged( () => GameSteps.Tap( GameSteps.Shown( "BtnVersionUp(Clone)" ) ) );
 				Assert.Equal( "http://www.game.example/", AppData.Doc.GetUrlAppVerUp() );
 				Assert.Contains( "OpenURL: http://www.game.example/", log );
 			}
@@ -468,10 +445,9 @@ namespace Game.Tests
 				GameSteps.Managers();
 				env.Server.SetMaintenance( true );
 				EngineLoop.LoadScene( "Maintenance" );
-				Maintenance screen = MaintenanceScreen( NoticeWindow() );
 
 				string log = Logged( () => {
-					screen.OnTapDetail();
+					TapDetail();
 					EngineLoop.Run( 30 );
 				} );
 				string url = NetWorkURL.GetURLNoticeInfo() + "INFO.html";
@@ -480,7 +456,7 @@ namespace Game.Tests
 				Assert.Contains( "WebViewObject SetVisibility True", log );
 
 				log = Logged( () => {
-					( (WinWebView_S)UnityEngine.Object.FindObjectOfType( typeof( WinWebView_S ) ) ).OnTapClose();
+					CloseNotice( 30 );
 					EngineLoop.Run( 30 );
 				} );
 				Assert.Contains( "WebViewObject SetVisibility False", log );
@@ -492,40 +468,46 @@ namespace Game.Tests
 		// J12
 		//------------------------------------
 		[Fact]
-		public void ThePrologueTurnsItsSixPagesByTapsAndThenStartsTheGame()
+		public void ThePrologueTurnsItsSixPagesByTouchesAndThenStartsTheGame()
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
-				GameObject go = new GameObject( "Prologue" );
-				Prologue prologue = go.AddComponent<Prologue>();
-				prologue.m_Sprite = Player.SceneTable.Child( go, "Sprite" ).AddComponent<UISprite>();
-				prologue.m_Label = Player.SceneTable.Child( go, "Label" ).AddComponent<UILabel>();
-				prologue.m_tween = prologue.m_Label.gameObject.AddComponent<TweenAlpha>();
-				prologue.m_tween.enabled = false;
-				Player.SceneTable.Child( go, "BtnSkip" ).AddComponent<ButtonBase>();
+				EngineLoop.LoadScene( "Prologue" );
 				EngineLoop.Run( 30 );
+				Prologue prologue = (Prologue)UnityEngine.Object.FindObjectOfType( typeof( Prologue ) );
 
 				System.Collections.Generic.List<string> pages = new System.Collections.Generic.List<string>();
 				pages.Add( prologue.m_Label.text );
 				for( int page = 1; page < 6; page++ ) {
 					string before = prologue.m_Label.text;
-					Assert.True( TapUntil( () => prologue.m_Label.text != before ) );
+					Assert.True( TouchUntil( () => prologue.m_Label.text != before ) );
 					pages.Add( prologue.m_Label.text );
 				}
 				Assert.Equal( "scene_06", prologue.m_Sprite.spriteName );
 				Assert.Equal( 6, new System.Collections.Generic.HashSet<string>( pages ).Count );
-				Assert.True( TapUntil( () => Application.loadedLevelName == "GameMain" ) );
+				Assert.True( TouchUntil( () => Application.loadedLevelName == "GameMain" ) );
+			}
+		}
+
+		[Fact]
+		public void ThePrologueSkipButtonStartsTheGameAtOnce()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				EngineLoop.LoadScene( "Prologue" );
+
+				GameSteps.Tap( GameSteps.Shown( "BtnSkip" ) );
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameMain", 60 ) );
 			}
 		}
 
 		/// <summary>
-		/// Taps the screen every ten frames until done.
+		/// Touches the screen every ten frames until done.
 		/// </summary>
-		private static bool TapUntil( Func<bool> done )
+		private static bool TouchUntil( Func<bool> done )
 		{
 			for( int i = 0; i < 30 && !done(); i++ ) {
-				EngineLoop.SetMouse( true, Vector3.zero );
-				EngineLoop.SetMouse( false, Vector3.zero );
+				GameSteps.Touch();
 				EngineLoop.RunUntil( done, 10 );
 			}
 			return done();
