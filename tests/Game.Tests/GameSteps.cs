@@ -140,5 +140,14 @@ namespace Game.Tests
 			Assert.True( EngineLoop.RunUntil( () => ( go = GameObject.Find( _name ) ) != null, 60 ), "no " + _name );
 			return go;
 		}
+
+		/// <summary>
+		/// A press on the GUI button of the caption in the next OnGUI that draws it (at most 60 frames).
+		/// </summary>
+		public static void PressGUI( string _caption )
+		{
+			EngineLoop.PressGUIButton( _caption );
+			Assert.True( EngineLoop.RunUntil( () => !EngineLoop.IsGUIButtonPressed, 60 ), _caption + " not drawn" );
+		}
 	}
 }
