@@ -20,6 +20,7 @@ namespace Player
 	{
 		public const int WAIT_FRAMES = 300;
 		public const int SETTLE_FRAMES = 3;
+		public const int UNFADED_FRAMES = 30;
 
 		private ConcurrentQueue<string> m_Lines = new ConcurrentQueue<string>();
 		private Queue<KeyValuePair<bool, Vector3>> m_Mouse = new Queue<KeyValuePair<bool, Vector3>>();
@@ -27,7 +28,9 @@ namespace Player
 		private int m_Frames;
 		private GameObject m_Seen;
 		private bool m_Popup;
-		private string m_FadedLevel;
+		private bool m_Pressed;
+		private string m_Level;
+		private bool m_Faded;
 		private int m_ShownFrames;
 
 		/// <summary>
@@ -56,10 +59,12 @@ namespace Player
 				}
 				m_Frames = 0;
 				m_Seen = null;
+				m_Pressed = false;
 			}
-			if( m_Line.Length == 0 || ( IsScreenShown() && Apply( m_Line ) ) ) {
+			bool wait = m_Line.StartsWith( "wait " );
+			if( m_Line.Length == 0 || ( ( wait || m_Pressed || IsScreenShown() ) && Apply( m_Line ) ) ) {
 				m_Line = null;
-			} else if( ++m_Frames > WAIT_FRAMES ) {
+			} else if( ++m_Frames > WAIT_FRAMES && !wait ) {
 				Debug.Log( "input: " + Target( m_Line ) + " not shown" );
 				if( m_Line.StartsWith( "gui " ) ) {
 					EngineLoop.PressGUIButton( null );
@@ -79,21 +84,27 @@ namespace Player
 				Debug.Log( "popup: " + SysPopManager.Instance.m_SysPop.m_mes.text );
 			}
 			m_Popup = popup;
-			if( FadeManager.Instance != null && FadeManager.Instance.IsFading() ) {
-				m_FadedLevel = Application.loadedLevelName;
+			if( m_Level != Application.loadedLevelName ) {
+				m_Level = Application.loadedLevelName;
+				m_Faded = false;
 				m_ShownFrames = 0;
-			} else if( m_FadedLevel == Application.loadedLevelName ) {
+			}
+			if( FadeManager.Instance != null && FadeManager.Instance.IsFading() ) {
+				m_Faded = true;
+				m_ShownFrames = 0;
+			} else {
 				m_ShownFrames++;
 			}
 		}
 
 		/// <summary>
 		/// The user acts on what is shown: once the scene has faded in and no fade has covered it for SETTLE_FRAMES
-		/// (the screen's steps go on from the fade's end).
+		/// (the screen's steps go on from the fade's end), or, in a scene that does not fade in, once it has run
+		/// UNFADED_FRAMES.
 		/// </summary>
 		private bool IsScreenShown()
 		{
-			return m_FadedLevel == Application.loadedLevelName && m_ShownFrames > SETTLE_FRAMES;
+			return !string.IsNullOrEmpty( m_Level ) && m_ShownFrames > ( m_Faded ? SETTLE_FRAMES : UNFADED_FRAMES );
 		}
 
 		/// <summary>
@@ -116,10 +127,12 @@ namespace Player
 					m_Mouse.Enqueue( new KeyValuePair<bool, Vector3>( true, point ) );
 				}
 				m_Mouse.Enqueue( new KeyValuePair<bool, Vector3>( false, point ) );
-				BeforeFrame();
+				KeyValuePair<bool, Vector3> first = m_Mouse.Dequeue();
+				EngineLoop.SetMouse( first.Key, first.Value );
 				return true;
 			case "gui":
-				if( m_Frames == 0 ) {
+				if( !m_Pressed ) {
+					m_Pressed = true;
 					EngineLoop.PressGUIButton( Target( _line ) );
 					return false;
 				}

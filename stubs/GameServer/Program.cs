@@ -5,9 +5,10 @@ using System.Threading;
 namespace GameServer
 {
 	/// <summary>
-	/// dotnet run --project stubs/GameServer [-- --data &lt;folder&gt;]: listens where GAME_SERVER says
-	/// (default http://127.0.0.1:8700/) and serves the data/ folder (--data, else GAME_DATA_PATH,
-	/// else the nearest data/ above the current folder or the program).
+	/// dotnet run --project stubs/GameServer [-- --data &lt;folder&gt;] [--maintenance] [--too-old]: listens where
+	/// GAME_SERVER says (default http://127.0.0.1:8700/) and serves the data/ folder (--data, else GAME_DATA_PATH,
+	/// else the nearest data/ above the current folder or the program); --maintenance and --too-old answer every
+	/// request as in maintenance or as to an app too old.
 	/// </summary>
 	public static class Program
 	{
@@ -28,6 +29,8 @@ namespace GameServer
 
 			using( Server server = Server.Start( data, uri.Port ) )
 			{
+				server.SetMaintenance( Array.IndexOf( _args, "--maintenance" ) >= 0 );
+				server.SetAppVersionTooOld( Array.IndexOf( _args, "--too-old" ) >= 0 );
 				Console.WriteLine( "GameServer: " + server.BaseUrl + " serving " + data );
 				ManualResetEvent stop = new ManualResetEvent( false );
 				Console.CancelKeyPress += ( s, e ) => { e.Cancel = true; stop.Set(); };
