@@ -213,13 +213,7 @@ namespace Player
 				Button( Child( fbBase, button ) );
 			}
 
-			title._winOshirase = Prefab( "WinOshirase" );
-			foreach( string button in new string[] { "close", "BtnOfficial", "BtnStart" } ) {
-				Button( Child( title._winOshirase, button ) );
-			}
-			GameObject view = Child( title._winOshirase, "View" );
-			view.AddComponent<UIPanel>();
-			title._winOshirase.AddComponent<WinWebView_S>().View = view;
+			title._winOshirase = WebViewWindow( Prefab( "WinOshirase" ) );
 
 			title._winNewGame = Prefab( "WinNewGame" );
 			GameObject input = Child( title._winNewGame, "input" );
