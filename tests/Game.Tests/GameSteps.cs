@@ -122,12 +122,12 @@ namespace Game.Tests
 			GHData.Doc.MenuDataSetup( nw );
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
 		}
-	
+
 		/// <summary>
 		/// The newest shown button whose name, and its parents' names, end as the path does (a name or its copy's
 		/// NAME(Clone)), as the player's input finds it; null when none shows.
 		/// </summary>
-		public static GameObject Shown( string _path )
+		public static GameObject ShownButton( string _path )
 		{
 			string[] names = _path.Split( '/' );
 			UnityEngine.Object[] shown = UnityEngine.Object.FindObjectsOfType( typeof( UIButton ) );
@@ -151,19 +151,36 @@ namespace Game.Tests
 		public static void Tap( string _path )
 		{
 			GameObject button = null;
-			Assert.True( EngineLoop.RunUntil( () => ( button = Shown( _path ) ) != null, 300 ), _path + " not shown" );
+			Assert.True( EngineLoop.RunUntil( () => ( button = ShownButton( _path ) ) != null, 300 ), _path + " not shown" );
 			Tap( button );
 		}
 
 		/// <summary>
-		/// A touch on the screen for a frame, then let go.
+		/// A touch on the screen: pressed for a frame, then let go.
 		/// </summary>
 		public static void Touch()
 		{
 			EngineLoop.SetMouse( true, Vector3.zero );
-			EngineLoop.Frame();
 			EngineLoop.SetMouse( false, Vector3.zero );
-			EngineLoop.Frame();
+		}
+
+		/// <summary>
+		/// Runs frames until an object of the name is shown (at most 60) and gives it back.
+		/// </summary>
+		public static GameObject Shown( string _name )
+		{
+			GameObject go = null;
+			Assert.True( EngineLoop.RunUntil( () => ( go = GameObject.Find( _name ) ) != null, 60 ), "no " + _name );
+			return go;
+		}
+
+		/// <summary>
+		/// A press on the GUI button of the caption in the next OnGUI that draws it (at most 60 frames).
+		/// </summary>
+		public static void PressGUI( string _caption )
+		{
+			EngineLoop.PressGUIButton( _caption );
+			Assert.True( EngineLoop.RunUntil( () => !EngineLoop.IsGUIButtonPressed, 60 ), _caption + " not drawn" );
 		}
 
 		/// <summary>
@@ -182,11 +199,11 @@ namespace Game.Tests
 			GameObject area = null;
 			int settled = 0;
 			Assert.True( EngineLoop.RunUntil( () => {
-				GameObject close = Shown( "close" );
+				GameObject close = ShownButton( "close" );
 				if( close != null && Player.UserInput.CanTap( close ) ) {
 					Player.UserInput.Tap( close );
 				}
-				bool idle = !SingletonMonoBehaviour<MenuManager>.Instance.IsWindowActive() && ( area = Shown( AREA_1 ) ) != null && Player.UserInput.CanTap( area );
+				bool idle = !SingletonMonoBehaviour<MenuManager>.Instance.IsWindowActive() && ( area = ShownButton( AREA_1 ) ) != null && Player.UserInput.CanTap( area );
 				settled = idle ? settled + 1 : 0;
 				return settled > 10;
 			}, 300 ) );
@@ -207,7 +224,7 @@ namespace Game.Tests
 		/// The first area's plate on the world map's first zone.
 		/// </summary>
 		public const string AREA_1 = "ZonePlateBase(Clone)0/AreaIconBase(Clone)1";
-	
+
 		/// <summary>
 		/// A second run of the player, as a new process finds what the first one saved: the engine and the game's
 		/// static documents start empty, the data folder stays.
