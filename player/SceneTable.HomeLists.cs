@@ -25,6 +25,8 @@ namespace Player
 			menu.m_ListMessageBox = MessageBox();
 			menu.m_ListChallenge = Challenges();
 			menu.m_ListAvatar = Avatars();
+			menu.m_ListAvatarBuy = AvatarShop();
+			menu.m_ListAvatarDressUp = DressUp();
 			menu.m_ListOption = Options();
 			menu.m_WinTicket = Ticket();
 			menu.m_WinSale = HomePrefab( "WinSale" );
@@ -229,6 +231,40 @@ namespace Player
 			list.platebase = HomePrefab( "PltAvatar" );
 			list.platebase.AddComponent<UISprite>();
 			Labels( list.platebase, "LblName", "LblEff" );
+			list.MichiruParent = Child( list.gameObject, "Michiru" );
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The avatar shop list: its scroll view and set plate (the list adds the plate's script), its two buttons,
+		/// the girl's place and the buy window (the list adds its script).
+		/// </summary>
+		private static GameObject AvatarShop()
+		{
+			ListAvatarBuy list = HomeList<ListAvatarBuy>( "ListAvatarBuy", new string[ 0 ], "BtnAd", "BtnDressUp" );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			list.PlatePrefab = Button( HomePrefab( "PltAvatarBuy" ) );
+			Labels( list.PlatePrefab, "LblSoldOut", "LblDate", "LblName", "LblPrice" );
+			Sprites( list.PlatePrefab, "SprEx", "sprJewel" );
+			list.MichiruParent = Child( list.gameObject, "Michiru" );
+			list.m_WinAvatarBuy = HomePrefab( "WinAvatarBuy" );
+			Labels( list.m_WinAvatarBuy, "LblInfo", "LblName", "LblPrice" );
+			Buttons( list.m_WinAvatarBuy, "BtnBuy", "close" );
+			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The dress-up list: its part tabs and labels, scroll view and part plate (the list adds the plate's script),
+		/// and the girl's place.
+		/// </summary>
+		private static GameObject DressUp()
+		{
+			ListAvatarDressUp list = HomeList<ListAvatarDressUp>( "ListAvatarDressUp", new string[] { "LblEffBottom", "LblEffHead", "LblEffTop" },
+				"BtnBottom", "BtnBuy", "BtnHead", "BtnSet", "BtnTop", "close" );
+			list.Scroll = Scroll( list.gameObject, out list.Grid );
+			list.PlatePrefab = Button( HomePrefab( "PltAvatarDressUp" ) );
+			Labels( list.PlatePrefab, "LblEff", "LblName" );
+			Child( Child( list.PlatePrefab, "BtnSprAvatar" ), "SprEx" );
 			list.MichiruParent = Child( list.gameObject, "Michiru" );
 			return list.gameObject;
 		}

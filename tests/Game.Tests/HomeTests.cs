@@ -263,20 +263,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The header/footer menu with the avatar view it is given in the scene; its prefabs are missing unless _set
-		/// gives them.
-		/// </summary>
-		internal static MenuGlobal Global( Action<MenuGlobal> _set = null )
-		{
-			return Screen<MenuGlobal>( g => {
-				g.m_MenuAvatar = new GameObject( "MenuAvatar" ).AddComponent<MenuAvatar>();
-				if( _set != null ) {
-					_set( g );
-				}
-			} );
-		}
-
-		/// <summary>
 		/// A screen script on a new object: the fields set before it wakes, then one frame (Start).
 		/// </summary>
 		internal static T Screen<T>( Action<T> _set = null ) where T : MonoBehaviour

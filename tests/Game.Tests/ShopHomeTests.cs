@@ -1,5 +1,5 @@
 // J24–J27, J29: what the home's shop screens buy and spend, tapped from the home's footer and header on the scene
-// table's placeholders (the avatars through the scripts their buttons call).
+// table's placeholders.
 using UnityEngine;
 using Xunit;
 using static Game.Tests.HomeTests;
@@ -208,19 +208,11 @@ namespace Game.Tests
 		public void BuyingAnAvatarSetSpendsJewelsAndOwnsItsParts()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				GameSteps.FirstVisit();
 				SetJewels( 100 );
 				GameSteps.HomeData();
-				Global().OnTapAvatarBuy();
-				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataAvatar>().GetProductAll().Count > 0, 300 ) );
-
-				// AvatarSet: AVT_S_002 costs 30 jewels and holds parts 4, 5 and 6.
-				GHData.Doc.AvatarSetIDSet( "AVT_S_002" );
-				WinAvatarBuy buy = Screen<WinAvatarBuy>( w => {
-					w.SetPlatePurchased = delegate {};
-					w.ResetAvatar = delegate {};
-				} );
-				buy.OnTapBuy();
+				// The first set on sale, AVT_S_002, costs 30 jewels and holds parts 4, 5 and 6.
+				BuyFirstAvatarSet();
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataAvatar>().IsPurchased( 4 ), 300 ) );
 				Assert.Equal( 70, Data<MenuDataUser>().SeishunCoin() );
 
@@ -234,20 +226,8 @@ namespace Game.Tests
 		public void AnAvatarBuyerShortOfJewelsIsOfferedTheJewelShop()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
-				// The avatar shop list and the buy window it opens, from the header/footer menu.
-				Global( g => {
-					g.m_PnlList = g.m_PnlWindow = new GameObject( "PnlWindow" );
-					g.m_ListAvatarBuy = AvatarShop();
-					g.m_WinAgeCheck = GameSteps.Prefab( "WinAgeCheck" );
-				} ).OnTapAvatarBuy();
-				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<ListAvatarBuy>(), 300 ) );
-				EngineLoop.Frame();
-				// The plate of set AVT_S_002 opens the buy window.
-				GHData.Doc.AvatarSetIDSet( "AVT_S_002" );
-				( (ListAvatarBuy)UnityEngine.Object.FindObjectOfType( typeof( ListAvatarBuy ) ) ).OpenWinAvatarBuy();
-				EngineLoop.Frame();
-				( (WinAvatarBuy)UnityEngine.Object.FindObjectOfType( typeof( WinAvatarBuy ) ) ).OnTapBuy();
+				GameSteps.FirstVisit();
+				BuyFirstAvatarSet();
 
 				AssertPopup( TextUtility.ID.AVATARBUY_JEWEL_NONE );
 				GameSteps.Tap( SysPopManager.Instance.m_SysPop.m_yes );
@@ -263,19 +243,19 @@ namespace Game.Tests
 		public void DressingUpSendsTheNewPartsAndCountsForTheDailyChallenge()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				GameSteps.FirstVisit();
 				SetJewels( 100 );
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWAvatarBuy>( n => n.Connect( 2 ) ).GetErrorStatus() );
 				GameSteps.HomeData();
-				ListAvatarDressUp dress = Screen<ListAvatarDressUp>( w => {
-					w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>();
-					w.Grid = Player.SceneTable.Child( w.gameObject, "Grid" ).AddComponent<UIGrid>();
-				} );
+				GameSteps.Tap( "Button_Avatar" );
+				GameSteps.Tap( "ListAvatar/BtnDressUp" );
+				ListAvatarDressUp dress = null;
+				Assert.True( EngineLoop.RunUntil( () => ( dress = (ListAvatarDressUp)UnityEngine.Object.FindObjectOfType( typeof( ListAvatarDressUp ) ) ) != null && dress.IsEnable(), 100 ) );
 
-				// The plate of set AVT_S_002 is tapped, then the list is closed.
+				// Set AVT_S_002 is chosen as its plate chooses it, then the list is closed.
 				GHData.Doc.AvatarSetIDSet( "AVT_S_002" );
 				dress.ChangeAvatar();
-				dress.OnTapClose();
+				GameSteps.Tap( "ListAvatarDressUp/close" );
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().AvatarHead() == 4, 300 ) );
 				Assert.Equal( 1, DailyChallengeSave.Instance.GetData.Avatar_Change );
 
@@ -325,26 +305,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The avatar shop list's prefab: its slide, scroll view and grid, its plate, its two buttons, the buy window's prefab.
+		/// The footer's avatar button, the avatar list's buy button, the first set's plate and the buy window's button.
 		/// </summary>
-		private static GameObject AvatarShop()
+		private static void BuyFirstAvatarSet()
 		{
-			GameObject go = GameSteps.Prefab( "ListAvatarBuy" );
-			go.AddComponent<TweenPosition>();
-			ListAvatarBuy list = go.AddComponent<ListAvatarBuy>();
-			GameObject scroll = Player.SceneTable.Child( go, "Scroll" );
-			scroll.AddComponent<UIPanel>();
-			list.Scroll = scroll.AddComponent<UIScrollView>();
-			list.Grid = Player.SceneTable.Child( scroll, "Grid" ).AddComponent<UIGrid>();
-			list.PlatePrefab = GameSteps.Prefab( "PltAvatarBuy", "LblSoldOut", "LblDate", "LblName", "LblPrice" );
-			Player.SceneTable.Button( list.PlatePrefab );
-			Player.SceneTable.Child( list.PlatePrefab, "SprEx" ).AddComponent<UISprite>();
-			Player.SceneTable.Child( list.PlatePrefab, "sprJewel" ).AddComponent<UISprite>();
-			Player.SceneTable.Button( Player.SceneTable.Child( go, "BtnAd" ) );
-			Player.SceneTable.Button( Player.SceneTable.Child( go, "BtnDressUp" ) );
-			list.MichiruParent = Player.SceneTable.Child( go, "Michiru" );
-			list.m_WinAvatarBuy = GameSteps.Prefab( "WinAvatarBuy" );
-			return go;
+			GameSteps.Tap( "Button_Avatar" );
+			GameSteps.Tap( "ListAvatar/BtnBuy" );
+			GameSteps.Tap( "PltAvatarBuy0" );
+			GameSteps.Tap( "WinAvatarBuy/BtnBuy" );
 		}
 
 		/// <summary>

@@ -106,15 +106,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Opens the message box and takes its one message, as its plate does; the message's type.
+		/// Opens the home's message box as its footer button does and takes its one message with its plate's button;
+		/// the message's type.
 		/// </summary>
 		private static NWMessageList.PresentType TakeMessage()
 		{
-			HomeTests.Global().OnTapMessageBox();
+			( (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) ) ).m_MenuGlobal.OnTapMessageBox();
 			Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataMessage>().GetDataAll().Count == 1, 300 ) );
 			MenuDataMessage.Message message = HomeTests.Data<MenuDataMessage>().GetDataAll()[0];
-			GHData.Doc.MessageSet( message.ID );
-			HomeTests.Screen<ListMessageBox>( w => w.Scroll = Player.SceneTable.Child( w.gameObject, "Scroll" ).AddComponent<UIScrollView>() ).OnTapPlate();
+			GameSteps.Tap( "PltMessageBox0/BtnGet" );
 			Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataUser>().GetData().IsNewMessage == 0, 300 ) );
 			return message.Type;
 		}
