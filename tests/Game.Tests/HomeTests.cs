@@ -70,7 +70,8 @@ namespace Game.Tests
 				string log = GameSteps.Play( "GameHome", FIRST_VISIT + "\nButton_Shop\nListItemTop/PltGoldConvert\nwait 30"
 					+ "\nButton_Message\nListMessageBox/BtnMessage\nButton_Setting\nwait 30\nButton_Event\nclose"
 					+ "\nButton_TicketAdd\nWinTicket/close\nButton_JuelAdd\nWinAgeCheck/close\nButton_GoldConvert\nwait 30"
-					+ "\nButton_Home\nButton_Rank\nListChallenge/BtnChange\nButton_Home\n" + GameSteps.AREA_1 + "\nBtnStageStart", 3000 );
+					+ "\nButton_Avatar\nListAvatar/BtnDressUp\nButton_Home\nButton_Rank\nListChallenge/BtnChange\nButton_Home\n" + GameSteps.AREA_1
+					+ "\nBtnStageStart", 3000 );
 
 				// Every line found its button shown, and the home ran with no error and no missing part.
 				Assert.DoesNotContain( "input:", log );
