@@ -30,6 +30,7 @@ namespace Player
 			menu.m_ListOption = Options();
 			menu.m_WinTicket = Ticket();
 			menu.m_WinSale = HomePrefab( "WinSale" );
+			menu.m_WebViewEventList = WebViewWindow( HomePrefab( "WebViewEventList" ) );
 			WinOnePoint onePoint = HomeWindow<WinOnePoint>( "WinOnePoint", new string[] { "LblInfo" },
 				"BtnAvatarBuy", "BtnItemBuy", "BtnItemPowerUp", "BtnLobiRec", "BtnSSEXLvup", "close" );
 			Pages( onePoint, "PgTutorial01", "PgTutorial02", "PgItemBuy", "PgItemPowerUp", "PgAvatarBuy", "PgLobiRec", "PgSSEXLevelUp" );
