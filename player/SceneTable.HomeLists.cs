@@ -216,7 +216,22 @@ namespace Player
 			IconWithShadow( button );
 			Child( plate.gameObject, "BtnDummy" );
 			list.PlatePrefab = plate.gameObject;
+			list.m_WinEventAward = EventAward();
 			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The award window: three reward icons with their shadows on its base, its text and close button.
+		/// </summary>
+		private static GameObject EventAward()
+		{
+			WinEventAward win = HomeWindow<WinEventAward>( "WinEventAward", new string[] { "LblInfo" }, "close" );
+			GameObject icons = Child( Child( win.gameObject, "base" ), "IconTop" );
+			for( int i = 0; i < 3; i++ ) {
+				IconWithShadow( icons ).name = "SprIcon" + i;
+			}
+			win.m_AtlasList = Atlases();
+			return win.gameObject;
 		}
 
 		/// <summary>
