@@ -197,7 +197,24 @@ namespace Player
 			Sprites( Child( get.gameObject, "base" ), "SprItem" );
 			list.m_WinMessageGet = get.gameObject;
 			list.m_WinFriendList = FriendList();
+			list.m_WinLinkFB = LinkFB();
 			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The Facebook link window of the home (its script is added to the copy): the link and unlink pages, the
+		/// user's name and picture, its buttons.
+		/// </summary>
+		private static GameObject LinkFB()
+		{
+			GameObject win = HomePrefab( "WinLinkFB" );
+			GameObject winBase = Child( win, "base" );
+			Child( winBase, "link" );
+			GameObject user = Child( Child( winBase, "unlink" ), "userbg" );
+			Labels( user, "username" );
+			Child( user, "usericon" ).AddComponent<UI2DSprite>();
+			Buttons( winBase, "close", "btnLinkFB", "btnUnLinkFB" );
+			return win;
 		}
 
 		/// <summary>

@@ -152,7 +152,7 @@ namespace Player
 			for( int i = 0; i < 3; i++ ) {
 				Child( win.gameObject, "SprFriend" + i ).AddComponent<UI2DSprite>();
 			}
-			win.m_WinLinkFB = HomePrefab( "WinLinkFB" );
+			win.m_WinLinkFB = LinkFB();
 			return win.gameObject;
 		}
 

@@ -1,4 +1,4 @@
-// J13–J22, J30: the home scene's load and the home screens' jobs, through the scripts their buttons call.
+// J13–J22, J30: the home scene's load and the home screens' jobs, tapped on the scene table's placeholders.
 using System;
 using UnityEngine;
 using Xunit;
@@ -242,8 +242,7 @@ namespace Game.Tests
 		// steps
 		//------------------------------------
 		/// <summary>
-		/// Enters the GameHome scene as the title does. The scene's inspector fields that the editor
-		/// fills (the banner, the header/footer menu, the world map) are plain objects here.
+		/// Enters the GameHome scene as the title does, until its steps have opened the header/footer menu.
 		/// </summary>
 		internal static void LoadHome()
 		{
@@ -276,7 +275,6 @@ namespace Game.Tests
 			EngineLoop.Frame();
 			return screen;
 		}
-
 
 		internal static void AssertPopup( TextUtility.ID _id )
 		{

@@ -65,16 +65,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The parts of the Facebook link window that its script finds: the link and unlink pages, the user's name and
-		/// picture.
+		/// The home's Facebook link window, placed on its window panel as the message box's friend tab opens it.
 		/// </summary>
-		private static void LinkWindow( WinLinkFB _win )
+		private static WinLinkFB LinkWindow()
 		{
-			GameObject page = Player.SceneTable.Child( _win.gameObject, "base" );
-			Player.SceneTable.Child( page, "link" );
-			GameObject user = Player.SceneTable.Child( Player.SceneTable.Child( page, "unlink" ), "userbg" );
-			Player.SceneTable.Child( user, "username" ).AddComponent<UILabel>();
-			Player.SceneTable.Child( user, "usericon" ).AddComponent<UI2DSprite>();
+			GameHome home = (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) );
+			GameObject prefab = home.m_MenuGlobal.m_ListMessageBox.GetComponent<ListMessageBox>().m_WinLinkFB;
+			WinLinkFB win = NGUITools.AddChild( home.m_MenuGlobal.m_PnlWindow, prefab ).AddComponent<WinLinkFB>();
+			EngineLoop.Frame();
+			return win;
 		}
 
 		/// <summary>
@@ -131,15 +130,15 @@ namespace Game.Tests
 				FacebookManager.Instance.Init();
 				HomeTests.LoadHome();
 
-				WinLinkFB link = HomeTests.Screen<WinLinkFB>( LinkWindow );
-				link.OnTapAdd();
+				WinLinkFB link = LinkWindow();
+				GameSteps.Tap( link.transform.Find( "base/btnLinkFB" ).gameObject );
 				ClosePopup( TextUtility.ID.FB_LINK_SUCCESS );
 				Assert.True( AppData.Doc.IsFbLink() );
 				Assert.Equal( "1", LinkFlag() );
 
 				// The home loads again, linked.
 				Assert.True( EngineLoop.RunUntil( () => link == null && GameObject.Find( "MenuGlobal" ) != null && GameObject.Find( "MenuGlobal" ).activeSelf, 600 ) );
-				HomeTests.Screen<WinLinkFB>( LinkWindow ).OnTapRemove();
+				GameSteps.Tap( LinkWindow().transform.Find( "base/btnUnLinkFB" ).gameObject );
 				ClosePopup( TextUtility.ID.FB_UNLINK_SUCCESS );
 				Assert.False( AppData.Doc.IsFbLink() );
 				Assert.False( FacebookManager.Instance.isLogin() );
