@@ -61,7 +61,7 @@ namespace Game.Tests
 		private static void ClosePopup( TextUtility.ID _id )
 		{
 			HomeTests.AssertPopup( _id );
-			SysPopManager.Instance.m_SysPop.OnTapClose();
+			GameSteps.Tap( SysPopManager.Instance.m_SysPop.m_close );
 		}
 
 		/// <summary>
