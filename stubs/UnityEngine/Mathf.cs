@@ -53,11 +53,16 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Random numbers.
+	/// Random numbers, from a fixed seed so that a run with the same input plays the same (InitState sets another).
 	/// </summary>
 	public static class Random
 	{
-		private static readonly System.Random s_Random = new System.Random();
+		private static System.Random s_Random = new System.Random( 0 );
+
+		public static void InitState( int seed )
+		{
+			s_Random = new System.Random( seed );
+		}
 
 		/// <summary>A float in 0..1, both ends included.</summary>
 		public static float value

@@ -106,32 +106,28 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				LobiRecBridge.TestSupportRecording();
-				GameSteps.Managers();
-				GameSteps.NewUser();
-				GameSteps.Tables();
+				StageTests.Start();
 				AppSave.Doc.SetSettingRokuga( true );
-				GameMain gm = StageTests.Play( 1 );
-				GameMainData gd = gm.m_GameMainData;
-				Assert.True( gd.Rokuga );
+				LobiRecWrapper wrap = null;
 
 				string log = TitleTests.Logged( () => {
-					// The fade-in's last part starts the recording (its camera and overlay are prefabs).
-					StageTests.Jump( gm, GameMain.STEP.FADEIN );
-					typeof( GameSubBase ).GetField( "m_SubStep", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( gm.m_GameSubBase, (int)GameSubFadeIn.STEP.LOBIREC );
-					Assert.True( EngineLoop.RunUntil( () => gd.RokugaStart, 3 ) );
+					// The fade-in's last part has started the recording.
+					GameMainData gd = StageTests.Play( 1 );
+					Assert.True( gd.RokugaStart );
 					Assert.True( LobiRecBridge.IsCapturing() );
+					wrap = gd.m_LobiRecWrap;
 
-					gd.m_GameWorkGameStatus.SetGameStatus( GameWorkGameStatus.GameStatus.GameClear );
-					StageTests.Jump( gm, GameMain.STEP.CLOSE_GAME );
-					Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.INTERRUPTION, 300 ) );
+					// The clear; the stage closes as the next one loads.
+					StageTests.ClearStage1( gd );
+					Assert.True( EngineLoop.RunUntil( () => gd == null, 900 ) );
 				} );
-				Assert.True( gd.m_LobiRecWrap.HasSaveMovie() );
+				Assert.True( wrap.HasSaveMovie() );
 				Assert.True( AppData.Doc.IsLobiPost() );
-				Assert.True( gd.m_LobiRecWrap.IsShareTryPost() );
-				Assert.Contains( "LobiRecBridge PresentLobiPost " + gd.m_LobiRecWrap.m_Title + " 0 area {\"area\":\"エリア1\",\"stage\":\"ステージ1\"}", log );
+				Assert.True( wrap.IsShareTryPost() );
+				Assert.Contains( "LobiRecBridge PresentLobiPost " + wrap.m_Title + " 0 area {\"area\":\"エリア1\",\"stage\":\"ステージ1\"}", log );
 				// J47: the clear (its turns, line and hearts left) and the post reach Tapjoy.
 				Assert.Contains( "Tapjoy TrackEvent Game GameClear Area0001 Stage01 1", log );
-				Assert.Contains( "Tapjoy TrackEvent Game GameClear(残りターン) Area0001Stage01 010 0", log );
+				Assert.Contains( "Tapjoy TrackEvent Game GameClear(残りターン) Area0001Stage01 008 0", log );
 				Assert.Contains( "Tapjoy TrackEvent Game GameLobiRecShare Area0001 Stage01 1", log );
 			}
 		}

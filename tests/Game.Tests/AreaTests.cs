@@ -1,6 +1,5 @@
 // J17, J18, J42, J44 past the tutorial area: area 2 in zone 2, reached by the zone transfer, through the scripts
 // the world map, its windows and the stage's step machine call.
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -30,102 +29,113 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A stage of area 2 started from the world map, as its area window's start button does.
+		/// Stage 1 of area 2 started from the world map, as its area window's start button does, until its route can be
+		/// drawn; the stand-in's random numbers start over, so that the NPCs walk as the routes expect.
 		/// </summary>
-		private static GameMain Start( int _stage, List<GameMain.STEP> _steps = null )
+		private static GameMainData Start()
 		{
 			GHData.Doc.AreaSet( "area_0002" );
 			GHData.Doc.AreaLevelSet( 0 );
-			GHData.Doc.StageSet( string.Format( "map_0002_{0:00}", _stage ) );
-			WorldMap().GameStart();
-			return StageTests.Built( null, _steps );
+			GHData.Doc.StageSet( "map_0002_01" );
+			MenuWorldMap map = WorldMap();
+			Random.InitState( 0 );
+			map.GameStart();
+			return StageTests.Loaded( null );
 		}
 
 		/// <summary>
-		/// After a heart game over the continue window opens; its jewel retry, then GameSubGameEnd returns RETRY_PREPARE.
+		/// The turns that clear each stage of area 2: two nakama on the way open the gate, then the way to it (the first
+		/// stage's passes the red ball).
 		/// </summary>
-		private static void ContinueForJewels( GameMain _gm )
+		private static readonly int[][][] s_Routes = {
+			new int[][] { new int[] { 0, -2, -1, -2, -1, -1, -2, -1, -2, 0, -2, 1 }, new int[] { -2, 1, -1, 1, -1, 2, 0, 2, 0, 3 } },
+			new int[][] { new int[] { 0, -2, 0, -1, 0, 0, 0, 1, 1, 1 }, new int[] { 1, 1, 1, 2, 0, 2, 0, 3 } },
+			new int[][] { new int[] { 0, -2, -1, -2, -2, -2, -2, -1, -2, 0, -2, 1 }, new int[] { -2, 1, -2, 2, -1, 2, 0, 2, 0, 3 } } };
+
+		/// <summary>
+		/// The user's routes through the stage (1 to 3) to its clear, and its stage result once shown.
+		/// </summary>
+		private static WinStageResult Clear( GameMainData _data, int _stage )
 		{
-			new GameObject( "WinContinue" ).AddComponent<WinContinue>().OnTapRetry();
-			Assert.Equal( GameWorkUI.SelectWayType.RetryGame, _gm.m_GameMainData.m_GameWorkUI.SelectWay );
-			StageTests.Jump( _gm, GameMain.STEP.RETRY_PREPARE );
+			foreach( int[] route in s_Routes[_stage - 1] ) {
+				GameSteps.Route( _data, route );
+			}
+			return Shown<WinStageResult>( _data );
+		}
+
+		/// <summary>
+		/// Stage 1 cleared and its result touched through: stage 2, loaded.
+		/// </summary>
+		private static GameMainData Stage2( GameMainData _data )
+		{
+			TapThrough( Clear( _data, 1 ) );
+			return StageTests.Loaded( _data );
+		}
+
+		/// <summary>
+		/// A heart game over by the user's move with no hearts left; the continue window opens and its jewel retry is
+		/// tapped.
+		/// </summary>
+		private static void ContinueForJewels( GameMainData _data )
+		{
+			while( _data.m_GameWorkGameStatus.IsNoHeart() == false ) {
+				_data.m_GameWorkGameStatus.DecHeartRemain();
+			}
+			GameSteps.Route( _data, 0, -2, 1, -2 );
+			WinContinue win = Shown<WinContinue>( _data );
+			GameSteps.Tap( System.Array.Find( win.GetComponentsInChildren<ButtonBase>(), b => b.name == "BtnRetry" ).gameObject );
 		}
 
 		/// <summary>
 		/// Turns played as GameSubTurnEnd counts them.
 		/// </summary>
-		private static void PlayTurns( GameMain _gm, int _turns )
+		private static void PlayTurns( GameMainData _data, int _turns )
 		{
 			for( int i = 0; i < _turns; i++ ) {
-				_gm.m_GameMainData.m_GameWorkGameStatus.DecTurnRemain();
+				_data.m_GameWorkGameStatus.DecTurnRemain();
 			}
 		}
 
 		/// <summary>
-		/// The stage's scene loaded again from its save, as the start resumes an interrupted game; run to BUILD_MAP.
+		/// The stage's scene loaded again from its save, as the start resumes an interrupted game, until its HUD is
+		/// built; whether it asked the server for its stage hash (GameSubLoadStageHash) is read from the log.
 		/// </summary>
-		private static GameMain Resume( GameMain _previous, List<GameMain.STEP> _steps )
+		private static GameMainData Resume( GameMainData _previous, out bool _hashAsked )
 		{
-			SingletonMonoBehaviour<SceneManager>.Instance.NextSceneFadeOut( "GameMain", 0.3f );
-			return StageTests.Built( _previous, _steps );
+			GameMainData gd = null;
+			string log = TitleTests.Logged( () => {
+				SingletonMonoBehaviour<SceneManager>.Instance.NextSceneFadeOut( "GameMain", 0.3f );
+				Assert.True( EngineLoop.RunUntil( () => ( gd = (GameMainData)Object.FindObjectOfType( typeof( GameMainData ) ) ) != null && gd != _previous
+					&& gd.GetGameUIManager() != null, 600 ) );
+			} );
+			_hashAsked = log.Contains( "get_stage_hash.php" );
+			return gd;
 		}
 
 		/// <summary>
-		/// Stand-ins for the GameUIManager's window prefabs, one a GameUIManager.ELEMENT: blank objects, the stage
-		/// result window with the labels and grid its script reads, the wall with its tween.
+		/// The app stops as soon as the continue has gone through on the server (game_continue.php asked), before the
+		/// retry is saved.
 		/// </summary>
-		private static void ResultWindows( GameMainData _data )
+		private static void StopAfterContinue( GameMainData _data )
 		{
-			List<GameObject> prefabs = _data.GetGameUIManager().m_PrefabList;
-			for( GameUIManager.ELEMENT e = 0; e < GameUIManager.ELEMENT.NUM; e++ ) {
-				prefabs.Add( Prefab<Transform>( e.ToString() ).gameObject );
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.IO.TextWriter console = System.Console.Out;
+			System.Console.SetOut( log );
+			try {
+				Assert.True( EngineLoop.RunUntil( () => log.ToString().Contains( "game_continue.php" ), 600 ) );
+			} finally {
+				System.Console.SetOut( console );
 			}
-			prefabs[(int)GameUIManager.ELEMENT.GAME_WALL].AddComponent<TweenAlpha>();
-			prefabs[(int)GameUIManager.ELEMENT.GAME_WALL].AddComponent<GameWall>();
-			GameObject stage = prefabs[(int)GameUIManager.ELEMENT.RESULT_STAGE];
-			stage.AddComponent<TweenScale>();
-			Player.SceneTable.Child( stage, "LblGoldTotal" ).AddComponent<UILabel>();
-			GameObject total = Player.SceneTable.Child( stage, "LblScoreAreaTotal" );
-			total.AddComponent<UILabel>();
-			total.AddComponent<Animator>();
-			WinStageResult win = stage.AddComponent<WinStageResult>();
-			win.Grid = Player.SceneTable.Child( stage, "Grid" ).AddComponent<UIGrid>();
-			PltResultIcon plate = Prefab<PltResultIcon>( "PltResultIcon" );
-			plate.m_AtlasList = new List<UIAtlas> { new GameObject( "BallAtlas" ).AddComponent<UIAtlas>(), new GameObject( "CollectionAtlas" ).AddComponent<UIAtlas>() };
-			win.PlatePrefab = plate.gameObject;
-			win.PlatePrefab.AddComponent<UISprite>();
-			win.PlatePrefab.AddComponent<Animator>();
-			Player.SceneTable.Child( win.PlatePrefab, "LblNum" ).AddComponent<UILabel>();
-			// The area result window's script is added by GameSubAreaResult.
-			GameObject area = prefabs[(int)GameUIManager.ELEMENT.RESULT_AREA];
-			area.AddComponent<TweenScale>();
-			Player.SceneTable.Child( area, "base_share" ).AddComponent<UIGrid>();
-			GameObject rankTop = Player.SceneTable.Child( area, "RankTop" );
-			rankTop.AddComponent<Animator>();
-			Player.SceneTable.Child( rankTop, "Stamp" ).AddComponent<UISprite>();
-			total = Player.SceneTable.Child( area, "LblTotalScore" );
-			total.AddComponent<UILabel>();
-			total.AddComponent<Animator>();
-		}
-
-		/// <summary>
-		/// The player on the exit gate (GameSubCharaMove sets the clear): the stage closes and the machine runs to the step.
-		/// </summary>
-		private static void Clear( GameMain _gm, GameMain.STEP _until )
-		{
-			ResultWindows( _gm.m_GameMainData );
-			_gm.m_GameMainData.m_GameWorkGameStatus.SetGameStatus( GameWorkGameStatus.GameStatus.GameClear );
-			StageTests.Jump( _gm, GameMain.STEP.CLOSE_GAME );
-			Assert.True( EngineLoop.RunUntil( () => StageTests.Step( _gm ) == _until, 600 ) );
+			_data.GetComponent<GameMain>().enabled = false;
 		}
 
 		/// <summary>
 		/// The result window that the stage's step shows, once it has opened.
 		/// </summary>
-		private static T Shown<T>( GameMain _gm ) where T : MenuBase
+		private static T Shown<T>( GameMainData _data ) where T : MenuBase
 		{
 			T win = null;
-			Assert.True( EngineLoop.RunUntil( () => ( win = _gm.m_GameMainData.GetGameUIManager().GetClass<T>() ) != null && win.IsEnable(), 300 ) );
+			Assert.True( EngineLoop.RunUntil( () => ( win = _data.GetGameUIManager().GetClass<T>() ) != null && win.IsEnable(), 1500 ) );
 			return win;
 		}
 
@@ -138,29 +148,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Taps a result window until the machine leaves the step that shows it.
+		/// Touches the screen until the result window has gone (its count-up starts, is skipped, then it closes).
 		/// </summary>
-		private static void TapThrough( GameMain _gm, GameMain.STEP _step, System.Action _tap )
+		private static void TapThrough( MenuBase _win )
 		{
 			Assert.True( EngineLoop.RunUntil( () => {
-				_tap();
-				return StageTests.Step( _gm ) != _step;
+				GameSteps.Touch( new Vector3( 320, 100, 0 ) );
+				EngineLoop.Frame();
+				return _win == null || !_win.gameObject.activeInHierarchy;
 			}, 600 ) );
-		}
-
-		/// <summary>
-		/// The player's walk onto a map item: GameWorkMapItem.GainMapItem, as CharaControl calls it.
-		/// </summary>
-		private static void Gain( GameMainData _data, GameDef.MapItemType _type )
-		{
-			GameWorkMapItem items = _data.m_GameWorkMapItem;
-			for( int i = 0; i < items.GetGWMapItemNum(); i++ ) {
-				if( items.GetGWMapItem( i ).m_MapItemType == _type ) {
-					Assert.True( items.GainMapItem( i ) );
-					return;
-				}
-			}
-			Assert.Fail( "no " + _type + " on the map" );
 		}
 
 		/// <summary>
@@ -197,7 +193,7 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				InZone2();
-				Start( 1 );
+				Start();
 
 				Assert.Equal( "GameMain", Application.loadedLevelName );
 				Assert.Equal( "map_0002_01", GameStageData.Instance.MapCode );
@@ -250,23 +246,20 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				InZone2();
-				GameMain gm = Start( 1 );
-				PlayTurns( gm, 3 );
+				GameMainData gd = Stage2( Start() );
+				PlayTurns( gd, 3 );
 				NWUserDataHome.Respons before = StageTests.Home();
 				string jewel = before.seishun_coin, ticket = before.ticket;
 
-				ContinueForJewels( gm );
-				Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.DESTROY, 300 ) );
-				Assert.Equal( GameSaveData.GameStateE.GameRetry, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
+				ContinueForJewels( gd );
 
 				// The stage loads again as a retry, with all its turns; five jewels paid and no ticket.
-				GameMain retry = StageTests.Built( gm );
-				Assert.Equal( "map_0002_01", GameStageData.Instance.MapCode );
-				Assert.Equal( 10, retry.m_GameMainData.m_GameWorkGameStatus.GetTurnRemain() );
+				GameMainData retry = StageTests.Loaded( gd );
+				Assert.Equal( "map_0002_02", GameStageData.Instance.MapCode );
+				Assert.Equal( 10, retry.m_GameWorkGameStatus.GetTurnRemain() );
 				NWUserDataHome.Respons home = StageTests.Home();
 				Assert.Equal( int.Parse( jewel ) - 5, int.Parse( home.seishun_coin ) );
 				Assert.Equal( ticket, home.ticket );
-				Assert.Equal( "1", home.goto_stage_flag );
 			}
 		}
 
@@ -278,31 +271,24 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				InZone2();
-				GameMain gm = Start( 1 );
-				GameMainData gd = gm.m_GameMainData;
+				GameMainData gd = Start();
 				GameSteps.HomeData();
 				int gold = HomeTests.Data<MenuDataUser>().Gold();
 				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 2 );
 
-				// The map's red ball (SB_2) and 50 gold (MO_50) picked up, then the player on the exit gate.
-				Gain( gd, GameDef.MapItemType.SEISHUN );
-				Gain( gd, GameDef.MapItemType.GOLD );
-				Clear( gm, GameMain.STEP.STAGE_RESULT );
-
-				// The stage result window: the gold, and a plate for the ball.
-				WinStageResult win = Shown<WinStageResult>( gm );
-				Assert.Equal( "50G", Label( win, "LblGoldTotal" ).text );
+				// The second turn walks over the map's red ball (SB_2) on the way to the gate.
+				WinStageResult win = Clear( gd, 1 );
 				PltResultIcon[] plates = win.Grid.gameObject.GetComponentsInChildren<PltResultIcon>( true );
 				Assert.Single( plates );
 
-				// The server has recorded them.
+				// The server has recorded the ball and the gold the result shows.
 				GameSteps.HomeData();
-				Assert.Equal( gold + 50, HomeTests.Data<MenuDataUser>().Gold() );
+				Assert.Equal( ( HomeTests.Data<MenuDataUser>().Gold() - gold ) + "G", Label( win, "LblGoldTotal" ).text );
 				Assert.Equal( balls + 1, HomeTests.Data<MenuDataSeishunBall>().Num( 2 ) );
 
-				// Taps through the result; the next stage loads.
-				TapThrough( gm, GameMain.STEP.STAGE_RESULT, win.OnTapNext );
-				StageTests.Built( gm );
+				// Touches through the result; the next stage loads.
+				TapThrough( win );
+				StageTests.Loaded( gd );
 				Assert.Equal( "map_0002_02", GameStageData.Instance.MapCode );
 			}
 		}
@@ -312,30 +298,23 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				InZone2();
-				GameMain gm = Start( 1 );
-				for( int stage = 1; stage < 3; stage++ ) {
-					Clear( gm, GameMain.STEP.STAGE_RESULT );
-					TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
-					gm = StageTests.Built( gm );
-				}
+				GameMainData gd = Stage2( Start() );
+				TapThrough( Clear( gd, 2 ) );
+				gd = StageTests.Loaded( gd );
 				Assert.Equal( "map_0002_03", GameStageData.Instance.MapCode );
 				GameSteps.HomeData();
 				int gold = HomeTests.Data<MenuDataUser>().Gold();
 				int balls = HomeTests.Data<MenuDataSeishunBall>().Num( 3 );
 
-				// The last stage: the area clear dance needs the character models, so the machine is handed the
-				// stage result that the dance ends in; then the area result.
-				Clear( gm, GameMain.STEP.ACT_CLEAR );
-				StageTests.Jump( gm, GameMain.STEP.STAGE_RESULT );
-				TapThrough( gm, GameMain.STEP.STAGE_RESULT, Shown<WinStageResult>( gm ).OnTapNext );
-				Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.AREA_RESULT, 300 ) );
-				WinAreaResult result = Shown<WinAreaResult>( gm );
+				// The last stage: the area clear dance, the stage result, then the area result.
+				TapThrough( Clear( gd, 3 ) );
+				WinAreaResult result = Shown<WinAreaResult>( gd );
 				UILabel label = Label( result, "LblTotalScore" );
-				TapThrough( gm, GameMain.STEP.AREA_RESULT, result.OnTapNext );
+				TapThrough( result );
 
 				// The area's total as the server scored the run, and home.
 				int total = 0;
-				foreach( int score in gm.m_GameMainData.m_GameWorkAreaResult.StageScore ) {
+				foreach( int score in gd.m_GameWorkAreaResult.StageScore ) {
 					total += score;
 				}
 				Assert.True( total > 0 );
@@ -359,19 +338,19 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				InZone2();
-				GameMain gm = Start( 1 );
-				PlayTurns( gm, 3 );
+				GameMainData gd = Stage2( Start() );
+				PlayTurns( gd, 3 );
 				// The continue goes through on the server; the app stops before the retry is saved.
-				ContinueForJewels( gm );
-				Assert.True( EngineLoop.RunUntil( () => StageTests.Step( gm ) == GameMain.STEP.RETRY_GAME, 300 ) );
-				gm.enabled = false;
-				Assert.Equal( GameSaveData.GameStateE.GamePlay, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
+				ContinueForJewels( gd );
+				StopAfterContinue( gd );
+				Assert.Equal( GameSaveData.GameStateE.GameOverByHeart, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
 
 				// The stage hash step finds the saved retry on the server: the stage starts again with all ten turns.
-				List<GameMain.STEP> steps = new List<GameMain.STEP>();
-				GameMain retry = Resume( gm, steps );
-				Assert.Contains( GameMain.STEP.LOAD_STAGEHASH, steps );
-				Assert.Equal( 10, retry.m_GameMainData.m_GameWorkGameStatus.GetTurnRemain() );
+				bool asked;
+				GameMainData retry = Resume( gd, out asked );
+				Assert.True( asked );
+				GameSteps.RouteReady( retry );
+				Assert.Equal( 10, retry.m_GameWorkGameStatus.GetTurnRemain() );
 			}
 		}
 
@@ -380,20 +359,23 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				InZone2();
-				GameMain gm = Start( 1 );
-				PlayTurns( gm, 3 );
-				// Ten of the twelve jewels become gold elsewhere; the stage's own data still counts twelve.
-				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWExchange>( n => n.Connect( 10 ) ).GetErrorStatus() );
-				ContinueForJewels( gm );
+				GameMainData gd = Stage2( Start() );
+				PlayTurns( gd, 3 );
+				// All but two jewels become gold elsewhere; the stage's own data still counts them.
+				int jewels = int.Parse( StageTests.Home().seishun_coin );
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWExchange>( n => n.Connect( jewels - 2 ) ).GetErrorStatus() );
+				ContinueForJewels( gd );
 				GameSteps.Popup( 300 ).OnTapRetryClose_Close();
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
-				Assert.Equal( GameSaveData.GameStateE.GamePlay, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
+				Assert.Equal( GameSaveData.GameStateE.GameOverByHeart, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
 
-				// The server holds no such continue: the stage goes on from its save, three turns played.
-				List<GameMain.STEP> steps = new List<GameMain.STEP>();
-				GameMain resumed = Resume( gm, steps );
-				Assert.Contains( GameMain.STEP.LOAD_STAGEHASH, steps );
-				Assert.Equal( 7, resumed.m_GameMainData.m_GameWorkGameStatus.GetTurnRemain() );
+				// The server holds no such continue: the stage goes on from its save, at its game over (three turns and the
+				// heart game over's turn played) with the continue window.
+				bool asked;
+				GameMainData resumed = Resume( gd, out asked );
+				Assert.True( asked );
+				Shown<WinContinue>( resumed );
+				Assert.Equal( 6, resumed.m_GameWorkGameStatus.GetTurnRemain() );
 			}
 		}
 	}

@@ -122,5 +122,56 @@ namespace Game.Tests
 			GHData.Doc.MenuDataSetup( nw );
 			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWUserDataHome>();
 		}
+
+		/// <summary>
+		/// A touch of the screen at the point: pressed for a frame, then let go (queued; the next frames take it).
+		/// </summary>
+		public static void Touch( Vector3 _point )
+		{
+			EngineLoop.SetMouse( true, _point );
+			EngineLoop.SetMouse( false, _point );
+		}
+
+		/// <summary>
+		/// The stage cell's point on the screen, through the stage's camera.
+		/// </summary>
+		public static Vector3 Cell( int _x, int _y )
+		{
+			return SingletonMonoBehaviour<GameCameraManager>.Instance.CalcWorldPointToScreenPoint( GameMapAtr.AtrIDToPos( GameMapAtr.CellXYToAtrID( _x, _y ) ) );
+		}
+
+		/// <summary>
+		/// Runs frames until the route can be drawn (the HUD's focus button is live), closing each tutorial message
+		/// that has come to rest with a touch.
+		/// </summary>
+		public static void RouteReady( GameMainData _data )
+		{
+			Assert.True( EngineLoop.RunUntil( () => {
+				GameUIManager ui = _data.GetGameUIManager();
+				WinTutorialMessage message = ui == null ? null : ui.GetClass<WinTutorialMessage>();
+				if( message != null && message.gameObject.activeSelf && message.IsEnable() ) {
+					Touch( new Vector3( 320, 100, 0 ) );
+				}
+				return _data.m_GameWorkUI.IsEnableFocusPlayer();
+			}, 3000 ), "the route cannot be drawn" );
+		}
+
+		/// <summary>
+		/// One turn's route as the user draws it: a drag from the player's cell along the cells (x, y pairs), then,
+		/// once the route waits for its confirmation, a touch on its last cell.
+		/// </summary>
+		public static void Route( GameMainData _data, params int[] _cells )
+		{
+			RouteReady( _data );
+			for( int i = 0; i < _cells.Length; i += 2 ) {
+				EngineLoop.SetMouse( true, Cell( _cells[i], _cells[i + 1] ) );
+			}
+			Vector3 last = Cell( _cells[_cells.Length - 2], _cells[_cells.Length - 1] );
+			EngineLoop.SetMouse( false, last );
+			EngineLoop.Run( _cells.Length / 2 + 2 );
+			RouteReady( _data );
+			Touch( last );
+			EngineLoop.Run( 3 );
+		}
 	}
 }

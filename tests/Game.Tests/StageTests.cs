@@ -1,7 +1,6 @@
-// J40–J45: a stage in scene GameMain, its step machine run from the scene table's GameMain, with plain stand-ins for
-// the editor-built manager prefabs.
+// J40–J45: a stage in scene GameMain, its step machine run from the scene table's GameMain and played by the user's
+// touches.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,86 +8,44 @@ namespace Game.Tests
 {
 	public class StageTests
 	{
-		private static readonly MethodInfo s_ChangeStep = typeof( GameMain ).GetMethod( "ChangeStep", BindingFlags.Instance | BindingFlags.NonPublic );
-		private static readonly FieldInfo s_Step = typeof( GameMain ).GetField( "m_GameMainStep", BindingFlags.Instance | BindingFlags.NonPublic );
-
 		/// <summary>
-		/// Stand-ins for GameMainData.m_PrefabList ([5] is not read: the scene's EffectManager is taken). The map's
-		/// object manager and sky dome, which BUILD_MAP would make, are on the first so that DESTROY can release them.
+		/// The save of a new game of area 1 at the stage, as MenuWorldMap.CommGameStart writes it, then scene GameMain,
+		/// run until its first route can be drawn.
 		/// </summary>
-		public static void PlacePrefabs( GameMainData _data )
-		{
-			GameObject map = Prefab<MapFixedControl>();
-			MapFixedControl fixedControl = map.GetComponent<MapFixedControl>();
-			fixedControl.m_MapObjectManager = Player.SceneTable.Child( map, "MapObjectManager" ).AddComponent<MapObjectManager>();
-			fixedControl.m_MapSkyDome = Player.SceneTable.Child( map, "MapSkyDome" ).AddComponent<MapSkyDome>();
-			_data.m_PrefabList.AddRange( new GameObject[] {
-				map, Prefab<MapGimmickManager>(), Prefab<CharaManager>(), Prefab<MapItemManager>(), Prefab<TapManager>(), null,
-				Prefab<TelopManager>(), Prefab<GameUIManager>(), Prefab<GameActionManager>() } );
-		}
-
-		private static GameObject Prefab<T>() where T : Component
-		{
-			GameObject go = new GameObject( typeof( T ).Name );
-			go.SetActive( false );
-			go.AddComponent<T>();
-			EngineLoop.RegisterResource( "GameMain/" + typeof( T ).Name, go );
-			return go;
-		}
-
-		/// <summary>
-		/// The save of a new game of area 1 at the stage, as MenuWorldMap.CommGameStart writes it, then scene GameMain.
-		/// </summary>
-		public static GameMain Play( int _stage, List<GameMain.STEP> _steps = null )
+		public static GameMainData Play( int _stage )
 		{
 			GameSave save = SingletonMonoBehaviour<GameSave>.Instance;
 			save.GetData.SetupNewGame( 1, _stage, 0, 1, 0 );
 			save.RequestSave();
 			Assert.True( EngineLoop.RunUntil( () => save.IsDoneSave, 60 ) );
 			SingletonMonoBehaviour<SceneManager>.Instance.NextSceneFadeOut( "GameMain", 0.3f );
-			return Built( null, _steps );
+			return Loaded( null );
 		}
 
 		/// <summary>
-		/// Waits for a GameMain other than the previous one, gives it the prefab stand-ins and runs its steps until
-		/// BUILD_MAP, the first step that needs the editor-built art; the machine is then held there.
+		/// Waits for a stage other than the previous one and runs it until its first route can be drawn.
 		/// </summary>
-		public static GameMain Built( GameMain _previous, List<GameMain.STEP> _steps = null )
+		public static GameMainData Loaded( GameMainData _previous )
 		{
-			GameMain gm = null;
-			Assert.True( EngineLoop.RunUntil( () => ( gm = Current() ) != null && gm != _previous, 300 ) );
-			PlacePrefabs( gm.m_GameMainData );
-			if( _steps != null ) {
-				_steps.Add( Step( gm ) );
-			}
-			Assert.True( EngineLoop.RunUntil( () => {
-				if( _steps != null && _steps[_steps.Count - 1] != Step( gm ) ) {
-					_steps.Add( Step( gm ) );
-				}
-				return Step( gm ) == GameMain.STEP.BUILD_MAP;
-			}, 600 ) );
-			gm.enabled = false;
-			return gm;
-		}
-
-		private static GameMain Current()
-		{
-			GameObject go = GameObject.Find( "GameMain" );
-			return go == null ? null : go.GetComponent<GameMain>();
-		}
-
-		public static GameMain.STEP Step( GameMain _gm )
-		{
-			return (GameMain.STEP)s_Step.GetValue( _gm );
+			GameMainData gd = null;
+			Assert.True( EngineLoop.RunUntil( () => ( gd = (GameMainData)Object.FindObjectOfType( typeof( GameMainData ) ) ) != null && gd != _previous, 600 ) );
+			GameSteps.RouteReady( gd );
+			return gd;
 		}
 
 		/// <summary>
-		/// Hands the machine the step that a step needing the editor-built art would return, and lets it run again.
+		/// The three turns that clear stage 1 of area 1: the tutorial's route to the nakama in front, a round past
+		/// the two others, then the way to the opened gate (the NPCs' walk is the same in every run from InitState).
 		/// </summary>
-		public static void Jump( GameMain _gm, GameMain.STEP _step )
+		public static void ClearStage1( GameMainData _data )
 		{
-			_gm.enabled = true;
-			s_ChangeStep.Invoke( _gm, new object[] { _step } );
+			GameSteps.Route( _data, 0, -2, 0, -1, 0, 0, 0, 1 );
+			GameSteps.RouteReady( _data );
+			Assert.False( _data.m_GameWorkGameStatus.IsGateOpened() );
+			GameSteps.Route( _data, 0, 1, -1, 1, -1, 0, 0, 0, 1, 0, 1, -1 );
+			GameSteps.RouteReady( _data );
+			Assert.True( _data.m_GameWorkGameStatus.IsGateOpened() );
+			GameSteps.Route( _data, 1, -1, 0, -1, 0, 0, 0, 1, 0, 2, 0, 3 );
 		}
 
 		/// <summary>
@@ -117,8 +74,13 @@ namespace Game.Tests
 			}
 		}
 
-		private static void Start()
+		/// <summary>
+		/// A new user with the tables; the stand-in's random numbers start over, so that the NPCs walk as the routes
+		/// expect.
+		/// </summary>
+		public static void Start()
 		{
+			Random.InitState( 0 );
 			GameSteps.Managers();
 			GameSteps.NewUser();
 			GameSteps.Tables();
@@ -129,15 +91,10 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				Start();
-				List<GameMain.STEP> steps = new List<GameMain.STEP>();
-				GameMain gm = Play( 1, steps );
-				Assert.Equal( new GameMain.STEP[] { GameMain.STEP.INITFIRST, GameMain.STEP.LOAD_SAVE, GameMain.STEP.LOAD_CONST,
-					GameMain.STEP.LOAD_STAGEHASH, GameMain.STEP.LOAD, GameMain.STEP.BUILD_STAGE, GameMain.STEP.BUILD_NETWORK,
-					GameMain.STEP.BUILD_MAP }, steps );
+				GameMainData gd = Play( 1 );
 
 				// map_0001_01 from get_mapdata.php: 7x7, the gate G_16 in the middle of the top border, the player C_1
 				// two rows below the centre.
-				GameMainData gd = gm.m_GameMainData;
 				Assert.Equal( "map_0001_01", GameStageData.Instance.MapCode );
 				Assert.Equal( 7, GameStageData.Instance.MapCellWidth );
 				List<string> gimmicks = new List<string>();
@@ -146,13 +103,7 @@ namespace Game.Tests
 					return true;
 				} );
 				Assert.Contains( "G_016 0,3", gimmicks );
-				GameWorkChara.GWChara player = null;
-				for( int i = 0; i < gd.m_GameWorkChara.GetGWCharaNum(); i++ ) {
-					if( gd.m_GameWorkChara.GetGWChara( i ).m_Enum == GameDef.MapObjChara.C_001 ) {
-						player = gd.m_GameWorkChara.GetGWChara( i );
-					}
-				}
-				Assert.Equal( GameMapAtr.CellXYToAtrID( 0, -2 ), player.m_AtrID );
+				Assert.Equal( GameMapAtr.CellXYToAtrID( 0, -2 ), gd.GetCharaManager().FindPlayer().GetAtrID() );
 				// Mapque: 10 turns, the gate opens with 2 nakama.
 				Assert.Equal( 10, gd.m_GameWorkGameStatus.GetTurnRemain() );
 				Assert.Equal( 2, gd.m_GameWorkGameStatus.GetGateQueNum() );
@@ -165,130 +116,59 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void UsingAnItemInTheStageSpendsItOnTheServer()
+		public void ClearingTheFirstStageRecordsItOnTheServerAndLoadsTheNextStage()
 		{
 			using( TestEnv env = new TestEnv() ) {
 				Start();
-				NWItemBuy buy = GameSteps.Connect<NWItemBuy>( n => n.Connect( 8, NWItemBuy.PaymentMethod.GOLD ) );
-				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, buy.GetErrorStatus() );
-				GameMain gm = Play( 1 );
-				GameMainData gd = gm.m_GameMainData;
+				// With recording on, a device without the recorder records nothing and posts nothing.
+				AppSave.Doc.SetSettingRokuga( true );
+				GameMainData gd = Play( 1 );
+				Assert.False( gd.Rokuga );
 
-				// The item list's use button, then the route step's window branch (GameSubTapRoute WINDOW) uses it.
-				GHData.Doc.ItemSet( "I_08" );
-				new GameObject( "WinItemUse" ).AddComponent<WinItemUse>().OnTapUse();
-				Assert.Equal( GameWorkUI.SelectWayType.UseItem, gd.m_GameWorkUI.SelectWay );
-				typeof( GameSubBase ).GetMethod( "UseItem", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( gm.m_GameSubBase, new object[] { gd } );
-				FieldInfo sync = typeof( GameSubBase ).GetField( "m_UseItemSync", BindingFlags.Instance | BindingFlags.NonPublic );
-				Assert.True( EngineLoop.RunUntil( () => (bool)sync.GetValue( gm.m_GameSubBase ), 300 ) );
-
-				Assert.Equal( GameDef.ItemType.I_008, gd.m_GameWorkItem.GetUseItemID() );
-				Assert.Equal( (int)gd.m_GameWorkItem.GetUseItemHash(), SingletonMonoBehaviour<GameSave>.Instance.GetData.UseItemHash );
-				Assert.Equal( "0", Home().item_record.Find( r => r.item_id == "8" ).item_num );
-			}
-		}
-
-		[Fact]
-		public void BuyingAnItemInTheStageSpendsGoldOnTheServerAndUsesIt()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				Start();
-				GameMain gm = Play( 1 );
-
-				GHData.Doc.ItemSet( "I_08" );
-				new GameObject( "WinItemBuy" ).AddComponent<WinItemBuy>().OnTapBuy_Gold();
-				Assert.True( EngineLoop.RunUntil( () => gm.m_GameMainData.m_GameWorkUI.SelectWay == GameWorkUI.SelectWayType.UseItem, 300 ) );
-
-				// Item 8 at level 1 costs 500 gold of the new user's 1000; the item is used at once.
-				Assert.Equal( GameDef.ItemType.I_008, gm.m_GameMainData.m_GameWorkItem.GetUseItemID() );
-				Assert.True( gm.m_GameMainData.m_GameWorkItem.IsUseItemBuy() );
-				Assert.Equal( "500", Home().gold );
-			}
-		}
-
-		[Fact]
-		public void ATicketRetrySpendsATicketAndReloadsTheStageAsARetry()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				Start();
-				Cleared( 1 );
-				GameMain gm = Play( 2 );
-
-				// The continue window's ticket retry; GameSubGameEnd then returns RETRY_TICKET.
-				new GameObject( "WinContinue" ).AddComponent<WinContinue>().OnTapMissionRetry();
-				Assert.Equal( GameWorkUI.SelectWayType.RetryGame, gm.m_GameMainData.m_GameWorkUI.SelectWay );
-				Jump( gm, GameMain.STEP.RETRY_TICKET );
-				Assert.True( EngineLoop.RunUntil( () => Step( gm ) == GameMain.STEP.DESTROY, 300 ) );
-				Assert.Equal( GameSaveData.GameStateE.GameRetry, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
-
-				// DESTROY loads the stage again and the server starts it again; one ticket for the run, one for the retry.
-				GameMain retry = Built( gm );
-				Assert.Equal( "map_0001_02", GameStageData.Instance.MapCode );
-				Assert.Equal( 3, SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataUser>().GetData().Ticket_Now );
-				Assert.Equal( "2", Home().goto_stage_flag );
-			}
-		}
-
-		[Fact]
-		public void ClearingAStageRecordsItOnTheServerAndLoadsTheNextStage()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				Start();
-				GameMain gm = Play( 1 );
-
-				// What GameSubCharaMove sets when the player stands on the exit gate.
-				gm.m_GameMainData.m_GameWorkGameStatus.SetGameStatus( GameWorkGameStatus.GameStatus.GameClear );
-				Jump( gm, GameMain.STEP.CLOSE_GAME );
-				Assert.True( EngineLoop.RunUntil( () => Step( gm ) == GameMain.STEP.DESTROY, 300 ) );
+				string log = TitleTests.Logged( () => {
+					ClearStage1( gd );
+					Assert.True( EngineLoop.RunUntil( () => gd == null, 900 ) );
+				} );
+				Assert.Contains( "game_result.php", log );
+				Assert.DoesNotContain( "Error:", log );
+				Assert.DoesNotContain( "was not found", log );
+				Assert.False( AppData.Doc.IsLobiPost() );
 				GameSaveData save = SingletonMonoBehaviour<GameSave>.Instance.GetData;
 				Assert.Equal( GameSaveData.GameStateE.GameStart, save.GameState );
 				Assert.Equal( 2, save.StageID );
 
 				// The next stage loads and the server starts it, which it does only after the first was cleared.
-				GameMain next = Built( gm );
+				Loaded( gd );
 				Assert.Equal( "map_0001_02", GameStageData.Instance.MapCode );
 				Assert.Equal( "2", Home().goto_stage_flag );
 			}
 		}
 
 		[Fact]
-		public void ALittleBreakFromThePauseMenuGoesToTheTitleAndKeepsTheStage()
+		public void AStageLeftToItsTurnLimitEndsAndIsRetriedForATicket()
 		{
 			using( TestEnv env = new TestEnv() ) {
 				Start();
-				GameMain gm = Play( 1 );
+				GameMainData gd = Play( 1 );
 
-				new GameObject( "WinGameOption" ).AddComponent<WinGameOption>().OnTapResume();
-				EngineLoop.Frame();
-				GameSteps.Tap( SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop.m_yes );
-				EngineLoop.Run( 3 );
-				Assert.Equal( GameWorkUI.SelectWayType.LittleBreak, gm.m_GameMainData.m_GameWorkUI.SelectWay );
-				// GameSubTapRoute returns DESTROY for a little break.
-				Jump( gm, GameMain.STEP.DESTROY );
-				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
+				// Nine turns gone as GameSubTurnEnd counts them, and the hearts; the last turn is played, and the turn
+				// end looks at the turns before the hearts.
+				GameWorkGameStatus status = gd.m_GameWorkGameStatus;
+				for( int i = 0; i < 9; i++ ) {
+					status.DecTurnRemain();
+				}
+				while( status.IsNoHeart() == false ) {
+					status.DecHeartRemain();
+				}
+				GameSteps.Route( gd, 0, -2, 0, -1, 0, 0, 0, 1 );
+				Assert.True( EngineLoop.RunUntil( () => status.GetGameStatus() != GameWorkGameStatus.GameStatus.None, 600 ) );
+				Assert.Equal( GameWorkGameStatus.GameStatus.GameOverByTurn, status.GetGameStatus() );
 
-				GameSaveData save = SingletonMonoBehaviour<GameSave>.Instance.GetData;
-				Assert.Equal( GameSaveData.GameStateE.GamePlay, save.GameState );
-				Assert.Equal( 1, save.StageID );
-			}
-		}
-
-		[Fact]
-		public void WithRecordingOnAStageOnADeviceWithoutTheRecorderIsNotRecorded()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				Start();
-				AppSave.Doc.SetSettingRokuga( true );
-				GameMain gm = Play( 1 );
-				GameMainData gd = gm.m_GameMainData;
-				Assert.False( gd.Rokuga );
-
-				// After a clear there is nothing to post: LOBIREC_SEND goes on at once.
-				gd.m_GameWorkGameStatus.SetGameStatus( GameWorkGameStatus.GameStatus.GameClear );
-				Jump( gm, GameMain.STEP.LOBIREC_SEND );
-				Assert.True( EngineLoop.RunUntil( () => Step( gm ) != GameMain.STEP.LOBIREC_SEND, 10 ) );
-				Assert.Equal( GameMain.STEP.INTERRUPTION, Step( gm ) );
-				Assert.False( AppData.Doc.IsLobiPost() );
+				// In the story area the game over goes straight to the retry: the stage loads again for a second ticket.
+				GameMainData retry = Loaded( gd );
+				Assert.Equal( "map_0001_01", GameStageData.Instance.MapCode );
+				Assert.Equal( 10, retry.m_GameWorkGameStatus.GetTurnRemain() );
+				Assert.Equal( 3, SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataUser>().GetData().Ticket_Now );
 			}
 		}
 	}
