@@ -85,6 +85,8 @@ namespace Player
 			StageResult( manager.m_PrefabList[(int)GameUIManager.ELEMENT.RESULT_STAGE], plate );
 			AreaResult( manager.m_PrefabList[(int)GameUIManager.ELEMENT.RESULT_AREA] );
 			Continue( manager.m_PrefabList[(int)GameUIManager.ELEMENT.CONTINUE], plate );
+			Pause( manager.m_PrefabList[(int)GameUIManager.ELEMENT.OPTION] );
+			Items( manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_LIST], manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_USE] );
 			return manager.gameObject;
 		}
 
@@ -258,6 +260,58 @@ namespace Player
 				Child( win.m_ActiveList[3], label ).AddComponent<UILabel>();
 			}
 			win.ResultIconBase = plate;
+		}
+
+		/// <summary>
+		/// The pause window (WinGameOption): resume, give up (a little break), the tutorial list, the move setting,
+		/// the mission and the items in use.
+		/// </summary>
+		private static void Pause( GameObject go )
+		{
+			WinGameOption win = go.AddComponent<WinGameOption>();
+			foreach( string button in new string[] { "BtnResume", "BtnGiveUp", "BtnTutorial", "BtnMove", "close" } ) {
+				Button( Child( go, button ) );
+			}
+			Node( go, "PltMission/ClearMark" );
+			Node( go, "PltMission/ClearDe" );
+			Child( go, "LblMission" ).AddComponent<UILabel>();
+			Child( go, "LblItemUse" ).AddComponent<UILabel>();
+			win.Grid = Child( go, "Grid" ).AddComponent<UIGrid>();
+			win.ItemBase = Prefab( "GameMain", "PltUseItem" );
+			win.ItemBase.AddComponent<UISprite>();
+			Node( win.ItemBase, "bg" ).AddComponent<UISprite>();
+			Node( win.ItemBase, "bg/Lbl/LblAtTurn" ).AddComponent<UILabel>();
+		}
+
+		/// <summary>
+		/// The item list (its scroll view, grid and jewel button) and the item use window (its use button), both with
+		/// the item plate that PltItem fills: the icon with its count, the "not usable" mark, the name, level and text.
+		/// </summary>
+		private static void Items( GameObject list, GameObject use )
+		{
+			GameObject plate = Button( Prefab( "GameMain", "PltItem" ) );
+			Node( plate, "BtnItem/SprIcon" ).AddComponent<UISprite>();
+			Node( plate, "BtnItem/SprIcon/LblNum" ).AddComponent<UILabel>();
+			Node( plate, "BtnItem/SprNotUse" );
+			Child( plate, "BtnDummy" );
+			foreach( string label in new string[] { "LblName", "LblLv", "LblInfo" } ) {
+				Child( plate, label ).AddComponent<UILabel>();
+			}
+
+			WinItemList win = list.AddComponent<WinItemList>();
+			win.PlatePrefab = plate;
+			GameObject scroll = Child( list, "Scroll" );
+			scroll.AddComponent<UIPanel>();
+			win.Scroll = scroll.AddComponent<UIScrollView>();
+			win.Grid = Child( scroll, "Grid" ).AddComponent<UIGrid>();
+			Child( list, "LblJewelNum" ).AddComponent<UILabel>();
+			Button( Child( list, "BtnJewelAdd" ) );
+			Button( Child( list, "close" ) );
+
+			use.AddComponent<WinItemUse>().PlatePrefab = plate;
+			Child( use, "LblTitle" ).AddComponent<UILabel>();
+			Button( Child( use, "BtnUse" ) );
+			Button( Child( use, "close" ) );
 		}
 
 		/// <summary>

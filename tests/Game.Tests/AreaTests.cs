@@ -83,7 +83,7 @@ namespace Game.Tests
 			}
 			GameSteps.Route( _data, 0, -2, 1, -2 );
 			WinContinue win = Shown<WinContinue>( _data );
-			GameSteps.Tap( System.Array.Find( win.GetComponentsInChildren<ButtonBase>(), b => b.name == "BtnRetry" ).gameObject );
+			GameSteps.Tap( win, "BtnRetry" );
 		}
 
 		/// <summary>
@@ -260,6 +260,59 @@ namespace Game.Tests
 				NWUserDataHome.Respons home = StageTests.Home();
 				Assert.Equal( int.Parse( jewel ) - 5, int.Parse( home.seishun_coin ) );
 				Assert.Equal( ticket, home.ticket );
+			}
+		}
+
+		//------------------------------------
+		// J43: pause (past the story area, whose tutorial takes no little break)
+		//------------------------------------
+		[Fact]
+		public void ALittleBreakFromThePauseButtonGoesToTheTitleAndKeepsTheStage()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMainData gd = Start();
+
+				// The HUD's setting button opens the pause window; its little break asks first.
+				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameHeadder>(), "Button_Setting" );
+				GameSteps.Tap( Shown<WinGameOption>( gd ), "BtnResume" );
+				GameSteps.Tap( SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop.m_yes );
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
+
+				GameSaveData save = SingletonMonoBehaviour<GameSave>.Instance.GetData;
+				Assert.Equal( GameSaveData.GameStateE.GamePlay, save.GameState );
+				Assert.Equal( 2, save.AreaID );
+				Assert.Equal( 1, save.StageID );
+			}
+		}
+
+		//------------------------------------
+		// J41: an item in play
+		//------------------------------------
+		[Fact]
+		public void AnItemUsedFromTheHudIsSpentOnTheServer()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				// An item 16 bought at home.
+				InZone2();
+				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWItemBuy>( n => n.Connect( 16, NWItemBuy.PaymentMethod.GOLD ) ).GetErrorStatus() );
+				GameSteps.HomeData();
+				GameMainData gd = Start();
+
+				// The footer's item button opens the list; the item's plate, then the use window's button.
+				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameFooter>(), "Button_Item" );
+				WinItemList list = Shown<WinItemList>( gd );
+				string name = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblItem, TsvRecItem>().Find( "I_16" ).Name;
+				UILabel plate = null;
+				Assert.True( EngineLoop.RunUntil( () => ( plate = System.Array.Find( list.Grid.gameObject.GetComponentsInChildren<UILabel>(),
+					l => l.name == "LblName" && l.text == name ) ) != null, 60 ) );
+				GameSteps.Tap( plate.transform.parent.gameObject );
+				GameSteps.Tap( Shown<WinItemUse>( gd ), "BtnUse" );
+
+				Assert.True( EngineLoop.RunUntil( () => gd.m_GameWorkItem.GetUseItemID() == GameDef.ItemType.I_016, 300 ) );
+				GameSteps.RouteReady( gd );
+				Assert.Equal( (int)gd.m_GameWorkItem.GetUseItemHash(), SingletonMonoBehaviour<GameSave>.Instance.GetData.UseItemHash );
+				Assert.Equal( "0", StageTests.Home().item_record.Find( r => r.item_id == "16" ).item_num );
 			}
 		}
 

@@ -64,6 +64,18 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A tap on the window's button of that name (its ButtonBase, as the screens bind them by name), the shown one
+		/// where pages repeat it.
+		/// </summary>
+		public static void Tap( Component _window, string _name )
+		{
+			ButtonBase[] buttons = _window.gameObject.GetComponentsInChildren<ButtonBase>( true );
+			ButtonBase button = System.Array.Find( buttons, b => b.name == _name && b.gameObject.activeInHierarchy ) ?? System.Array.Find( buttons, b => b.name == _name );
+			Assert.True( button != null, "no " + _name + " on " + _window.name );
+			Tap( button.gameObject );
+		}
+
+		/// <summary>
 		/// Sends one request as the scripts do and runs frames until it is done.
 		/// </summary>
 		public static T Connect<T>( Action<T> _connect ) where T : NetWorkBase
