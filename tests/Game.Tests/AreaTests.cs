@@ -153,7 +153,7 @@ namespace Game.Tests
 		private static void TapThrough( MenuBase _win )
 		{
 			Assert.True( EngineLoop.RunUntil( () => {
-				GameSteps.Touch( new Vector3( 320, 100, 0 ) );
+				GameSteps.Touch();
 				EngineLoop.Frame();
 				return _win == null || !_win.gameObject.activeInHierarchy;
 			}, 600 ) );

@@ -57,10 +57,9 @@ namespace Game.Tests
 		/// </summary>
 		public static void Tap( GameObject _button )
 		{
-			UIButton button = _button.GetComponent<UIButton>();
 			EngineLoop.Frame();
-			Assert.True( EngineLoop.RunUntil( () => _button.activeInHierarchy && button.isEnabled, 60 ), _button.name + " cannot be tapped" );
-			EventDelegate.Execute( button.onClick );
+			Assert.True( EngineLoop.RunUntil( () => Player.UserInput.CanTap( _button ), 60 ), _button.name + " cannot be tapped" );
+			Player.UserInput.Tap( _button );
 		}
 
 		/// <summary>
@@ -162,7 +161,7 @@ namespace Game.Tests
 				GameUIManager ui = _data.GetGameUIManager();
 				WinTutorialMessage message = ui == null ? null : ui.GetClass<WinTutorialMessage>();
 				if( message != null && message.gameObject.activeSelf && message.IsEnable() ) {
-					Touch( new Vector3( 320, 100, 0 ) );
+					Touch();
 				}
 				return _data.m_GameWorkUI.IsEnableFocusPlayer();
 			}, 3000 ), "the route cannot be drawn" );
@@ -184,6 +183,33 @@ namespace Game.Tests
 			RouteReady( _data );
 			Touch( last );
 			EngineLoop.Run( 3 );
+		}
+
+		/// <summary>
+		/// A touch on the screen: pressed for a frame, then let go.
+		/// </summary>
+		public static void Touch()
+		{
+			Touch( Vector3.zero );
+		}
+
+		/// <summary>
+		/// Runs frames until an object of the name is shown (at most 60) and gives it back.
+		/// </summary>
+		public static GameObject Shown( string _name )
+		{
+			GameObject go = null;
+			Assert.True( EngineLoop.RunUntil( () => ( go = GameObject.Find( _name ) ) != null, 60 ), "no " + _name );
+			return go;
+		}
+
+		/// <summary>
+		/// A press on the GUI button of the caption in the next OnGUI that draws it (at most 60 frames).
+		/// </summary>
+		public static void PressGUI( string _caption )
+		{
+			EngineLoop.PressGUIButton( _caption );
+			Assert.True( EngineLoop.RunUntil( () => !EngineLoop.IsGUIButtonPressed, 60 ), _caption + " not drawn" );
 		}
 	}
 }
