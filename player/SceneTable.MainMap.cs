@@ -52,7 +52,7 @@ namespace Player
 
 		/// <summary>
 		/// MapGimmickManager with a prefab for each gimmick number that has a script, each with its model (an
-		/// Animator, which the gimmicks set their states on).
+		/// Animator, which the gimmicks set their states on, but the wall's).
 		/// </summary>
 		private static GameObject MapGimmicks()
 		{
@@ -67,7 +67,8 @@ namespace Player
 			Gimmick<MapGimmick07Pitfall>( manager, model );
 			Gimmick<MapGimmick09Cannon>( manager, model );
 			Gimmick<MapGimmick10Ibara>( manager, model );
-			Gimmick<MapGimmick11Wall>( manager, model );
+			// The wall waits for its named states only with an Animator, and sets none without one.
+			Gimmick<MapGimmick11Wall>( manager, Prefab( "GameMain", "WallModel" ) );
 			Gimmick<MapGimmick12Spa>( manager, model );
 			Gimmick<MapGimmick13IceBahn>( manager, model );
 			Gimmick<MapGimmick14Nukarumi>( manager, model );
