@@ -86,7 +86,8 @@ namespace Player
 			AreaResult( manager.m_PrefabList[(int)GameUIManager.ELEMENT.RESULT_AREA] );
 			Continue( manager.m_PrefabList[(int)GameUIManager.ELEMENT.CONTINUE], plate );
 			Pause( manager.m_PrefabList[(int)GameUIManager.ELEMENT.OPTION] );
-			Items( manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_LIST], manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_USE] );
+			Items( manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_LIST], manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_USE],
+				manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_BUY] );
 			return manager.gameObject;
 		}
 
@@ -284,10 +285,11 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The item list (its scroll view, grid and jewel button) and the item use window (its use button), both with
-		/// the item plate that PltItem fills: the icon with its count, the "not usable" mark, the name, level and text.
+		/// The item list (its scroll view, grid and jewel button), the item use window (its use button) and the buy
+		/// window (the home's page and the stage's, each with its jewel and gold buttons), all with the item plate that
+		/// PltItem fills: the icon with its count, the "not usable" mark, the name, level and text.
 		/// </summary>
-		private static void Items( GameObject list, GameObject use )
+		private static void Items( GameObject list, GameObject use, GameObject buy )
 		{
 			GameObject plate = Button( Prefab( "GameMain", "PltItem" ) );
 			Node( plate, "BtnItem/SprIcon" ).AddComponent<UISprite>();
@@ -312,6 +314,24 @@ namespace Player
 			Child( use, "LblTitle" ).AddComponent<UILabel>();
 			Button( Child( use, "BtnUse" ) );
 			Button( Child( use, "close" ) );
+
+			WinItemBuy shop = buy.AddComponent<WinItemBuy>();
+			shop.platebaseHome = plate;
+			shop.Grid = new List<UIGrid>();
+			for( int i = 0; i < 2; i++ ) {
+				GameObject page = Child( buy, "Page" + i );
+				GameObject grid = Child( page, "Grid" );
+				shop.Grid.Add( grid.AddComponent<UIGrid>() );
+				Button( Child( grid, "BtnJewel" ) );
+				Button( Child( grid, "BtnGold" ) );
+				shop.m_ActiveList.Add( page );
+			}
+			Child( buy, "base" );
+			foreach( string label in new string[] { "LblTitle", "LblJewelPrice", "LblGoldPrice", "LblJewelNum", "LblGoldNum" } ) {
+				Child( buy, label ).AddComponent<UILabel>();
+			}
+			Button( Child( buy, "BtnJewelAdd" ) );
+			Button( Child( buy, "close" ) );
 		}
 
 		/// <summary>

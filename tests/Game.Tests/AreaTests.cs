@@ -289,6 +289,20 @@ namespace Game.Tests
 		//------------------------------------
 		// J41: an item in play
 		//------------------------------------
+		/// <summary>
+		/// The footer's item button, then the list's plate of the item.
+		/// </summary>
+		private static void TapItem( GameMainData _data, string _item )
+		{
+			GameSteps.Tap( _data.GetGameUIManager().GetClass<GameFooter>(), "Button_Item" );
+			WinItemList list = Shown<WinItemList>( _data );
+			string name = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblItem, TsvRecItem>().Find( _item ).Name;
+			UILabel plate = null;
+			Assert.True( EngineLoop.RunUntil( () => ( plate = System.Array.Find( list.Grid.gameObject.GetComponentsInChildren<UILabel>(),
+				l => l.name == "LblName" && l.text == name ) ) != null, 60 ) );
+			GameSteps.Tap( plate.transform.parent.gameObject );
+		}
+
 		[Fact]
 		public void AnItemUsedFromTheHudIsSpentOnTheServer()
 		{
@@ -299,20 +313,34 @@ namespace Game.Tests
 				GameSteps.HomeData();
 				GameMainData gd = Start();
 
-				// The footer's item button opens the list; the item's plate, then the use window's button.
-				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameFooter>(), "Button_Item" );
-				WinItemList list = Shown<WinItemList>( gd );
-				string name = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblItem, TsvRecItem>().Find( "I_16" ).Name;
-				UILabel plate = null;
-				Assert.True( EngineLoop.RunUntil( () => ( plate = System.Array.Find( list.Grid.gameObject.GetComponentsInChildren<UILabel>(),
-					l => l.name == "LblName" && l.text == name ) ) != null, 60 ) );
-				GameSteps.Tap( plate.transform.parent.gameObject );
+				// Its plate in the footer's item list, then the use window's button.
+				TapItem( gd, "I_16" );
 				GameSteps.Tap( Shown<WinItemUse>( gd ), "BtnUse" );
 
 				Assert.True( EngineLoop.RunUntil( () => gd.m_GameWorkItem.GetUseItemID() == GameDef.ItemType.I_016, 300 ) );
 				GameSteps.RouteReady( gd );
 				Assert.Equal( (int)gd.m_GameWorkItem.GetUseItemHash(), SingletonMonoBehaviour<GameSave>.Instance.GetData.UseItemHash );
 				Assert.Equal( "0", StageTests.Home().item_record.Find( r => r.item_id == "16" ).item_num );
+			}
+		}
+
+		[Fact]
+		public void AnItemBoughtFromTheHudForGoldIsUsedAtOnce()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMainData gd = Start();
+				int gold = int.Parse( StageTests.Home().gold );
+
+				// An item not held: its plate opens the buy window, whose stage page buys it for gold.
+				TapItem( gd, "I_17" );
+				GameSteps.Tap( Shown<WinItemBuy>( gd ), "BtnGold" );
+
+				Assert.True( EngineLoop.RunUntil( () => gd.m_GameWorkItem.GetUseItemID() == GameDef.ItemType.I_017, 300 ) );
+				Assert.True( gd.m_GameWorkItem.IsUseItemBuy() );
+				GameSteps.RouteReady( gd );
+				int price = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblItemLevelParam, TsvRecItemLevelParam>().FindItemIDAndLevel( "I_17", 1 ).GoldPrice;
+				Assert.Equal( gold - price, int.Parse( StageTests.Home().gold ) );
 			}
 		}
 
