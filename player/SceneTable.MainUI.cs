@@ -19,9 +19,6 @@ namespace Player
 			for( TelopManager.TYPE type = 0; type < TelopManager.TYPE.NUM; type++ ) {
 				manager.m_PrefabList.Add( null );
 			}
-			for( TelopManager.TYPE type = TelopManager.TYPE.TURN_START; type < TelopManager.TYPE.NUM; type++ ) {
-				Telop<TelopNormal>( manager, type );
-			}
 			Telop<Telop01>( manager, TelopManager.TYPE.TURN_START ).AddComponent<UILabel>();
 			Telop<TelopItemUse>( manager, TelopManager.TYPE.ITEM_USE ).AddComponent<UISprite>();
 			GameObject combo = Telop<TelopCombo>( manager, TelopManager.TYPE.COMBO );
@@ -44,6 +41,11 @@ namespace Player
 			bonus.m_LBAto = Child( bonus.gameObject, "LBAto" );
 			bonus.m_AtoNum = Child( bonus.m_LBAto, "AtoNum" ).AddComponent<UILabel>();
 			bonus.m_LBLast = Child( bonus.gameObject, "LBLast" );
+			for( TelopManager.TYPE type = TelopManager.TYPE.TURN_START; type < TelopManager.TYPE.NUM; type++ ) {
+				if( manager.m_PrefabList[(int)type] == null ) {
+					Telop<TelopNormal>( manager, type );
+				}
+			}
 			return manager.gameObject;
 		}
 
