@@ -28,6 +28,18 @@ namespace Player
 			map.m_PnlWindow = window;
 			map.m_WinAreaDetail = AreaDetail();
 			map.m_WinPointChange = PointChange();
+			// A cleared area's start: the play type's window (its script is added to the copy) and the friends' help.
+			map.m_WinPlayTypeSelect = HomePrefab( "WinPlayTypeSelect" );
+			Labels( map.m_WinPlayTypeSelect, "LblAreaName", "LblStagePlay" );
+			GameObject playBase = Child( map.m_WinPlayTypeSelect, "base" );
+			Child( Button( Child( playBase, "BtnPlayArea" ) ), "Continue" );
+			Buttons( playBase, "BtnPlayStage", "close" );
+			WinFriendBuy friendBuy = HomeWindow<WinFriendBuy>( "WinFriendBuy", new string[] { "LblAreaName" }, "close" );
+			friendBuy.Grid = Child( friendBuy.gameObject, "Grid" ).AddComponent<UIGrid>();
+			friendBuy.PlateBase = Button( HomePrefab( "PltFriendBuy" ) );
+			Labels( friendBuy.PlateBase, "LblPrice", "LblFriendNum", "LblInfo" );
+			Child( Child( friendBuy.PlateBase, "BackGround" ), "SprShadow" );
+			map.m_WinFriendBuy = friendBuy.gameObject;
 			WinPointChangeBonus bonus = HomeWindow<WinPointChangeBonus>( "WinPointChangeBonus", new string[ 0 ], "close" );
 			bonus.Grid = Child( bonus.gameObject, "Grid" ).AddComponent<UIGrid>();
 			PltPointChangeBonus plate = Plate<PltPointChangeBonus>( "PltPointChangeBonus", "LblNum", "LblName" );
