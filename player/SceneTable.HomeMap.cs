@@ -28,27 +28,52 @@ namespace Player
 			map.m_PnlWindow = window;
 			map.m_WinAreaDetail = AreaDetail();
 			map.m_WinPointChange = PointChange();
-			// A cleared area's start: the play type's window (its script is added to the copy) and the friends' help.
-			map.m_WinPlayTypeSelect = HomePrefab( "WinPlayTypeSelect" );
-			Labels( map.m_WinPlayTypeSelect, "LblAreaName", "LblStagePlay" );
-			GameObject playBase = Child( map.m_WinPlayTypeSelect, "base" );
-			Child( Button( Child( playBase, "BtnPlayArea" ) ), "Continue" );
-			Buttons( playBase, "BtnPlayStage", "close" );
-			WinFriendBuy friendBuy = HomeWindow<WinFriendBuy>( "WinFriendBuy", new string[] { "LblAreaName" }, "close" );
-			friendBuy.Grid = Child( friendBuy.gameObject, "Grid" ).AddComponent<UIGrid>();
-			friendBuy.PlateBase = Button( HomePrefab( "PltFriendBuy" ) );
-			Labels( friendBuy.PlateBase, "LblPrice", "LblFriendNum", "LblInfo" );
-			Child( Child( friendBuy.PlateBase, "BackGround" ), "SprShadow" );
-			map.m_WinFriendBuy = friendBuy.gameObject;
-			WinPointChangeBonus bonus = HomeWindow<WinPointChangeBonus>( "WinPointChangeBonus", new string[ 0 ], "close" );
-			bonus.Grid = Child( bonus.gameObject, "Grid" ).AddComponent<UIGrid>();
+			map.m_WinPointChangeBonus = PointChangeBonus();
+			map.m_WinPlayTypeSelect = PlayTypeSelect();
+			map.m_WinFriendBuy = FriendBuy();
+			BundleArt();
+			return map;
+		}
+
+		/// <summary>
+		/// The transfer's bonus window: its grid and the bonus plate with its icon and labels.
+		/// </summary>
+		private static GameObject PointChangeBonus()
+		{
+			WinPointChangeBonus win = HomeWindow<WinPointChangeBonus>( "WinPointChangeBonus", new string[ 0 ], "close" );
+			win.Grid = Child( win.gameObject, "Grid" ).AddComponent<UIGrid>();
 			PltPointChangeBonus plate = Plate<PltPointChangeBonus>( "PltPointChangeBonus", "LblNum", "LblName" );
 			IconWithShadow( plate.gameObject );
 			plate.m_AtlasList = Atlases();
-			bonus.PlatePrefab = plate.gameObject;
-			map.m_WinPointChangeBonus = bonus.gameObject;
-			BundleArt();
-			return map;
+			win.PlatePrefab = plate.gameObject;
+			return win.gameObject;
+		}
+
+		/// <summary>
+		/// A cleared area's play type window (its script is added to the copy): the whole area with its continue mark,
+		/// or one stage, and its labels.
+		/// </summary>
+		private static GameObject PlayTypeSelect()
+		{
+			GameObject win = HomePrefab( "WinPlayTypeSelect" );
+			Labels( win, "LblAreaName", "LblStagePlay" );
+			GameObject playBase = Child( win, "base" );
+			Child( Button( Child( playBase, "BtnPlayArea" ) ), "Continue" );
+			Buttons( playBase, "BtnPlayStage", "close" );
+			return win;
+		}
+
+		/// <summary>
+		/// The friends' help window of a stage play: its grid and a friend's plate (the window adds its script).
+		/// </summary>
+		private static GameObject FriendBuy()
+		{
+			WinFriendBuy win = HomeWindow<WinFriendBuy>( "WinFriendBuy", new string[] { "LblAreaName" }, "close" );
+			win.Grid = Child( win.gameObject, "Grid" ).AddComponent<UIGrid>();
+			win.PlateBase = Button( HomePrefab( "PltFriendBuy" ) );
+			Labels( win.PlateBase, "LblPrice", "LblFriendNum", "LblInfo" );
+			Child( Child( win.PlateBase, "BackGround" ), "SprShadow" );
+			return win.gameObject;
 		}
 
 		/// <summary>
@@ -169,7 +194,8 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The friend ranking beside the area window: its pages, scroll view with the check label, link button.
+		/// The friend ranking beside the area window: its pages, scroll view with the check label, a friend's plate,
+		/// the girls' places, its link button and the link window it opens.
 		/// </summary>
 		private static GameObject FBRanking()
 		{
@@ -183,6 +209,7 @@ namespace Player
 			Buttons( win.PlatePrefab, "BtnPresent" );
 			Labels( win.PlatePrefab, "LblRank", "LblName", "LblScore" );
 			win.MichiruParent = new GameObject[] { Child( win.gameObject, "Michiru1" ), Child( win.gameObject, "Michiru2" ), Child( win.gameObject, "Michiru3" ) };
+			win.m_WinLinkFB = LinkFB();
 			return win.gameObject;
 		}
 	}
