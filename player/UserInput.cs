@@ -62,7 +62,7 @@ namespace Player
 				m_Pressed = false;
 			}
 			bool wait = m_Line.StartsWith( "wait " );
-			if( m_Line.Length == 0 || ( ( wait || m_Pressed || IsScreenShown() ) && Apply( m_Line ) ) ) {
+			if( m_Line.Length == 0 || ( ( wait || m_Pressed || IsScreenShown() ) && TryApply( m_Line ) ) ) {
 				m_Line = null;
 			} else if( ++m_Frames > WAIT_FRAMES && !wait ) {
 				Debug.Log( "input: " + Target( m_Line ) + " not shown" );
@@ -105,6 +105,20 @@ namespace Player
 		private bool IsScreenShown()
 		{
 			return !string.IsNullOrEmpty( m_Level ) && m_ShownFrames > ( m_Faded ? SETTLE_FRAMES : UNFADED_FRAMES );
+		}
+
+		/// <summary>
+		/// Applies the line as Apply does; what a tapped script throws is logged and the line is done, as the
+		/// engine logs an exception from a script and goes on.
+		/// </summary>
+		private bool TryApply( string _line )
+		{
+			try {
+				return Apply( _line );
+			} catch( Exception e ) {
+				Debug.LogException( e );
+				return true;
+			}
 		}
 
 		/// <summary>
