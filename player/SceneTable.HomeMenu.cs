@@ -18,7 +18,7 @@ namespace Player
 			go.SetActive( false );
 			MenuGlobal menu = go.AddComponent<MenuGlobal>();
 			menu.m_MenuAvatar = Child( uiRoot, "MenuAvatar" ).AddComponent<MenuAvatar>();
-			menu.m_MenuAvatar.m_CharaBase = CharaBase();
+			menu.m_MenuAvatar.m_CharaBase = CharaBodyPlayer( "GameHome" );
 			menu.m_PnlList = list;
 			menu.m_PnlWindow = window;
 			menu.m_Header = Header();
@@ -30,22 +30,6 @@ namespace Player
 			Child( menu.m_MenuTelop, "LblMessage" ).AddComponent<UILabel>();
 			menu.m_MenuTelop.AddComponent<MenuTelop>();
 			return menu;
-		}
-
-		/// <summary>
-		/// The avatar view's body: the player's body with its bone model (its Animation), face and avatar part prefabs;
-		/// the bones it looks for fall back to the model itself.
-		/// </summary>
-		private static GameObject CharaBase()
-		{
-			GameObject chara = HomePrefab( "CharaBase" );
-			CharaBodyPlayer body = chara.AddComponent<CharaBodyPlayer>();
-			body.m_PrefabModel = HomePrefab( "A_00_Bone" );
-			body.m_PrefabModel.AddComponent<Animation>();
-			body.m_PrefabModelFace = HomePrefab( "Face" );
-			body.m_PrefabAvatarModel = HomePrefab( "AvatarModel" );
-			body.m_PrefabAvatarModel.AddComponent<AvatarModel>();
-			return chara;
 		}
 
 		/// <summary>
