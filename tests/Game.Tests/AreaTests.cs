@@ -446,7 +446,7 @@ namespace Game.Tests
 				int jewels = int.Parse( StageTests.Home().seishun_coin );
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWExchange>( n => n.Connect( jewels - 2 ) ).GetErrorStatus() );
 				ContinueForJewels( gd );
-				GameSteps.Popup( 300 ).OnTapRetryClose_Close();
+				GameSteps.Tap( GameSteps.Popup( 300 ).m_retryclose_close );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
 				Assert.Equal( GameSaveData.GameStateE.GameOverByHeart, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
 

@@ -46,7 +46,7 @@ namespace Game.Tests
 
 				SysPopManager pop = SingletonMonoBehaviour<SysPopManager>.Instance;
 				Assert.True( EngineLoop.RunUntil( () => pop.IsShow(), 300 ) );
-				pop.m_SysPop.OnTapRetryClose_Close();
+				GameSteps.Tap( pop.m_SysPop.m_retryclose_close );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
 			}
 		}
