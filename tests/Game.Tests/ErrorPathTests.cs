@@ -22,10 +22,10 @@ namespace Game.Tests
 				Assert.True( EngineLoop.RunUntil( () => abs.IsDoneSave, 100 ) );
 				GameTitle title = TitleTests.Title();
 
-				title.OnTapGameStart();
+				TitleTests.Tap( title, "BtnGameStart" );
 				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.USER_UNREGISTER ), pop.m_mes.text );
-				pop.OnTapClose();
+				GameSteps.Tap( pop.m_close );
 				Assert.True( EngineLoop.RunUntil( () => !AppSave.Doc.IsUserIdValid() && abs.IsDoneSave, 300 ) );
 
 				Assert.Equal( string.Empty, PlayerPrefs.GetString( "User" ) );
@@ -43,11 +43,11 @@ namespace Game.Tests
 				GameTitle title = TitleTests.Title();
 				env.Server.Dispose();
 
-				title.OnTapGameStart();
+				TitleTests.Tap( title, "BtnGameStart" );
 				SysPop pop = GameSteps.Popup( 1500 );
 				string code = "コード(" + (int)NetWorkError.ErrorStatus.NETWORKKNOWN + ")";
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.NETWORK_ERROR ) + code, pop.m_mes.text );
-				pop.OnTapClose();
+				GameSteps.Tap( pop.m_close );
 				EngineLoop.Run( 30 );
 
 				Assert.Equal( string.Empty, Application.loadedLevelName );
@@ -63,16 +63,16 @@ namespace Game.Tests
 				GameSteps.Managers();
 				WinNewGame win = TitleTests.NewGameWindow();
 
-				win.OnTapCode();
+				GameSteps.Tap( win.transform.Find( "btnHikkoshi" ).gameObject );
 				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.BACKUPCODE_NOT_INPUT ), pop.m_mes.text );
-				pop.OnTapClose();
+				GameSteps.Tap( pop.m_close );
 
 				win.minput.value = "WRONG234";
-				win.OnTapCode();
+				GameSteps.Tap( win.transform.Find( "btnHikkoshi" ).gameObject );
 				pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.BACKUPCODE_FAILED_CODE ), pop.m_mes.text );
-				pop.OnTapClose();
+				GameSteps.Tap( pop.m_close );
 				EngineLoop.Run( 10 );
 
 				Assert.True( win.gameObject.activeSelf );
@@ -88,10 +88,10 @@ namespace Game.Tests
 				GameSteps.Managers();
 				GameTitle title = TitleTests.Title();
 
-				title.OnTapLinkFB();
+				TitleTests.Tap( title, "BtnLinkFB" );
 				SysPop pop = GameSteps.Popup( 1500 );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.FB_NOTUSERCREATE ), pop.m_mes.text );
-				pop.OnTapClose();
+				GameSteps.Tap( pop.m_close );
 				EngineLoop.Run( 10 );
 
 				Assert.Equal( (int)FacebookManager.LOGIN_STATE.LOGIN_STATE_NONE, FacebookManager.Instance.LoginState );

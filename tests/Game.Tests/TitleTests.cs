@@ -43,9 +43,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Taps one of the title's buttons (BtnGameStart, BtnLinkFB).
+		/// Taps one of the title's buttons (BtnGameStart, BtnLinkFB, BtnLinkGP).
 		/// </summary>
-		private static void Tap( GameTitle _title, string _button )
+		internal static void Tap( GameTitle _title, string _button )
 		{
 			GameSteps.Tap( _title.transform.Find( _button + "(Clone)" ).gameObject );
 		}
@@ -351,18 +351,18 @@ namespace Game.Tests
 				GameSteps.NewUser();
 				GameTitle title = Title();
 
-				title.OnTapLinkGP();
+				Tap( title, "BtnLinkGP" );
 				EngineLoop.Run( 10 );
 				Assert.False( GPGSManager.Instance.IsSignIn() );
 				Assert.Equal( 0, PlayerPrefs.GetInt( "GooglePlusLogin", 0 ) );
 
 				GooglePlayGames.PlayGamesPlatform.TestSignIn( "Player" );
-				title.OnTapLinkGP();
+				Tap( title, "BtnLinkGP" );
 				EngineLoop.Run( 10 );
 				Assert.True( GPGSManager.Instance.IsSignIn() );
 				Assert.Equal( 1, PlayerPrefs.GetInt( "GooglePlusLogin", 0 ) );
 
-				title.OnTapLinkGP();
+				Tap( title, "BtnLinkGP" );
 				Assert.False( GPGSManager.Instance.IsSignIn() );
 				Assert.Equal( 0, PlayerPrefs.GetInt( "GooglePlusLogin", 0 ) );
 			}
