@@ -105,12 +105,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Opens the home's message box as its footer button does and takes its one message with its plate's button;
+		/// Opens the home's message box with its footer button and takes its one message with its plate's button;
 		/// the message's type.
 		/// </summary>
 		private static NWMessageList.PresentType TakeMessage()
 		{
-			( (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) ) ).m_MenuGlobal.OnTapMessageBox();
+			GameSteps.Tap( "Button_Message" );
 			Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataMessage>().GetDataAll().Count == 1, 300 ) );
 			MenuDataMessage.Message message = HomeTests.Data<MenuDataMessage>().GetDataAll()[0];
 			GameSteps.Tap( "PltMessageBox0/BtnGet" );
@@ -231,7 +231,7 @@ namespace Game.Tests
 				// Bob's friend messages hold the ask; he answers it with the item from the friend list, Ann ticked as the
 				// message window leaves her.
 				As( ids[1], 1 );
-				HomeTests.LoadHome();
+				GameSteps.HomeScreen();
 				NWFriendMessage asks = GameSteps.Connect<NWFriendMessage>( n => n.Connect( FB.UserId, FB.AccessToken ) );
 				HomeTests.Data<MenuDataFriendMessage>().SetData( asks );
 				MenuDataFriendMessage.FriendMessage ask = HomeTests.Data<MenuDataFriendMessage>().FindSeq( 0 );
