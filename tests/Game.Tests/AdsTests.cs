@@ -32,10 +32,10 @@ namespace Game.Tests
 		public void ATicketRecoveredByWatchingTheTapjoyVideoIsRefilledOnTheServer()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				Home();
+				GameSteps.FirstVisit();
 				ShopHomeTests.SpendTicket();
 				TJPlacement.TestQueueContent( "GameHomeTicket" );
-				Screen<WinTicket>().OnTapYesMovie();
+				ShopHomeTests.TapTicket( "BtnYesMovie" );
 
 				Assert.True( EngineLoop.RunUntil( () => Data<MenuDataUser>().Ticket_Now() == 5, 300 ) );
 				Assert.Equal( TapjoyManager.PlacementStatus.VIDEO_COMPLETE, TapjoyManager.Instance.GetVideoStatus() );
