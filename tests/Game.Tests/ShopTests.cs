@@ -13,12 +13,14 @@ namespace Game.Tests
 		private const string SKU = "jewel_010";
 
 		/// <summary>
-		/// The home's user data (a new user) and the shop manager through its start: products, recovery, coin refresh.
+		/// The home's user data (a new user), the shop manager through its start (products, recovery, coin refresh),
+		/// then the user's first home visit, answered.
 		/// </summary>
 		internal static void ShopReady()
 		{
 			GameSteps.HomeUser();
 			Assert.True( EngineLoop.RunUntil( () => Shop.IsShopEnable(), 1000 ) );
+			GameSteps.HomeScreen();
 		}
 
 		private static mngShopEvent Shop
@@ -44,32 +46,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The shop window as the age check adds it: a list grid and a plate with its shadow.
-		/// </summary>
-		private static WinSeishunCoin CoinWindow()
-		{
-			GameObject plate = new GameObject( "PltSeishunCoin" );
-			Player.SceneTable.Child( Player.SceneTable.Child( plate, "base" ), "BaseShadow" );
-			GameObject go = new GameObject( "WinSeishunCoin" );
-			go.SetActive( false );
-			WinSeishunCoin win = go.AddComponent<WinSeishunCoin>();
-			win.Grid = Player.SceneTable.Child( go, "Grid" ).AddComponent<UIGrid>();
-			win.PlatePrefab = plate;
-			go.SetActive( true );
-			return win;
-		}
-
-		/// <summary>
-		/// The player's taps in the shop window: the first plate (jewel_010), then the buy button.
+		/// The player's taps in the jewel shop: the header's jewel button, the age check's oldest age, the first plate
+		/// (jewel_010), then the buy button.
 		/// </summary>
 		internal static void TapBuy()
 		{
-			WinSeishunCoin win = CoinWindow();
-			Assert.True( EngineLoop.RunUntil( () => GHData.Doc.ProductFindAll().Count == 3, 300 ) );
-			win.GetComponentsInChildren<PltSeishunCoin>()[ 0 ].OnTapPlate();
+			GameSteps.Tap( "Button_JuelAdd" );
+			GameSteps.Tap( "WinAgeCheck/Btn_20" );
+			GameSteps.Tap( "PltSeishunCoin0/BtnBuySelect" );
 			Assert.Equal( SKU, GHData.Doc.SCoinBuySelect() );
-			Assert.True( EngineLoop.RunUntil( () => win.gameObject.activeSelf && win.IsEnable(), 300 ) );
-			win.OnTapBuy();
+			GameSteps.Tap( "WinSeishunCoin/BtnBuy" );
 		}
 
 		/// <summary>
@@ -81,31 +67,6 @@ namespace Game.Tests
 			IABVault.RecoveryQueue.Detail detail = IABVault.GetRecoveryQueue().Dequeue();
 			_env.Server.IssueReceipt( detail.m_purchase.OriginalJson );
 			return detail;
-		}
-
-		/// <summary>
-		/// The home's header and footer menu with the object trees its Start looks up, and plain window prefabs.
-		/// </summary>
-		private static MenuGlobal GlobalMenu()
-		{
-			GameObject header = new GameObject( "Headder" );
-			Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( header, "BG_Hedder" ), "Button_Rank" ), "Button_RankBG" ), "SprEx" );
-			GameObject footer = new GameObject( "Footer" );
-			GameObject bg = Player.SceneTable.Child( footer, "BG_Footer" );
-			foreach( string button in new string[] { "Button_Message", "Button_Event", "Button_Shop" } ) {
-				Player.SceneTable.Child( Player.SceneTable.Child( Player.SceneTable.Child( bg, button ), button + "BG" ), "SprEx" );
-			}
-			GameObject go = new GameObject( "MenuGlobal" );
-			go.SetActive( false );
-			MenuGlobal menu = go.AddComponent<MenuGlobal>();
-			menu.m_Header = header;
-			menu.m_Footer = footer;
-			menu.m_PltSaleInfoPrefab = new GameObject( "PltSaleInfo" );
-			menu.m_PltSaleInfoPrefab.AddComponent<PltSaleInfo>();
-			menu.m_PnlWindow = new GameObject( "PnlWindow" );
-			menu.m_WinAgeCheck = new GameObject( "WinAgeCheck" );
-			go.SetActive( true );
-			return menu;
 		}
 
 		[Fact]
@@ -120,7 +81,7 @@ namespace Game.Tests
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.PURCHASE_CANCELED ), GameSteps.Popup( 300 ).m_mes.text );
 				// A cancel sends the shop back through recovery and the coin refresh before it sells again.
 				Assert.False( Shop.IsShopEnable() );
-				Pop.OnTapClose();
+				GameSteps.Tap( Pop.m_close );
 				Assert.True( EngineLoop.RunUntil( () => !GHData.Doc.IsJewelBuy() && Shop.IsShopEnable(), 600 ) );
 
 				Assert.Equal( coins, User.SeishunCoin() );
@@ -156,7 +117,7 @@ namespace Game.Tests
 				TapBuy();
 				Assert.False( SoldReceipt( env ).m_consumed );
 				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow() && Pop.m_mes.text == TextUtility.GetText( TextUtility.ID.PURCHASE_SUCCESS ), 300 ) );
-				Pop.OnTapClose();
+				GameSteps.Tap( Pop.m_close );
 				Assert.True( EngineLoop.RunUntil( () => !GHData.Doc.IsJewelBuy(), 300 ) );
 
 				Assert.Equal( coins + 10, User.SeishunCoin() );
@@ -196,11 +157,8 @@ namespace Game.Tests
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
 				ShopReady();
-				MenuGlobal menu = GlobalMenu();
-				EngineLoop.Frame();
-
 				AppData.Doc.SetPurchaseStop( true );
-				menu.OnTapCoin();
+				GameSteps.Tap( "Button_JuelAdd" );
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.IAB_STOP ), GameSteps.Popup( 100 ).m_mes.text );
 				EngineLoop.Run( 10 );
 				Assert.False( SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClass<WinAgeCheck>() );
@@ -231,7 +189,7 @@ namespace Game.Tests
 				Environment.SetEnvironmentVariable( "PACKAGE_BUNDLE_ID", TitleTests.AuBundleId() );
 				try {
 					GameSteps.Managers();
-					ShopReady();
+				ShopReady();
 					Assert.True( AppData.Doc.IsAuMarket() );
 					int coins = User.SeishunCoin();
 
@@ -240,7 +198,7 @@ namespace Game.Tests
 					env.Server.IssueReceipt( receipt );
 					TapBuy();
 					Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<SysPopManager>.Instance.IsShow() && Pop.m_mes.text == TextUtility.GetText( TextUtility.ID.PURCHASE_SUCCESS ), 300 ) );
-					Pop.OnTapClose();
+					GameSteps.Tap( Pop.m_close );
 					Assert.True( EngineLoop.RunUntil( () => !GHData.Doc.IsJewelBuy(), 300 ) );
 					Assert.Equal( coins + 10, User.SeishunCoin() );
 					Assert.Equal( 10, ServerCharged() );
