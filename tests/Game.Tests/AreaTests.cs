@@ -29,17 +29,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Stage 1 of area 2 started from the world map, as its area window's start button does, until its route can be
-		/// drawn; the stand-in's random numbers start over, so that the NPCs walk as the routes expect.
+		/// Stage 1 of area 2 started from the home's world map (its plate on zone 2, then its window's start button),
+		/// until its route can be drawn; the stand-in's random numbers start over, so that the NPCs walk as the routes
+		/// expect.
 		/// </summary>
 		private static GameMainData Start()
 		{
-			GHData.Doc.AreaSet( "area_0002" );
-			GHData.Doc.AreaLevelSet( 0 );
-			GHData.Doc.StageSet( "map_0002_01" );
-			MenuWorldMap map = WorldMap();
+			GameSteps.HomeScreen();
+			GameSteps.Tap( "ZonePlateBase(Clone)1/AreaIconBase(Clone)1" );
 			Random.InitState( 0 );
-			map.GameStart();
+			GameSteps.Tap( "BtnStageStart" );
 			return StageTests.Loaded( null );
 		}
 
@@ -159,32 +158,6 @@ namespace Game.Tests
 			}, 600 ) );
 		}
 
-		/// <summary>
-		/// The home's world map with its scroll view and window panel as plain objects; its plates and icons are art.
-		/// </summary>
-		private static MenuWorldMap WorldMap( System.Action<MenuWorldMap> _set = null )
-		{
-			return HomeTests.Screen<MenuWorldMap>( m => {
-				m.Scroll = Player.SceneTable.Child( m.gameObject, "Scroll" ).AddComponent<UIScrollView>();
-				m.m_PnlWindow = Player.SceneTable.Child( m.gameObject, "PnlWindow" );
-				if( _set != null ) {
-					_set( m );
-				}
-			} );
-		}
-
-		/// <summary>
-		/// A prefab as the editor would build it: the script on a blank object.
-		/// </summary>
-		private static T Prefab<T>( string _name ) where T : Component
-		{
-			GameObject go = new GameObject( _name );
-			go.SetActive( false );
-			T component = go.GetComponent<T>() ?? go.AddComponent<T>();
-			EngineLoop.RegisterResource( "Test/" + _name, go );
-			return component;
-		}
-
 		//------------------------------------
 		// J17: starting an area
 		//------------------------------------
@@ -209,23 +182,18 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				Area1Cleared();
+				GameSteps.HomeScreen();
+				GameSteps.HomeData();
 				MenuDataZone zones = HomeTests.Data<MenuDataZone>();
 				Assert.True( zones.IsOpen( 1, 1 ) );
 				Assert.False( zones.IsClear( 1, 1 ) );
-
 				int gold = HomeTests.Data<MenuDataUser>().Gold();
 				int jewel = HomeTests.Data<MenuDataUser>().SeishunCoin();
 
-				// The transfer point's icon keeps its PointChange id as the zone, and the world map opens its window.
-				GHData.Doc.ZoneSet( 1 );
-				GameObject window = Prefab<WinPointChange>( "WinPointChange" ).gameObject;
-				MenuWorldMap map = WorldMap( m => m.m_WinPointChange = window );
-				map.OpenPointChange();
-				WinPointChange win = null;
-				Assert.True( EngineLoop.RunUntil( () => ( win = map.m_PnlWindow.GetComponentInChildren<WinPointChange>() ) != null && win.IsEnable(), 300 ) );
-
-				// Five stars of area 1 meet the quota of three.
-				win.OnTapStar();
+				// The transfer point's icon at the end of zone 1 opens its window; five stars of area 1 meet the quota of
+				// three.
+				GameSteps.Tap( "ZonePlateBase(Clone)0/PointIconBase(Clone)0" );
+				GameSteps.Tap( "WinPointChange/BtnStar" );
 				Assert.True( EngineLoop.RunUntil( () => zones.IsClear( 1, 1 ), 300 ) );
 
 				GameSteps.HomeData();

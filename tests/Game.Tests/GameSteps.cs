@@ -20,28 +20,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A plain stand-in for an editor-built object: the component on a new object that does not wake yet.
-		/// </summary>
-		public static T Inactive<T>() where T : Component
-		{
-			return Player.SceneTable.Inactive<T>( typeof( T ).Name );
-		}
-
-		/// <summary>
-		/// A blank window prefab with the named labels, as the editor would build it; its copies wake.
-		/// </summary>
-		public static GameObject Prefab( string _name, params string[] _labels )
-		{
-			GameObject go = new GameObject( _name );
-			go.SetActive( false );
-			foreach( string label in _labels ) {
-				Player.SceneTable.Child( go, label ).AddComponent<UILabel>();
-			}
-			EngineLoop.RegisterResource( "Test/" + _name, go );
-			return go;
-		}
-
-		/// <summary>
 		/// Runs frames until the system popup shows (at most _frames) and gives it back; its text is in m_mes, its
 		/// buttons (m_close, m_yes...) are pressed with Tap.
 		/// </summary>

@@ -1,5 +1,4 @@
 // J13–J22, J30: the home scene's load and the home screens' jobs, tapped on the scene table's placeholders.
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -260,20 +259,6 @@ namespace Game.Tests
 		internal static T Data<T>() where T : MenuDataBase
 		{
 			return SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<T>();
-		}
-
-		/// <summary>
-		/// A screen script on a new object: the fields set before it wakes, then one frame (Start).
-		/// </summary>
-		internal static T Screen<T>( Action<T> _set = null ) where T : MonoBehaviour
-		{
-			T screen = GameSteps.Inactive<T>();
-			if( _set != null ) {
-				_set( screen );
-			}
-			screen.gameObject.SetActive( true );
-			EngineLoop.Frame();
-			return screen;
 		}
 
 		internal static void AssertPopup( TextUtility.ID _id )
