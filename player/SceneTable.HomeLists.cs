@@ -187,15 +187,20 @@ namespace Player
 			list.Scroll = Scroll( list.gameObject, out list.Grid );
 			list.m_SprEx_Mes = Child( list.gameObject, "SprEx_Mes" );
 			list.m_SprEx_Fri = Child( list.gameObject, "SprEx_Fri" );
-			PltMessageBox plate = Plate<PltMessageBox>( "PltMessageBox", "LblInfo", "LblLimit", "LblHelp" );
+			PltMessageBox plate = Plate<PltMessageBox>( "PltMessageBox", "LblInfo", "LblLimit" );
 			GameObject plateBase = Child( plate.gameObject, "base" );
 			Child( plateBase, "SprEx" );
-			IconWithShadow( plateBase );
+			Labels( IconWithShadow( plateBase ), "LblHelp" );
+			plate.m_AtlasList = Atlases();
 			Buttons( plate.gameObject, "BtnGet" );
 			list.PlatePrefab = plate.gameObject;
-			WinMessageGet get = HomeWindow<WinMessageGet>( "WinMessageGet", new string[] { "LblInfo", "LblName" }, "BtnFB", "BtnLine", "BtnTwi", "close" );
-			Sprites( Child( get.gameObject, "base" ), "SprItem" );
-			list.m_WinMessageGet = get.gameObject;
+			// The received item's window (the list adds its script to the copy), its share buttons' grid.
+			GameObject get = HomePrefab( "WinMessageGet" );
+			Labels( get, "LblInfo", "LblName" );
+			Buttons( get, "BtnFB", "BtnLine", "BtnTwi", "close" );
+			Child( get, "Grid" ).AddComponent<UIGrid>();
+			Sprites( Child( get, "base" ), "SprItem" );
+			list.m_WinMessageGet = get;
 			list.m_WinFriendList = FriendList();
 			list.m_WinLinkFB = LinkFB();
 			return list.gameObject;

@@ -1,9 +1,5 @@
-// J47 (the share counts sent with the home data), J48 (the debug parameter and debug game screens).
-using System.Collections.Specialized;
+// J48: the debug parameter and debug game screens.
 using System.IO;
-using System.Reflection;
-using System.Text;
-using System.Web;
 using UnityEngine;
 using Xunit;
 
@@ -11,16 +7,6 @@ namespace Game.Tests
 {
 	public class AdsDebugTests
 	{
-		/// <summary>
-		/// The form fields a request posted.
-		/// </summary>
-		private static NameValueCollection Posted( NetWorkBase _nw )
-		{
-			FieldInfo field = typeof( NetWorkBase ).GetField( "m_Form", BindingFlags.NonPublic | BindingFlags.Instance );
-			WWWForm form = (WWWForm)field.GetValue( _nw );
-			return HttpUtility.ParseQueryString( Encoding.UTF8.GetString( form.data ) );
-		}
-
 		private static NWUserDataHome UserDataHome()
 		{
 			NWUserDataHome nw = GameSteps.Connect<NWUserDataHome>( n => n.Connect() );
@@ -46,29 +32,6 @@ namespace Game.Tests
 			foreach( string caption in _captions ) {
 				GameSteps.PressGUI( caption );
 				EngineLoop.Run( 30 );
-			}
-		}
-
-		//------------------------------------
-		// J47
-		//------------------------------------
-		[Fact]
-		public void ASharedPresentIsCountedInTheNextHomeRequest()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				GameSteps.Managers();
-				GameSteps.NewUser();
-				GHData.Clear();
-				AppData.Doc.ClearKpi();
-				WinMessageGet win = new GameObject( "WinMessageGet" ).AddComponent<WinMessageGet>();
-				win.OnTapTwitter();
-				EngineLoop.Run( 3 );
-
-				NameValueCollection posted = Posted( UserDataHome() );
-				Assert.Equal( "1", posted["sel_share_tw"] );
-				Assert.Equal( "0", posted["sel_share_fb"] );
-				AppData.Doc.ClearKpi();
-				GHData.Clear();
 			}
 		}
 

@@ -1,8 +1,11 @@
-// J06, J07, J19, J21–J23: the Facebook link, Google Play achievements, the friends' ranking, asks and presents, with
-// users signed in by the sign-in stand-ins' test calls and made friends on the server stand-in.
+// J06, J07, J19, J21–J23, J47: the Facebook link, Google Play achievements, the friends' ranking, asks and presents and a
+// present's share, with users signed in by the sign-in stand-ins' test calls and made friends on the server stand-in.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Reflection;
+using System.Text;
+using System.Web;
 using Facebook;
 using GooglePlayGames;
 using UnityEngine;
@@ -53,6 +56,16 @@ namespace Game.Tests
 		{
 			NetWorkHelper.Instance.DelNWClass<NWLinkFBCheck>();
 			return GameSteps.Connect<NWLinkFBCheck>( n => n.Connect() ).GetRespons.FBLinkFlag;
+		}
+
+		/// <summary>
+		/// The form fields a request posted.
+		/// </summary>
+		private static NameValueCollection Posted( NetWorkBase _nw )
+		{
+			FieldInfo field = typeof( NetWorkBase ).GetField( "m_Form", BindingFlags.NonPublic | BindingFlags.Instance );
+			WWWForm form = (WWWForm)field.GetValue( _nw );
+			return HttpUtility.ParseQueryString( Encoding.UTF8.GetString( form.data ) );
 		}
 
 		/// <summary>
@@ -247,6 +260,12 @@ namespace Game.Tests
 				As( ids[0], 0 );
 				GameSteps.HomeData();
 				Assert.Equal( NWMessageList.PresentType.COLLECTION, TakeMessage() );
+				// The item's window offers to share it; a share by Twitter is counted in the next home request.
+				GameSteps.Tap( "WinMessageGet/BtnTwi" );
+				NameValueCollection posted = Posted( GameSteps.Connect<NWUserDataHome>( n => n.Connect() ) );
+				Assert.Equal( "1", posted["sel_share_tw"] );
+				Assert.Equal( "0", posted["sel_share_fb"] );
+				NetWorkHelper.Instance.DelNWClass<NWUserDataHome>();
 				GameSteps.HomeData();
 				Assert.Equal( 1, HomeTests.Data<MenuDataClctItem>().Num( 1 ) );
 				As( ids[1], 1 );
@@ -268,7 +287,7 @@ namespace Game.Tests
 				GameSteps.Managers();
 				string[] ids = Friends();
 				GameSteps.Tables();
-				HomeTests.LoadHome();
+				GameSteps.HomeScreen();
 				Assert.Equal( NAME[1], HomeTests.Data<MenuDataFriend>().FindData( ids[1] ).Name );
 
 				GHData.Doc.FriendListTicket();
