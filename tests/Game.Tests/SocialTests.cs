@@ -1,8 +1,11 @@
-// J06, J07, J19, J21–J23: the Facebook link, Google Play achievements, the friends' ranking, asks and presents, with
-// users signed in by the sign-in stand-ins' test calls and made friends on the server stand-in.
+// J06, J07, J19, J21–J23, J47: the Facebook link, Google Play achievements, the friends' ranking, asks and presents and a
+// present's share, with users signed in by the sign-in stand-ins' test calls and made friends on the server stand-in.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Reflection;
+using System.Text;
+using System.Web;
 using Facebook;
 using GooglePlayGames;
 using UnityEngine;
@@ -56,6 +59,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The form fields a request posted.
+		/// </summary>
+		private static NameValueCollection Posted( NetWorkBase _nw )
+		{
+			FieldInfo field = typeof( NetWorkBase ).GetField( "m_Form", BindingFlags.NonPublic | BindingFlags.Instance );
+			WWWForm form = (WWWForm)field.GetValue( _nw );
+			return HttpUtility.ParseQueryString( Encoding.UTF8.GetString( form.data ) );
+		}
+
+		/// <summary>
 		/// The popup shows the text and is closed.
 		/// </summary>
 		private static void ClosePopup( TextUtility.ID _id )
@@ -105,12 +118,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Opens the home's message box as its footer button does and takes its one message with its plate's button;
+		/// Opens the home's message box with its footer button and takes its one message with its plate's button;
 		/// the message's type.
 		/// </summary>
 		private static NWMessageList.PresentType TakeMessage()
 		{
-			( (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) ) ).m_MenuGlobal.OnTapMessageBox();
+			GameSteps.Tap( "Button_Message" );
 			Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataMessage>().GetDataAll().Count == 1, 300 ) );
 			MenuDataMessage.Message message = HomeTests.Data<MenuDataMessage>().GetDataAll()[0];
 			GameSteps.Tap( "PltMessageBox0/BtnGet" );
@@ -231,7 +244,7 @@ namespace Game.Tests
 				// Bob's friend messages hold the ask; he answers it with the item from the friend list, Ann ticked as the
 				// message window leaves her.
 				As( ids[1], 1 );
-				HomeTests.LoadHome();
+				GameSteps.HomeScreen();
 				NWFriendMessage asks = GameSteps.Connect<NWFriendMessage>( n => n.Connect( FB.UserId, FB.AccessToken ) );
 				HomeTests.Data<MenuDataFriendMessage>().SetData( asks );
 				MenuDataFriendMessage.FriendMessage ask = HomeTests.Data<MenuDataFriendMessage>().FindSeq( 0 );
@@ -247,6 +260,12 @@ namespace Game.Tests
 				As( ids[0], 0 );
 				GameSteps.HomeData();
 				Assert.Equal( NWMessageList.PresentType.COLLECTION, TakeMessage() );
+				// The item's window offers to share it; a share by Twitter is counted in the next home request.
+				GameSteps.Tap( "WinMessageGet/BtnTwi" );
+				NameValueCollection posted = Posted( GameSteps.Connect<NWUserDataHome>( n => n.Connect() ) );
+				Assert.Equal( "1", posted["sel_share_tw"] );
+				Assert.Equal( "0", posted["sel_share_fb"] );
+				NetWorkHelper.Instance.DelNWClass<NWUserDataHome>();
 				GameSteps.HomeData();
 				Assert.Equal( 1, HomeTests.Data<MenuDataClctItem>().Num( 1 ) );
 				As( ids[1], 1 );
@@ -268,7 +287,7 @@ namespace Game.Tests
 				GameSteps.Managers();
 				string[] ids = Friends();
 				GameSteps.Tables();
-				HomeTests.LoadHome();
+				GameSteps.HomeScreen();
 				Assert.Equal( NAME[1], HomeTests.Data<MenuDataFriend>().FindData( ids[1] ).Name );
 
 				GHData.Doc.FriendListTicket();
