@@ -63,7 +63,7 @@ namespace Game.Tests
 		public void TheStartOpensTheHomeForASavedUserAndEachMenuButtonOpensItsScreen()
 		{
 			using( TestEnv env = new TestEnv() ) {
-				InputTests.Play( "BtnGameStart\nbtnNewGame\nclose", 600 );
+				GameSteps.Play( "Boot", "BtnGameStart\nbtnNewGame\nclose", 600 );
 				GameSteps.Restart();
 				// Each footer and header button, then a button of the list or window it opened.
 				string log = GameSteps.Play( "GameHome", FIRST_VISIT + "\nButton_Shop\nListItemTop/PltGoldConvert\nwait 30"

@@ -2,7 +2,6 @@
 // the engine stand-in reset, the master data as the engine's resources.
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,11 +25,7 @@ namespace Game.Tests
 				Server = GameServer.Server.Start( data );
 				Environment.SetEnvironmentVariable( "GAME_SERVER", Server.BaseUrl );
 			}
-			EngineLoop.Reset();
-			// The game's static documents start empty, as in a new process.
-			typeof( AppData ).GetField( "gDoc", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-			typeof( AppSave ).GetField( "gDoc", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-			GHData.Clear();
+			GameSteps.Restart();
 		}
 
 		public void Dispose()
