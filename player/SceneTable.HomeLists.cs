@@ -201,6 +201,11 @@ namespace Player
 			Child( get, "Grid" ).AddComponent<UIGrid>();
 			Sprites( Child( get, "base" ), "SprItem" );
 			list.m_WinMessageGet = get;
+			// The window of a friend's ask (its present and invite pages) that sends the item from the friend list.
+			WinMessageSend send = HomeWindow<WinMessageSend>( "WinMessageSend", new string[] { "LblAtPresent", "LblName", "LblNum" },
+				"BtnCoop", "BtnDeleteClose", "BtnPresent", "close" );
+			Sprites( Pages( send, "PgPresent", "PgNorikae" )[0], "SprItem" );
+			list.m_WinMessageSend = send.gameObject;
 			list.m_WinFriendList = FriendList();
 			list.m_WinLinkFB = LinkFB();
 			return list.gameObject;
@@ -320,7 +325,10 @@ namespace Player
 			list.m_WinSound = HomeWindow<WinSound>( "WinSound", new string[ 0 ], "BtnBgm", "BtnSe", "close" ).gameObject;
 			list.m_WinMoveCheck = HomeWindow<WinMoveCheck>( "WinMoveCheck", new string[ 0 ], "BtnCheck", "close" ).gameObject;
 			list.m_WinRec = HomeWindow<WinRec>( "WinRec", new string[ 0 ], "BtnMike", "BtnMovie", "BtnRec", "close" ).gameObject;
-			list.m_WinFBLogin = HomeWindow<WinFBLogin>( "WinFBLogin", new string[ 0 ], "BtnFbLink", "close" ).gameObject;
+			WinFBLogin login = HomeWindow<WinFBLogin>( "WinFBLogin", new string[ 0 ], "BtnFbLink", "close" );
+			login.m_WinLinkFB = LinkFB();
+			list.m_WinFBLogin = login.gameObject;
+			list.m_WinFriendList = FriendList();
 			list.m_WinProfileChange = InputWindow<WinProfileChange>( "WinProfileChange", "LblName" );
 			list.m_WinGiftCode = InputWindow<WinGiftCode>( "WinGiftCode", "LblEx", "LblFromTo", "LblInfo" );
 			list.m_WinHikkoshi = HomeWindow<WinHikkoshi>( "WinHikkoshi", new string[] { "LblCode", "LblLimit" }, "BtnCode", "close" ).gameObject;

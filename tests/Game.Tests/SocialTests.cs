@@ -78,29 +78,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The home's Facebook link window, placed on its window panel as the message box's friend tab opens it.
-		/// </summary>
-		private static WinLinkFB LinkWindow()
-		{
-			GameHome home = (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) );
-			GameObject prefab = home.m_MenuGlobal.m_ListMessageBox.GetComponent<ListMessageBox>().m_WinLinkFB;
-			WinLinkFB win = NGUITools.AddChild( home.m_MenuGlobal.m_PnlWindow, prefab ).AddComponent<WinLinkFB>();
-			EngineLoop.Frame();
-			return win;
-		}
-
-		/// <summary>
-		/// The home's friend list, placed on its window panel as GameHome opens it.
-		/// </summary>
-		private static WinFriendList FriendList()
-		{
-			GameHome home = (GameHome)UnityEngine.Object.FindObjectOfType( typeof( GameHome ) );
-			WinFriendList win = NGUITools.AddChild( home.m_MenuGlobal.m_PnlWindow, home.m_WinFriendList ).GetComponent<WinFriendList>();
-			EngineLoop.Frame();
-			return win;
-		}
-
-		/// <summary>
 		/// Area 1 cleared, zone 2 opened by its stars and the three stages of area 2 cleared with this score each, by
 		/// the requests the stages and the transfer window send.
 		/// </summary>
@@ -141,17 +118,26 @@ namespace Game.Tests
 				HomeTests.Home();
 				FB.TestLogIn( ACCOUNT[0], NAME[0], new Dictionary<string, string>() );
 				FacebookManager.Instance.Init();
-				HomeTests.LoadHome();
+				GameSteps.HomeScreen();
 
-				WinLinkFB link = LinkWindow();
-				GameSteps.Tap( link.transform.Find( "base/btnLinkFB" ).gameObject );
+				// Signed in but not linked, the message box's friend tab offers the link.
+				GameSteps.Tap( "Button_Message" );
+				GameSteps.Tap( "ListMessageBox/BtnFriend" );
+				GameSteps.Tap( "WinLinkFB/base/btnLinkFB" );
 				ClosePopup( TextUtility.ID.FB_LINK_SUCCESS );
 				Assert.True( AppData.Doc.IsFbLink() );
 				Assert.Equal( "1", LinkFlag() );
 
-				// The home loads again, linked.
-				Assert.True( EngineLoop.RunUntil( () => link == null && GameObject.Find( "MenuGlobal" ) != null && GameObject.Find( "MenuGlobal" ).activeSelf, 600 ) );
-				GameSteps.Tap( LinkWindow().transform.Find( "base/btnUnLinkFB" ).gameObject );
+				// The home loads again, linked, with the area window it had open.
+				Assert.True( EngineLoop.RunUntil( () => UnityEngine.Object.FindObjectOfType( typeof( WinLinkFB ) ) == null && GameObject.Find( "MenuGlobal" ) != null && GameObject.Find( "MenuGlobal" ).activeSelf, 600 ) );
+				GameSteps.Tap( "WinAreaDetail/close" );
+				// Her Facebook session ends; the option list's Facebook plate (after the sound, move, recording and
+				// nickname plates) signs her in again and opens the link window.
+				FB.Logout();
+				GameSteps.Tap( "Button_Setting" );
+				GameSteps.Tap( "PltOption4" );
+				GameSteps.Tap( "WinFBLogin/BtnFbLink" );
+				GameSteps.Tap( "WinLinkFB/base/btnUnLinkFB" );
 				ClosePopup( TextUtility.ID.FB_UNLINK_SUCCESS );
 				Assert.False( AppData.Doc.IsFbLink() );
 				Assert.False( FacebookManager.Instance.isLogin() );
@@ -241,20 +227,19 @@ namespace Game.Tests
 				As( ids[0], 0 );
 				Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWOnedariClctItem>( n => n.Connect( FB.UserId, FB.AccessToken, 1 ) ).GetErrorStatus() );
 
-				// Bob's friend messages hold the ask; he answers it with the item from the friend list, Ann ticked as the
-				// message window leaves her.
+				// Bob's friend messages hold the ask; he answers it with the item from the friend list its window opens,
+				// Ann ticked as the window leaves her.
 				As( ids[1], 1 );
 				GameSteps.HomeScreen();
-				NWFriendMessage asks = GameSteps.Connect<NWFriendMessage>( n => n.Connect( FB.UserId, FB.AccessToken ) );
-				HomeTests.Data<MenuDataFriendMessage>().SetData( asks );
+				GameSteps.Tap( "Button_Message" );
+				GameSteps.Tap( "ListMessageBox/BtnFriend" );
+				Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataFriendMessage>().IDList().Count == 1, 300 ) );
 				MenuDataFriendMessage.FriendMessage ask = HomeTests.Data<MenuDataFriendMessage>().FindSeq( 0 );
 				Assert.Equal( ids[0], ask.FriendUserID );
 				Assert.Equal( 1, ask.ClctitemID );
-				GHData.Doc.MessageSet( ask.ID );
-				GHData.Doc.CollectionItemSet( "CI_001" );
-				GHData.Doc.FriendListCollectionOnedari();
-				Assert.True( HomeTests.Data<MenuDataFriend>().SetCheck( ids[0], true ) );
-				GameSteps.Tap( FriendList().transform.Find( "BtnPresent" ).gameObject );
+				GameSteps.Tap( "PltMessageBox0/BtnGet" );
+				GameSteps.Tap( "WinMessageSend/BtnPresent" );
+				GameSteps.Tap( "WinFriendList/BtnPresent" );
 				ClosePopup( TextUtility.ID.COLLECTION_PRESENT_SUCCESS );
 
 				As( ids[0], 0 );
@@ -290,8 +275,11 @@ namespace Game.Tests
 				GameSteps.HomeScreen();
 				Assert.Equal( NAME[1], HomeTests.Data<MenuDataFriend>().FindData( ids[1] ).Name );
 
-				GHData.Doc.FriendListTicket();
-				GameSteps.Tap( FriendList().transform.Find( "BtnPresent" ).gameObject );
+				// The option list's first plate, the ticket present while there is a friend to send to, opens the
+				// friend list.
+				GameSteps.Tap( "Button_Setting" );
+				GameSteps.Tap( "PltOption0" );
+				GameSteps.Tap( "WinFriendList/BtnPresent" );
 				Assert.True( EngineLoop.RunUntil( () => HomeTests.Data<MenuDataFriend>().IsPresent( ids[1] ), 300 ) );
 
 				As( ids[1], 1 );
