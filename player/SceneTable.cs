@@ -21,8 +21,9 @@ namespace Player
 		/// <summary>
 		/// Starts at the named scene. A scene after Boot finds the persistent objects that InitSetting
 		/// leaves behind, so they are placed and set up first, as Initialize does, and it is loaded
-		/// through the SceneManager as Initialize loads the next scene. A scene past the title finds the
-		/// master tables loaded, as the title's download loads them from what it cached.
+		/// through the SceneManager as Initialize loads the next scene. A scene past the title finds Facebook
+		/// set up as the title's Init does, and the master tables loaded, as the title's download loads them
+		/// from what it cached.
 		/// </summary>
 		public static void Start( string scene )
 		{
@@ -31,6 +32,7 @@ namespace Player
 				PlaceAfterInitSetting();
 				if( scene != "AuMarketAuth" && scene != "GameTitle" ) {
 					PlaceAfterTitle();
+					FacebookManager.Instance.Init();
 					// The title's menu data, to which the shop manager's first coin refresh writes while the tables load.
 					Root<MenuDataManager>( "MenuDataManager" );
 					TsvManager.Instance.SetupRequest();
