@@ -35,14 +35,23 @@ namespace Player
 					FacebookManager.Instance.Init();
 					// The title's menu data, to which the shop manager's first coin refresh writes while the tables load.
 					Root<MenuDataManager>( "MenuDataManager" );
-					TsvManager.Instance.SetupRequest();
-					TsvManager.Instance.RequestTitle();
-					EngineLoop.RunUntil( () => TsvManager.Instance.GetCntNotLoad() == 0, 3000 );
+					LoadTables();
 				}
 				SceneManager.Instance.NextScene( scene );
 				return;
 			}
 			EngineLoop.LoadScene( scene );
+		}
+
+		/// <summary>
+		/// The title's table download (GameTitle.procGameStart_DL), run until every table is loaded (false when they
+		/// are not within 3000 frames).
+		/// </summary>
+		public static bool LoadTables()
+		{
+			TsvManager.Instance.SetupRequest();
+			TsvManager.Instance.RequestTitle();
+			return EngineLoop.RunUntil( () => TsvManager.Instance.GetCntNotLoad() == 0, 3000 );
 		}
 
 		/// <summary>

@@ -83,9 +83,7 @@ namespace Game.Tests
 		/// </summary>
 		public static void Tables()
 		{
-			TsvManager.Instance.SetupRequest();
-			TsvManager.Instance.RequestTitle();
-			Assert.True( EngineLoop.RunUntil( () => TsvManager.Instance.GetCntNotLoad() == 0, 3000 ) );
+			Assert.True( Player.SceneTable.LoadTables() );
 			Assert.False( TsvManager.Instance.IsError() );
 		}
 
