@@ -22,6 +22,7 @@ namespace Player
 			menu.m_WinExpPowerUp = express.gameObject;
 			menu.m_ListGoldConvert = GoldConvert();
 			menu.m_ListCollection = Collection();
+			menu.m_ListEvent = EventList();
 			menu.m_ListMessageBox = MessageBox();
 			menu.m_ListChallenge = Challenges();
 			menu.m_ListAvatar = Avatars();

@@ -109,7 +109,9 @@ namespace GameServer
 			int area = _req.GetInt( "sel_areaid", Status.AREA_ARG_ERROR, Status.AREA_INVALID );
 			string[] row = m_Data.AreaRow( area );
 			if( row == null ) throw new ApiException( Status.AREA_INVALID );
-			if( area > _user.m_AreaActive ) throw new ApiException( Status.AREA_NOTRELASE );
+			// An event area is open while its event is live, whatever the story's order.
+			string[] ev = m_Data.EventRow( area );
+			if( ev == null ? area > _user.m_AreaActive : EventLive( ev ) == false ) throw new ApiException( Status.AREA_NOTRELASE );
 			int stage = _req.GetInt( "sel_stageid", Status.STAGE_ARG_ERROR, Status.STAGE_INVALID );
 			int level = Level( _req.GetInt( "sel_level", 0 ) );
 			int stageNum = MasterData.I( row[ 20 + level ] );
@@ -132,7 +134,8 @@ namespace GameServer
 			}
 
 			if( stage == 1 ){
-				int ticket = MasterData.I( row[ 23 + level ] );
+				int ticket = MasterData.I( ev == null ? row[ 23 + level ] : ev[ 6 ] );
+				int jewel = ( ev == null ) ? 0 : MasterData.I( ev[ 7 ] );
 				int friend = _req.GetInt( "sel_friend", 0 );
 				int gold = 0;
 				if( friend >= 2 && friend <= 4 ){
@@ -141,6 +144,7 @@ namespace GameServer
 				}
 				if( _user.m_Ticket < ticket ) throw new ApiException( Status.TICKET_SHORTAGE );
 				if( _user.m_Gold < gold ) throw new ApiException( Status.GOLD_USEOVER );
+				if( _user.SpendJewel( jewel ) == false ) throw new ApiException( Status.JEWEL_SHORTAGE );
 				if( _user.m_Ticket >= UserState.TICKET_MAX ) _user.m_TicketBase = DateTime.Now;
 				_user.m_Ticket -= ticket;
 				_user.m_Gold -= gold;
@@ -253,7 +257,10 @@ namespace GameServer
 			}
 			string[] row = m_Data.AreaRow( area );
 			int stageNum = MasterData.I( row[ 20 + _user.m_PlayLevel ] );
-			if( clear == 1 && stage >= stageNum ) ClearArea( _user, area, row );
+			if( clear == 1 && stage >= stageNum ){
+				ClearArea( _user, area, row );
+				ClearEvent( _user, area );
+			}
 			if( clear == 0 || stage >= stageNum ){
 				_user.m_BeforeArea = area;
 				_user.m_BeforeStage = stage;
@@ -350,6 +357,41 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>
+		/// An event area's clear (ClearArea has kept it): up to the event's reward_max, its reward is given, at once
+		/// or as the capsules (reward_select) the user then opens through game_reward_choice.
+		/// </summary>
+		private void ClearEvent( UserState _user, int _area )
+		{
+			string[] row = m_Data.EventRow( _area );
+			if( row == null ) return;
+			UserState.AreaState ev = _user.Area( _area );
+			int max = MasterData.I( row[ 19 ] );
+			if( max > 0 && ev.m_RewardCount >= max ) return;
+			ev.m_RewardCount++;
+			int capsules = MasterData.I( row[ 26 ] );
+			_user.m_CapsuleNum += capsules;
+			if( capsules == 0 ) foreach( Dictionary<string, object> reward in EventRewards( row ) ) GrantBonus( _user, reward );
+		}
+
+		/// <summary>
+		/// The rewards of an Event row (type 0 for none), in the form of AreaBonuses.
+		/// </summary>
+		private static List<Dictionary<string, object>> EventRewards( string[] _row )
+		{
+			List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
+			for( int r = 0; r < 3; r++ ){
+				int kind = MasterData.I( _row[ 10 + r * 3 ] );
+				if( kind == 0 ) continue;
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "item_type" ]	= kind;
+				rec[ "item_id" ]	= MasterData.I( _row[ 11 + r * 3 ] );
+				rec[ "item_num" ]	= MasterData.I( _row[ 12 + r * 3 ] );
+				list.Add( rec );
+			}
+			return list;
+		}
+
 		// Plays the started stage again: one ticket (use_recovery 0) or one life coin (1).
 		private Dictionary<string, object> GameRetry( ApiRequest _req, UserState _user )
 		{
@@ -436,14 +478,16 @@ namespace GameServer
 			return reply;
 		}
 
-		// Opens the capsules picked up in stages, the ones the player chose out of CAPSULE_NUM: each holds a
-		// bonus of the area played last (AreaMaster, at its level), in turn; the others show what they held.
+		// Opens the capsules picked up in stages or given by an event, the ones the player chose out of CAPSULE_NUM:
+		// each holds a bonus of the area played last (AreaMaster, at its level; an event's rewards), in turn; the
+		// others show what they held.
 		private Dictionary<string, object> GameRewardChoice( ApiRequest _req, UserState _user )
 		{
 			uint hash = RequestHash( _req );
 			Dictionary<string, object> done = Done( _user, "lot", hash );
 			if( done != null ) return done;
-			List<Dictionary<string, object>> prizes = AreaBonuses( m_Data.AreaRow( _user.m_BeforeArea ), _user.m_BeforeLevel );
+			string[] ev = m_Data.EventRow( _user.m_BeforeArea );
+			List<Dictionary<string, object>> prizes = ( ev != null ) ? EventRewards( ev ) : AreaBonuses( m_Data.AreaRow( _user.m_BeforeArea ), _user.m_BeforeLevel );
 			if( _user.m_CapsuleNum <= 0 || prizes.Count == 0 ) throw new ApiException( Status.EVENT_REWARD_NO_SELECT );
 			List<object> hit = new List<object>(), off = new List<object>();
 			for( int i = 0; i < CAPSULE_NUM; i++ ){

@@ -618,15 +618,46 @@ namespace GameServer
 			return Reply();
 		}
 
+		// The events of server/Event live now, each as its row (the header's keys) with the event area's stage count
+		// and the user's progress; a special event (type 99) in its own list.
 		private Dictionary<string, object> EventList( ApiRequest _req, UserState _user )
 		{
+			List<string[]> rows = m_Data.Events();
+			List<object> normal = new List<object>(), special = new List<object>();
+			for( int i = 1; i < rows.Count; i++ ){
+				string[] row = rows[ i ];
+				if( EventLive( row ) == false ) continue;
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				for( int c = 0; c < rows[ 0 ].Length; c++ ) rec[ rows[ 0 ][ c ] ] = row[ c ];
+				int area = MasterData.I( row[ 2 ] );
+				UserState.AreaState ev = _user.Area( area );
+				int max = MasterData.I( row[ 19 ] );
+				rec[ "stage_num" ]				= m_Data.AreaRow( area )[ 20 + Level( MasterData.I( row[ 5 ] ) ) ];
+				rec[ "event_clear_status" ]		= ev.m_Clear ? 1 : 0;
+				rec[ "event_reward_count" ]		= ev.m_RewardCount;
+				rec[ "event_coupon_count" ]		= 0;
+				rec[ "event_executable" ]		= ( max == 0 || ev.m_RewardCount < max ) ? 1 : 0;
+				rec[ "event_restration" ]		= 0;
+				( row[ 0 ] == "99" ? special : normal ).Add( rec );
+			}
 			Dictionary<string, object> sys = new Dictionary<string, object>();
 			sys[ "base_time" ] = TimeText( DateTime.Now );
 			Dictionary<string, object> reply = Reply();
-			reply[ "Event_info" ]			= new List<object>();
-			reply[ "SpecialEvent_info" ]	= new List<object>();
+			reply[ "Event_info" ]			= normal;
+			reply[ "SpecialEvent_info" ]	= special;
 			reply[ "System_info" ]			= One( sys );
 			return reply;
+		}
+
+		/// <summary>
+		/// An Event row's time has come and not ended.
+		/// </summary>
+		private static bool EventLive( string[] _row )
+		{
+			DateTime from, to;
+			DateTime.TryParse( _row[ 3 ], CultureInfo.InvariantCulture, DateTimeStyles.None, out from );
+			DateTime.TryParse( _row[ 4 ], CultureInfo.InvariantCulture, DateTimeStyles.None, out to );
+			return DateTime.Now >= from && DateTime.Now <= to;
 		}
 
 		//------------------------------------

@@ -12,7 +12,7 @@ namespace GameServer
 	/// The files of data/: the client's tables (app/, menu/, game/, each served under its table's
 	/// m_filename, i.e. the path without ".tsv") with their MD5, the stage maps cut out of
 	/// game/csvdata/MapData, and the rows of the tables the server itself reads (server/ holds the
-	/// ones no client table has: products, campaigns, challenges).
+	/// ones no client table has: products, campaigns, challenges, events).
 	/// </summary>
 	public class MasterData
 	{
@@ -131,7 +131,10 @@ namespace GameServer
 		public List<int> AreaIds()
 		{
 			List<int> list = new List<int>();
-			foreach( string[] row in Rows( "menu/csvdata/AreaMaster", 1 ) ) list.Add( Sym( row[ 0 ], "area_" ) );
+			foreach( string[] row in Rows( "menu/csvdata/AreaMaster", 1 ) ){
+				int id = Sym( row[ 0 ], "area_" );
+				if( EventRow( id ) == null ) list.Add( id );	// an event's area is no story area
+			}
 			return list;
 		}
 
@@ -270,6 +273,24 @@ namespace GameServer
 		public List<string[]> Challenges()
 		{
 			return Rows( "server/Challenge", 1 );
+		}
+
+		/// <summary>
+		/// server/Event rows, the header first: its names are the keys of get_event_list's records (event_type 99
+		/// is a special event); event_area_id is cell 2, ticket_num 6, coin_num 7, the three rewards (type, id,
+		/// num) 10..18, event_reward_max 19, reward_select (the capsules a clear gives) 26.
+		/// </summary>
+		public List<string[]> Events()
+		{
+			return Rows( "server/Event", 0 );
+		}
+
+		/// <summary>
+		/// The Event row of an event area; null for a story area.
+		/// </summary>
+		public string[] EventRow( int _area )
+		{
+			return FindRow( "server/Event", 1, 2, _area.ToString( CultureInfo.InvariantCulture ) );
 		}
 
 		public static int I( string _cell )

@@ -32,6 +32,7 @@ namespace GameServer
 			public int		m_StageNum;		// stages cleared in the best run
 			public bool		m_Clear;
 			public bool		m_RewardAccept;
+			public int		m_RewardCount;	// an event area's clears that gave the event's reward
 			public DateTime	m_ClearTime;
 		}
 

@@ -54,7 +54,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The user's routes through the stage (1 to 3) to its clear, and its stage result once shown.
 		/// </summary>
-		private static WinStageResult Clear( GameMainData _data, int _stage )
+		internal static WinStageResult Clear( GameMainData _data, int _stage )
 		{
 			foreach( int[] route in s_Routes[_stage - 1] ) {
 				GameSteps.Route( _data, route );
@@ -131,7 +131,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The result window that the stage's step shows, once it has opened.
 		/// </summary>
-		private static T Shown<T>( GameMainData _data ) where T : MenuBase
+		internal static T Shown<T>( GameMainData _data ) where T : MenuBase
 		{
 			T win = null;
 			Assert.True( EngineLoop.RunUntil( () => ( win = _data.GetGameUIManager().GetClass<T>() ) != null && win.IsEnable(), 1500 ) );
@@ -149,7 +149,7 @@ namespace Game.Tests
 		/// <summary>
 		/// Touches the screen until the result window has gone (its count-up starts, is skipped, then it closes).
 		/// </summary>
-		private static void TapThrough( MenuBase _win )
+		internal static void TapThrough( MenuBase _win )
 		{
 			Assert.True( EngineLoop.RunUntil( () => {
 				GameSteps.Touch();

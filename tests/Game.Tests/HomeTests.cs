@@ -1,4 +1,4 @@
-// J13–J22, J30: the home scene's load and the home screens' jobs, tapped on the scene table's placeholders.
+// J13–J19, J21, J22, J30: the home scene's load and the home screens' jobs, tapped on the scene table's placeholders.
 using UnityEngine;
 using Xunit;
 
@@ -67,14 +67,14 @@ namespace Game.Tests
 				GameSteps.Restart();
 				// Each footer and header button, then a button of the list or window it opened.
 				string log = GameSteps.Play( "GameHome", FIRST_VISIT + "\nButton_Shop\nListItemTop/PltGoldConvert\nwait 30"
-					+ "\nButton_Message\nListMessageBox/BtnMessage\nButton_Setting\nwait 30\nButton_Event\nclose"
+					+ "\nButton_Message\nListMessageBox/BtnMessage\nButton_Setting\nwait 30\nButton_Event\nListEvent/close"
 					+ "\nButton_TicketAdd\nWinTicket/close\nButton_JuelAdd\nWinAgeCheck/close\nButton_GoldConvert\nwait 30"
 					+ "\nButton_Avatar\nListAvatar/BtnDressUp\nButton_Home\nButton_Rank\nListChallenge/BtnChange\nButton_Home\n" + GameSteps.AREA_1
 					+ "\nBtnStageStart", 3000 );
 
 				// Every line found its button shown, and the home ran with no error and no missing part.
 				Assert.DoesNotContain( "input:", log );
-				Assert.Contains( "popup: " + TextUtility.GetText( TextUtility.ID.EVENT_OPEN_NONE ), log );
+				Assert.Contains( "get_event_list.php", log );
 				Assert.Contains( "get_message.php", log );
 				Assert.Contains( "get_challenge_list.php", log );
 				string home = log.Substring( 0, log.IndexOf( "LoadLevel: Prologue" ) );
@@ -151,20 +151,6 @@ namespace Game.Tests
 				ranking.OnTapFbLink();
 				AssertPopup( TextUtility.ID.FB_CANCELED );
 				Assert.False( AppData.Doc.IsFbLink() );
-			}
-		}
-
-		//------------------------------------
-		// J20: events
-		//------------------------------------
-		[Fact]
-		public void OpeningEventsWhenNoneIsOnSaysSo()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				GameSteps.FirstVisit();
-				GameSteps.Tap( "Button_Event" );
-				AssertPopup( TextUtility.ID.EVENT_OPEN_NONE );
-				Assert.Empty( Data<MenuDataEvent>().GetDataAll( true ) );
 			}
 		}
 
