@@ -29,7 +29,7 @@ namespace Player
 			menu.m_ListAvatarDressUp = DressUp();
 			menu.m_ListOption = Options();
 			menu.m_WinTicket = Ticket();
-			menu.m_WinSale = HomePrefab( "WinSale" );
+			menu.m_WinSale = SaleWindow( HomePrefab( "WinSale" ) );
 			menu.m_WebViewEventList = WebViewWindow( HomePrefab( "WebViewEventList" ) );
 			WinOnePoint onePoint = HomeWindow<WinOnePoint>( "WinOnePoint", new string[] { "LblInfo" },
 				"BtnAvatarBuy", "BtnItemBuy", "BtnItemPowerUp", "BtnLobiRec", "BtnSSEXLvup", "close" );

@@ -88,6 +88,8 @@ namespace Player
 			AreaResult( manager.m_PrefabList[(int)GameUIManager.ELEMENT.RESULT_AREA] );
 			Continue( manager.m_PrefabList[(int)GameUIManager.ELEMENT.CONTINUE], plate );
 			Pause( manager.m_PrefabList[(int)GameUIManager.ELEMENT.OPTION] );
+			AreaReward( manager.m_PrefabList[(int)GameUIManager.ELEMENT.AREA_REWARD] );
+			SaleWindow( manager.m_PrefabList[(int)GameUIManager.ELEMENT.SALE_INFO] );
 			Items( manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_LIST], manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_USE],
 				manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_BUY] );
 			return manager.gameObject;

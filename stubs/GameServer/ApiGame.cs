@@ -168,7 +168,7 @@ namespace GameServer
 			Dictionary<string, object> reply = Reply();
 			reply[ "User_info" ]	= One( u );
 			reply[ "Area_info" ]	= One( a );
-			reply[ "Reward_info" ]	= new List<object>();
+			reply[ "Reward_info" ]	= StartRewards( _user, area, stage, row, level );
 			KeepDone( _user, "start", hash, reply );
 			return reply;
 		}
@@ -315,6 +315,23 @@ namespace GameServer
 				rec[ "item_type" ]	= kind;
 				rec[ "item_id" ]	= TailNumber( _row[ 7 + b * 5 ] );
 				rec[ "item_num" ]	= MasterData.I( _row[ 7 + b * 5 + Level( _level ) ] );
+				list.Add( rec );
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// The area's clear rewards at the level, shown at the start of its first stage while they are still to be won.
+		/// </summary>
+		private static List<object> StartRewards( UserState _user, int _area, int _stage, string[] _row, int _level )
+		{
+			List<object> list = new List<object>();
+			if( _stage != 1 || _user.Area( _area ).m_Clear ) return list;
+			foreach( Dictionary<string, object> bonus in AreaBonuses( _row, _level ) ){
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "reward_kind" ]	= bonus[ "item_type" ];
+				rec[ "reward_item" ]	= bonus[ "item_id" ];
+				rec[ "reward_num" ]		= bonus[ "item_num" ];
 				list.Add( rec );
 			}
 			return list;

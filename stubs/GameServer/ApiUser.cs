@@ -275,9 +275,11 @@ namespace GameServer
 			t[ "public_end" ]	= TimeText( now.Date.AddDays( 1 ) );
 			telop.Add( t );
 
+			// The jewel sale is on while a product is on sale (its bargain) and its end has not passed.
+			string[] bargain = m_Data.Products().Find( p => MasterData.I( p[ 5 ] ) > 0 && MasterData.Time( p[ 6 ] ) > now );
 			Dictionary<string, object> sale = new Dictionary<string, object>();
-			sale[ "bargain_now" ]	= 0;
-			sale[ "bargain_end" ]	= string.Empty;
+			sale[ "bargain_now" ]	= ( bargain != null ) ? 1 : 0;
+			sale[ "bargain_end" ]	= ( bargain != null ) ? bargain[ 6 ] : string.Empty;
 			// The Five ad: every 4th home visit, at most twice until the title starts the home data again.
 			Dictionary<string, object> ad = new Dictionary<string, object>();
 			ad[ "ad_denom" ]	= 4;
@@ -579,10 +581,26 @@ namespace GameServer
 		//------------------------------------
 		// messages
 		//------------------------------------
+		// Each notice of the table that is public now goes to each user once, its present given as
+		// it is sent (the client shows it as received).
 		private Dictionary<string, object> NoticeList( ApiRequest _req, UserState _user )
 		{
+			List<object> list = new List<object>();
+			foreach( string[] row in m_Data.Notices() ){
+				int no = MasterData.I( row[ 0 ] );
+				if( DateTime.Now < MasterData.Time( row[ 5 ] ) || DateTime.Now > MasterData.Time( row[ 6 ] ) || _user.m_NoticeGot.Contains( no ) ) continue;
+				if( Grant( _user, MasterData.I( row[ 1 ] ), MasterData.I( row[ 2 ] ), MasterData.I( row[ 3 ] ) ) == false ) continue;
+				_user.m_NoticeGot.Add( no );
+				Dictionary<string, object> rec = new Dictionary<string, object>();
+				rec[ "message_no" ]			= no;
+				rec[ "present_type" ]		= MasterData.I( row[ 1 ] );
+				rec[ "present_item_id" ]	= MasterData.I( row[ 2 ] );
+				rec[ "present_num" ]		= MasterData.I( row[ 3 ] );
+				rec[ "message" ]			= row[ 4 ];
+				list.Add( rec );
+			}
 			Dictionary<string, object> reply = Reply();
-			reply[ "Notice_list" ] = new List<object>();
+			reply[ "Notice_list" ] = list;
 			return reply;
 		}
 

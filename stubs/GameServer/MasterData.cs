@@ -272,11 +272,30 @@ namespace GameServer
 			return Rows( "server/Challenge", 1 );
 		}
 
+		/// <summary>
+		/// server/Notice rows: message_no, present_type, present_item_id, present_num, message, public_start,
+		/// public_end.
+		/// </summary>
+		public List<string[]> Notices()
+		{
+			return Rows( "server/Notice", 1 );
+		}
+
 		public static int I( string _cell )
 		{
 			int v;
 			if( int.TryParse( _cell, NumberStyles.Integer, CultureInfo.InvariantCulture, out v ) ) return v;
 			return 0;
+		}
+
+		/// <summary>
+		/// A time of the tables ("2015-01-01 00:00:00"); DateTime.MinValue for "-".
+		/// </summary>
+		public static DateTime Time( string _cell )
+		{
+			DateTime t;
+			DateTime.TryParse( _cell, CultureInfo.InvariantCulture, DateTimeStyles.None, out t );
+			return t;
 		}
 
 		/// <summary>

@@ -126,6 +126,7 @@ namespace GameServer
 		public HashSet<int>		m_DailyAccepted = new HashSet<int>();
 		public HashSet<int>		m_CampaignGot = new HashSet<int>();
 		public HashSet<string>	m_CampaignCodeUsed = new HashSet<string>();
+		public HashSet<int>		m_NoticeGot = new HashSet<int>();		// the notices sent (and their presents given)
 		public int[]			m_Share = new int[ 5 ];	// KPI: ad icon, ad banner, share fb, tw, line
 
 		public UserState( string _userId )

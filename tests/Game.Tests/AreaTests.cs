@@ -166,11 +166,13 @@ namespace Game.Tests
 		{
 			using( TestEnv env = new TestEnv() ) {
 				InZone2();
-				Start();
+				GameMainData gd = Start();
 
 				Assert.Equal( "GameMain", Application.loadedLevelName );
 				Assert.Equal( "map_0002_01", GameStageData.Instance.MapCode );
 				Assert.Equal( "2", StageTests.Home().goto_area_flag );
+				// Its clear rewards at level 1 were shown: 200 gold, a blue ball, an item 3.
+				Assert.Equal( new System.Collections.Generic.List<string> { "1 0 200", "2 3 1", "3 3 1" }, StageTests.Rewards( gd ) );
 			}
 		}
 
@@ -251,6 +253,26 @@ namespace Game.Tests
 				Assert.Equal( GameSaveData.GameStateE.GamePlay, save.GameState );
 				Assert.Equal( 2, save.AreaID );
 				Assert.Equal( 1, save.StageID );
+			}
+		}
+
+		//------------------------------------
+		// J28: the jewel shop from a stage
+		//------------------------------------
+		[Fact]
+		public void TheJewelButtonOfTheHudsItemListShowsTheSaleBeforeTheAgeCheck()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMainData gd = Start();
+				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameFooter>(), "Button_Item" );
+				GameSteps.Tap( Shown<WinItemList>( gd ), "BtnJewelAdd" );
+
+				// The server's sale opens the footer's sale window; the age check waits until it is closed.
+				WinSale sale = Shown<WinSale>( gd );
+				Assert.Null( GameObject.Find( "AGE_CHECK" ) );
+				GameSteps.Tap( sale, "close" );
+				GameSteps.Shown( "AGE_CHECK" );
 			}
 		}
 

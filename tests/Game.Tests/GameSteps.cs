@@ -161,19 +161,26 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Runs frames until the route can be drawn (the HUD's focus button is live), closing each tutorial message
-		/// that has come to rest with a touch.
+		/// Runs frames until the route can be drawn (the HUD's focus button is live), closing with a touch the area
+		/// reward window and each tutorial message that has come to rest.
 		/// </summary>
 		public static void RouteReady( GameMainData _data )
 		{
 			Assert.True( EngineLoop.RunUntil( () => {
 				GameUIManager ui = _data.GetGameUIManager();
-				WinTutorialMessage message = ui == null ? null : ui.GetClass<WinTutorialMessage>();
-				if( message != null && message.gameObject.activeSelf && message.IsEnable() ) {
+				if( ui != null && ( AtRest( ui.GetClass<WinAreaReward>() ) || AtRest( ui.GetClass<WinTutorialMessage>() ) ) ) {
 					Touch();
 				}
 				return _data.m_GameWorkUI.IsEnableFocusPlayer();
 			}, 3000 ), "the route cannot be drawn" );
+		}
+
+		/// <summary>
+		/// The window is shown and takes the user's touches.
+		/// </summary>
+		private static bool AtRest( MenuBase _win )
+		{
+			return _win != null && _win.gameObject.activeSelf && _win.IsEnable();
 		}
 
 		/// <summary>

@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFirstHomeOfTheDayGivesTheRouletteAndTheLoginBonusOnce()
+		public void TheFirstHomeOfTheDayGivesTheRouletteTheLoginBonusAndTheNoticesOnce()
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.FirstVisit();
@@ -46,18 +46,25 @@ namespace Game.Tests
 				Assert.Equal( 1, bonus.AwardResult().ID );
 				Assert.True( bonus.IsLoginBonus() );
 
-				// The server has taken note: the next home data says the bonus is done, with both prizes' gold given.
+				// The notice page showed each of the server's two notices (the present's and the admin's).
+				Assert.Equal( 2, Data<MenuDataNotice>().GetDataAll().Count );
+				Assert.True( Data<MenuDataNotice>().GetDataAll().TrueForAll( n => n.state ) );
+
+				// The server has taken note: the next home data says the bonus is done, with both prizes' gold given and
+				// the notice's present (three of item 5); the notices are not sent again.
 				GameSteps.HomeData();
 				Assert.True( Data<MenuDataUser>().IsDaily() );
 				Assert.Equal( 1200, Data<MenuDataUser>().Gold() );
+				Assert.Equal( 3, Data<MenuDataItem>().Num( 5 ) );
+				Assert.Empty( GameSteps.Connect<NWNoticeList>( n => n.Connect() ).GetRespons.NoticeListRecord );
 			}
 		}
 
 		/// <summary>
 		/// The lines that answer the first visit of the day in the start: the roulette's stop, its prize, the login
-		/// bonus and the first area's window.
+		/// bonus, the two notices and the first area's window.
 		/// </summary>
-		public const string FIRST_VISIT = "BtnStop\nwait 150\ntouch 0 0\nclose\nclose";
+		public const string FIRST_VISIT = "BtnStop\nwait 150\ntouch 0 0\nclose\nclose\nclose\nclose";
 
 		[Fact]
 		public void TheStartOpensTheHomeForASavedUserAndEachMenuButtonOpensItsScreen()
@@ -68,7 +75,7 @@ namespace Game.Tests
 				// Each footer and header button, then a button of the list or window it opened.
 				string log = GameSteps.Play( "GameHome", FIRST_VISIT + "\nButton_Shop\nListItemTop/PltGoldConvert\nwait 30"
 					+ "\nButton_Message\nListMessageBox/BtnMessage\nButton_Setting\nwait 30\nButton_Event\nclose"
-					+ "\nButton_TicketAdd\nWinTicket/close\nButton_JuelAdd\nWinAgeCheck/close\nButton_GoldConvert\nwait 30"
+					+ "\nButton_TicketAdd\nWinTicket/close\nButton_JuelAdd\nWinSale/close\nWinAgeCheck/close\nButton_GoldConvert\nwait 30"
 					+ "\nButton_Avatar\nListAvatar/BtnDressUp\nButton_Home\nButton_Rank\nListChallenge/BtnChange\nButton_Home\n" + GameSteps.AREA_1
 					+ "\nBtnStageStart", 3000 );
 

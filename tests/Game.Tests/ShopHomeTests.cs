@@ -231,7 +231,8 @@ namespace Game.Tests
 
 				AssertPopup( TextUtility.ID.AVATARBUY_JEWEL_NONE );
 				GameSteps.Tap( SysPopManager.Instance.m_SysPop.m_yes );
-				// The jewel shop opens at its age check.
+				// The jewel shop opens at its age check, after the sale's window.
+				GameSteps.Tap( "WinSale/close" );
 				Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinAgeCheck>(), 100 ) );
 				GameSteps.HomeData();
 				Assert.Equal( 10, Data<MenuDataUser>().SeishunCoin() );

@@ -46,12 +46,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The player's taps in the jewel shop: the header's jewel button, the age check's oldest age, the first plate
-		/// (jewel_010), then the buy button.
+		/// The player's taps in the jewel shop: the header's jewel button, the sale window that the server's sale opens
+		/// before the age check (once), the age check's oldest age, the first plate (jewel_010), then the buy button.
 		/// </summary>
 		internal static void TapBuy()
 		{
 			GameSteps.Tap( "Button_JuelAdd" );
+			Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinSale>(), 100 ) );
+			Assert.False( SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClass<WinAgeCheck>() );
+			GameSteps.Tap( "WinSale/close" );
 			GameSteps.Tap( "WinAgeCheck/Btn_20" );
 			GameSteps.Tap( "PltSeishunCoin0/BtnBuySelect" );
 			Assert.Equal( SKU, GHData.Doc.SCoinBuySelect() );

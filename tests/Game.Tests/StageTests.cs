@@ -49,6 +49,18 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The area's rewards that the stage's start gave (kind, item, number), and the three icons of its reward window,
+		/// shown at the fade-in and closed by a touch.
+		/// </summary>
+		public static List<string> Rewards( GameMainData _data )
+		{
+			WinAreaReward win = _data.GetGameUIManager().GetClass<WinAreaReward>();
+			Assert.False( win.gameObject.activeSelf );
+			Assert.All( win.Grid.gameObject.GetComponentsInChildren<UISprite>( true ), s => Assert.Equal( s.name != "SprShadow", s.gameObject.activeSelf ) );
+			return SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataArea>().GetDataAll_Reward().ConvertAll( r => r.Kind + " " + r.ItemID + " " + r.ItemNum );
+		}
+
+		/// <summary>
 		/// get_userdata_home.php as the home screen asks it, for what the server now holds.
 		/// </summary>
 		public static NWUserDataHome.Respons Home()
@@ -107,6 +119,8 @@ namespace Game.Tests
 				// Mapque: 10 turns, the gate opens with 2 nakama.
 				Assert.Equal( 10, gd.m_GameWorkGameStatus.GetTurnRemain() );
 				Assert.Equal( 2, gd.m_GameWorkGameStatus.GetGateQueNum() );
+				// Area 1's clear rewards at level 1, still to be won, were shown: 100 gold, a red ball, an item 2.
+				Assert.Equal( new List<string> { "1 0 100", "2 2 1", "3 2 1" }, Rewards( gd ) );
 
 				// The server started the stage for one ticket; the game's own home data and its save say so.
 				Assert.Equal( 4, SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataUser>().GetData().Ticket_Now );
@@ -141,6 +155,7 @@ namespace Game.Tests
 				Loaded( gd );
 				Assert.Equal( "map_0001_02", GameStageData.Instance.MapCode );
 				Assert.Equal( "2", Home().goto_stage_flag );
+				Assert.False( SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataArea>().IsReward() );
 			}
 		}
 
