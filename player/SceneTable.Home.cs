@@ -16,7 +16,7 @@ namespace Player
 		private static void PlaceHome()
 		{
 			Root<MenuDataManager>( "MenuDataManager" );
-			Root<NendBannerManager>( "NendBannerManager" ).m_NendAdBanner = new GameObject( "NendAdBanner" );
+			Root<NendBannerManager>( "NendBannerManager" ).m_NendAdBanner = Root<NendUnityPlugin.AD.NendAdBanner>( "NendAdBanner" ).gameObject;
 			Root<WebViewScene>( "WebViewScene" );
 			GameObject uiRoot = new GameObject( "UI Root" );
 			GameObject list = Child( uiRoot, "PnlList" );

@@ -1,5 +1,5 @@
 // The start's scene table: the lists and windows the home's footer and header open (shop, gold conversion, messages,
-// challenges, avatars, options, tickets, the jewel shop's age check).
+// challenges, avatars, options, tickets, the jewel shop's age check), some of which the stage opens too.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -104,7 +104,21 @@ namespace Player
 			Labels( powerUp.PlatePrefab_Ball, "LblNum" );
 			Sprites( powerUp.PlatePrefab_Ball, "SprBall" );
 			list.m_WinItemPowerUp = powerUp.gameObject;
+			list.m_WinSeishunBall = SeishunBall();
 			return list.gameObject;
+		}
+
+		/// <summary>
+		/// The ball window of the item list: its grid and a ball's plate with its sprite, name and count.
+		/// </summary>
+		private static GameObject SeishunBall()
+		{
+			WinSeishunBall win = HomeWindow<WinSeishunBall>( "WinSeishunBall", new string[ 0 ], "close" );
+			win.Grid = Child( win.gameObject, "Grid" ).AddComponent<UIGrid>();
+			win.PlateBase = HomePrefab( "PltBall" );
+			win.PlateBase.AddComponent<UISprite>();
+			Labels( win.PlateBase, "LblName", "LblNum" );
+			return win.gameObject;
 		}
 
 		/// <summary>
@@ -335,10 +349,23 @@ namespace Player
 			list.m_WinCoinCheck = HomeWindow<WinCoinCheck>( "WinCoinCheck", new string[] { "LblBuyNum", "LblFreeNum" }, "close" ).gameObject;
 			list.m_WinGiftCodeList = GiftCodeList();
 			list.m_WinTutoList = TutoList();
-			WinTuto tuto = HomeWindow<WinTuto>( "WinTuto", new string[] { "LblInfo", "LblName" }, "BtnBack", "close" );
-			Sprites( Pages( tuto, "PgFirst", "PgNext" )[0].transform.parent.gameObject, "SprTuto" );
-			list.m_WinTuto = tuto.gameObject;
+			list.m_WinTuto = Tuto();
+			list.m_WinWebView_L = WebViewL();
 			return list.gameObject;
+		}
+
+		/// <summary>
+		/// A legal page's web view window (its window scales in by its tween): its title sprite, the view panel it loads
+		/// the page into and its close button.
+		/// </summary>
+		private static GameObject WebViewL()
+		{
+			WinWebView_L win = HomeWindow<WinWebView_L>( "WinWebView_L", new string[ 0 ], "close" );
+			win.gameObject.AddComponent<TweenScale>();
+			win.m_Title = Child( win.gameObject, "SprTitle" ).AddComponent<UISprite>();
+			win.View = Child( win.gameObject, "View" );
+			win.View.AddComponent<UIPanel>();
+			return win.gameObject;
 		}
 
 		/// <summary>
@@ -381,6 +408,16 @@ namespace Player
 		}
 
 		/// <summary>
+		/// The tutorial page: its first and next pages, the picture, title and text, its back and close buttons.
+		/// </summary>
+		private static GameObject Tuto()
+		{
+			WinTuto win = HomeWindow<WinTuto>( "WinTuto", new string[] { "LblInfo", "LblName" }, "BtnBack", "close" );
+			Sprites( Pages( win, "PgFirst", "PgNext" )[0].transform.parent.gameObject, "SprTuto" );
+			return win.gameObject;
+		}
+
+		/// <summary>
 		/// The ticket window: the home page's caution, gold button and its price, the recovery buttons and labels.
 		/// </summary>
 		private static GameObject Ticket()
@@ -407,6 +444,7 @@ namespace Player
 			Labels( shop.PlatePrefab, "LblNum", "LblPrice", "LblOtoku" );
 			Buttons( shop.PlatePrefab, "BtnBuySelect" );
 			Child( Child( shop.PlatePrefab, "base" ), "BaseShadow" );
+			shop.m_WinWebView_L = WebViewL();
 			win.m_WinSeishunCoin = shop.gameObject;
 			return win.gameObject;
 		}

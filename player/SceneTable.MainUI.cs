@@ -90,6 +90,7 @@ namespace Player
 			Pause( manager.m_PrefabList[(int)GameUIManager.ELEMENT.OPTION] );
 			Items( manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_LIST], manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_USE],
 				manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_BUY] );
+			MainWindows( manager );
 			return manager.gameObject;
 		}
 

@@ -1,4 +1,4 @@
-// J27 (the ticket by video), J45 (recording and posting), J46 (the Five ad of the home), J47 (the Tapjoy events): the ad,
+// J27 (the ticket by video), J45 (recording and posting), J46 (the Five ad and the Nend banner of the home), J47 (the Tapjoy events): the ad,
 // recording and analytics stand-ins with a test's own call.
 using System;
 using System.Reflection;
@@ -46,35 +46,40 @@ namespace Game.Tests
 		}
 
 		//------------------------------------
-		// J46: the Five ad
+		// J46: the Five ad and the Nend banner
 		//------------------------------------
 		[Fact]
-		public void TheHomeShowsTheFiveAdOnEveryFourthVisitAtMostTwice()
+		public void TheHomeShowsTheFiveAdOnEveryFourthVisitAtMostTwiceAndTheBannerAtEachVisit()
 		{
 			using( TestEnv env = new TestEnv() ) {
 				GameSteps.Managers();
 				GameSteps.NewUser();
 				GameSteps.Tables();
-				LoadHome();
 				GameHome home = null;
 				string visits = "";
-				for( int visit = 1; visit <= 10; visit++ ) {
-					if( visit > 1 ) {
-						SceneManager.Instance.NextScene( "GameHome" );
+				string log = TitleTests.Logged( () => {
+					LoadHome();
+					for( int visit = 1; visit <= 10; visit++ ) {
+						if( visit > 1 ) {
+							SceneManager.Instance.NextSceneFadeOut( "GameHome", 0.3f );
+						}
+						// An interstitial is ready at each visit; the home's steps show it after the fade-in or leave it.
+						if( !SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded() ) {
+							FiveManager.TestQueueInterstitial();
+						}
+						home = HomeDone( home );
+						if( !EngineLoop.RunUntil( () => !SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded(), 60 ) ) {
+							continue;
+						}
+						visits += visit + " ";
+						Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<FiveManager>.Instance.IsComplete(), 5 ) );
 					}
-					// An interstitial is ready at each visit; the home's steps show it after the fade-in or leave it.
-					if( !SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded() ) {
-						FiveManager.TestQueueInterstitial();
-					}
-					home = HomeDone( home );
-					if( !EngineLoop.RunUntil( () => !SingletonMonoBehaviour<FiveManager>.Instance.InterstitialLoaded(), 60 ) ) {
-						continue;
-					}
-					visits += visit + " ";
-					Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<FiveManager>.Instance.IsComplete(), 5 ) );
-				}
+				} );
 				// The server's cycle of 4 (the first after half of it), and its limit of 2.
 				Assert.Equal( "2 6 ", visits );
+				// The banner is shown as each visit starts and hidden as the home is left for the next.
+				Assert.Equal( 10, log.Split( "NendAdBanner Show" ).Length - 1 );
+				Assert.Equal( 9, log.Split( "NendAdBanner Hide" ).Length - 1 );
 			}
 		}
 

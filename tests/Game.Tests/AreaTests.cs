@@ -1,4 +1,4 @@
-// J17, J18, J42, J44 past the tutorial area: area 2 in zone 2, reached by the zone transfer, through the scripts
+// J17, J18, J28, J38, J41–J44 past the tutorial area: area 2 in zone 2, reached by the zone transfer, through the scripts
 // the world map, its windows and the stage's step machine call.
 using UnityEngine;
 using Xunit;
@@ -241,8 +241,16 @@ namespace Game.Tests
 				InZone2();
 				GameMainData gd = Start();
 
-				// The HUD's setting button opens the pause window; its little break asks first.
+				// The HUD's setting button opens the pause window; its tutorial button the tutorial list, whose second plate
+				// shows its page; the page's close goes back to the list, the list's to the pause window.
 				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameHeadder>(), "Button_Setting" );
+				GameSteps.Tap( Shown<WinGameOption>( gd ), "BtnTutorial" );
+				GameSteps.Tap( "WinTutoList/Scroll/Grid/PltTuto1" );
+				WinTuto page = Shown<WinTuto>( gd );
+				Assert.Equal( "Friends", Label( page, "LblName" ).text );
+				GameSteps.Tap( page, "close" );
+				GameSteps.Tap( Shown<WinTutoList>( gd ), "close" );
+				// Its little break asks first.
 				GameSteps.Tap( Shown<WinGameOption>( gd ), "BtnResume" );
 				GameSteps.Tap( SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop.m_yes );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
@@ -309,6 +317,27 @@ namespace Game.Tests
 				GameSteps.RouteReady( gd );
 				int price = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblItemLevelParam, TsvRecItemLevelParam>().FindItemIDAndLevel( "I_17", 1 ).GoldPrice;
 				Assert.Equal( gold - price, int.Parse( StageTests.Home().gold ) );
+			}
+		}
+
+		//------------------------------------
+		// J28 in a stage: the jewel shop behind the HUD's item list
+		//------------------------------------
+		[Fact]
+		public void JewelsBoughtFromTheHudsItemListEndCancelledWithNothingPaid()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMainData gd = Start();
+				string jewels = StageTests.Home().seishun_coin;
+
+				// The item list's jewel button opens the age check; the shop behind it sells on the stand-in store.
+				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameFooter>(), "Button_Item" );
+				GameSteps.Tap( Shown<WinItemList>( gd ), "BtnJewelAdd" );
+				ShopTests.TapAgeAndBuy();
+
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.PURCHASE_CANCELED ), GameSteps.Popup( 300 ).m_mes.text );
+				Assert.Equal( jewels, StageTests.Home().seishun_coin );
 			}
 		}
 

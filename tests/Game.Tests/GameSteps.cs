@@ -162,7 +162,8 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Runs frames until the route can be drawn (the HUD's focus button is live), closing each tutorial message
-		/// that has come to rest with a touch.
+		/// that has come to rest with a touch, and the area window of a stage past the first (its start button) and a
+		/// tutorial's page (its close) with a tap.
 		/// </summary>
 		public static void RouteReady( GameMainData _data )
 		{
@@ -172,8 +173,21 @@ namespace Game.Tests
 				if( message != null && message.gameObject.activeSelf && message.IsEnable() ) {
 					Touch();
 				}
+				TapShown( ui == null ? null : ui.GetClass<WinAreaDetail>(), "BtnGameStart" );
+				TapShown( ui == null ? null : ui.GetClass<WinTuto>(), "close" );
 				return _data.m_GameWorkUI.IsEnableFocusPlayer();
 			}, 3000 ), "the route cannot be drawn" );
+		}
+
+		/// <summary>
+		/// A tap on the shown window's button of that name once it takes taps; nothing while it does not.
+		/// </summary>
+		private static void TapShown( MenuBase _win, string _name )
+		{
+			ButtonBase button = _win == null ? null : System.Array.Find( _win.GetComponentsInChildren<ButtonBase>(), b => b.name == _name );
+			if( button != null && Player.UserInput.CanTap( button.gameObject ) ) {
+				Player.UserInput.Tap( button.gameObject );
+			}
 		}
 
 		/// <summary>

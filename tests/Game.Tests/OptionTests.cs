@@ -1,5 +1,5 @@
 // J33–J39: the option list's jobs (local settings, nickname, move code, gift code, jewel balance, tutorial list,
-// back to the title), the list opened from the home's footer and its plates and windows' buttons tapped.
+// legal pages, back to the title), the list opened from the home's footer and its plates and windows' buttons tapped.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -266,6 +266,35 @@ namespace Game.Tests
 				Assert.Equal( "How to play", plates[ 0 ].transform.Find( "LblTitle" ).GetComponent<UILabel>().text );
 				GameSteps.Tap( plates[ 1 ].gameObject );
 				Assert.Equal( new List<string> { "TU_002" }, GHData.Doc.TutoSelect() );
+			}
+		}
+
+		/// <summary>
+		/// Runs frames until the legal page's window shows its page (the web view shown), and closes it; gives the log.
+		/// </summary>
+		internal static string LegalPage( System.Action _tap )
+		{
+			return TitleTests.Logged( () => {
+				_tap();
+				Assert.True( EngineLoop.RunUntil( () => Find<WinWebView_L>( w => w.IsEnable() ) != null, 100 ) );
+				EngineLoop.Frame();
+				GameSteps.Tap( "WinWebView_L/close" );
+			} );
+		}
+
+		[Fact]
+		public void TheLegalPlatesLoadTheirAddressesIntoTheWebView()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				Options();
+				string[][] pages = { new string[] { "利用規約", "policy" }, new string[] { "資金決済法に基づく表記", "settlement" },
+					new string[] { "特定商取引に基づく表記", "aosct" } };
+				foreach( string[] page in pages ) {
+					string log = LegalPage( () => TapPlate( page[0] ) );
+					Assert.Contains( "WebViewObject LoadURL " + NetWorkURL.GetURLNoticeAgreement() + page[1] + ".html", log );
+					Assert.Contains( "WebViewObject SetVisibility True", log );
+				}
 			}
 		}
 

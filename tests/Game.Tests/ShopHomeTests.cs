@@ -71,6 +71,10 @@ namespace Game.Tests
 				GameSteps.FirstVisit();
 				GameSteps.Tap( "Button_Shop" );
 				GameSteps.Tap( "ListItemTop/PltItemPowerUp" );
+				// The list's ball button shows the balls held: three red (SB_02), the table's second.
+				GameSteps.Tap( "ListItem/BtnBallCheck" );
+				Assert.Equal( "3", GameSteps.Shown( "PltBall1" ).transform.Find( "LblNum" ).GetComponent<UILabel>().text );
+				GameSteps.Tap( "WinSeishunBall/close" );
 				GameSteps.Tap( "PltItem0" );
 				GameSteps.Tap( "WinItemPowerUp/BtnPowerUp" );
 

@@ -46,12 +46,19 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The player's taps in the jewel shop: the header's jewel button, the age check's oldest age, the first plate
-		/// (jewel_010), then the buy button.
+		/// The player's taps in the jewel shop: the header's jewel button, then TapAgeAndBuy.
 		/// </summary>
 		internal static void TapBuy()
 		{
 			GameSteps.Tap( "Button_JuelAdd" );
+			TapAgeAndBuy();
+		}
+
+		/// <summary>
+		/// The age check's oldest age, the jewel shop's first plate (jewel_010), then its buy button.
+		/// </summary>
+		internal static void TapAgeAndBuy()
+		{
 			GameSteps.Tap( "WinAgeCheck/Btn_20" );
 			GameSteps.Tap( "PltSeishunCoin0/BtnBuySelect" );
 			Assert.Equal( SKU, GHData.Doc.SCoinBuySelect() );
@@ -87,6 +94,23 @@ namespace Game.Tests
 				Assert.Equal( coins, User.SeishunCoin() );
 				Assert.Equal( 0, ServerCharged() );
 				Assert.Equal( 0, IABVault.GetRecoveryQueue().Count );
+			}
+		}
+
+		[Fact]
+		public void TheJewelShopsLegalButtonsLoadTheirPagesIntoTheWebView()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				ShopReady();
+				GameSteps.Tap( "Button_JuelAdd" );
+				GameSteps.Tap( "WinAgeCheck/Btn_20" );
+
+				Assert.Contains( "WebViewObject LoadURL " + NetWorkURL.GetURLNoticeAgreement() + "settlement.html",
+					OptionTests.LegalPage( () => GameSteps.Tap( "WinSeishunCoin/BtnShikin" ) ) );
+				// The shop opens again after the page; its other button.
+				Assert.Contains( "WebViewObject LoadURL " + NetWorkURL.GetURLNoticeAgreement() + "aosct.html",
+					OptionTests.LegalPage( () => GameSteps.Tap( "WinSeishunCoin/BtnTokusho" ) ) );
 			}
 		}
 
