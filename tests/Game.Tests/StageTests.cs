@@ -104,6 +104,8 @@ namespace Game.Tests
 				} );
 				Assert.Contains( "G_016 0,3", gimmicks );
 				Assert.Equal( GameMapAtr.CellXYToAtrID( 0, -2 ), gd.GetCharaManager().FindPlayer().GetAtrID() );
+				// The tutorial's page of the stage (how to play) showed until its close.
+				Assert.Equal( "How to play", gd.GetGameUIManager().GetClass<WinTuto>().transform.Find( "LblName" ).GetComponent<UILabel>().text );
 				// Mapque: 10 turns, the gate opens with 2 nakama.
 				Assert.Equal( 10, gd.m_GameWorkGameStatus.GetTurnRemain() );
 				Assert.Equal( 2, gd.m_GameWorkGameStatus.GetGateQueNum() );
@@ -137,9 +139,12 @@ namespace Game.Tests
 				Assert.Equal( GameSaveData.GameStateE.GameStart, save.GameState );
 				Assert.Equal( 2, save.StageID );
 
-				// The next stage loads and the server starts it, which it does only after the first was cleared.
-				Loaded( gd );
+				// The next stage loads and the server starts it, which it does only after the first was cleared; its area
+				// window showed the stage and its mission until its start button closed it.
+				WinAreaDetail area = Loaded( gd ).GetGameUIManager().GetClass<WinAreaDetail>();
 				Assert.Equal( "map_0001_02", GameStageData.Instance.MapCode );
+				Assert.Equal( "Stage 2", area.transform.Find( "LblAreaName" ).GetComponent<UILabel>().text );
+				Assert.False( area.gameObject.activeSelf );
 				Assert.Equal( "2", Home().goto_stage_flag );
 			}
 		}
