@@ -92,6 +92,7 @@ namespace Player
 			SaleWindow( manager.m_PrefabList[(int)GameUIManager.ELEMENT.SALE_INFO] );
 			Items( manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_LIST], manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_USE],
 				manager.m_PrefabList[(int)GameUIManager.ELEMENT.ITEM_BUY] );
+			MainWindows( manager );
 			return manager.gameObject;
 		}
 

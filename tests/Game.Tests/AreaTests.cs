@@ -1,4 +1,4 @@
-// J17, J18, J42, J44 past the tutorial area: area 2 in zone 2, reached by the zone transfer, through the scripts
+// J17, J18, J28, J38, J41–J44 past the tutorial area: area 2 in zone 2, reached by the zone transfer, through the scripts
 // the world map, its windows and the stage's step machine call.
 using UnityEngine;
 using Xunit;
@@ -243,8 +243,16 @@ namespace Game.Tests
 				InZone2();
 				GameMainData gd = Start();
 
-				// The HUD's setting button opens the pause window; its little break asks first.
+				// The HUD's setting button opens the pause window; its tutorial button the tutorial list, whose second plate
+				// shows its page; the page's close goes back to the list, the list's to the pause window.
 				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameHeadder>(), "Button_Setting" );
+				GameSteps.Tap( Shown<WinGameOption>( gd ), "BtnTutorial" );
+				GameSteps.Tap( "WinTutoList/Scroll/Grid/PltTuto1" );
+				WinTuto page = Shown<WinTuto>( gd );
+				Assert.Equal( "Friends", Label( page, "LblName" ).text );
+				GameSteps.Tap( page, "close" );
+				GameSteps.Tap( Shown<WinTutoList>( gd ), "close" );
+				// Its little break asks first.
 				GameSteps.Tap( Shown<WinGameOption>( gd ), "BtnResume" );
 				GameSteps.Tap( SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop.m_yes );
 				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameTitle", 300 ) );
@@ -253,26 +261,6 @@ namespace Game.Tests
 				Assert.Equal( GameSaveData.GameStateE.GamePlay, save.GameState );
 				Assert.Equal( 2, save.AreaID );
 				Assert.Equal( 1, save.StageID );
-			}
-		}
-
-		//------------------------------------
-		// J28: the jewel shop from a stage
-		//------------------------------------
-		[Fact]
-		public void TheJewelButtonOfTheHudsItemListShowsTheSaleBeforeTheAgeCheck()
-		{
-			using( TestEnv env = new TestEnv() ) {
-				InZone2();
-				GameMainData gd = Start();
-				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameFooter>(), "Button_Item" );
-				GameSteps.Tap( Shown<WinItemList>( gd ), "BtnJewelAdd" );
-
-				// The server's sale opens the footer's sale window; the age check waits until it is closed.
-				WinSale sale = Shown<WinSale>( gd );
-				Assert.Null( GameObject.Find( "AGE_CHECK" ) );
-				GameSteps.Tap( sale, "close" );
-				GameSteps.Shown( "AGE_CHECK" );
 			}
 		}
 
@@ -331,6 +319,31 @@ namespace Game.Tests
 				GameSteps.RouteReady( gd );
 				int price = SingletonMonoBehaviour<TsvManager>.Instance.GetTsv<TsvTblItemLevelParam, TsvRecItemLevelParam>().FindItemIDAndLevel( "I_17", 1 ).GoldPrice;
 				Assert.Equal( gold - price, int.Parse( StageTests.Home().gold ) );
+			}
+		}
+
+		//------------------------------------
+		// J28 in a stage: the jewel shop behind the HUD's item list
+		//------------------------------------
+		[Fact]
+		public void JewelsBoughtFromTheHudsItemListAfterTheSaleWindowEndCancelledWithNothingPaid()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMainData gd = Start();
+				string jewels = StageTests.Home().seishun_coin;
+
+				// The item list's jewel button: the server's sale opens the footer's sale window, and the age check waits
+				// until it is closed; the shop behind the age check sells on the stand-in store.
+				GameSteps.Tap( gd.GetGameUIManager().GetClass<GameFooter>(), "Button_Item" );
+				GameSteps.Tap( Shown<WinItemList>( gd ), "BtnJewelAdd" );
+				WinSale sale = Shown<WinSale>( gd );
+				Assert.Null( GameObject.Find( "AGE_CHECK" ) );
+				GameSteps.Tap( sale, "close" );
+				ShopTests.TapAgeAndBuy();
+
+				Assert.Equal( TextUtility.GetText( TextUtility.ID.PURCHASE_CANCELED ), GameSteps.Popup( 300 ).m_mes.text );
+				Assert.Equal( jewels, StageTests.Home().seishun_coin );
 			}
 		}
 

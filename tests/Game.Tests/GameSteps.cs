@@ -162,7 +162,8 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Runs frames until the route can be drawn (the HUD's focus button is live), closing with a touch the area
-		/// reward window and each tutorial message that has come to rest.
+		/// reward window and each tutorial message that has come to rest, and with a tap the area window of a stage
+		/// past the first (its start button) and a tutorial's page (its close).
 		/// </summary>
 		public static void RouteReady( GameMainData _data )
 		{
@@ -171,6 +172,8 @@ namespace Game.Tests
 				if( ui != null && ( AtRest( ui.GetClass<WinAreaReward>() ) || AtRest( ui.GetClass<WinTutorialMessage>() ) ) ) {
 					Touch();
 				}
+				TapShown( ui == null ? null : ui.GetClass<WinAreaDetail>(), "BtnGameStart" );
+				TapShown( ui == null ? null : ui.GetClass<WinTuto>(), "close" );
 				return _data.m_GameWorkUI.IsEnableFocusPlayer();
 			}, 3000 ), "the route cannot be drawn" );
 		}
@@ -181,6 +184,17 @@ namespace Game.Tests
 		private static bool AtRest( MenuBase _win )
 		{
 			return _win != null && _win.gameObject.activeSelf && _win.IsEnable();
+		}
+
+		/// <summary>
+		/// A tap on the shown window's button of that name once it takes taps; nothing while it does not.
+		/// </summary>
+		private static void TapShown( MenuBase _win, string _name )
+		{
+			ButtonBase button = _win == null ? null : System.Array.Find( _win.GetComponentsInChildren<ButtonBase>(), b => b.name == _name );
+			if( button != null && Player.UserInput.CanTap( button.gameObject ) ) {
+				Player.UserInput.Tap( button.gameObject );
+			}
 		}
 
 		/// <summary>

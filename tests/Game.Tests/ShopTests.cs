@@ -47,7 +47,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The player's taps in the jewel shop: the header's jewel button, the sale window that the server's sale opens
-		/// before the age check (once), the age check's oldest age, the first plate (jewel_010), then the buy button.
+		/// before the age check (once), then TapAgeAndBuy.
 		/// </summary>
 		internal static void TapBuy()
 		{
@@ -55,6 +55,14 @@ namespace Game.Tests
 			Assert.True( EngineLoop.RunUntil( () => SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClassActive<WinSale>(), 100 ) );
 			Assert.False( SingletonMonoBehaviour<MenuManager>.Instance.IsMenuClass<WinAgeCheck>() );
 			GameSteps.Tap( "WinSale/close" );
+			TapAgeAndBuy();
+		}
+
+		/// <summary>
+		/// The age check's oldest age, the jewel shop's first plate (jewel_010), then its buy button.
+		/// </summary>
+		internal static void TapAgeAndBuy()
+		{
 			GameSteps.Tap( "WinAgeCheck/Btn_20" );
 			GameSteps.Tap( "PltSeishunCoin0/BtnBuySelect" );
 			Assert.Equal( SKU, GHData.Doc.SCoinBuySelect() );
@@ -90,6 +98,23 @@ namespace Game.Tests
 				Assert.Equal( coins, User.SeishunCoin() );
 				Assert.Equal( 0, ServerCharged() );
 				Assert.Equal( 0, IABVault.GetRecoveryQueue().Count );
+			}
+		}
+
+		[Fact]
+		public void TheJewelShopsLegalButtonsLoadTheirPagesIntoTheWebView()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				ShopReady();
+				GameSteps.Tap( "Button_JuelAdd" );
+				GameSteps.Tap( "WinAgeCheck/Btn_20" );
+
+				Assert.Contains( "WebViewObject LoadURL " + NetWorkURL.GetURLNoticeAgreement() + "settlement.html",
+					OptionTests.LegalPage( () => GameSteps.Tap( "WinSeishunCoin/BtnShikin" ) ) );
+				// The shop opens again after the page; its other button.
+				Assert.Contains( "WebViewObject LoadURL " + NetWorkURL.GetURLNoticeAgreement() + "aosct.html",
+					OptionTests.LegalPage( () => GameSteps.Tap( "WinSeishunCoin/BtnTokusho" ) ) );
 			}
 		}
 
