@@ -58,6 +58,8 @@ namespace Player
 			plate.gameObject.AddComponent<Animator>();
 			GameObject bg = Child( plate.gameObject, "btnbg" );
 			Sprites( bg, "SprCapsule2", "SprSelect", "ObjSmoke" );
+			// The smoke's place as the reveal animation leaves it, faded out: the stand-in's animations end at once.
+			bg.transform.Find( "ObjSmoke" ).GetComponent<UISprite>().color = new Color( 1f, 1f, 1f, 0f );
 			IconWithShadow( bg );
 			plate.m_Smoke = HomePrefab( "Smoke" );
 			plate.m_Smoke.AddComponent<ParticleSystem>();

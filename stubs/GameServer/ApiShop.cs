@@ -264,7 +264,8 @@ namespace GameServer
 			string key = IssuedReceipt( _req, out _text );
 			string[] product = ReceiptProduct( _text );
 			m_Store.m_UsedReceipts.Add( key );
-			_user.m_JewelCharge += MasterData.I( product[ 3 ] );
+			// The sale's extra jewels (bargain) while its end has not passed, as the shop shows them.
+			_user.m_JewelCharge += MasterData.I( product[ 3 ] ) + ( MasterData.Time( product[ 6 ] ) > DateTime.Now ? MasterData.I( product[ 5 ] ) : 0 );
 			Dictionary<string, object> reply = Reply();
 			reply[ "Seishun_coin" ]			= _user.Jewel;
 			reply[ "Purchased_monthly" ]	= "0";

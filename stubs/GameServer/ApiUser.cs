@@ -672,10 +672,7 @@ namespace GameServer
 		/// </summary>
 		private static bool EventLive( string[] _row )
 		{
-			DateTime from, to;
-			DateTime.TryParse( _row[ 3 ], CultureInfo.InvariantCulture, DateTimeStyles.None, out from );
-			DateTime.TryParse( _row[ 4 ], CultureInfo.InvariantCulture, DateTimeStyles.None, out to );
-			return DateTime.Now >= from && DateTime.Now <= to;
+			return DateTime.Now >= MasterData.Time( _row[ 3 ] ) && DateTime.Now <= MasterData.Time( _row[ 4 ] );
 		}
 
 		//------------------------------------

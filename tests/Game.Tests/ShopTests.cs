@@ -108,6 +108,7 @@ namespace Game.Tests
 				GameSteps.Managers();
 				ShopReady();
 				GameSteps.Tap( "Button_JuelAdd" );
+				GameSteps.Tap( "WinSale/close" );
 				GameSteps.Tap( "WinAgeCheck/Btn_20" );
 
 				Assert.Contains( "WebViewObject LoadURL " + NetWorkURL.GetURLNoticeAgreement() + "settlement.html",
