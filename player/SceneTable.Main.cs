@@ -10,7 +10,8 @@ namespace Player
 	public static partial class SceneTable
 	{
 		/// <summary>
-		/// The stage: the effects, the menu data, the recorder, the camera and GameMain with its data, whose
+		/// The stage: the effects, the menu data, the recorder, the web view the jewel shop's legal pages show in, the
+		/// camera and GameMain with its data, whose
 		/// m_PrefabList holds the managers GameSubLoad makes ([5] is not read: the scene's EffectManager is taken).
 		/// </summary>
 		private static void PlaceMain()
@@ -18,6 +19,7 @@ namespace Player
 			PlaceEffects();
 			Root<MenuDataManager>( "MenuDataManager" );
 			Root<LobiRecWrapper>( "LobiRecWrap" );
+			Root<WebViewScene>( "WebViewScene" );
 			Root<Camera>( "Main Camera" ).gameObject.tag = "MainCamera";
 			GameObject main = new GameObject( "GameMain" );
 			GameMainData data = main.AddComponent<GameMainData>();

@@ -344,6 +344,10 @@ namespace Game.Tests
 
 				Assert.Equal( TextUtility.GetText( TextUtility.ID.PURCHASE_CANCELED ), GameSteps.Popup( 300 ).m_mes.text );
 				Assert.Equal( jewels, StageTests.Home().seishun_coin );
+				// The shop's legal page opens in the stage too, once the shop sells again.
+				GameSteps.Tap( ShopTests.Pop.m_close );
+				Assert.True( EngineLoop.RunUntil( () => !GHData.Doc.IsJewelBuy() && ShopTests.Shop.IsShopEnable(), 600 ) );
+				Assert.Contains( "settlement.html", OptionTests.LegalPage( () => GameSteps.Tap( "WinSeishunCoin/BtnShikin" ) ) );
 			}
 		}
 

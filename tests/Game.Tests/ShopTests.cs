@@ -23,7 +23,7 @@ namespace Game.Tests
 			GameSteps.HomeScreen();
 		}
 
-		private static mngShopEvent Shop
+		internal static mngShopEvent Shop
 		{
 			get { return SingletonMonoBehaviour<mngShopEvent>.Instance; }
 		}
@@ -40,7 +40,7 @@ namespace Game.Tests
 			return int.Parse( nw.GetRespons.SeishunCoinCharge );
 		}
 
-		private static SysPop Pop
+		internal static SysPop Pop
 		{
 			get { return SingletonMonoBehaviour<SysPopManager>.Instance.m_SysPop; }
 		}
