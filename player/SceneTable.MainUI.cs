@@ -229,17 +229,18 @@ namespace Player
 		}
 
 		/// <summary>
-		/// WinContinue's pages: the game over (continue for jewels, by the ad, give up), the same with an item to use, the
-		/// failed mission (ticket retry), the give-up check (what would be lost) and the recording check.
+		/// WinContinue's pages: the game over (continue for jewels, by the ad, the give-up check), the same with an item to
+		/// use, the failed mission (ticket retry), the give-up check (what would be lost: give up, or the failed mission's
+		/// page) and the recording check.
 		/// </summary>
 		private static void Continue( GameObject go, GameObject plate )
 		{
 			WinContinue win = go.AddComponent<WinContinue>();
 			string[][] pages = {
-				new string[] { "BtnRetry", "BtnMovie", "BtnGiveUp", "BtnJewelAdd", "close" },
-				new string[] { "BtnItemUse", "BtnRetry", "BtnMovie", "BtnGiveUp", "BtnJewelAdd" },
+				new string[] { "BtnRetry", "BtnMovie", "BtnGiveUpSelect", "BtnJewelAdd", "close" },
+				new string[] { "BtnItemUse", "BtnRetry", "BtnMovie", "BtnGiveUpSelect", "BtnJewelAdd" },
 				new string[] { "BtnTicketRetry", "BtnTicketAdd", "BtnNext" },
-				new string[] { "BtnGiveUpSelect" },
+				new string[] { "BtnGiveUp", "BtnRetrySelect", "close" },
 				new string[] { "BtnYes", "BtnNo" } };
 			win.Grid = new List<UIGrid>();
 			for( int i = 0; i < pages.Length; i++ ) {
@@ -265,6 +266,8 @@ namespace Player
 			foreach( string label in new string[] { "LblInfoTop", "LblInfoUnder", "LblGold" } ) {
 				Child( win.m_ActiveList[3], label ).AddComponent<UILabel>();
 			}
+			// The editor bound the retry select to its handler; no script names it.
+			EventDelegate.Add( win.m_ActiveList[3].transform.Find( "BtnRetrySelect" ).GetComponent<UIButton>().onClick, win.OnTapRetrySelect );
 			win.ResultIconBase = plate;
 		}
 

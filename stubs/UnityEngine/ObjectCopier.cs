@@ -222,6 +222,12 @@ namespace UnityEngine
 				return true;
 			}
 			Type type = value.GetType();
+			// A callback on an object of the tree (as a UI event's target and method are kept) calls its copy.
+			Delegate call = value as Delegate;
+			if( call != null && call.Target is Object && map.TryGetValue( (Object)call.Target, out obj ) ) {
+				copy = Delegate.CreateDelegate( type, obj, call.Method );
+				return true;
+			}
 			if( type.IsValueType || value is string || value is Delegate ) {
 				return true;
 			}

@@ -234,6 +234,71 @@ namespace Game.Tests
 		}
 
 		//------------------------------------
+		// J42, J43: the pause's give-up check, its give-up and the mission page's ticket retry
+		//------------------------------------
+		/// <summary>
+		/// The HUD's setting button, then the pause window's give-up: at stage 1 with no friend, the continue window on
+		/// its give-up check.
+		/// </summary>
+		private static WinContinue GiveUpCheck( GameMainData _data )
+		{
+			GameSteps.Tap( _data.GetGameUIManager().GetClass<GameHeadder>(), "Button_Setting" );
+			GameSteps.Tap( Shown<WinGameOption>( _data ), "BtnGiveUp" );
+			return Shown<WinContinue>( _data );
+		}
+
+		[Fact]
+		public void ThePausesGiveUpCheckOpensTheMissionPageWhoseTicketRetryReloadsTheStage()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				// Runs of area 1 started and thrown away leave one ticket, which the start of area 2 takes.
+				while( StageTests.Home().ticket != "1" ) {
+					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) ).GetErrorStatus() );
+					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameReset>( n => n.Connect( 1 ) ).GetErrorStatus() );
+					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
+					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
+				}
+				GameMainData gd = Start();
+				// The check's retry select opens the mission page, which asks the server for the tickets.
+				WinContinue win = GiveUpCheck( gd );
+				GameSteps.Tap( win, "BtnRetrySelect" );
+				Assert.True( EngineLoop.RunUntil( () => Label( win, "LblTicketNum" ).text == "0/5", 60 ) );
+
+				// With no ticket the retry asks first; its yes opens the stage's ticket window, whose gold recovery fills
+				// the tickets and goes back to the page.
+				GameSteps.Tap( win, "BtnTicketRetry" );
+				GameSteps.Tap( GameSteps.Popup( 60 ).m_yes );
+				GameSteps.Tap( Shown<WinTicket>( gd ), "BtnYesGoldTime" );
+				Assert.True( EngineLoop.RunUntil( () => win.IsEnable() && Label( win, "LblTicketNum" ).text == "5/5", 300 ) );
+				int jewel = int.Parse( StageTests.Home().seishun_coin );
+
+				GameSteps.Tap( win, "BtnTicketRetry" );
+
+				// The stage loads again as a retry, paid on the server as the continue that it sends.
+				StageTests.Loaded( gd );
+				Assert.Equal( "map_0002_01", GameStageData.Instance.MapCode );
+				Assert.Equal( jewel - 5, int.Parse( StageTests.Home().seishun_coin ) );
+			}
+		}
+
+		[Fact]
+		public void ThePausesGiveUpCheckGivesUpTheStageAndTheHomeLoads()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				InZone2();
+				GameMainData gd = Start();
+				GameSteps.Tap( GiveUpCheck( gd ), "BtnGiveUp" );
+
+				// The stage ends as given up; the recording check that follows says no, and the home loads.
+				GameSteps.Tap( Shown<WinContinue>( gd ), "BtnNo" );
+				Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "GameHome", 900 ) );
+				Assert.Equal( GameSaveData.GameStateE.NoGame, SingletonMonoBehaviour<GameSave>.Instance.GetData.GameState );
+				Assert.Equal( "0", StageTests.Home().goto_area_flag );
+			}
+		}
+
+		//------------------------------------
 		// J43: pause (past the story area, whose tutorial takes no little break)
 		//------------------------------------
 		[Fact]

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// One callback in a list such as UIButton.onClick or UITweener.onFinished.
 /// </summary>
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
