@@ -271,14 +271,16 @@ namespace Game.Tests
 				GameSteps.Tap( GameSteps.Popup( 60 ).m_yes );
 				GameSteps.Tap( Shown<WinTicket>( gd ), "BtnYesGoldTime" );
 				Assert.True( EngineLoop.RunUntil( () => win.IsEnable() && Label( win, "LblTicketNum" ).text == "5/5", 300 ) );
-				int jewel = int.Parse( StageTests.Home().seishun_coin );
+				int jewel = HomeTests.Data<MenuDataUser>().SeishunCoin();
 
 				GameSteps.Tap( win, "BtnTicketRetry" );
 
-				// The stage loads again as a retry, paid on the server as the continue that it sends.
+				// The stage loads again as a retry: the continue it sends takes five jewels, its start again a ticket.
 				StageTests.Loaded( gd );
 				Assert.Equal( "map_0002_01", GameStageData.Instance.MapCode );
-				Assert.Equal( jewel - 5, int.Parse( StageTests.Home().seishun_coin ) );
+				NWUserDataHome.Respons home = StageTests.Home();
+				Assert.Equal( jewel - 5, int.Parse( home.seishun_coin ) );
+				Assert.Equal( "4", home.ticket );
 			}
 		}
 
