@@ -254,10 +254,7 @@ namespace Game.Tests
 				InZone2();
 				// Runs of area 1 started and thrown away leave one ticket, which the start of area 2 takes.
 				while( StageTests.Home().ticket != "1" ) {
-					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) ).GetErrorStatus() );
-					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameReset>( n => n.Connect( 1 ) ).GetErrorStatus() );
-					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
-					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
+					HomeTests.ThrowAwayRun();
 				}
 				GameMainData gd = Start();
 				// The check's retry select opens the mission page, which asks the server for the tickets.

@@ -113,6 +113,17 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// A run of the first area started and thrown away on the server: one ticket used.
+		/// </summary>
+		internal static void ThrowAwayRun()
+		{
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) ).GetErrorStatus() );
+			Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameReset>( n => n.Connect( 1 ) ).GetErrorStatus() );
+			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
+			SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
+		}
+
 		[Fact]
 		public void StartingAnAreaWithNoTicketLeftOpensTheTicketWindow()
 		{
@@ -122,10 +133,7 @@ namespace Game.Tests
 				GameSteps.Tables();
 				// Five runs of the first area started and given up use the five tickets.
 				for( int i = 0; i < 5; i++ ) {
-					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameStart>( n => n.Connect( 1, 1, new NWGameStart.PutItemRecord[ 0 ] ) ).GetErrorStatus() );
-					Assert.Equal( NetWorkError.ErrorStatus.SUCCESS, GameSteps.Connect<NWGameReset>( n => n.Connect( 1 ) ).GetErrorStatus() );
-					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameStart>();
-					SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWGameReset>();
+					ThrowAwayRun();
 				}
 				GameSteps.HomeScreen();
 				Assert.Equal( 0, Data<MenuDataUser>().Ticket_Now() );
