@@ -343,6 +343,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         m_bgmSourceLoop.Stop();
         m_bgmSourceLoop.clip = null;
         m_bgmSourceLoop.pitch = 1.0f;
+
+        m_bgmPlayNameLoop = string.Empty;
     }
 
     // 再生中のBGMをフェードアウトして止める
