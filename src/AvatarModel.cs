@@ -120,6 +120,8 @@ public class AvatarModel : MonoBehaviour {
 			m_Animation = null;
 		}
 		DeleteAvatar();
+		StopRequest();
+		m_State = AvatarModelState.IDLE;
 	}
 
 	//部位とモデルタイプを指定
