@@ -42,6 +42,8 @@ public class CharaAnimManager : MonoBehaviour
 			}
 		}
 		m_CharaAnim.Clear();
+		m_SyncPrepare = false;
+		m_SyncPrepareDance = false;
 	}
 
 	//キャラ毎のアニメーションを準備機(ゲームで使用するモーションのみ)
