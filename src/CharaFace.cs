@@ -47,7 +47,7 @@ public class CharaFace : MonoBehaviour
 		for(int i=0; i<_NodeHead.transform.childCount; i++)
         {
 			GameObject child = _NodeHead.transform.GetChild(i).gameObject;
-			if(child != null) {
+			if(child != null && child.GetComponent<MeshFilter>() != null) {
 				m_MeshFilter = child.GetComponent<MeshFilter>();
 				m_GameObj = child;
 				break;
