@@ -7,6 +7,7 @@ public class CharaIcon : MonoBehaviour
 	[SerializeField] private float m_OfsY;					//高さ適当
 	[SerializeField] private float m_WaveY;					//上下波
 	[SerializeField] private int m_Counter;					//波カウンタ
+	private int m_Grid;
 
 	void Start() {
 		// The pattern is set to -1 first so that SetPattern(0) is not skipped by its equality
@@ -16,23 +17,24 @@ public class CharaIcon : MonoBehaviour
 	}
 	
 	public void SetPattern(int patno) {
-		if(m_Pattern == patno) {
+		if(m_Pattern == patno && m_Grid == 8) {
 			return;
 		}
 		MeshFilter meshFilter = gameObject.GetComponent<MeshFilter>();
-		// The 8x8 and 4x4 patterns share m_Pattern, so switching grid with the same number is
-		// skipped.
+		// The 8x8 and 4x4 patterns share m_Pattern; m_Grid records which grid was last set.
 		meshFilter.mesh.uv = GameMainFunction.GetTexureDivisionUV(8,8, patno);
 		m_Pattern = patno;
+		m_Grid = 8;
 	}
 
 	public void SetPattern4x4(int patno) {
-		if(m_Pattern == patno) {
+		if(m_Pattern == patno && m_Grid == 4) {
 			return;
 		}
 		MeshFilter meshFilter = gameObject.GetComponent<MeshFilter>();
 		meshFilter.mesh.uv = GameMainFunction.GetTexureDivisionUV(4,4, patno);
 		m_Pattern = patno;
+		m_Grid = 4;
 	}
 	
 	void Update() {
