@@ -62,7 +62,7 @@ public class DebugParameter : DebugMenuBase
 		_mm.add("青春玉数最小", null, null, mn_004_min);
 		_mm.add("青春玉数最大", null, null, mn_004_max);
 		_mm.add(null, null, null, null);
-		_mm.add(string.Empty + _TAMA[_TamaID], null, mn_004_now, null);
+		_mm.add(string.Empty + (_TamaID < _TAMA.Count ? _TAMA[_TamaID] : null), null, mn_004_now, null);
 		_mm.add("１つ前に戻る", null, null, mn_000);
 	}
 #endregion
@@ -206,7 +206,7 @@ public class DebugParameter : DebugMenuBase
 	}
 	private string mn_004_now(Rect R)
 	{
-		return _TAMA[_TamaID];
+		return _TamaID < _TAMA.Count ? _TAMA[_TamaID] : null;
 	}
 	
 	// テンプレート
@@ -365,7 +365,7 @@ public class DebugParameter : DebugMenuBase
 	private void _update_tama()
 	{
 		NWDebugTama _NW = SingletonMonoBehaviour<NetWorkHelper>.Instance.GetNWClass<NWDebugTama>();
-		_TAMA[_TamaID] = "現在の所持数　" + _NW.GetRespons.TamaNum;
+		if (_TamaID < _TAMA.Count) _TAMA[_TamaID] = "現在の所持数　" + _NW.GetRespons.TamaNum;
 	}
 #endregion
 
