@@ -84,8 +84,12 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
         if (effectParts != null) {
             // The handle comes from the part; a repeated handle makes Dictionary.Add throw.
             handle = effectParts.Create(m_PrefabList[(int)effectType], effectType, lifeSec, globalPos);
-            m_DicHandle.Add(handle, effectParts);
-            m_DicGameObject.Add(handle, gmobj);
+            if (handle != EffectPartsBase.INVALID_HANDLE) {
+                m_DicHandle.Add(handle, effectParts);
+                m_DicGameObject.Add(handle, gmobj);
+            } else {
+                GameObject.Destroy(gmobj);
+            }
         }
 		return handle;
 	}
@@ -103,8 +107,12 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
         EffectParts effectParts = gmobj.GetComponent<EffectParts>();
         if (effectParts != null) {
             handle = effectParts.Create(m_PrefabList[(int)effectType], effectType, lifeSec, parent);
-            m_DicHandle.Add(handle, effectParts);
-            m_DicGameObject.Add(handle, gmobj);
+            if (handle != EffectPartsBase.INVALID_HANDLE) {
+                m_DicHandle.Add(handle, effectParts);
+                m_DicGameObject.Add(handle, gmobj);
+            } else {
+                GameObject.Destroy(gmobj);
+            }
         }
         return handle;
 	}
@@ -116,8 +124,12 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 		EffectPartsMove partMove = gmobj.GetComponent<EffectPartsMove>();
 		if(partMove != null){
             handle = partMove.Create(m_PrefabList[(int)effectType], effectType, startPos, endPos, speed);
-            m_DicHandle.Add(handle, partMove);
-            m_DicGameObject.Add(handle, gmobj);
+            if (handle != EffectPartsBase.INVALID_HANDLE) {
+                m_DicHandle.Add(handle, partMove);
+                m_DicGameObject.Add(handle, gmobj);
+            } else {
+                GameObject.Destroy(gmobj);
+            }
 		}
 		return handle;
 	}
