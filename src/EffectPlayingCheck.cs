@@ -99,7 +99,7 @@ public class EffectPlayingCheck : MonoBehaviour
             {
                 for (int i = 0; i < vertexColorAnimations.Length; ++i)
                 {
-                    Destroy(vertexColorAnimations[i].gameObject);
+                    vertexColorAnimations[i].Stop();
                 }
             }
         }

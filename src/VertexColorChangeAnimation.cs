@@ -92,6 +92,13 @@ public class VertexColorChangeAnimation : PlayingInterface {
     }
 
     /// <summary>
+    /// 停止処理
+    /// </summary>
+    public void Stop() {
+        mStep = Step.End;
+    }
+
+    /// <summary>
     /// 再生済みかの確認
     /// </summary>
     /// <value>The is playing.</value>
