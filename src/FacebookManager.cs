@@ -394,14 +394,15 @@ public class FacebookManager : SingletonMonoBehaviour<FacebookManager> {
 	/// </summary>
 	void SetFriendDictionary( string _jsonText ) {
 		
-		// Expects a data array of objects with id and name; Add throws on an id already present,
-		// so a second request without clearing the list fails on the first repeat.
+		// Expects a data array of objects with id and name; the list is cleared first so each
+		// response replaces the previous one.
 		var dict = Json.Deserialize( _jsonText ) as Dictionary<string, object>;
 
 		var objList = new List<object>();
 		objList = (List<object>)dict["data"];
 		int Max		= objList.Count;
 
+		m_friendlist.Clear();
 		for(int i=0;i<Max;i++) {
 			var objListData = (Dictionary<string, object>)objList[i];
 			m_friendlist.Add ( (string)objListData["id"], (string)objListData["name"] );
