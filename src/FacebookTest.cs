@@ -83,6 +83,7 @@ public class FacebookTest : MonoBehaviour
 		if(GUI.Button(new Rect(x, y, 300, height), "Twitter")){
 			m_TWS.Share(m_TWS.GetShareCaption(),"","");
 		}
+		y += scale;
 		
 		// Recording buttons appear only where Lobi Rec is supported. Cap Post appears once a movie
 		// exists.
