@@ -46,6 +46,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager> {
 		m_panelbackSpr	= setupSprite	( "Fadeback" );
 		if( m_panelbackSpr == null ) {
 			m_panelbackSpr = setupSprite( "FadeBack" );
+			m_GmFadeBack = m_panelbackSpr.gameObject;
 		}
 	}
 
@@ -77,6 +78,9 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager> {
 	private UISprite setupSprite( string name ) {
 		GameObject objBack;
 		objBack = GameObject.Find ( name );
+		if( objBack == null ) {
+			return null;
+		}
 		return objBack.GetComponent<UISprite>();
 	}
 
@@ -170,6 +174,12 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager> {
 		}
 		m_alpha = m_alpha1;
 		yield return 0;
+
+		// A fade requested after the loop ended restarts the coroutine for the new target.
+		if ( m_alpha != m_alpha1 ) {
+			StartCoroutine( IFade() );
+			yield break;
+		}
 
 		// The cover is deactivated only after fading fully out; a fade to 1 leaves it active.
 		if ( m_alpha < float.Epsilon) {
