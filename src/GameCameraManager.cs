@@ -435,7 +435,7 @@ public class GameCameraManager : SingletonMonoBehaviour<GameCameraManager>
 		GameCamera gamecam = m_CameraList[(int)m_ActiveCameraType];
 		// Half width of view is OrthoSize * aspect; if that passes the map half size the bound
 		// turns negative and the clamps flip, pinning focus to an edge.
-		FocusSizeX = (m_MapHalfX - gamecam.OrthoSize * m_AspectRev * decl);
+		FocusSizeX = (m_MapHalfX - gamecam.OrthoSize * m_AspectRev);
 		FocusSizeZ = (m_MapHalfZ - gamecam.OrthoSize * decl);
 
 		Vector3 FocusPosReq = gamecam.FocusPosReq;
