@@ -785,6 +785,10 @@ public class GameSaveData : SaveDataBase
         UseItemClear();
         AvatarAffectClear();
         RouteClear();
+        Route_IndexWrite = 0;
+        Route_IndexRead = 0;
+        Route_NumWrite = 0;
+        Route_NumRead = 0;
         CharaClear();
         MapItemClear();
         MapItemHashClear();
