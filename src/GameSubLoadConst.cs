@@ -50,6 +50,7 @@ public class GameSubLoadConst : GameSubBase
             {
                 // The error coroutine sets the sub-step itself: INIT to queue the tables again on
                 // retry, ERROR on abort.
+                SetSubStep((int)STEP.ERROR);
                 StartCoroutine(INewWorkError());
             }
             else
