@@ -288,7 +288,7 @@ public class GameWorkGameStatus
 	public void IncSeishunPutyNum(){	 m_GWGameStatus.m_SeishunPutyNumStage++;}
 
 	public int GetSeishunNumArea(){	 return m_GWGameStatus.m_SeishunNumArea;}
-	public int GetSeishunPutyNumArea(){	 return m_GWGameStatus.m_SeishunPutyNumStage;}
+	public int GetSeishunPutyNumArea(){	 return m_GWGameStatus.m_SeishunPutyNumArea;}
 
 	public int GetSeishunNumStage(){	 return m_GWGameStatus.m_SeishunNumStage;}
 	public int GetSeishunPutyNumStage(){	 return m_GWGameStatus.m_SeishunPutyNumStage;}
