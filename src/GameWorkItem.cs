@@ -66,6 +66,7 @@ public class GameWorkItem
 		m_UseItemHash = 0u;
 		m_UseItemBuy = false;
 		m_ItemAffectData = null;
+		m_GainKakinItemID = GameDef.ItemType.I_000;
 		m_GainKakinItemAdded = false;
 		m_ItemAffectOrigin = null;
 		m_UseItemCnt = new int[21];
