@@ -267,11 +267,12 @@ public class GameWorkMapItem
 			int wAtrID = SaveDataBase.Bit2Int( wBits, 11, ref iBit );
 			GameDef.MapItemState wMapItemStateFirst = (GameDef.MapItemState)SaveDataBase.Bit2Int( wBits, 3, ref iBit );
 
-			// Every type except ITEM is moved to a random free location. TakeLocateListRandom can
+			// Every type except ITEM is moved to a random free location while one is left. TakeLocateListRandom can
 			// return a negative value when no location is left.
 			if( wMapItemType != GameDef.MapItemType.ITEM )	//アイテムはセーブ位置に再配置する
 			{
-				wAtrID = GameMapData.Instance.TakeLocateListRandom();		//空いてる位置をランダムに取得
+				int wTakenAtrID = GameMapData.Instance.TakeLocateListRandom();		//空いてる位置をランダムに取得
+				if( wTakenAtrID >= 0 ) wAtrID = wTakenAtrID;
 			}
 			uint wHash = (uint)( gameSaveData.MapItemHashGet( i ) );
 			AddMapItemData( wMapItemType, wParam, wMapItemStateFirst, wMapItemStateFirst, wHash, wAtrID );
@@ -494,10 +495,11 @@ public class GameWorkMapItem
 				if( rndFinal < last )
 				{
 					int wAtrID = GameMapData.Instance.TakeLocateListRandom();
-					// A negative location is only logged. The item is still added with that AtrID.
+					// A negative location is logged and the item is skipped.
 					if( wAtrID < 0 )
 					{
 						DebugCommon.LogWarning( "CheckAprItem:no more locate!" );
+						break;
 					}
 					// COLLECTION is used here as a marker for "no effect": any ID not handled
 					// below places nothing.
