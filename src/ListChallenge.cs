@@ -268,8 +268,8 @@ public class ListChallenge : MenuBase
 	// 一括演出
 	void BatchInit()
 	{
-		// Called before the null check below, so a missing m_SprEx throws here.
-		m_SprEx.SetActive( false );
+		// A missing m_SprEx is allowed, so each use checks it for null.
+		if( m_SprEx != null ) m_SprEx.SetActive( false );
 		// Page 0 shows the effect when the total challenge is complete, and page 1 when the daily
 		// one is.
 		if( m_PgNo == 0 )
