@@ -202,9 +202,9 @@ public class ListGoldConvert : MenuBase
 			}
 		}
 
-		// Assumes dt has at least m_PltList.Count entries; a shorter table after plates exist
-		// would index past its end here.
-		for (int i = 0; i < m_PltList.Count; i++)
+		// Only plates with a matching record are initialised; m_PltList holds at least dt.Count
+		// plates here.
+		for (int i = 0; i < dt.Count; i++)
 		{
 			m_PltList[i].OnInit(dt[i]);
 			m_PltList[i].SetActive(true);
