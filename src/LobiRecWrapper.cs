@@ -178,7 +178,7 @@ public class LobiRecWrapper : MonoBehaviour
     public void StartRecoding( bool _bwipe = false )
     {
         // Unsupported devices only log here, and every flag keeps its old value.
-        if (LobiRecBridge.IsSupported())
+        if (IsSupported())
         {
             LobiRecBridge.SetMicEnable(AppSave.Doc.GetSettingMike());
             LobiRecBridge.SetMicVolume(1.0f);       //音量
@@ -201,6 +201,7 @@ public class LobiRecWrapper : MonoBehaviour
             else
             {
                 LobiRecBridge.SetHideFaceOnPreview(true);
+                LobiRecBridge.SetLiveWipeStatus( LobiRecBridge.LiveWipeStatus.None );
             }
 
             LobiRecBridge.StartCapturing();

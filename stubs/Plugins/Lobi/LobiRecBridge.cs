@@ -10,6 +10,7 @@ namespace Kayac.Lobi.SDK
 	{
 		public enum LiveWipeStatus
 		{
+			None,
 			InCamera,
 		}
 
