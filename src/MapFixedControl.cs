@@ -51,7 +51,7 @@ public class MapFixedControl : MonoBehaviour {
 		m_PrepStep	= STEP.LOAD_00 ;
 	}
 
-	void OnDestory(){
+	void OnDestroy(){
 		for( int i = 0; i < m_arGmObj.Length; i++ ){
 			if( m_arGmObj[i] != null ){
 				Destroy( m_arGmObj[i] );
