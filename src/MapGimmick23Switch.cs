@@ -140,6 +140,7 @@ public class MapGimmick23Switch : MapGimmickBase
 		if(sw)
 		{
 			m_Animator.SetInteger( "AnimState", 0 );
+			m_Anim23 = ANIM23.DEFAULT;
 			m_Function = FUNCTION.ENABLE;
 		}
 
