@@ -12,9 +12,11 @@ public class MenuBase : MonoBehaviour {
 
 	// 初期化.
 	protected virtual void Awake() {
-		// Every menu gets the animator-driven window, replacing any window assigned in the
-		// inspector, so transitions follow the "AnimState" parameter.
-		m_MenuWindow = gameObject.AddComponent<MenuWindow_Anim>();
+		// A menu without a window assigned in the inspector gets the animator-driven window, so
+		// transitions follow the "AnimState" parameter.
+		if( m_MenuWindow == null ) {
+			m_MenuWindow = gameObject.AddComponent<MenuWindow_Anim>();
+		}
 		// Registration happens in Awake so the manager can find this menu by type even while it is
 		// still inactive.
 		SingletonMonoBehaviour<MenuManager>.Instance.Add(this);
