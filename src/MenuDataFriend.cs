@@ -36,6 +36,7 @@ public class MenuDataFriend : MenuDataBase
 		if( nw.GetRespons.FriendRecord.Count == 1 && nw.GetRespons.FriendRecord[ 0 ].UserID.Equals( "0" ) )
 		{
 			DebugCommon.Log( "Friend data none." );
+			data.Clear();
 			return;
 		}
 
