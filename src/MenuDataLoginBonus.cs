@@ -197,7 +197,7 @@ public class MenuDataLoginBonus : MenuDataBase {
 			return null;
 		}
 
-		if (BonusData.Count >= id) {
+		if (BonusData.Count <= 0) {
 			return null;
 		}
 
