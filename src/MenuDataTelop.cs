@@ -43,9 +43,9 @@ public class MenuDataTelop : MenuDataBase {
 	/// <returns>The seq.</returns>
 	/// <param name="i">The index.</param>
 	public MenuTelop FindSeq(int i) {
-		if (i >= data.Count) {
+		if (i < 0 || i >= data.Count) {
 			DebugCommon.Log("MenuDataTelop FindSeq : Index Over.");
-			return data[0];
+			return null;
 		}
 		return data[i];
 	}
