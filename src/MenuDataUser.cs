@@ -396,10 +396,13 @@ public class MenuDataUser : MenuDataBase {
 		TimeSpan sabun = data.NextRecoveryTime - data.SvTime;
 		firstRecovertime = (float)sabun.TotalSeconds;
 
-		// A recovery time already past means nothing is pending; Set_RecoverTime is skipped,
-		// leaving the previous realtime anchors.
+		// A recovery time already past means nothing is pending; the realtime anchors restart at
+		// the current moment.
 		if (firstRecovertime < 0) {
 			data.AllRecoveryTime = 0;
+			firstRecovertime = 0;
+			lastusetime = Time.realtimeSinceStartup;
+			allRecovertime = lastusetime;
 			return;
 		}
 		else {
@@ -439,7 +442,7 @@ public class MenuDataUser : MenuDataBase {
 		int cnt = 0;
 		// 1回復目 (20-18)&recTime
 		dtijkan -= firstRecovertime;
-		if (dtijkan >= 0) {
+		if (dtijkan >= 0 && mdisTicket > 0) {
 			// 回復
 			cnt++;
 		}
