@@ -32,7 +32,9 @@ public class MenuListView : MonoBehaviour {
 		if( mTweenPos == null )	{
 			mTweenPos = gameObject.GetComponent<TweenPosition>();
 			// Tween end is routed to OnFinished, which settles the state as Stay or End.
-			mTweenPos.SetOnFinished(this.OnFinished);
+			if( mTweenPos != null ) {
+				mTweenPos.SetOnFinished(this.OnFinished);
+			}
 		}
 
 		if (visible) {
