@@ -45,11 +45,10 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager> {
 	// 標準外の禁止判定に利用.
 	public int GetActiveCnt(){
 		int	_cnt = 0;
-		// Dead entries are removed while the loop is still walking the list, so the entry after
-		// each removal is skipped in that pass.
 		for( int i=0; i<m_MenuBaseList.Count; i++ ) {
 			if(  m_MenuBaseList[i] == null ){
 				Remove( m_MenuBaseList[i] );
+				i--;
 			}
 			else if(m_MenuBaseList[i].IsActive()){
 				_cnt++;
@@ -102,6 +101,7 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager> {
 		for( int i=0; i<m_MenuBaseList.Count; i++ ) {
 			if(  m_MenuBaseList[i] == null ){
 				Remove( m_MenuBaseList[i] );
+				i--;
 			}
 			else if( m_MenuBaseList[i].m_MenuWindow is MenuWindow ) {
 				if(m_MenuBaseList[i].IsActive()) {
@@ -248,15 +248,18 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager> {
 		StartCoroutine( "_DeleyOpenIndex", index );
 	}
 	IEnumerator _DeleyOpenIndex( int index ){
+		MenuBase	menu = m_MenuBaseList[index];
 		while( true ) {
 			yield return 0;
 			if(!IsWindowActive_Check()) {
 				break;
 			}
 		}
-		// The index is read only after waiting, so a list that shrinks meanwhile can make it point
-		// at a different menu.
-		m_MenuBaseList[index].Open();
+		// The menu is taken before waiting, so a list that shrinks meanwhile cannot change which
+		// menu opens.
+		if( menu != null ) {
+			menu.Open();
+		}
 		m_WinOpen = false;
 	}
 
@@ -281,6 +284,7 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager> {
 		for( int i=0; i<m_MenuBaseList.Count; i++ ) {
 			if(  m_MenuBaseList[i] == null ){
 				Remove( m_MenuBaseList[i] );
+				i--;
 			}
 			else if( m_MenuBaseList[i].m_MenuWindow is MenuWindow ) {
 				if(m_MenuBaseList[i].IsActive()) {
@@ -301,6 +305,7 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager> {
 		for( int i=0; i<m_MenuBaseList.Count; i++ ) {
 			if(  m_MenuBaseList[i] == null ){
 				Remove( m_MenuBaseList[i] );
+				i--;
 			}
 			else if( m_MenuBaseList[i].m_MenuWindow is MenuWindow ) {
 				if(m_MenuBaseList[i].IsActive()) {
