@@ -26,6 +26,7 @@ public class MenuWindow_Anim : MenuWindow {
 			// The old coroutine is stopped first so a repeated open does not let an older timer
 			// end early.
 			StopCoroutine( "_OpenAnim" );
+			StopCoroutine( "_CloseMenu" );
 			StartCoroutine( "_OpenAnim" );
 			mState = WindowState.Open;
 			check = true;
