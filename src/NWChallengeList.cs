@@ -114,16 +114,19 @@ public class NWChallengeList : NetWorkBase
 		// キー'code' と 'msg'.
 		base.GetReturnData();
 
-		// A missing key is only logged, not flagged; parsing carries on and the cast below then
-		// fails on the absent entry.
+		// A missing key is logged and parsing stops with PARAMNONE, leaving the lists unfilled.
 		if(!m_MsgData.ContainsKey("TotalChallenge_info"))
 		{
 			DebugCommon.LogError("TotalChallenge_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 
 		if(!m_MsgData.ContainsKey("DailyChallenge_info"))
 		{
 			DebugCommon.LogError("DailyChallenge_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 
 		//常設.
