@@ -136,16 +136,19 @@ public class NWChallengeUpdate : NetWorkBase
 		// キー'code' と 'msg'.
 		base.GetReturnData();
 
-		// Absent keys are only logged here; the unchecked reads below then fail rather than
-		// leaving an error status.
+		// Absent keys are logged here and parsing stops with PARAMNONE, leaving the lists empty.
 		if(!m_MsgData.ContainsKey("TotalChallenge_info"))
 		{
 			DebugCommon.LogError("TotalChallenge_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 
 		if(!m_MsgData.ContainsKey("DailyChallenge_info"))
 		{
 			DebugCommon.LogError("DailyChallenge_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 
 		//常設.
@@ -187,9 +190,15 @@ public class NWChallengeUpdate : NetWorkBase
 		}
 
 		//報酬.
+		if(!m_MsgData.ContainsKey("Reward_info"))
+		{
+			DebugCommon.LogError("Reward_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
+		}
 		IList RewardInfoList = (IList)m_MsgData["Reward_info"];
 
-		// Reward_info is read without a presence check, so a reply without it fails at this point.
+		// Reward_info is checked above, so a reply without it stops with PARAMNONE.
 		foreach(IDictionary RewardInfo in RewardInfoList)
 		{
 			// 報酬情報をLISTに格納.
