@@ -62,12 +62,16 @@ public class NWItemLevelUp : NetWorkBase
         if (!m_MsgData.ContainsKey("Item_info"))
         {
             DebugCommon.LogError("Item_info");
+            m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+            return;
         }
 
         // データチェック
         if (!m_MsgData.ContainsKey("Tama_info"))
         {
             DebugCommon.LogError("Tama_info");
+            m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+            return;
         }
         // Records are appended and the lists are never cleared, so reusing one instance for
         // several calls accumulates results.
