@@ -52,10 +52,12 @@ public class NWSsexLevelUp : NetWorkBase
     {
 		base.GetReturnData();
         
-		// Only logs when the key is missing; the cast then yields null and the foreach throws.
+		// Logs and stops reading with PARAMNONE when the key is missing.
 		if( !m_MsgData.ContainsKey( "User_info" ) )
 		{
 			DebugCommon.LogError( "User_info" );
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		
 		//ユーザー情報
