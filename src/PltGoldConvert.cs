@@ -124,7 +124,8 @@ public class PltGoldConvert : PlateBase
 		System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("[^0-9]");
 		string str = regex.Replace(tsvRecExc.Discount, String.Empty);
 
-		if (Convert.ToInt32(str) > 0)
+		int discount;
+		if (int.TryParse(str, out discount) && discount > 0)
 		{
 			m_LblOtoku.SetActive(true);
 			SetLabelText("LblOtoku", "+" + tsvRecExc.Discount + "お得!");
