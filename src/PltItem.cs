@@ -66,6 +66,9 @@ public class PltItem : PlateBase
 		// the cached one.
 		int itemid = StringConvert.GetSym2Int(this.m_Id, "I_", 0);
 		MenuDataItem.Item item = SingletonMonoBehaviour<MenuDataManager>.Instance.GetMenuDataClass<MenuDataItem>().FindData(itemid);
+		if(item == null){
+			return;
+		}
 		if(item.Num != this.m_num){
 			this.SetLabelText("LblNum", item.Num.ToString());
 			this.m_LblNum.SetActive( item.Num > 0);
