@@ -82,11 +82,11 @@ public class PltPresent : PlateBase
 		int RewardType = 0;
 		GHData.IconData icon = null;
 		switch (dt.Type) {
-			// Admin notices return early: the icon built here is never applied, so the sprite and
-			// name keep whatever they showed before.
+			// Admin notices return early after applying the icon built here.
 			case NWNoticeList.PresentType.ADMIN:
 				icon = new GHData.IconData(0, "unei_icon", 0);
 				icon.ViewName = "運営からのお知らせ";
+				Init_IconData(icon, 0);
 				m_SprShadow.SetActive(false);
 				SetLabelText("LblNum", string.Empty);
 				return;
