@@ -47,6 +47,7 @@ public class TapMarker : MonoBehaviour
 		m_Renderer.enabled = flag;
 		if (flag)
 		{
+			StopAllCoroutines();
 			gameObject.transform.localScale = new Vector3(_SCALE, _SCALE, 1.0f);
 		}
 	}
@@ -55,6 +56,7 @@ public class TapMarker : MonoBehaviour
 	{
 		if (flag)
 		{
+			StopAllCoroutines();
 			m_Renderer.enabled = flag;
 			gameObject.transform.localScale = new Vector3(_SCALE, _SCALE, 1.0f);
 		}
