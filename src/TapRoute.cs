@@ -212,7 +212,7 @@ public class TapRoute
 		}
 		// All or nothing: when the tapped cell was not reached, every cell added by this tap is
 		// removed again.
-		if (nextAtrID != atrID)
+		if (GetRouteLast() != atrID)
 		{
 			BackRoute(count);
 		}
