@@ -16,9 +16,8 @@ public class TelopAnimator104 : TelopAnimator
 
     protected override void Update()
     {
-        // base.Update runs first and advances the same m_Step, so this switch sees the step the
-        // base left.
-        base.Update();
+        // The base step machine is not run: it would leave STAY at once, as it does not track
+        // group 104, and its OUT would hide the telop before exit group 3 plays.
 
         switch (m_Step)
         {
