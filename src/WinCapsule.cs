@@ -222,13 +222,14 @@ public class WinCapsule : MenuBase
             time--;
             yield return 0;
         }
-        // The flag is set before the loop, so the wait below ends on the first capsule animation
-        // to finish.
-        IsAnimPlay = true;
+        // The flag is set only when a capsule animation starts, so the wait below ends on the
+        // first capsule animation to finish, or at once when none starts.
+        IsAnimPlay = false;
         for( int i=0 ; i<m_Prize.Length ; ++i )
         {
             if( !m_CapsuleList[i].IsSelect )
             {
+                IsAnimPlay = true;
                 m_CapsuleList[i].PlayAnimStart();
             }
         }
