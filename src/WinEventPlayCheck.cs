@@ -80,6 +80,7 @@ public class WinEventPlayCheck : MenuBase
         }
         else
         {
+            IsSelect = true;
             GameStart(); 
         }
     }
