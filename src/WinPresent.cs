@@ -223,11 +223,11 @@ public class WinPresent : MenuBase
 			// The fourth stamp from the end of the week scrolls into view after stamping; from the
 			// third from the end onward the grid starts already at the tween's end position. Both
 			// rules index Weekly[0], so Weekly must not be empty here.
-			if(dt.Weekly[0].Day + 6 <= dt.LoginCount)
+			if(dt.Weekly[0].Day + 4 <= dt.LoginCount)
 			{
 				m_GridStamp.transform.localPosition = m_TwPosStamp.to;
 			}
-			else if(dt.Weekly[0].Day + 5 == dt.LoginCount)
+			else if(dt.Weekly[0].Day + 3 == dt.LoginCount)
 			{
 				m_IsTwPosStamp = true;
 			}
