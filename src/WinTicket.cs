@@ -172,8 +172,8 @@ public class WinTicket : MenuBase
 				// zero remainder drops the seconds part.
 				int minute = m_TicDt[3].recnum / 60;
 				int second = m_TicDt[3].recnum % 60;
-				// The gold amount in this text is the literal 1000, not m_TicDt[3].usenum.
-				string time = "[333333][ff0000]" + 1000 + "G[-]で[ff0000]切符回復時間[-]を\n[ff0000]" + minute + "分";
+				// The gold amount in this text is m_TicDt[3].usenum.
+				string time = "[333333][ff0000]" + m_TicDt[3].usenum + "G[-]で[ff0000]切符回復時間[-]を\n[ff0000]" + minute + "分";
 				if ( second != 0 )
 				{
 					time += string.Format( "{0:D2}", second ) + "秒";
