@@ -7,7 +7,9 @@ public class MenuWindow : MenuListView {
 	public override void SetActive( bool visible ){
 		if( mTweenScale == null )	{
 			mTweenScale = gameObject.GetComponent<TweenScale>();
-			mTweenScale.SetOnFinished(this.OnFinished);
+			if( mTweenScale != null ) {
+				mTweenScale.SetOnFinished(this.OnFinished);
+			}
 		}
 
 		if (visible) {

@@ -13,7 +13,9 @@ public class MenuWindow_Slide : MenuWindow {
 		// End.
 		if( mTweenPosition == null )	{
 			mTweenPosition = gameObject.GetComponent<TweenPosition>();
-			mTweenPosition.SetOnFinished(this.OnFinished);
+			if( mTweenPosition != null ) {
+				mTweenPosition.SetOnFinished(this.OnFinished);
+			}
 		}
 
 		if (visible) {
