@@ -404,6 +404,7 @@ public class WinAreaDetail : MenuBase
 			}
 
 			GHData.Doc.StageReset();
+			IsSelect = true;
 			GameStart.Invoke();
 			return;
 		}
@@ -433,6 +434,7 @@ public class WinAreaDetail : MenuBase
 				}
 			}
 			GHData.Doc.StageReset();
+			IsSelect = true;
 			GameStart.Invoke();
 			return ;
 		}
