@@ -51,6 +51,8 @@ public class NWTicketRecoveryAd : NetWorkBase
 		// ユーザ情報
 		if( m_MsgData.ContainsKey("User_info")==false ) {
 			DebugCommon.LogError("User_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		// Here User_info is read as a single object, whereas the other requests read it as a list
 		// of records.

@@ -47,6 +47,8 @@ public class NWTicketRecoveryGold : NetWorkBase
 		// ユーザ情報
 		if( m_MsgData.ContainsKey("User_info")==false ) {
 			DebugCommon.LogError("User_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		// 回復時間情報
 		if( m_MsgData.ContainsKey("Recovery_time")==false ) {

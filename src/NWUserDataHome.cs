@@ -229,6 +229,8 @@ public class NWUserDataHome : NetWorkBase
 		// ユーザ情報
 		if( m_MsgData.ContainsKey("User_info")==false ) {
 			DebugCommon.LogError("User_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		// アクティブ情報
 		if( m_MsgData.ContainsKey("Active_info")==false ) {
@@ -257,6 +259,8 @@ public class NWUserDataHome : NetWorkBase
 		// 所持アイテム情報
 		if( m_MsgData.ContainsKey("Item_info")==false ) {
 			DebugCommon.LogError("Item_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		// 獲得取得品情報
 		if( m_MsgData.ContainsKey("Clct_info")==false ) {
@@ -265,6 +269,8 @@ public class NWUserDataHome : NetWorkBase
 		// 取得取得品情報
 		if( m_MsgData.ContainsKey("Tama_info")==false ) {
 			DebugCommon.LogError("Tama_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		// フレンド情報
 		if( m_MsgData.ContainsKey("Friend_info")==false ) {
@@ -285,10 +291,14 @@ public class NWUserDataHome : NetWorkBase
 		// トータルチャレンジ情報
 		if( m_MsgData.ContainsKey("TotalChallenge_info")==false ) {
 			DebugCommon.LogError("TotalChallenge_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		// デイリーチャレンジ情報
 		if( m_MsgData.ContainsKey("DailyChallenge_info")==false ) {
 			DebugCommon.LogError("DailyChallenge_info");
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 
 		IList userData = (IList)m_MsgData["User_info"];

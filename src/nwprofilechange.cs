@@ -52,11 +52,12 @@ public class NWProfileChange : NetWorkBase
     {
 		base.GetReturnData();
 		
-		// A missing key is only logged here, not marked as an error, so the cast below gets null
-		// and the loop throws.
+		// A missing key is logged and marked as an error, and nothing is read.
 		if( !m_MsgData.ContainsKey("User_info") )
 		{
 			DebugCommon.LogError( "User_info" );
+			m_ErrorStatus = NetWorkError.ErrorStatus.PARAMNONE;
+			return;
 		}
 		
 		//ユーザー情報
