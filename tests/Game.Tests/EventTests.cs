@@ -40,7 +40,12 @@ namespace Game.Tests
 				GameSteps.Tap( "PltEvent0" );
 				GameSteps.Tap( "BtnStageStart" );
 				Random.InitState( 0 );
-				GameSteps.Tap( "WinEventPlayCheck/BtnStart" );
+				GameObject start = null;
+				Assert.True( EngineLoop.RunUntil( () => ( start = GameSteps.ShownButton( "WinEventPlayCheck/BtnStart" ) ) != null, 300 ) );
+				GameSteps.Tap( start );
+				// The start takes one tap: the play check's buttons shut, so a quick second tap starts no second game.
+				EngineLoop.Frame();
+				Assert.False( Player.UserInput.CanTap( start ) );
 				GameMainData gd = StageTests.Loaded( null );
 				Assert.Equal( "map_0902_01", GameStageData.Instance.MapCode );
 				Assert.True( GameStageData.Instance.IsEvent );
