@@ -423,7 +423,7 @@ namespace Player
 		/// </summary>
 		private static GameObject Ticket()
 		{
-			WinTicket win = HomeWindow<WinTicket>( "WinTicket", new string[ 0 ],
+			WinTicket win = HomeWindow<WinTicket>( "WinTicket", new string[] { "LblCheckTime" },
 				"BtnJewelAdd", "BtnYesGoldTime", "BtnYesJewel", "BtnYesMovie", "BtnYesTicket", "BtnJewel", "BtnMovie", "BtnNo", "BtnTicket", "close" );
 			GameObject top = Pages( win, "PgHomeTop" )[0];
 			Child( top, "BgCaution" );

@@ -146,6 +146,12 @@ namespace Game.Tests
 				Assert.Equal( Data<MenuDataUser>().GetData().GoldRecoveryPrice.ToString(), ticket.transform.Find( "base/PgHomeTop/TextgoldNum" ).GetComponent<UILabel>().text );
 				Assert.Equal( "GameHome", Application.loadedLevelName );
 				Assert.NotEqual( GameSaveData.GameStateE.GameStart, GameSave.Instance.GetData.GameState );
+
+				// The gold recovery asks first, stating the price it charges.
+				GameSteps.Tap( ticket, "BtnGoldTime" );
+				UILabel check = ticket.transform.Find( "LblCheckTime" ).GetComponent<UILabel>();
+				Assert.True( EngineLoop.RunUntil( () => check.text.Contains( "G[-]" ), 100 ) );
+				Assert.StartsWith( "[333333][ff0000]" + Data<MenuDataUser>().GetData().GoldRecoveryPrice + "G[-]", check.text );
 			}
 		}
 
