@@ -267,8 +267,8 @@ public class GameWorkMapItem
 			int wAtrID = SaveDataBase.Bit2Int( wBits, 11, ref iBit );
 			GameDef.MapItemState wMapItemStateFirst = (GameDef.MapItemState)SaveDataBase.Bit2Int( wBits, 3, ref iBit );
 
-			// Every type except ITEM is moved to a random free location while one is left. TakeLocateListRandom can
-			// return a negative value when no location is left.
+			// Every type except ITEM is moved to a random free location while one is left.
+			// TakeLocateListRandom can return a negative value when no location is left.
 			if( wMapItemType != GameDef.MapItemType.ITEM )	//アイテムはセーブ位置に再配置する
 			{
 				int wTakenAtrID = GameMapData.Instance.TakeLocateListRandom();		//空いてる位置をランダムに取得
