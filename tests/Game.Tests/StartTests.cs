@@ -32,6 +32,14 @@ namespace Game.Tests
 				Assert.NotNull( GameObject.Find( "FadeManager(Clone)" ) );
 				Assert.NotNull( SceneManager.Instance );
 
+				// A fade in asked for as a fade out reaches its end still runs: the cover goes.
+				FadeManager fade = SingletonMonoBehaviour<FadeManager>.Instance;
+				GameObject cover = fade.transform.Find( "Fade UI Root/PanelBack/Fadeback" ).gameObject;
+				fade.Fadeout( 0f );
+				fade.Fadein( 0f );
+				Assert.True( EngineLoop.RunUntil( () => !fade.IsFading(), 30 ) );
+				Assert.False( cover.activeSelf );
+
 				Application.Quit();
 				EngineLoop.Frame();
 				Assert.True( File.Exists( Path.Combine( env.DataPath, "playerprefs.json" ) ) );
