@@ -198,7 +198,6 @@ public class NWChallengeUpdate : NetWorkBase
 		}
 		IList RewardInfoList = (IList)m_MsgData["Reward_info"];
 
-		// Reward_info is checked above, so a reply without it stops with PARAMNONE.
 		foreach(IDictionary RewardInfo in RewardInfoList)
 		{
 			// 報酬情報をLISTに格納.
