@@ -1413,14 +1413,12 @@ public class GameTitle : MonoBehaviour
 		for( int i = 0; i < m_ABLoadIDList.Length; i ++ )
 		{
 			AssetBundleManager.AssetBundleList list = AssetBundleManager.Instance.GetList( m_ABLoadIDList[ i ] );
-			// list.m_Url is read here before the null check below, so a missing list entry fails
-			// at this line.
-			DebugCommon.Log( "procGameStart_SoundLoad:" + list.m_Url );
 
 			if( list == null )
 			{
 				continue;
 			}
+			DebugCommon.Log( "procGameStart_SoundLoad:" + list.m_Url );
 
 			// The avatar bundle is skipped when it is already loaded and its URL and version are
 			// in Unity's cache; any other bundle already held is unloaded first so AddData does

@@ -216,6 +216,26 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void AStartWhoseBundleListLacksABundleLoadsTheOthersAndGoesOn()
+		{
+			using( TestEnv env = new TestEnv() ) {
+				GameSteps.Managers();
+				GameSteps.NewUser();
+				string log = Logged( () => {
+					Tap( Title(), "BtnGameStart" );
+					// The bundle list lacks the tutorial texture once the avatar's bundle is in: the start skips it
+					// with no error and plays the Prologue.
+					Assert.True( EngineLoop.RunUntil( () => AvatarManager.Instance.IsLoadAssetBundle(), 1500 ) );
+					AssetBundleManager.Instance.GetDicList().Remove( AssetBundleManager.ID.TEXTURE_TUTORIAL_000 );
+					CloseNotice( 1500 );
+					Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "Prologue", 1500 ) );
+				} );
+				Assert.DoesNotContain( "Error:", log );
+				Assert.True( AssetBundleManager.Instance.IsData( AssetBundleManager.ID.ATLAS_TUTORIAL_000 ) );
+			}
+		}
+
 		//------------------------------------
 		// J04
 		//------------------------------------
