@@ -103,6 +103,13 @@ namespace MsgPack
 				}
 				return;
 			}
+			// Strings are written as UTF-8 raw, which Unpack reads back as a string. Any other
+			// type throws, as an unlisted primitive does.
+			if (o is string) {
+				writer.Write((string)o);
+				return;
+			}
+			throw new NotSupportedException();
 		}
 		
 		public object Unpack(Stream strm) {

@@ -208,6 +208,10 @@ namespace Game.Tests
 				Assert.Equal( 10, Convert.ToInt32( first[ "quantity" ] ) );
 				Assert.Equal( "0", reply[ "Purchased_monthly" ] );
 				Assert.Throws<FormatException>( () => new MsgPack.BoxingPacker().Unpack( www.bytes, 0, www.bytes.Length - 1 ) );
+				// Packed again, the reply reads back the same, its strings included.
+				Dictionary<object, object> again = new MsgPack.BoxingPacker().Unpack( new MsgPack.BoxingPacker().Pack( reply ) ) as Dictionary<object, object>;
+				Assert.Equal( SKU, ( (IDictionary)( (IList)again[ "Product_info" ] )[ 0 ] )[ "product_id" ] );
+				Assert.Equal( "0", again[ "Purchased_monthly" ] );
 			}
 		}
 

@@ -3,6 +3,7 @@
 using System;
 using System.Buffers.Binary;
 using System.IO;
+using System.Text;
 
 namespace MsgPack
 {
@@ -136,6 +137,29 @@ namespace MsgPack
 			m_Buffer[0] = 0xcb;
 			BinaryPrimitives.WriteDoubleBigEndian(new Span<byte>(m_Buffer, 1, 8), x);
 			m_Stream.Write(m_Buffer, 0, 9);
+		}
+
+		/// <summary>
+		/// A string as its UTF-8 bytes: below 32 bytes in the fix code, else in the 8, 16 or 32 bit str format.
+		/// </summary>
+		public void Write(string x)
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(x);
+			if (bytes.Length < 32)
+			{
+				m_Stream.WriteByte((byte)(0xa0 | bytes.Length));
+			}
+			else if (bytes.Length <= byte.MaxValue)
+			{
+				m_Buffer[0] = 0xd9;
+				m_Buffer[1] = (byte)bytes.Length;
+				m_Stream.Write(m_Buffer, 0, 2);
+			}
+			else
+			{
+				WriteHeader(bytes.Length, 0xa0, 0xda, 0xdb);
+			}
+			m_Stream.Write(bytes, 0, bytes.Length);
 		}
 
 		public void WriteArrayHeader(int count)
