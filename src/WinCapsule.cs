@@ -307,9 +307,11 @@ public class WinCapsule : MenuBase
         }
         
         string prefix = "EBAT_001";
+        string coupon = "ETAT_001";
         if( m_EventData != null )
         {
             prefix = m_EventData.BoxAtrasID;
+            coupon = m_EventData.CouponAtrasID;
         }
         DebugCommon.LogWarning("atlas:" + prefix);
         for( int i=0 ; i<m_Prize.Length ; ++i )
@@ -318,8 +320,7 @@ public class WinCapsule : MenuBase
             {
                 CapsuleCreate( i );
             }
-            // Uses m_EventData without a null check, unlike the prefix lookup above.
-            m_CapsuleList[i].OnInit( i , prefix , m_EventData.CouponAtrasID );
+            m_CapsuleList[i].OnInit( i , prefix , coupon );
         }
 
     }
