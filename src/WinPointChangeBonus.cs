@@ -49,6 +49,16 @@ public class WinPointChangeBonus : MenuBase
             return;
         }
 
+        // The bonuses shown: those whose kind is not NONE.
+        int num = 0;
+        for (int i = 0; i < bonus.Length; i++)
+        {
+            if (bonus[i].Kind != MenuDataNorikae.RewardType.NONE)
+            {
+                num++;
+            }
+        }
+
         if (m_PltList == null)
         {
             m_PltList = new List<PltPointChangeBonus>();
@@ -64,9 +74,9 @@ public class WinPointChangeBonus : MenuBase
             }
         }
 
-        // Plates are only added, never removed; skipped NONE entries leave the list shorter than
-        // the array, so this may add plates again on later opens.
-        if (m_PltList.Count < bonus.Length)
+        // Plates are only added, never removed; a later open with more bonuses adds the missing
+        // ones.
+        if (m_PltList.Count < num)
         {
             for (int i = m_PltList.Count; i < bonus.Length; i++)
             {
@@ -87,8 +97,8 @@ public class WinPointChangeBonus : MenuBase
             m_PltList[i].SetActive(true);
         }
 
-        // Hides plates beyond the bonus count when a later open has fewer bonuses.
-        for (int i = bonus.Length; i < m_PltList.Count; i++)
+        // Hides plates beyond the shown bonuses when a later open has fewer bonuses.
+        for (int i = num; i < m_PltList.Count; i++)
         {
             m_PltList[i].SetActive(false);
         }
