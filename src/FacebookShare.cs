@@ -43,9 +43,9 @@ public class FacebookShare : ShareBase
 
 	public bool isRequest()
 	{	//リクエスト終わった
-		// FeedState 1 means finished. State 4 is logged as an error and still returns false, the
-		// same as pending.
-		if(SingletonMonoBehaviour<FacebookManager>.Instance.FeedState == 1){		return true;	}
+		// FeedState 2 means the post succeeded. State 4 is logged as an error and still returns
+		// false, the same as pending.
+		if(SingletonMonoBehaviour<FacebookManager>.Instance.FeedState == 2){		return true;	}
 		if(SingletonMonoBehaviour<FacebookManager>.Instance.FeedState == 4){	DebugCommon.LogError("FEED_STATE_ERROR:リクエストエラー");	}
 
 		return false;
