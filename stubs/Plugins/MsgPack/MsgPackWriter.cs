@@ -173,7 +173,7 @@ namespace MsgPack
 		}
 
 		/// <summary>
-		/// An array or map length: below 16 in the fix code, else in 16 or 32 bits.
+		/// An array, map or long string length: below 16 in the fix code, else in 16 or 32 bits.
 		/// </summary>
 		private void WriteHeader(int length, byte fixCode, byte code16, byte code32)
 		{
